@@ -1,0 +1,7 @@
+namespace DataNetBase.Settings
+{
+    /// <summary>
+    /// Signature of a parameterless scan.
+    /// </summary>
+    internal delegate void ScanFor0xEA60Delegate();
+}

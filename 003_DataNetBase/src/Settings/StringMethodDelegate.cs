@@ -1,0 +1,7 @@
+namespace DataNetBase.Settings
+{
+    /// <summary>
+    /// Signature of a parameterless method that returns a string.
+    /// </summary>
+    public delegate string StringMethodDelegate();
+}

@@ -1,0 +1,9 @@
+namespace DataNetBase {
+    /// <summary>
+    /// Holds no state; the constructor does nothing.
+    /// </summary>
+    internal class OEMInitialization {
+        public OEMInitialization () {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Drawing;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Excel;
+using DataNetBase;
+
+namespace DataNetR3
+{
+    [Serializable()]
+    public partial class DataViewForm : Form, IDeserializationCallback, ISerializable
+    {
+        /// <summary>
+        /// One brush in the system Control colour, shared by every instance of this form.
+        /// </summary>
+        static SolidBrush myBrush = new SolidBrush(SystemColors.Control);
+        private delegate void CallbackFunction();
+        public delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
+        private delegate void UpdateOnlineDataCallback();
+    }
+}

@@ -1,0 +1,38 @@
+using System.Windows.Forms;
+using DataNetBase;
+using DataNetBase.Devices.Drivers;
+using DataNetBase.Devices.DeviceHooks;
+using DataNetBase.Devices.DataHooks;
+using DataNetBase.Services;
+using DataNetBase.Devices.Dependencies.DataDictionary;
+using DataNetBase.Devices.Dependencies.CalCheck;
+using DataNetBase.Devices.Dependencies.ChannelMaster;
+using DataNetBase.Devices.Dependencies.Alarm.Enums;
+using DataNetBase.Devices.Dependencies.DataDictionary.Enums;
+using DataNetBase.Devices.Dependencies.DataCollection;
+using DorbeRio.Devices.RegisterModel.MicroLiteRegisterModel;
+
+namespace DorbeRio.Definitions.General
+{
+    /// <summary>
+    /// Holds images shared across forms, so every view that shows a command result uses the same
+    /// icon set.
+    /// </summary>
+    public static class StaticResources
+    {
+        public readonly static ImageList ResultImageList;
+        static StaticResources()
+        {
+            // Insertion order sets the image index, so Error is 0, OK is 1 and Timeout is 2;
+            // reordering these lines changes which icon every index-based lookup shows.
+            ResultImageList = new ImageList();
+            ResultImageList.Images.Add(DorbeRio.Properties.Resources.Error);
+            ResultImageList.Images.Add(DorbeRio.Properties.Resources.OK);
+            ResultImageList.Images.Add(DorbeRio.Properties.Resources.Timeout);
+        }
+        
+    }//End StaticResources
+
+
+    
+}//End NameSpace

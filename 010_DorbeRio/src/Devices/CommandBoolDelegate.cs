@@ -1,0 +1,7 @@
+namespace DorbeRio.Devices
+{
+    /// <summary>
+    /// Command callback taking a single boolean value.
+    /// </summary>
+    public delegate void CommandBoolDelegate(bool Value);
+}

@@ -1,0 +1,7 @@
+namespace DorbeRio.Devices
+{
+    /// <summary>
+    /// Reports a reference device changing to Stopped or Removed.
+    /// </summary>
+    public delegate void OnChangedReferenceDeviceStateDelegate(ReferenceDeviceState state);
+}

@@ -1,0 +1,7 @@
+namespace DorbeRio.Devices
+{
+    /// <summary>
+    /// Raised when a status reply has been received.
+    /// </summary>
+    public delegate void StatusReceivedDelegate();
+}

@@ -1,0 +1,7 @@
+namespace DorbeRio.Forms.Common.Test
+{
+    /// <summary>
+    /// Enables or disables test controls; true enables.
+    /// </summary>
+    public delegate void EnableDelegate(bool p);
+}

@@ -1,0 +1,7 @@
+namespace DorbeRio.Forms.Common.Test
+{
+    /// <summary>
+    /// Shows test instructions, one array entry per line.
+    /// </summary>
+    public delegate void ShowInstructionsDelegate(string[] lines);
+}

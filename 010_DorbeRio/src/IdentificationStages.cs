@@ -1,0 +1,9 @@
+using DataNetBase.Sensors;
+
+namespace DorbeRio
+{
+    /// <summary>
+    /// Stages a newly attached device passes through before it is usable.
+    /// </summary>
+    public enum IdentificationStages { NewDeviceFound, PerformDownload, Identified };
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DorbeRio.OpCodes
+{
+    public class DataQueueManager<T> : Queue<DataOpCodePair<T>>
+    {
+        private int ReportSize = 0;
+        private List<Byte> PendingData = new List<Byte>();
+        private T OpCode;
+        /// <summary>
+        /// Pending while some bytes have arrived but not exactly ReportSize. When the count equals
+        /// ReportSize, the report is complete.
+        /// </summary>
+        public Boolean IsPending { get { return PendingData.Count > 0 && PendingData.Count != ReportSize; } }
+
+        public void AddPendingCommand(T OpCode, byte[] data, int ReportSize)
+        {
+            // A new command discards any incomplete earlier command.
+            if (IsPending) Initialize();
+            this.OpCode = OpCode;
+            PendingData.AddRange(data);
+            this.ReportSize = ReportSize;
+        }
+        private void Initialize()
+        {
+            OpCode = default(T);
+            PendingData.Clear();
+            ReportSize = 0;
+        }
+        public void Append(byte[] data)
+        {
+            if (IsPending)
+            {
+                PendingData.AddRange(data);
+                // The report is queued once the byte count reaches ReportSize exactly.
+                // Overshooting that size leaves it pending.
+                if (!IsPending) ShelvePendingCommand();
+            }
+            else
+                throw new Exception("There is no outstanding data array");
+        }
+        private void ShelvePendingCommand()
+        {
+            this.Enqueue(new DataOpCodePair<T>(OpCode, PendingData.ToArray()));
+            PendingData.Clear();
+            ReportSize = 0;
+        }
+    }
+}
