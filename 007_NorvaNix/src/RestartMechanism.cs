@@ -23,7 +23,7 @@ namespace NorvaNix
         /// <param name="ProcessId">Id of the process to wait for</param>
         public RestartMechanism(string ExecutablePath, string ProcessId)
         {
-            int Id = Convert.ToInt16(ProcessId);
+            int Id = Convert.ToInt32(ProcessId);
             
             try
             {
