@@ -4,16 +4,11 @@ using System.ComponentModel;
 
 using AuxiliaryLibrary;
 using DataNetBase;
-using DataNetBase.DataNetNetworkStructure.Interfaces;
-using Software.MyMessageBox;
 using DataNetBase.Devices;
-using ASCII_File.HEX;
-using DataNetBase.JobData;
 using System.Windows.Forms;
 using DataNetBase.Sensors;
 using DataNetBase.Settings;
 using CFR;
-using DataNetBase.Sensors.DataNetSensors;
 using Settings = DataNetBase.Settings;
 namespace DataNetAPI
   {
@@ -130,9 +125,9 @@ namespace DataNetAPI
         DataNetDeviceInfo.UpdateIconState();
         // Only the value 1 means closed. Any other value means open.
         DataNetDeviceInfo.OutputStatusClosed = DataMessage[Pos++] == 1;
-        if (ai != null)
+        if (OutputStatusChangedEvent != null)
         {
-          ai(this, new DataNetDeviceEventArgs(DataNetDeviceInfo));
+          OutputStatusChangedEvent(this, new DataNetDeviceEventArgs(DataNetDeviceInfo));
         }
         WriteToLog( DataNetDeviceInfo.GetLogInfoStampStr()+" Output Status changed ");
       }
@@ -214,9 +209,9 @@ namespace DataNetAPI
               if (SensorTypeNo < DataNetDeviceInfo.SensorInfoList.Count)
               {
                 DataNetDeviceInfo.SensorInfoList[SensorTypeNo].AlarmStatus = (AlarmStatusEnum)DataMessage[Pos++];
-                if (ab != null)
+                if (SensorAlarmStatusChangedEvent != null)
                 {
-                  ab(DataNetDeviceInfo, (SensorIndexEnum)SensorTypeNo, DateTime.Now, DataNetDeviceInfo.SensorInfoList[SensorTypeNo].AlarmStatus, DataNetDeviceInfo.SensorInfoList[SensorTypeNo].GetLastSample());
+                  SensorAlarmStatusChangedEvent(DataNetDeviceInfo, (SensorIndexEnum)SensorTypeNo, DateTime.Now, DataNetDeviceInfo.SensorInfoList[SensorTypeNo].AlarmStatus, DataNetDeviceInfo.SensorInfoList[SensorTypeNo].GetLastSample());
                 }
                 WriteToLog(DataNetDeviceInfo.GetLogInfoStampStr()+" Setting SensorInfoList[" + SensorTypeNo.ToString() + "].AlarmStatus = " + DataNetDeviceInfo.SensorInfoList[SensorTypeNo].AlarmStatus.ToString() + "\n");
               }
@@ -515,9 +510,9 @@ namespace DataNetAPI
               TurnAllDevicesOff(false);
             }
 
-            if (al != null)
+            if (UpdateNetworkLockStatusEvent != null)
             {
-              al(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+              UpdateNetworkLockStatusEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
             }
             // The log lines are written only when debug messages are enabled.
             if (SettingsFile.BaseSettings.PrintDEBUGMessages && SettingsFile.BaseSettings.PrintDEBUGMessages)

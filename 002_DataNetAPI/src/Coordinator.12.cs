@@ -8,8 +8,6 @@ using System.IO;
 using System.Threading;
 using System.Collections;
 using DataNetBase.Devices;
-using DataNetLog;
-using Software;
 namespace DataNetAPI
 {
     public partial class Coordinator

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
 using SysInfo;
-using Software;
 using DataNetBase.Devices;
 
 namespace DataNetAPI
@@ -52,7 +51,7 @@ namespace DataNetAPI
             // The frame layout is opcode, sequence, then the network ID high byte and low byte.
             // Here the sequence comes before the ID, unlike the basic command frames, where it
             // follows the route table.
-            ByteList.Add((byte)CommandOpCodesEnum.AckAndSetRouteTableDataLoggerCommand);
+            ByteList.Add((byte)OpCodeEnum.AckAndSetRouteTable);
             ByteList.Add(MessageSequence);
             // High byte first. For example, NetworkID 4660 (0x1234) gives 18 (0x12) then 52
             // (0x34).
@@ -587,9 +586,9 @@ namespace DataNetAPI
                         bool ExternalAlarmToggledOK = ChangeExternalAlarmStatus(NetworkAlarmStatus);
                     }
 
-                    if (this.am != null)
+                    if (this.NetworkAlarmStatusChangedEvent != null)
                     {
-                        am(NetworkAlarmStatus);
+                        NetworkAlarmStatusChangedEvent(NetworkAlarmStatus);
                     }
                 }
             }
@@ -614,9 +613,9 @@ namespace DataNetAPI
             {
                 // The icon is refreshed before the callback, so handlers see the new state.
                 CurrentDataNetDeviceInfo.UpdateIconState();
-                if (x != null)
+                if (DeviceAlarmStatusChangeEvent != null)
                 {
-                    x(CurrentDataNetDeviceInfo, AlarmStatus);
+                    DeviceAlarmStatusChangeEvent(CurrentDataNetDeviceInfo, AlarmStatus);
                 }
 
                 // If the device is moving from no alarm state to alarm on state, you have to update the Network alarm state, because it might have changed.

@@ -362,7 +362,7 @@ namespace DataNetAPI
                 if (RetryToReconnectAfterReceiverDisconnectionCounter < 10)
                 {
                     if (SettingsFile.BaseSettings.PrintDEBUGMessages && SettingsFile.LabProcessDataFilesSaveEveryMinute && SettingsFile.LabProcessDisconnectionEmails)
-                        SettingsFile.BaseSettings.EmailSettings.SendEmail("Coordinator Disconnected Email", "Coordinator will attempt to reconnect: " + RetryToReconnectAfterReceiverDisconnectionCounter.ToString() + ", " + CoordinatorLogIDStr, "Coordinator: " + CoordinatorLogIDStr);
+                        SettingsFile.BaseSettings.EmailSettings.SendEmail("reports@lab.example", "Coordinator Disconnected Email", "Coordinator will attempt to reconnect: " + RetryToReconnectAfterReceiverDisconnectionCounter.ToString() + ", " + CoordinatorLogIDStr + ", Coordinator: " + CoordinatorLogIDStr);
 
                     // A hello to the receiver is the reconnect attempt while the link is still
                     // held.
@@ -554,8 +554,8 @@ namespace DataNetAPI
             if (SendConnectivityAlarmSMS != null)
                 SendConnectivityAlarmSMS(this.USBConnectedDeviceInfo);
 
-            if (ReceiverDiscovered != null)
-                ReceiverDiscovered(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+            if (DeviceIsConnectedEvent != null)
+                DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace DataNetAPI
                 if (SettingsFile.BaseSettings.PrintDEBUGMessages)
                 {
                     if (SettingsFile.LabProcessDataFilesSaveEveryMinute && SettingsFile.LabProcessDisconnectionEmails)
-                        SettingsFile.BaseSettings.EmailSettings.SendEmail("Coordinator Disconnected Email", "Loss of Connection, Coordinator: " + CoordinatorLogIDStr, CoordinatorLogIDStr);
+                        SettingsFile.BaseSettings.EmailSettings.SendEmail("reports@lab.example", "Coordinator Disconnected Email", "Loss of Connection, Coordinator: " + CoordinatorLogIDStr);
                 }
                 SettingsFile.WriteToDisconnectionsLog("Device was disconnected: " + CoordinatorLogIDStr);
 
@@ -601,9 +601,9 @@ namespace DataNetAPI
                     }
                 }
 
-                if (ReceiverDisonnected != null)
+                if (DeviceIsDisconnectedEvent != null)
                 {
-                    ReceiverDisonnected(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+                    DeviceIsDisconnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
                 }
 
                 USBConnectedDeviceInfo = null;
@@ -641,8 +641,8 @@ namespace DataNetAPI
                 // flagged for the API log. The message still goes to the log form either way.
                 if (SettingsFile.BaseSettings.APILogMode && e.APILog)
                 {
-                    if (DisplayAPILogEvent != null)
-                        DisplayAPILogEvent(sender, e);
+                    if (InfoMessageEvent != null)
+                        InfoMessageEvent(sender, e);
                 }
 
 

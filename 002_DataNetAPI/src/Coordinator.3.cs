@@ -29,9 +29,9 @@ namespace DataNetAPI
             {
                 // A handler exception is logged and not rethrown; a message box appears only when
                 // PrintDEBUGMessages is on.
-                if (FinishedScanningComPortCoordinator != null)
+                if (FinishedScanningComPortCoordinatorEvent != null)
                 {
-                    FinishedScanningComPortCoordinator(this, DataNetDeviceFound, SearchedPortName);
+                    FinishedScanningComPortCoordinatorEvent(this, DataNetDeviceFound, SearchedPortName);
                 }
             }
             catch (Exception ex)
@@ -176,9 +176,9 @@ namespace DataNetAPI
 
 
                     UnsafeSwitch = 7;
-                    if (DataNetDeviceEvent != null)
+                    if (DeviceOfflineEvent != null)
                     {
-                        DataNetDeviceEvent(DataNetDeviceInfo, new DataNetDeviceEventArgs(DataNetDeviceInfo));
+                        DeviceOfflineEvent(DataNetDeviceInfo, new DataNetDeviceEventArgs(DataNetDeviceInfo));
                     }
 
 

@@ -4,11 +4,8 @@ using System.IO.Ports;
 using System.ComponentModel;
 
 using System.Data.OleDb;
-using CommunicationFunctions;
 using System.Timers;
 using DataNetBase.Devices;
-using DataNetBase.Devices.DataLoggers;
-using DataNetBase.Devices.Sensors;
 
 namespace DataNetAPI
 {

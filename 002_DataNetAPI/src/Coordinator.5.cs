@@ -9,16 +9,12 @@ using System.Drawing.Design;
 using DataNetBase;
 using DataNetBase.Sensors;
 using DataNetBase.Devices;
-using DataNetBase.Packets;
-using DataNetBase.CommandQueue;
-using Software;
 using AuxiliaryLibrary;
-using AuxiliaryLibrary.Threads.BlockingQueue;
 using AuxiliaryLibrary.Settings;
 
 namespace DataNetAPI
 {
-    public partial class Coordinator : GenericCoordinator
+    public partial class Coordinator
     {
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         internal void SetDeviceSensors(DataNetDevice DataNetDeviceInfo)

@@ -13,43 +13,6 @@ namespace DataNetAPI
 {
     public partial class Coordinator
     {
-        [Browsable(false)]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        private string MaintenanceLogFileName;
-
-        [Browsable(false)]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        private System.IO.FileInfo MaintenanceLogFileInfo = null;
-
-        /// <summary>Returns all the Coordinator's devices detected.</summary>
-        public DataNetDevice[] Devices
-        {
-            get
-            {
-                // This is the internal array itself, so changes made by callers are seen by the
-                // Coordinator.
-                return DevArray;
-            }
-        }
-
-        /// <summary>
-        /// In USB Mode it return the information of the connected Loggers.
-        /// In RF Mode it returns info of the Coordinator.
-        /// </summary>
-        public DataNetDevice USBConnectedDeviceInfo { get; set; }
-
-        /// <summary>
-        /// Gets the Version of the Active Module
-        /// </summary>
-        public Version Version
-        {
-            get
-            {
-                // This is the version of this library's assembly, not the device firmware.
-                return Assembly.GetExecutingAssembly().GetName().Version;
-            }
-        }
-
         // API Method:
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -10,8 +10,9 @@ using DataNetBase.Devices;
 using DataNetBase.Communication;
 
 using AuxiliaryLibrary;
-using SysInfoLib;
 
+using LoggerModeEnums = DataNetAPI.DataLoggerModeEnum;
+using LoggerMode2Enum = DataNetAPI.DataLoggerMode2Enum;
 namespace DataNetAPI
 {
     public partial class Coordinator
@@ -122,9 +123,9 @@ namespace DataNetAPI
 
                     //To add customer code (sensors also) - before refreshing device icon state
                     DebugLable = 115;
-                    if (DeviceFound != null)
+                    if (NewDeviceWasFoundEvent != null)
                     {
-                        DeviceFound(this, new DataNetDeviceEventArgs(CurrentDataNetDeviceInfo));
+                        NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(CurrentDataNetDeviceInfo));
                     }
 
                     DebugLable = 116;
@@ -187,9 +188,9 @@ namespace DataNetAPI
 
                     //To add customer code - before refreshing device icon state
                     DebugLable = 6;
-                    if (DeviceFound != null)
+                    if (NewDeviceWasFoundEvent != null)
                     {
-                        DeviceFound(this, new DataNetDeviceEventArgs(CurrentDataNetDeviceInfo));
+                        NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(CurrentDataNetDeviceInfo));
                     }
 
                 }

@@ -2,12 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
-using Auxiliary;
-using Auxiliary.CrossThreadCalls;
 using DataNetBase;
 using DataNetBase.Communication;
 using DataNetBase.Devices;
-using DataNetBase.Files;
 using DataNetBase.Sensors;
 
 namespace DataNetAPI

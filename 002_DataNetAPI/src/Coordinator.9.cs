@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using DataNetBase;
 using DataNetBase.Devices;
-using DataNetBase.Ports;
 
 namespace DataNetAPI
 {
@@ -226,9 +225,9 @@ namespace DataNetAPI
                 dn.Offline = false;
                 dn.UpdateIconState();
 
-                if (null != ag)
+                if (null != MarkOnScreenEvent)
                 {
-                    ag(this, new DataNetDeviceEventArgs(dn));
+                    MarkOnScreenEvent(this, new DataNetDeviceEventArgs(dn));
                 }
             }
 
@@ -552,9 +551,9 @@ namespace DataNetAPI
                 dn.BatteryLevel = DataMessage[pos++];
 
                 // Handlers run only after BatteryLevel holds the new value.
-                if (null != ah)
+                if (null != BatteryLevelChangedEvent)
                 {
-                    ah(this, new DataNetDeviceEventArgs(dn));
+                    BatteryLevelChangedEvent(this, new DataNetDeviceEventArgs(dn));
                 }
 
                 if (null != dn.DeviceIconBox)

@@ -7,9 +7,6 @@ using System.Collections.Generic;
 using DataNetBase;
 using DataNetBase.Sensors;
 using DataNetBase.Devices;
-using DataNetBase.Collections;
-using DataNetBase.DataNetCommunication;
-using DataNetCommunication;
 
 namespace DataNetAPI
 {

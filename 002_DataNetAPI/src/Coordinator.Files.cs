@@ -1,13 +1,5 @@
 using System;
-using Software;
-using Auxiliary;
-using Sensors;
-using Devices;
-using Commands;
-using Settings;
-using DataBase;
 using DataNetBase.Communication;
-using DataNetBase.SensorArchive;
 using System.ComponentModel;
 
 
@@ -342,8 +334,8 @@ namespace DataNetAPI
                     if (recordCount > 0)
                     {
                         device.NewDataWasAddedSinceLastSave = true;
-                        if (af != null)
-                            af(this, eventArgs);
+                        if (DeviceDataArrivedEvent != null)
+                            DeviceDataArrivedEvent(this, eventArgs);
                     }
                     if (opCode == OpCodeEnum.ZigBeeOnlineData)
                         TimeDriftTemporaryFix(device);

@@ -6,7 +6,6 @@ using System.IO;
 using System.Security;
 using System.ComponentModel;
 using DataNetBase.Devices;
-using DataNetBase.Manager;
 using DataNetBase.Sensors;
 using DataNetBase.Communication;
 using DataNetBase.Settings;

@@ -1,33 +1,13 @@
 using System;
 using System.IO.Ports;
 using System.ComponentModel;
-using APIEx;
-using DataNetDNS;
-using MessageData;
-using BaseAPI;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
-using DataNetDatenModel;
 
 namespace DataNetAPI
 {
     public partial class Coordinator
     {
-        /// <summary>
-        /// This is a private delegate field. It is checked for null before each call because no
-        /// listener may be attached.
-        /// </summary>
-        private SensorAlarmStatusChangedEventHandler SensorAlarmStatusChanged;
-
-        /// <summary>
-        /// This returns the internal array itself, so changes to its elements are seen by this
-        /// class.
-        /// </summary>
-        public DataNetDevice[] Devices
-        {
-            get { return m_DeviceInfoArray; }
-        }
-
         #region Message Handling
 
         /// <summary>
@@ -92,8 +72,8 @@ namespace DataNetAPI
                         WriteToLog("    Found sensor value: " + fltValue.ToString() + ": More - " + CurrentSensorInfo.HighAlarmValue.ToString() +
                             ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString());
 
-                        if (SensorAlarmStatusChanged != null)
-                            SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                        if (SensorAlarmStatusChangedEvent != null)
+                            SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                     }
 
                     // The device flag ORs the current status of every sensor, not only the ones
@@ -128,8 +108,8 @@ namespace DataNetAPI
                         WriteToLog("    Found sensor value: " + fltValue.ToString() + ": More - " + CurrentSensorInfo.HighAlarmValue.ToString() +
                             ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString());
 
-                        if (SensorAlarmStatusChanged != null)
-                            SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                        if (SensorAlarmStatusChangedEvent != null)
+                            SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                     }
 
                     blnAlarmSet |= (CurrentDataNetDeviceInfo.SensorInfoList[_bytSensorIndex].AlarmStatus != AlarmStatusEnum.None);
@@ -166,8 +146,8 @@ namespace DataNetAPI
                         WriteToLog("    Found sensor value: " + fltValue.ToString() + ": More - " + CurrentSensorInfo.HighAlarmValue.ToString() +
                             ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString());
 
-                        if (SensorAlarmStatusChanged != null)
-                            SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                        if (SensorAlarmStatusChangedEvent != null)
+                            SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                     }
 
                     blnAlarmSet |= (CurrentDataNetDeviceInfo.SensorInfoList[_bytSensorIndex].AlarmStatus != AlarmStatusEnum.None);
@@ -211,8 +191,8 @@ namespace DataNetAPI
                                 ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString();
                             WriteToLog(strMessage);
 
-                            if (SensorAlarmStatusChanged != null)
-                                SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                            if (SensorAlarmStatusChangedEvent != null)
+                                SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                         }
 
                         blnAlarmSet |= (CurrentSensorInfo.AlarmStatus != AlarmStatusEnum.None);
@@ -240,8 +220,8 @@ namespace DataNetAPI
                                 ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString();
                             WriteToLog(strMessage);
 
-                            if (SensorAlarmStatusChanged != null)
-                                SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                            if (SensorAlarmStatusChangedEvent != null)
+                                SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                         }
 
                         blnAlarmSet |= (CurrentSensorInfo.AlarmStatus != AlarmStatusEnum.None);
@@ -272,8 +252,8 @@ namespace DataNetAPI
                                 ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString();
                             WriteToLog(strMessage);
 
-                            if (SensorAlarmStatusChanged != null)
-                                SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                            if (SensorAlarmStatusChangedEvent != null)
+                                SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                         }
 
                         blnAlarmSet |= (CurrentSensorInfo.AlarmStatus != AlarmStatusEnum.None);
@@ -301,8 +281,8 @@ namespace DataNetAPI
                                 ", High - " + CurrentSensorInfo.HighWarningValue.ToString() + ", Low - " + CurrentSensorInfo.LowWarningValue.ToString() + ", Less - " + CurrentSensorInfo.LowAlarmValue.ToString();
                             WriteToLog(strMessage);
 
-                            if (SensorAlarmStatusChanged != null)
-                                SensorAlarmStatusChanged(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
+                            if (SensorAlarmStatusChangedEvent != null)
+                                SensorAlarmStatusChangedEvent(CurrentDataNetDeviceInfo, bytSensorIndex, AlarmTime, CurrentSensorInfo.AlarmStatus, fltValue);
                         }
 
                         blnAlarmSet |= (CurrentSensorInfo.AlarmStatus != AlarmStatusEnum.None);

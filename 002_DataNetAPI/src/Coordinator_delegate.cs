@@ -3,7 +3,6 @@ using DataNetBase;
 using DataNetBase.Devices;
 using System.Windows.Forms;
 using AuxiliaryLibrary;
-using Software;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.IO.Ports;
@@ -83,8 +82,8 @@ namespace DataNetAPI
                             // Queuing a PC hello afterwards restarts the handshake with the
                             // coordinator.
                             if (SettingsFile.BaseSettings.StrikeLog) SaveMaintenanceLog("Strike Log");
-                            if (m_CoordinatorStrikeEvent != null)
-                                m_CoordinatorStrikeEvent(this, new EventArgs());
+                            if (CoordinatorStrikeEvent != null)
+                                CoordinatorStrikeEvent(this, new EventArgs());
                             MyDeviceCommandQueueEntitiesList.ResetWaitingForAck();
                             AddCommandToQueue(CreatePCHelloMSGCommand());
                         }
@@ -221,8 +220,8 @@ namespace DataNetAPI
                             DownloadDataPacketWasReceived(NewLogger, true);                            
                             // DateTime.MinValue means no download start was recorded, so no alarm
                             // check is raised for it.
-                            if ((m_CheckDownloadedDataForAlarmEvent != null)  && (NewLogger.DownloadStartTime != DateTime.MinValue))
-                                m_CheckDownloadedDataForAlarmEvent(this, new GenericLoggerEventArgs(NewLogger));
+                            if ((CheckDownloadedDataForAlarmEvent != null)  && (NewLogger.DownloadStartTime != DateTime.MinValue))
+                                CheckDownloadedDataForAlarmEvent(this, new GenericLoggerEventArgs(NewLogger));
                             // A device left in WriteConfiguration returns to Idle once its
                             // download has finished.
                             if (NewLogger.DeviceState == DeviceStateEnum.WriteConfiguration) NewLogger.DeviceState = DeviceStateEnum.Idle;

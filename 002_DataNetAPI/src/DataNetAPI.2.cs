@@ -11,7 +11,6 @@ using AuxiliaryLibrary;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
-using SettingsFile;
 
 #endregion
 
@@ -306,7 +305,7 @@ namespace DataNetAPI
         /// The header order must match the cell order of GetSensorSetupColumnStrings. Both lists
         /// have eight entries, and the first header text is shared with the device rows.
         /// </summary>
-        internal override List<string> GetSensorSetupColumnHeaders()
+        internal List<string> GetSensorSetupColumnHeaders()
         {
             return new List<string>
                        {
@@ -328,7 +327,7 @@ namespace DataNetAPI
                        };
         }
 
-        internal override List<string> GetSensorSetupColumnStrings(string TimeZoneId,
+        internal List<string> GetSensorSetupColumnStrings(string TimeZoneId,
                                                                    bool CelsiusMode)
         {
             var returnList = new List<string>();
@@ -646,7 +645,8 @@ namespace DataNetAPI
         WaitingForACK,
         WaitingForReceivedMessage,
         WaitingForFullAnswer,
-        SendCurrentCommand
+        SendCurrentCommand,
+        NoMessagesInQueue = NoMoreCommands, Empty = NoMoreCommands
     } ;
 
     /// <summary>
@@ -686,7 +686,7 @@ namespace DataNetAPI
     /// </summary>
     [Browsable(false)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    internal enum DataLoggerMode2Enum : byte { AntiTamperOn = 1, CyclicModeOn = 2 }
+    internal enum DataLoggerMode2Enum : byte { AntiTamperOn = 1, CyclicModeOn = 2, ANTI_TAMPER_MODE = AntiTamperOn, CYCLIC_MODE = CyclicModeOn, AntiTamperMode = AntiTamperOn, CyclicMode = CyclicModeOn }
 
     /// <summary>
     /// Bit masks combined with OR into one byte. Input1AsNTCForCalibration and EnableLoggerRepeater
@@ -705,8 +705,16 @@ namespace DataNetAPI
         InternalTemperatureNTCTypeOnCalibrationRunMode = 0x10,
         Fahrenheit = 0x20,
         IndicateAlarmOnPreAlarm = 0x40,
-        DeviceHasUnsentDataInMemory = 0x80
+        DeviceHasUnsentDataInMemory = 0x80,
+        DATA_LOGGER_RUN = Run, DEVICE_IS_ROUTER_MODE = EnableLoggerRepeater, CALIBRATION_RUN = CalibrationRunMode, TEMPERATURE_COMPENSATION = TCCompensationOn,
+        SHOW_TEMPERATURE_IN_FAHRENHEIT = Fahrenheit, INDICATE_ALARM_ON_PRE_ALARM = IndicateAlarmOnPreAlarm, DOWNLOAD_DATA = DeviceHasUnsentDataInMemory
     } ;
+
+    // The start mode lives in the Run bit of the mode byte; the other start modes have no bit of their own there.
+    internal static class DataLoggerModeMaskEnum
+    {
+        internal enum StartMode : byte { LogNow = DataLoggerModeEnum.Run, StartButton = 0, Alarm700 = 0, StopAt700 = 0 }
+    }
 
     public delegate void DeviceDataArrivedEventHandler(object sender, DataNetDeviceDataEventArgs e);
 
@@ -752,11 +760,15 @@ namespace DataNetAPI
 
         DNL810 = 110,
 
+        DNA120 = 120,
+
         CoolTrak = 211,
 
         SubstituteReceiver = 240,
 
-        ZigBeeCoordinator = 0xff
+        ZigBeeCoordinator = 0xff,
+
+        Unknown = 0xfe, UnknownDevice = Unknown, USBLogger = USB910
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

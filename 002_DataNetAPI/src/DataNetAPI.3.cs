@@ -29,9 +29,3 @@ namespace DataNetAPI
     #endregion
     #endregion
 }
-namespace DataNetAPI.Controls
-{
-    #region Delegates
-    internal delegate void RemoveContactControlDelegate(ContactInformation ContactInfo);
-    #endregion
-}

@@ -1,9 +1,6 @@
 using DataNetBase;
-using DataNetBase.Commands;
 using DataNetBase.Devices;
-using DataNetBase.InteractWithDevices;
 using DataNetBase.Settings;
-using DataNetBase.Utils;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -25,9 +22,9 @@ namespace DataNetAPI
 			{
 				USBConnectedDeviceInfo = new DataNetReceiverDevice(this);
 				SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(USBConnectedDeviceInfo);
-				if (ae != null)
+				if (DeviceIsConnectedEvent != null)
 				{
-					ae(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+					DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 			}
 			else
@@ -59,9 +56,9 @@ namespace DataNetAPI
 				MyDeviceCommandQueueEntitiesList.InitFirstRefreshProcess();
 			}
 			USBConnectedDeviceInfo.Offline = false;
-			if (ae != null)
+			if (DeviceIsConnectedEvent != null)
 			{
-				ae(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+				DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 			}
 			if (SettingsFile.BaseSettings.PrintDEBUGMessages)
 			{
@@ -71,7 +68,7 @@ namespace DataNetAPI
 			// The external alarm status command is queued only for firmware above 1.5.
 			if (USBConnectedDeviceInfo.FirmwareVersion > 1.5)
 			{
-				AddCommandToQueue(CreateExternalAlarmStatusCommand(JustCreate: false));
+				AddCommandToQueue(CreateExternalAlarmStatusCommand(ExternalAlarmStatus: false));
 			}
 			// A target version above the running firmware requests an update.
 			if (USBConnectedDeviceInfo.TargetVersion > USBConnectedDeviceInfo.FirmwareVersion)
@@ -86,9 +83,9 @@ namespace DataNetAPI
 		private void DeviceTurnsOffMSGFunc()
 		{
 			TurnAllDevicesOff(AddOnStart: true);
-			if (ac != null)
+			if (DeviceIsDisconnectedEvent != null)
 			{
-				ac(this, new DataNetDeviceEventArgs(null));
+				DeviceIsDisconnectedEvent(this, new DataNetDeviceEventArgs(null));
 			}
 		}
 
@@ -206,7 +203,7 @@ namespace DataNetAPI
 							APIResult res = receiver.SetReceiverNetworkName(receiver.CurrentDataNetReceiverDevice.NetworkName);
 						}
 					}
-					AddCommandToQueue(CreateExternalAlarmStatusCommand(JustCreate: false));
+					AddCommandToQueue(CreateExternalAlarmStatusCommand(ExternalAlarmStatus: false));
 					if (USBConnectedDeviceInfo.TargetVersion > USBConnectedDeviceInfo.FirmwareVersion)
 					{
 						USBConnectedDeviceInfo.UpdateDevice = DeviceUpdateEnum.Requested;
@@ -235,9 +232,9 @@ namespace DataNetAPI
 					USBConnectedDeviceInfo.DeviceState = DeviceStateEnum.Idle;
 					SetDeviceSensors(USBConnectedDeviceInfo);
 					USBConnectedDeviceInfo.SetInternalSensorsTypes();
-					if (ae != null)
+					if (DeviceIsConnectedEvent != null)
 					{
-						ae(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+						DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 					}
 					USBConnectedDeviceInfo.UpdateIconState();
 					USBConnectedDeviceInfo.UpdateAntennaState(USBConnectedDeviceInfo.Reception, ConnectedThroughUSB: true);
@@ -271,9 +268,9 @@ namespace DataNetAPI
 						USBConnectedDeviceInfo.DeviceState = DeviceStateEnum.Idle;
 					}
 				}
-				if (ae != null)
+				if (DeviceIsConnectedEvent != null)
 				{
-					ae(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+					DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 				string coordStr = "";
 				if (USBConnectedDeviceInfo != null)
@@ -383,16 +380,16 @@ namespace DataNetAPI
 			}
 			if (AckByte)
 			{
-				// After a boot load starts, the device is not marked online. Only the w event is
+				// After a boot load starts, the device is not marked online. Only RemoveFromSensorViewEvent is
 				// raised, and only if the command was matched.
 				if (ResultCommand != CommandExecutedEnum.BootLoadWasInitiated)
 				{
 					tempSenderDataNetDeviceInfo2.Offline = false;
 					tempSenderDataNetDeviceInfo2.UpdateIconState();
 				}
-				else if (CurrentCommandParameters != null && w != null)
+				else if (CurrentCommandParameters != null && RemoveFromSensorViewEvent != null)
 				{
-					w(this, new DataNetDeviceEventArgs(tempSenderDataNetDeviceInfo2));
+					RemoveFromSensorViewEvent(this, new DataNetDeviceEventArgs(tempSenderDataNetDeviceInfo2));
 				}
 			}
 			else

@@ -6,7 +6,6 @@ namespace DataNetAPI {
 	using DataNetBase.Devices;
 	using DataNetBase.Sensors;
 	using DataNetBase.Settings;
-	using DataNetBase.Commands;
 	using DataNetBase.Defintions;
 	using System.Runtime.Serialization;
 	using System.Drawing;
@@ -24,7 +23,7 @@ namespace DataNetAPI {
 	using SettingsFile = DataNetAPI.SettingsFile;
 
 	[Serializable()]
-	public class DataNetDevice : GenericLogger, ISerializable 
+	public partial class DataNetDevice : GenericLogger, ISerializable 
 {
 	#region internal types definitions
 

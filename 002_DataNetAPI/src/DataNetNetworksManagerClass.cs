@@ -850,7 +850,7 @@ namespace DataNetAPI
                             // A running device is stopped first only when the new setup's mode
                             // includes Run. The mode is taken from the first command for all
                             // devices.
-                            if ((NetworkSetupForm.CommandList[0].DataLoggerMode & SetupDataLoggerModes.Run) == SetupDataLoggerModes.Run)
+                            if ((NetworkSetupForm.CommandList[0].DataLoggerMode & (byte)DataLoggerModeEnum.Run) == (byte)DataLoggerModeEnum.Run)
                             {
                                 myInfo.Stop(true);
                             }

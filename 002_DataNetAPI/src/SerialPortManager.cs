@@ -8,12 +8,10 @@ using Microsoft.Win32;
 using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Ini;
 using System.ComponentModel;
 using System.Security.Cryptography;
 using DataNetAPI;
 using DataNetBase;
-using SettingsNamespace;
 using DataNetBase.Settings;
 using DataNetBase.Devices;
 using DataNetBase.Communication;
@@ -417,7 +415,7 @@ namespace DataNetAPI
                 // disconnection-email settings are on.
                 if (SettingsFile.LabProcessDataFilesSaveEveryMinute)
                     if (SettingsFile.LabProcessDisconnectionEmails)
-                        SettingsFile.BaseSettings.EmailSettings.SendEmail("Disconnection!", "Logger Disconnected", PortName);
+                        SettingsFile.BaseSettings.EmailSettings.SendEmail("reports@lab.example", "Disconnection!", "Logger Disconnected: " + PortName);
             }
             catch (Exception ex)
             {
@@ -1357,7 +1355,7 @@ namespace DataNetAPI
             ByteList.Add(0x04);
             ByteList.Add(0x15);
             ByteList.Add(0x00);
-            ByteList.Add(0x13);
+            ByteList.Add(0x19);
 
             WriteData(ByteList);
         }

@@ -4,15 +4,13 @@ using System.Windows.Forms;
 
 using DataNetBase;
 using DataNetBase.Devices;
-using DataNetBase.Logs;
 using DataNetBase.LoggerStateResources;
 using DataNetBase.Sensors;
 using DataNetBase.Communication;
-using CyberFactoryRegistry;
-using DataNetAPI.Controls;
+using DataNetBase.Controls;
 
-using DataNetAPI.Migrated_MSAccess_Code;
 
+using LoggerMode2 = DataNetAPI.DataLoggerMode2Enum;
 namespace DataNetAPI
 {
     internal partial class SetupForm : Form
@@ -459,7 +457,7 @@ namespace DataNetAPI
 
                 if (ContactInfoFlowLayout.Controls.Count < MaxContacts)
                 {
-                    ContactControl CurrentContactControl = new ContactControl(CurrentContactInformation);
+                    ContactControl CurrentContactControl = new ContactControl(CurrentContactInformation, ContactControl.FieldToShowEnum.SMS);
                     // Each control gets a delegate back to this form so it can remove itself from
                     // the panel.
                     CurrentContactControl.RemoveContactControl = new RemoveContactControlDelegate(RemoveContactControl);

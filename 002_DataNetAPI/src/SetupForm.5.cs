@@ -2,9 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 using System;
-using DataNetAPI.Commands;
 using AuxiliaryLibrary.Tools;
-using AuxiliaryLibrary.WindowsForms;
 using DataNetBase.Sensors;
 using System.Collections.Generic;
 

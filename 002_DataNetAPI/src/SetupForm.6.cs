@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DataNetBase;
 using DataNetBase.Devices;
 
-using Software.Properties;
 
 using DataNetBase.Sensors;
 

@@ -2,19 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using AuxiliaryLibrary.CompactFormatReader;
-using AuxiliaryLibrary.Controls;
-using AuxiliaryLibrary.SerialPort;
-using AuxiliaryLibrary.SystemInformation;
 using AuxiliaryLibrary.Tools;
-using AuxiliaryLibrary.Daylight;
-using DataNetAPI.Controls;
+using DataNetBase.Controls;
 using DataNetBase;
-using DataNetBase.COM;
 using DataNetBase.Devices;
 using DataNetBase.Forms;
 using DataNetBase.Sensors;
-using AuxiliaryLibrary.Tools.Permissions;
 
 namespace DataNetAPI
 {

@@ -9,7 +9,6 @@ using AuxiliaryLibrary;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
-using SettingsFile;
 
 namespace DataNetAPI
 {

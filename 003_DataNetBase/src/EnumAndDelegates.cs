@@ -28,7 +28,21 @@ namespace DataNetBase
         LeaveNetwork,
         BatteryAlarm,
         Pause,
-        UnPause
+        UnPause,
+        // Names other parts use.
+        Connected = Online,
+        DEVICE_LEFT_NETWORK = LeaveNetwork,
+        DeviceFound = Online,
+        DeviceLeftNetworkEvent = LeaveNetwork,
+        DeviceLost = Offline,
+        Disconnected = Offline,
+        FirmwareUpdateEvent = FirmwareUpdate,
+        RunLoggerEvent = Run,
+        SetupRunLoggerEvent = SetupRun,
+        SetupStopLoggerEvent = SetupOnly,
+        StopLoggerEvent = Stop,
+        TimeAboveTemp = 15,
+        TimeBelowTemp = 16
     }
 
     /// <summary>
@@ -91,7 +105,19 @@ namespace DataNetBase.Defintions
         K8 = 8000,
         K16 = 16000,
         K32 = 32000,
-        K52 = 52000
+        K52 = 52000,
+        // Names other parts use.
+        Bytes16K = K16,
+        EC810_MemorySize = 52001,
+        EC815_MemorySize = 52002,
+        EC8xx = 52003,
+        MEMORY_32K = K32,
+        MEMORY_8K = K8,
+        MicroLiteIII32k = K32,
+        MicroLiteIII8k = K8,
+        NotSupported = 52004,
+        Size128K = 52005,
+        Size32K = K32
     }
 
     public enum PicoLite2TimeStampTypeEnum : int
@@ -125,7 +151,10 @@ namespace DataNetBase.Defintions
         /// It  appears in reports.
         /// </summary>
         CONNECTED = 2,
-        DISCONNECTED = 3
+        DISCONNECTED = 3,
+        // Names other parts use.
+        DeviceTimeStamp = NORMAL,
+        Option2 = 4
     }
 }
 
@@ -182,7 +211,24 @@ namespace DataNetBase.DeviceIconBox
         /// 255 is a sentinel that marks an unset state. It is kept well apart from the real states,
         /// which run 0 to 14.
         /// </summary>
-        NotInitialized = 255// Image just need to show that Key isn't initialized, not to show up the correct Image.
+        NotInitialized = 255// Image just need to show that Key isn't initialized, not to show up the correct Image.,
+        // Names other parts use.
+        ForceStopLoggerBackground = 15,
+        LoggerBackground = DeviceIsOnline,
+        LoggerJustFoundPA = LoggerPAIsOnline,
+        LoggerRunningAlarm = DeviceIsRunningAlarm,
+        LoggerRunningAlarmPA = LoggerPAIsRunningAlarm,
+        LoggerRunningNoAlarm = DeviceIsRunningNoAlarm,
+        LoggerRunningNoAlarmPA = LoggerPAIsRunningNoAlarm,
+        LoggerStopped = DeviceIsOffline,
+        NewLoggerBackground = UnknownOnlineDevice,
+        NewLoggerJustFoundPA = UnknownOnlineDLoggerPA,
+        NewLoggerRunningAlarmPA = 16,
+        NoChange = 17,
+        ReceiverIconGrayedOut = CoordinatorOffline,
+        ReceiverIconOnline = CoordinatorOnline,
+        RepeaterIconGrayedOut = RouterOffline,
+        RepeaterIconOnline = RouterOnline
     }
 
     [System.ComponentModel.Browsable(false)]
@@ -198,7 +244,14 @@ namespace DataNetBase.DeviceIconBox
         BatteryLevel3 = 3,
         BatteryLevel4 = 4,
         AC = 5,
-        NotInitialized = 255
+        NotInitialized = 255,
+        // Names other parts use.
+        Empty = BatteryLevelEmpty,
+        Level1 = BatteryLevel1,
+        Level2 = BatteryLevel2,
+        Level3 = BatteryLevel3,
+        Level4 = BatteryLevel4,
+        NoChange = 6
     }
 
     [System.ComponentModel.Browsable(false)]
@@ -220,6 +273,14 @@ namespace DataNetBase.DeviceIconBox
         USBLoggerDisconnected = 251,// Image to identify that Logger is used as USBLogger. Logger is disconnected.
         CoolTrakConnected = 252,
         CoolTrakDisconnected = 253,
-        NotInitialized = 255 // Image just need to show that Key isn't initialized, not to show up the correct Image.
+        NotInitialized = 255 // Image just need to show that Key isn't initialized, not to show up the correct Image.,
+        // Names other parts use.
+        Disconnect = NoConnection,
+        Level1 = Antenna1,
+        Level2 = Antenna2,
+        Level3 = Antenna3,
+        Level4 = Antenna4,
+        Level5 = Antenna5,
+        NoChange = 6
     }
 }

@@ -165,7 +165,7 @@ namespace DataNetBase
                     string FileName = FilePath + GetFileName(EventsDateTime);
 
                     using (IO EventsFile = new IO(FileName, false))
-                        GeneralEventInformationList = EventsFile.DecryptAndDeserialize<EventInformationList>();
+                        SettingsFile.BaseSettings.GeneralEventInformationList = EventsFile.DecryptAndDeserialize<EventInformationList>();
                 }
             }
             catch (System.Exception)

@@ -12,8 +12,6 @@ using Dart.PowerTCP.Mail;
 
 using System.Collections.Generic;
 
-using CoolTrak;
-using COL2;
 
 using System.Runtime.Serialization;
 

@@ -1,5 +1,4 @@
 using System;
-using DataNetBase.Language;
 
 namespace DataNetBase;
 

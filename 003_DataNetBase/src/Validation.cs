@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using Localization.Base;
-using DataNetSeatsCommon;
-using Localization;
 
 namespace DataNetBase
 {
@@ -28,7 +25,7 @@ namespace DataNetBase
                 default:
                     // Only enumeration values not listed above reach this exception, which
                     // includes the value's name.
-                    throw new System.Exception($"{CommonRes.EnumerationMemberIsNotSupported} [ {SoftwareInfo.ActivationState.ToString()} ]");
+                    throw new System.Exception($"Enumeration member is not supported [ {SoftwareInfo.ActivationState.ToString()} ]");
             }
         }
         #endregion

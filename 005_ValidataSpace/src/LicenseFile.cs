@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ValidataSpace;
 using AuxiliaryLibrary;
+using Tools = AuxiliaryLibrary.Tools;
 using System.Runtime.Serialization;
 
 namespace ValidataSpace

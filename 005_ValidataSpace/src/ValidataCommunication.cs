@@ -86,6 +86,8 @@ namespace ValidataSpace
                 //Create the actual copy of the server
                 Proxy = XmlRpcProxyGen.Create<IProcessInfo>();
                 Proxy.Timeout = 10000;
+                // The setting VALIDATA_URL (environment) points the proxy at another licence server, e.g. the stand-in.
+                if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("VALIDATA_URL"))) Proxy.Url = Environment.GetEnvironmentVariable("VALIDATA_URL");
                 //Initialize Identifiers
                 IDInfo = new Identifiers();
                 if (!IDInfo.Valid)

@@ -4,12 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using SandboxHeaderSpace;
-using Validata;
-
-using UptodataHeader;
-using Headers;
-
 #endregion
 namespace SoftwareSpace
 {
@@ -20,7 +14,8 @@ namespace SoftwareSpace
 
     public enum SoftwareEventEnum {
         TrialStarted,
-        ModuleRegistered
+        ModuleRegistered,
+        ValidataModuleRegistered = ModuleRegistered
     }
 
 

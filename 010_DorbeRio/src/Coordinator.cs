@@ -13,16 +13,12 @@ using DataNetBase.Devices;
 using DataNetBase.Settings;
 using DataNetBase.Sensors.Calibrations.EC8xx;
 using DorbeRio.Communication;
-using DorbeRio.Communication.Adapters;
 using DorbeRio.Devices;
-using DorbeRio.Devices.DeviceTypes;
 using DorbeRio.Settings;
 using SoftwareSpace;
 using SysInfo;
-using Headers;
 using CFR;
 using DorbeRio.Devices.SubTypes;
-using DataNetBase.Exceptions;
 using SettingsFile = DorbeRio.Settings.SettingsFile;
 
 namespace DorbeRio

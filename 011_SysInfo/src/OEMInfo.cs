@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using SoftwareSpace;
-using SandboxHeaderSpace;
 
 using SysInfo.Dialogs;
 using SysInfo.Properties;
@@ -28,7 +27,9 @@ namespace SysInfo
 			melvetiaOEM = new ItemDescription("melvetia", "melvetia", "melvetia"),
 			PeldenorOEM = new ItemDescription("Peldenor", "Peldenor", "Peldenor"),
 			FendatiaOEM = new ItemDescription("Fendatia", "Fendatia", "Fendatia"),
-			AESOEM = new ItemDescription("AES", "AES", "AES");
+			AESOEM = new ItemDescription("AES", "AES", "AES"),
+			COOLTRAK = new ItemDescription("CoolTrak", "CoolTrak", "CoolTrak"),
+			MODBUS = new ItemDescription("ModBus", "ModBus", "ModBus");
 
 		/// <summary>
 		/// The suites start empty and are filled on first access through the properties below.
@@ -122,8 +123,14 @@ namespace SysInfo
 		/// </summary>
 		public enum Products : byte
 		{
-			MAIN = 0, DATPASS = 1, DAQLINK = 32, DATANET = 0x10, CFR = 0xA0, MODBUS = 0xA1, COOLTRAK = 0xA2, MICROLITE = 0x40, MICROLOGPRO2 = 0x30, PICOLITE = 0x50
+			MAIN = 0, DATPASS = 1, DAQLINK = 32, DATANET = 0x10, CFR = 0xA0, MODBUS = 0xA1, COOLTRAK = 0xA2, MICROLITE = 0x40, MICROLOGPRO2 = 0x30, PICOLITE = 0x50,
+			MelvetiaDataNet = DATANET, CoolTrak = COOLTRAK, PicoLite = PICOLITE, Prod_DatPassSuite = DATPASS, Prod_DatPass = CFR
 		}
+
+		internal static readonly string
+			PICOLITE_CODE = Products.PICOLITE.ToString(Strings.i_invariant),
+			MICROLOGPRO2_CODE = Products.MICROLOGPRO2.ToString(Strings.i_invariant),
+			MICROLITE_CODE = Products.MICROLITE.ToString(Strings.i_invariant);
 
 		/// <summary>
 		/// The dialog is modal and centered on the parent. Any result other than OK, including

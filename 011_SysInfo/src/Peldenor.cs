@@ -4,7 +4,6 @@ using System.Text;
 using SoftwareSpace;
 using SysInfo.Properties;
 using System.Windows.Forms;
-using MiscDelegates;
 
 namespace SysInfo
 {
@@ -145,7 +144,7 @@ namespace SysInfo
                 peldenorDataSuite.Description.Module.Name = 
                 peldenorDataSuite.Description.Module.FullName = "";
                 peldenorDataSuite.Description.Module.DisplayName = Strings.GetString("DataSuiteCaption");
-                peldenorDataSuite.Description.Module.Code = OEMInfo.Products.MAIN.ToString();
+                peldenorDataSuite.Description.Module.Code = OEMInfo.Products.MAIN.ToString(Strings.i_invariant);
                 peldenorDataSuite.SandBoxModule = false;
                 peldenorDataSuite.RequirePersonalInfo = false;
                 peldenorDataSuite.WelcomeText = "This software program was substantially funded by the U.S. Environmental protection Agency authorized under Clean Air Act Section 612 program.";
@@ -218,7 +217,7 @@ namespace SysInfo
                 peldenorDataSuiteDataNet.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteDataNet.Description.Module.Name = 
                 peldenorDataSuiteDataNet.Description.Module.FullName = "DataNet";
-                peldenorDataSuiteDataNet.Description.Module.Code = OEMInfo.Products.DATANET.ToString();
+                peldenorDataSuiteDataNet.Description.Module.Code = OEMInfo.Products.DATANET.ToString(Strings.i_invariant);
                 // Must come after Name is assigned, because CustomName copies Name at this point.
                 // The result is the product name followed by " - DataNet". A later change to Name
                 // does not update it.
@@ -255,7 +254,7 @@ namespace SysInfo
                 peldenorDataSuiteDaqLink.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteDaqLink.Description.Module.Name = 
                 peldenorDataSuiteDaqLink.Description.Module.FullName = "DaqLink";
-                peldenorDataSuiteDaqLink.Description.Module.Code = OEMInfo.Products.DAQLINK.ToString();
+                peldenorDataSuiteDaqLink.Description.Module.Code = OEMInfo.Products.DAQLINK.ToString(Strings.i_invariant);
                 peldenorDataSuiteDaqLink.Description.Module.CustomName = peldenorDataSuiteDaqLink.Description.Product.Name + " - " + peldenorDataSuiteDaqLink.Description.Module.Name;
 
                 Dictionary<System.Globalization.CultureInfo, String> helpFileContainer = new Dictionary<System.Globalization.CultureInfo, string>();
@@ -286,7 +285,7 @@ namespace SysInfo
                 peldenorDataSuiteCFR.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteCFR.Description.Module.Name = 
                 peldenorDataSuiteCFR.Description.Module.FullName = "CFR 21 Part 11 - " +  "Electronic Signature System";
-                peldenorDataSuiteCFR.Description.Module.Code = OEMInfo.Products.CFR.ToString();
+                peldenorDataSuiteCFR.Description.Module.Code = OEMInfo.Products.CFR.ToString(Strings.i_invariant);
                 peldenorDataSuiteCFR.Description.Module.CustomName = peldenorDataSuiteCFR.Description.Product.Name + " - " + peldenorDataSuiteCFR.Description.Module.Name;
 
                 // No help file is attached to this module.
@@ -334,7 +333,7 @@ namespace SysInfo
                 peldenorDataSuiteCoolTrak.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteCoolTrak.Description.Module.Name = 
                 peldenorDataSuiteCoolTrak.Description.Module.FullName = OEMInfo.COOLTRAK.Name;
-                peldenorDataSuiteCoolTrak.Description.Module.Code = OEMInfo.Products.COOLTRAK.ToString();
+                peldenorDataSuiteCoolTrak.Description.Module.Code = OEMInfo.Products.COOLTRAK.ToString(Strings.i_invariant);
                 peldenorDataSuiteCoolTrak.Description.Module.CustomName = peldenorDataSuiteCoolTrak.Description.Product.Name + " - " + peldenorDataSuiteCoolTrak.Description.Module.Name;
 
 
@@ -365,7 +364,7 @@ namespace SysInfo
                 peldenorDataSuiteModBus.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteModBus.Description.Module.Name = 
                 peldenorDataSuiteModBus.Description.Module.FullName = OEMInfo.MODBUS.Name;
-                peldenorDataSuiteModBus.Description.Module.Code = OEMInfo.Products.MODBUS.ToString();
+                peldenorDataSuiteModBus.Description.Module.Code = OEMInfo.Products.MODBUS.ToString(Strings.i_invariant);
                 peldenorDataSuiteModBus.Description.Module.CustomName = peldenorDataSuiteModBus.Description.Product.Name + " - " + peldenorDataSuiteModBus.Description.Module.Name;
 
                 peldenorDataSuiteModBus.HelpFileContainer = null;
@@ -393,7 +392,7 @@ namespace SysInfo
                 peldenorDataSuiteMicroLab.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteMicroLab.Description.Module.Name = 
                 peldenorDataSuiteMicroLab.Description.Module.FullName = "MicroLog-Pro";
-                peldenorDataSuiteMicroLab.Description.Module.Code = OEMInfo.Products.MICROLOGPRO2.ToString();
+                peldenorDataSuiteMicroLab.Description.Module.Code = OEMInfo.Products.MICROLOGPRO2.ToString(Strings.i_invariant);
                 peldenorDataSuiteMicroLab.Description.Module.CustomName = peldenorDataSuiteMicroLab.Description.Product.Name + " - " + peldenorDataSuiteMicroLab.Description.Module.Name;
 
                 Dictionary<System.Globalization.CultureInfo, String> helpFileContainer = new Dictionary<System.Globalization.CultureInfo, string>();
@@ -425,7 +424,7 @@ namespace SysInfo
                 peldenorDataSuiteMicroLite.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuiteMicroLite.Description.Module.Name = 
                 peldenorDataSuiteMicroLite.Description.Module.FullName = "MicroLite";
-                peldenorDataSuiteMicroLite.Description.Module.Code = OEMInfo.Products.MICROLITE.ToString();
+                peldenorDataSuiteMicroLite.Description.Module.Code = OEMInfo.Products.MICROLITE.ToString(Strings.i_invariant);
                 peldenorDataSuiteMicroLite.Description.Module.CustomName = peldenorDataSuiteMicroLite.Description.Product.Name + " - " + peldenorDataSuiteMicroLite.Description.Module.Name;
 
 
@@ -458,7 +457,7 @@ namespace SysInfo
                 peldenorDataSuitePicoLite.Description.Product = OEMInfo.DataSuite;
                 peldenorDataSuitePicoLite.Description.Module.Name = 
                 peldenorDataSuitePicoLite.Description.Module.FullName = "PicoLite";
-                peldenorDataSuitePicoLite.Description.Module.Code = OEMInfo.Products.PICOLITE.ToString();
+                peldenorDataSuitePicoLite.Description.Module.Code = OEMInfo.Products.PICOLITE.ToString(Strings.i_invariant);
                 peldenorDataSuitePicoLite.Description.Module.CustomName = peldenorDataSuitePicoLite.Description.Product.Name + " - " + peldenorDataSuitePicoLite.Description.Module.Name;
 
                 Dictionary<System.Globalization.CultureInfo, String> helpFileContainer = new Dictionary<System.Globalization.CultureInfo, string>();

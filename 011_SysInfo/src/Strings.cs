@@ -1,4 +1,5 @@
  using System;
+using System.Globalization;
 using System.Text;
 using LocalizationLibrary;
 
@@ -7,6 +8,10 @@ namespace SysInfo
 	public class Strings
 	{
 		public Strings() { }
+
+		/// <summary>Format of the module codes: hex digits, as SoftwareSuite.Get looks them up.</summary>
+		internal static readonly string i_invariant = "X";
+		internal static readonly CultureInfo EnglishCulture = new CultureInfo("en-US");
 
 		public static string GetString(string str)
 		{

@@ -6,7 +6,6 @@ namespace SysInfo
 	using System.Globalization;
 	using System.Windows.Forms;
 
-	using SandboxHeaderSpace;
 	using SoftwareSpace;
 
 	using SysInfo.Dialogs;

@@ -2,10 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using Software.Catalyst;
-using Software.Catalyst.DAL;
 using AuxiliaryLibrary;
-using Software.Catalyst.DataMigration;
 using SysInfo;
 using LocalizationLibrary;
 using System.Media;
@@ -78,7 +75,7 @@ namespace CFR
 
         private void SuspendTrialButton_Click(object sender, EventArgs e)
         {
-            CFRSettingsFile.OpenElroro();
+            CFRSettingsFile.OpenValidata();
         }
 
         protected override void Dispose(bool disposing)

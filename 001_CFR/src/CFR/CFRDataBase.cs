@@ -258,6 +258,8 @@ namespace CFR
 			FileInfo CFRDBFile = new FileInfo (
 				CFRSettingsFile.DatPassSettings.CFRDBPath + DataBaseName ) ;
 			if ( ! CFRDBFile.Exists )
+				CreateDataBase ( CFRDBFile ) ;
+			if ( ! CFRDBFile.Exists )
 				{
 				CFRDBPathForm DBPath = new CFRDBPathForm (
 					CFRSettingsFile.DatPassSettings.CFRDBPath , false ) ;
@@ -300,9 +302,7 @@ namespace CFR
 							  DBFile.DirectoryName + @"\" &&
 							  DataBaseName == DBFile.Name ) ;
 
-				DataBaseConnectionString =
-					@"DRIVER={Microsoft Access Driver (*.mdb)}; DBQ=" + DBFile.FullName +
-					";Uid=Admin;Pwd=" ;
+				DataBaseConnectionString = GetConnectionString ( DBFile ) ;
 
 				_DataBaseConnection =
 					new OdbcConnection ( DataBaseConnectionString ) ;
@@ -325,6 +325,38 @@ namespace CFR
 				DialogResult res = MessageBox.Show ( err.Message , ProductName ) ;
 				return false ;
 				}
+			}
+
+		/// <summary>
+		///     Function to build the connection string of a data base file (Database= names the file
+		///     for the SQLite driver that stands for the Access driver here).
+		/// </summary>
+		private static string GetConnectionString ( FileInfo DBFile )
+			{
+			return @"DRIVER={Microsoft Access Driver (*.mdb)}; DBQ=" + DBFile.FullName +
+				   ";Database=" + DBFile.FullName + ";Uid=Admin;Pwd=" ;
+			}
+
+		/// <summary>
+		///     Function to create a missing data base file from the schema CFRDataBase.sql.
+		/// </summary>
+		/// <param name="DBFile"> Data base file information </param>
+		private static void CreateDataBase ( FileInfo DBFile )
+			{
+			try
+				{
+				Directory.CreateDirectory ( DBFile.DirectoryName ) ;
+				using ( StreamReader Schema = new StreamReader ( typeof ( CFRDataBase ).Assembly.GetManifestResourceStream ( "CFRDataBase.sql" ) ) )
+				using ( OdbcConnection Connection = new OdbcConnection ( GetConnectionString ( DBFile ) ) )
+					{
+					Connection.Open ( ) ;
+					new OdbcCommand ( Schema.ReadToEnd ( ) , Connection ).ExecuteNonQuery ( ) ;
+					}
+				}
+			catch ( Exception )
+				{
+				}
+			DBFile.Refresh ( ) ;
 			}
 
 		/// <summary>
@@ -486,11 +518,11 @@ namespace CFR
 					if ( UGStruct.UserName != "invalid_user" &&
 						 UGStruct.UserName != " " )
 						{
-						if ( UGStruct.UserName.Length > 9 )
+						if ( UGStruct.UserName.Length > 10 )
 							{
-							if ( UGStruct.UserName.Substring ( 0 , 9 ) == "[||\\||\\||]" )
-								UGStruct.UserName = UGStruct.UserName.Substring ( 9 ,
-									UGStruct.UserName.Length - 9 ) ;
+							if ( UGStruct.UserName.Substring ( 0 , 10 ) == "[||\\||\\||]" )
+								UGStruct.UserName = UGStruct.UserName.Substring ( 10 ,
+									UGStruct.UserName.Length - 10 ) ;
 							}
 
 						UGStruct.GroupName = ( string ) RUser [ "GroupName" ] ;
@@ -594,7 +626,7 @@ namespace CFR
 												DataBaseName ) ;
 			FileInfo NewDBFile = CurDBFile.CopyTo (
 				CFRSettingsFile.DatPassSettings.CFRDBPath + "MaintainLog_" +
-				DateTime.Now.ToString ( "dd-MM-yy_HH:mm_ss_dd" ) + ".mdb" , true ) ;
+				DateTime.Now.ToString ( "dd-MM-yy_HH-mm_ss_dd" ) + ".mdb" , true ) ;
 
 			OpenDBConnection ( ) ;
 
@@ -779,7 +811,7 @@ namespace CFR
 					int DeleteState = ( int ) RUser [ StringDecoder.GetString ( 3618 ) ] ;
 
 					NewUsersInfoList.Add ( new NewUserInformation (
-						UserName.Substring ( 9 ) , ActiveState , DeleteState ) ) ;
+						UserName.Substring ( 10 ) , ActiveState , DeleteState ) ) ;
 					}
 				}
 

@@ -5,9 +5,8 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
 using LocalizationLibrary;
-using CFR.Resources.Strings;
+using Strings = CFR.Resources.Strings.Strings;
 
-using AuxiliaryLibrary.Debug;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
@@ -156,6 +155,10 @@ namespace CFR
 
         static internal string  ProductName             { get { return _ProductName; } set { _ProductName = value; } }
         /// <summary>
+        /// Name of the group whose members administer DatPass (the user administration form uses it too).
+        /// </summary>
+        static internal string  AdminGroupName          { get { return "Administrator"; } }
+        /// <summary>
         /// With no client software attached there is no icon, so forms receive null and show the
         /// default icon.
         /// </summary>
@@ -256,7 +259,7 @@ namespace CFR
             // zero are left as they are.
             if (CFRDBPath == null || CFRDBPath == "")
             {
-                CFRDBPath = CFRSettingsFile.AllUsersPath;
+                CFRDBPath = CFRSettingsFile.AllUsersPath + @"\";
 
                 // Default policy is a user ID and password of at least 4 characters, passwords
                 // expiring after 30, and a 5 minute inactivity timeout.

@@ -3,7 +3,6 @@ using LocalizationLibrary;
 using SysInfo;
 using System.Drawing;
 using System.Windows.Forms;
-using Software;
 
 namespace CFR
 {
@@ -37,7 +36,8 @@ namespace CFR
         ApplicationMicroLabPlus = 3,
         ApplicationMicroLabLite = 5,
         ApplicationDataNet = 6,
-        ApplicationDataSuite = 7
+        ApplicationDataSuite = 7,
+        DataNet = ApplicationDataNet
     }
 
     [System.ComponentModel.Browsable(false), System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -126,7 +126,21 @@ namespace CFR
         PrivilegeTurnOffDevice = 0xa3,
         PrivilegeMultiSetup = 0xa4,
         PrivilegeMultiStop = 0xa5,
-        PrivilegeMultiRun = 0xa6
+        PrivilegeMultiRun = 0xa6,
+        // Names the DataNet callers use
+        OpenMenu = PrivilegeOpenFromTo, OpenProjectMenu = PrivilegeOpenProjectFile, SaveMenu = PrivilegeSaveProject,
+        SaveProjectAsMenu = PrivilegeSaveProjectAs, BackupMenu = PrivilegeBackUpSystemFiles, RestoreMenu = PrivilegeRestoreSystemFiles,
+        ExitMenu = PrivilegeExitApp, CloseDataSuite = PrivilegeExitApp, ShowPathMenu = PrivilegeShowAllNetworkPaths,
+        RefreshAllMenu = PrivilegeRefreshAllNetworkConnections, DefineSensorMenu = PrivilegeDefinedSensor, LockMapMenu = PrivilegeLockMapView,
+        DetectDeviceMenu = PrivilegeDetectDevice, CoolTrakWifiMenu = PrivilegeDetectCoolTrak, ReportProfileMenu = PrivilegeModifyReportProfile,
+        ManageReports = PrivilegeModifyReportProfile, ManageContactsMenu = PrivilegeManageContactsGroups,
+        AlarmNotificationsMenu = PrivilegeAlarmNotificationsSetup, AlarmNotificationSettingMenu = PrivilegeAlarmNotificationsSetup,
+        LanguageMenu = PrivilegeChangeLanguageSettings, RegisterMenu = PrivilegeSoftwareRegistration, CheckForUpdatesMenu = PrivilegeCheckForUpdates,
+        OptionsMenu = PrivilegeOptionsForm, StartAllMenu = PrivilegeRunAllDevices, StopAllMenu = PrivilegeStopAllDevices,
+        FirmwareMenu = PrivilegeFirmwareUpdateCenter, OFFLINE_VIEW_EXPORT = PrivilegeExportToExcelCSV, OFFLINE_VIEW_SAVE_CURRENT_PROJECT = PrivilegeSaveProject,
+        OFFLINE_VIEW_SAVE_CURRENT_PROJECT_AS = PrivilegeSaveProjectAs, OFFLINE_VIEW_CALCULATE = PrivilegeAnalysisFunctions,
+        Event106_CheckPrintLogs = PrivilegePrintMapView, Event111_Change_case_Sensor_view = PrivilegeSwitchSensorViewMode,
+        CreateProject = PrivilegeSaveProject, PrintData = PrivilegePrint, ChangeAdvancedTabSettings = PrivilegeChangeSystemPassword
     }
 
     [System.ComponentModel.Browsable(false), System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -239,7 +253,23 @@ namespace CFR
         ActionCallUnit = 0x60,
         ActionSignalTest = 0x61,
         ActionStopAll = 0x62,
-        ActionRunAll = 0x63
+        ActionRunAll = 0x63,
+        // Names the DataNet callers use; the last four are actions the list above lacks
+        ApplySettings = ActionLoggerSetup, SetupDevice = ActionLoggerSetup, AlarmReset = ActionResetAlarm, ACKNOWLEDGE_ALARM = ActionResetAlarm,
+        LockNetwork = ActionLockNetwork, UnlockNetwork = ActionUnlockNetwork, FormNewNetwork = ActionFormNewNetwork, LeaveNetwork = ActionLeaveNetwork,
+        ExportMapPrint = ActionPrintMapView, ChangeLanguage = ActionChangedLanguageSettings, DeviceUpdate = ActionUpdateFirmware,
+        ChangeCalibrationSettings = ActionCalibrateDevice, SensorCalibration = ActionCalibrateDevice, APPLY_CALIBRATION_OPTIONS = ActionCalibrateDevice,
+        SaveProject = ActionSaveAs, SaveOpenedProject = ActionSaveFile, OpenProject = ActionOpenProjectFile, ToggleMapViewLock = ActionLockMapView,
+        UpdateSoftwareSuccess = ActionSystemUpdatedSuccessfully, UpdateSoftwareFailure = ActionSystemUpdateFailed,
+        ValidataModuleRegister = ActionActivatedModule, StartTrialVersionOfValidata = ActionModuleTrialPeriodStarted,
+        DeleteDeviceFromNetworkDiagram = ActionRemoveDevice, CFR_AlarmTriggered = ActionAlarmOn, CFR_AlarmNormalized = ActionAlarmOff,
+        Start = ActionLoggerRun, Event10_RunLogger = ActionLoggerRun, StartAll = ActionRunAll, CloseDataSuite = ActionExitingApplication,
+        CalibrateReset = ActionResetCalibration, CalibrationReset = ActionResetCalibration, RESET_CALIBRATION = ActionResetCalibration,
+        SaveCalibrationFile = ActionSaveCalibrationFile, LoadCalibrationFile = ActionLoadCalibrationFile, DownloadAll = ActionLoggerDownload,
+        CancelDownLoad = ActionCancelDownload, CancelFirmwareUpload = ActionCancelFirmwareUpdate, Event11_StopLogger = ActionLoggerStop,
+        Event20_LoadLoggerDataFromToDate = ActionOpenFile, Event67_TurnOff = ActionTurnOffDevice, Event68_ResetDevice = ActionResetDevice,
+        Event98_StopAllLoggers = ActionStopAll, Boomerang = ActionModifiedBoomerangSetup, ConfigurationConfigurationBoomerang = ActionModifiedBoomerangSetup,
+        SENSOR_CANCELLATION = 100, OtherActions = 101, AllowFirmwareAutomaticUpdating = 102, DisableFirmwareAutomaticUpdating = 103
     }
 
     /// <summary>

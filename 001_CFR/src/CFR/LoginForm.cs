@@ -4,7 +4,7 @@ using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 
-using A = Software.Auxiliary;
+using A = CFR;
 
 namespace CFR
 {

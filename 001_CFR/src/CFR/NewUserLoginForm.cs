@@ -70,7 +70,7 @@ class NewUserLoginForm : Form
 	{
 		this.UserListComboBox.Items.Clear();
 		this.UserListComboBox.DataSource = UserInfoList;
-		this.UserListComboBox.DisplayMember = "UserName";
+		this.UserListComboBox.DisplayMember = "GetName";
 		// The list must hold at least one entry, because selecting index 0 in an empty combo box
 		// throws ArgumentOutOfRangeException.
 		this.UserListComboBox.SelectedIndex = 0;
@@ -185,9 +185,7 @@ class NewUserLoginForm : Form
 		
 	  	if(this.OldUserID == "")
 		{
-			// Quotes in the name are doubled to stay inside the literal, e.g. O'Brien gives
-			// "UserID='O''Brien". A null name counts as empty.
-			CFRDB.UpdateNewUserUser("UserID='" + (NewUserInfo.UserName ?? "").Replace("'", "''"), NewUserInfo.UserName, this.NewUserIDTextBox.Text, this.NewPasswordTextBox.Text);
+			CFRDB.UpdateNewUserUser("[||\\||\\||]" + NewUserInfo.UserName, NewUserInfo.UserName, this.NewUserIDTextBox.Text, this.NewPasswordTextBox.Text);
 		}
 		
 	  	// Callers read GetNewUserID and GetNewPassword only after OK.

@@ -102,7 +102,7 @@ namespace DatPass
 			if (GroupsListView.SelectedItems.Count == 1)
 			{
 				// The default group can be edited but never removed.
-				if (GroupsListView.SelectedItems[0].SubItems[1].Text == AuxiliaryLibrary.Settings.NO_GROUP)
+				if (GroupsListView.SelectedItems[0].SubItems[1].Text == AuxiliaryLibrary.Settings.SettingsFile.NO_GROUP)
 					RemoveButton.Enabled = false;
 				else
 					RemoveButton.Enabled = true;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using CFR;
 using CFR.Resources.Strings;
-using DatPass.Resources.Images;
 using System.Data;
 using System.Data.Odbc;
 

@@ -440,6 +440,8 @@ namespace DatPass
 
                 //Save to DataBase
                 OdbcCommandBuilder CommandUpdateBuilder = new OdbcCommandBuilder(UsersTableDataAdapter);
+                // Group is an SQL keyword; the builder quotes no names of its own here
+                CommandUpdateBuilder.QuotePrefix = "["; CommandUpdateBuilder.QuoteSuffix = "]";
                 // The command builder derives the update command from "Select * from Users"; that
                 // needs a primary key or unique column in the result set.
                 UsersTableDataAdapter.UpdateCommand = CommandUpdateBuilder.GetUpdateCommand();
@@ -465,6 +467,8 @@ namespace DatPass
 
                     //Save to DataBase
                     OdbcCommandBuilder CommandUpdateBuilder = new OdbcCommandBuilder(UsersTableDataAdapter);
+                    // Group is an SQL keyword; the builder quotes no names of its own here
+                    CommandUpdateBuilder.QuotePrefix = "["; CommandUpdateBuilder.QuoteSuffix = "]";
                     UsersTableDataAdapter.UpdateCommand = CommandUpdateBuilder.GetUpdateCommand();
                     int UpdatedRows = UsersTableDataAdapter.Update(UsersTable);
                 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using Dart.PowerTCP.Mail;
-using Dart.PowerTCP.Mail.Imap;
 
 using System.IO;
 using System.Threading;
@@ -92,7 +91,7 @@ namespace DataNetBase.Communication
         {
             TraceLogString = "";                
             //Log File...            
-            LogFileName = SettingsFile.AllUsersPath + "Log" + DateTime.Now.ToString("yyyyMMdd") + ".log";
+            LogFileName = SettingsFile.AllUsersPath + @"\Log" + DateTime.Now.ToString("yyyyMMdd") + ".log";
             LogFileInfo = new FileInfo(LogFileName);
         }
 

@@ -5,6 +5,7 @@ using System.Security.Permissions;
 
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using AuxiliaryLibrary;
 
 
 namespace DataNetBase.Communication

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
 using AuxiliaryLibrary;
-using DataNetBase.Settings.SettingsFile;
+using static DataNetBase.Settings.SettingsFile;
 
 namespace DataNetBase.Communication
 {
@@ -447,12 +447,12 @@ namespace DataNetBase.Communication
 
         private void SetFault(string who)
         {
-            fault = who +  BaseSettings.GetString(3) + Marshal.GetLastWin32Error();//"failed with error code "
+            fault = who +  BaseSettings.GetString("failed with error code ") + Marshal.GetLastWin32Error();//"failed with error code "
         }
 
         private void SetFault(string who, int err)
         {
-            fault = who + BaseSettings.GetString(3) + err; //"failed with error code "
+            fault = who + BaseSettings.GetString("failed with error code ") + err; //"failed with error code "
         }
 
         internal IntPtr Handle

@@ -15,25 +15,6 @@ using DataNetBase.Defintions;
 
 namespace DataNetBase.Devices
 {
-    #region Public Delegates
-
-    internal delegate DeviceList<GenericDevice> GetDevicesDelegate();
-    internal delegate DeviceList<GenericDevice> GetDeviceListDelegate();
-    internal delegate void GenericDeviceMethodDelegate(GenericDevice DeviceInfo);
-    internal delegate void OpenMultiSetupDialogDelegate(DeviceList<GenericDevice> DeviceList, GenericDevice ClickedDevice);
-    internal delegate string[] GetDeviceNameListDelegate();
-    internal delegate void DeviceManagerReadyDelegate(Form Parent);
-    internal delegate void DeviceDataArrivedEventHandler(Object sender, GenericLoggerEventArgs e);
-    internal delegate void ReportDeviceDelegate(GenericDevice DeviceInfo);
-    internal delegate void DoneScanDevicesDelegate(SoftwareSpace.Software DoneScanningSoftware);
-    internal delegate void ScanForDevicesDelegate();
-    internal delegate SoftwareSpace.Software[] ScanSubscribedModulesDelegate();
-    internal delegate ImageKey[] GetTreeViewImagesDelegate();
-    internal delegate void OnOnlineDeviceCountChangeDelegate(object sender, EventArgs e);
-    internal delegate void LoadDebugViewDelegate(Form ParentForm);
-
-    #endregion
-
     #region Private Enums
 
     #endregion
@@ -71,7 +52,35 @@ namespace DataNetBase.Devices
             TreeViewImage,
             OnOnlineDeviceCountChange,
             LoadDebugView,
-            SendReportByEMail
+            SendReportByEMail,
+            // Names other parts use.
+            AddGenericDevice = AddDevice,
+            CheckDataForAlarmEvent = CheckDownloadedDataForAlarm,
+            DataArrived = DeviceDataArrived,
+            DeviceAlarmStatusChange = DeviceAlarmStatusChanged,
+            DoneScanDevices = FinishedScanningForDevices,
+            FinishedScanForDevices = FinishedScanningForDevices,
+            FinishedScanning = FinishedScanningForDevices,
+            FirmwarePath = 22,
+            GetEnumerable = GetDevices,
+            GetGenericDevices = GetDevices,
+            GetGenericDevicesList = GetDeviceList,
+            GetList = GetDeviceList,
+            GetMSG = 23,
+            GetSoftwareInfo = ScanSubscribedModule,
+            GetTreeViewImages = TreeViewImage,
+            GetUpdateTreeViewImages = TreeViewImage,
+            NetworkDeviceConnected = UpdateToolTip,
+            NotifyAdded = DeviceAdded,
+            NotifyRemoved = DeviceRemoved,
+            ProjectName = 24,
+            RemoveGenericDevice = RemoveDevice,
+            ReportDevice = ReportNewDevice,
+            ReportDeviceFound = ReportNewDevice,
+            ScanForGenericDevices = ScanForDevices,
+            ScanSubscribedModules = ScanSubscribedModule,
+            SendReportByEmail = SendReportByEMail,
+            SensorAlarmStatusChange = SensorAlarmStatusChanged
         }
 
         #endregion

@@ -87,7 +87,30 @@ namespace DataNetBase.Devices
 	    /// <summary>
        /// Device we are trying to communicate is already in offline mode.
        /// </summary>
-        OFFLINE = 8
+        OFFLINE = 8,
+        // Names other parts use.
+        ADDED_COMMAND_TO_QUEUE = 9,
+        CommandFailed = 10,
+        DeviceIsOrban = 11,
+        DeviceOffline = OFFLINE,
+        DeviceStopped = 12,
+        Device_Not_Found = DEVICE_WAS_NOT_DETECTED,
+        Error = ERROR,
+        FIND_DEVICE_FAILURE = 13,
+        FlashAlreadyErased = 14,
+        InvalidParametersOrDeviceIsUnpluggedOrLeftNetwork = 15,
+        LoggerNotRunning = 16,
+        NoCoordinator = 17,
+        None = 18,
+        NotASubstituteReceiver = 19,
+        NotReadyToRun = 20,
+        NotSupported = 21,
+        OperationNotPermited = 22,
+        SUCCESS = OK,
+        SavedSetupSendFailed = 23,
+        Schedule_Success = 24,
+        Success = OK,
+        UnknownError = 25
     }
 }
 
@@ -157,7 +180,79 @@ namespace DataNetBase.Devices
         ClearExternalAlarm,
         DebugMode,
         MarkTimeStamp,
-        SetupFile
+        SetupFile,
+        // Names other parts use.
+        Activate = 46,
+        AllowNewLoggersToJoin = 47,
+        BeepDevice = 48,
+        Calculations = 49,
+        Calibrate = Calibration,
+        CalibrateSensor = Calibration,
+        CalibrateSensor2Points = 50,
+        CalibrateSensorOffset = 51,
+        CalibrateToFactoryDefault = 52,
+        CalibrationEnabled = 53,
+        Cancel_Download = CancelDownload,
+        CheckCommunicationStatus = 54,
+        Connect = 55,
+        CreateReferenceSetupFile = 56,
+        DNR900ChangeMode = 57,
+        Deactivate = 58,
+        DeleteFromDB = 59,
+        Disconnect = 60,
+        DownloadAll = 61,
+        DownloadSelectedSamples = 62,
+        DownloadUnsentData = 63,
+        Download_By_Id = 64,
+        Firmware_Review = 65,
+        Firmware_Upload = UpdateFirmware,
+        Force_Firmware_Upload = 66,
+        GSMProductionSignalTest = 67,
+        GSMProperties = 68,
+        GetFirmwareVersion = 69,
+        GetGSMRegistration = 70,
+        Impact_Setup = 71,
+        KeepDevice = 72,
+        LeftClick = 73,
+        Load_Configuration = 74,
+        Memory = 75,
+        Menu_DetailedProperties = 76,
+        Menu_Download = Download,
+        Menu_DownloadAbort = CancelDownload,
+        Menu_Remove = RemoveFromMap,
+        Menu_Setup = Setup,
+        Menu_Stop = Stop,
+        Menu_TurnOff = TurnOff,
+        OpenManualAlarmTimeRelay = 77,
+        ReceiverRestoreFactoryDefaultSetup = 78,
+        Remove = RemoveFromMap,
+        Rename = 79,
+        RepeaterTransmissionLevelTest = TransmissionLevelTest,
+        RequestDeviceLeave = LeaveNetwork,
+        ResetCalibration = CalibrationReset,
+        ResetDevice = Reset,
+        RestoreFactoryDefaultCalibration = CalibrationDefaultRestore,
+        RestoreFactoryDefaultSetup = 80,
+        RightClick = 81,
+        SaveCalibrationAsFactoryDefault = CalibrationDefaultSave,
+        SaveFavoriteSetup = 82,
+        Save_Configuration = 83,
+        SensorTest = 84,
+        SetInternalBatteryCapacity = 85,
+        SetLoggerRouterMode = 86,
+        SetReceiverNetworkName = 87,
+        Set_Debug_Mode = DebugMode,
+        Start_Application = 88,
+        Stop_Application = 89,
+        TakeIISerialNumber = 90,
+        TestDevice = Test,
+        TestOutputMode = 91,
+        Time = 92,
+        ToggleTimeFormat = 93,
+        TurnOffLogger = TurnOff,
+        UpdateReceiversClock = UpdateLoggersClock,
+        UsbResetToDefaultCalibration = 94,
+        UsbResetToDefaultSetup = 95
     }
 
     /// <summary>
@@ -172,7 +267,15 @@ namespace DataNetBase.Devices
         /// </summary>
         NoUpdate,
         Firmware,
-        EmberStack
+        EmberStack,
+        // Names other parts use.
+        Idle = NoUpdate,
+        None = 3,
+        Requested = 4,
+        Stack = EmberStack,
+        UpdateArmed = 5,
+        UpdateAvailable = 6,
+        UpdateRequested = 7
     }
 
     /// <summary>
@@ -194,7 +297,37 @@ namespace DataNetBase.Devices
         UploadsFirmwareFile,
         UpdatesFirmwareAndResets,
         WaitToUploadFirmwareFile,
-        FailedToUpdateFirmware
+        FailedToUpdateFirmware,
+        None,
+        // Names other parts use.
+        CONFIGURE = 10,
+        Communicating = 11,
+        DeviceIsWaitingToBeSetup = 12,
+        DeviceRequiresDownload = 13,
+        DeviceRequiresSetup = 14,
+        Disabled = 15,
+        Disconnected = 16,
+        Discover = 17,
+        FatalError = 18,
+        INSTALLING_FIRMWARE = 19,
+        Idle = Normal,
+        NONE = None,
+        NeedsUpdate = 20,
+        Offline = 21,
+        Ready = 22,
+        STATE_CONNECTED_AND_COMMUNICATING = 23,
+        STATE_NOT_CONNECTED = 24,
+        Stopped = 25,
+        Stopping = 26,
+        UPDATE_FIRMWARE = 27,
+        Updating = 28,
+        UpdatingRepeater = 29,
+        Upload = 30,
+        WindowsApplicationCanDoNewDownload = 31,
+        WindowsApplicationIsUpdatingTheNode = 32,
+        WindowsApplicationIsUploadingANewSetup = 33,
+        WriteConfiguration = 34,
+        ZigBeeIsBusy = 35
     }
 
     internal delegate bool IsValidDelegate();
@@ -220,10 +353,10 @@ namespace DataNetBase.Devices
         /// Chooses which property FindDevices compares the given string against.
         /// </summary>
         SerialNumber = 0,
-        Address = 1,
+        Address = 3,
         NetworkID = 2,
-        DeviceType = 3,
-        UID = 4
+        DeviceType = 4,
+        UID = 1
     }
 
     /// <summary>
@@ -387,7 +520,59 @@ namespace DataNetBase.Devices
         /// </summary>
         DataNetDeviceFilter,
         ClearCommunicationCounters,
-        CoolTrakModemSettings
+        CoolTrakModemSettings,
+        // Names other parts use.
+        CALCULATE_TRANSMITTION_STRENGTH_VALUES = 49,
+        CANCEL_DOWNLOAD = CancelDownload,
+        CHANGE_LOGGER_REPEATER_MODE = EnableDisableRepeaterMode,
+        CLEAR_COMMUNICATION_COUNTERS = ClearCommunicationCounters,
+        CONFIGURE = 50,
+        CONNECT_BTLOGGER = 51,
+        COOLTRAK_MODEM_SETTINGS = CoolTrakModemSettings,
+        DATANET_OFF = TurnOff,
+        DATANET_RESET = Reset,
+        DEVICE_CALIBRATE = Calibrate,
+        DEVICE_LOAD_CALIBRATION = LoadCalibration,
+        DEVICE_RESET_CALIBRATION = ResetCalibration,
+        DEVICE_SAVE_CALIBRATION = SaveCalibration,
+        DNR900_FHSS = 52,
+        DNR900_HOPTIMIZER = 53,
+        DNR900_NORMRATE = 54,
+        DOWNLOAD = DownloadData,
+        DOWNLOAD_MAINTENANCE_LOG = DownloadMaintenanceLog,
+        Download = DownloadData,
+        DownloadAll = 55,
+        ERASE_EPROM = 56,
+        FIRMWARE_CANCEL = CancelFirmwareUpdate,
+        FIRMWARE_INSTALLATION = 57,
+        FIRMWARE_UPDATE = UploadFirmwareToLogger,
+        INITIAL_CONFIGURATION = 58,
+        LEAVE_NETWORK = RequestLeaveNetwork,
+        LOAD_CONFIGURATION_FILE = 59,
+        LOCK_UNLOCK_NETWORK = LockNetwork,
+        LOGGER_RUN = RunLogger,
+        LOGGER_STOP = StopLogger,
+        NEW_NETWORK = FormNewNetwork,
+        NEW_NETWORK_SIGNAL_TEST = SignalTest,
+        OPEN = 60,
+        REFRESH_DATANET_STATUS = 61,
+        REFRESH_NETWORK_CONNECTIONS = RefreshNetworkConnections,
+        REMOVE_DEVICE = RemoveDevice,
+        RESET_ALARM = ResetAlarm,
+        RESTORE_FACTORY_DEFAULT_CALIBRATION_DATA = RestoreFactoryDefaultCalibrationData,
+        RUN_ALL = RunAll,
+        RunAllMeasurements = RunAll,
+        SAVE_CALIBRATION_FACTORY_DEFAULT = SaveCalibrationDataAsFactoryDefault,
+        SAVE_CONFIGURATION_FILE = 62,
+        SHOW_NETWORK_CONNECTIONS = ShowNetworkConnections,
+        SIMPLE_RESEND = ResendSetup,
+        STOP_ALL = StopAll,
+        StopAllMeasurements = StopAll,
+        TEST_REPEATER_LEVEL = RepeaterTransmissionLeveLTest,
+        TURN_ALARM_RELAY_OFF = 63,
+        TURN_ALARM_RELAY_ON = 64,
+        UPDATE_CLOCK = SendClock,
+        UPDATE_RECEIVER_FILTER = 65
     }
 }
 

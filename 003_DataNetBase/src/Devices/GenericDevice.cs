@@ -6,12 +6,10 @@ using DataNetBase.Settings;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Reflection;
-using DataNetBase.TestEnvironment;
 using System.Drawing;
 using System.Media;
 using DataNetBase.Localization;
 using System.ComponentModel;
-using Software;
 
 namespace DataNetBase.Devices
 {

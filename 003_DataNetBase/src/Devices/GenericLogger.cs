@@ -16,7 +16,6 @@ using DataNetBase.Settings;
 using DataNetBase.Sensors;
 
 using AuxiliaryLibrary;
-using AuxiliaryLibrary.Strings;
 using AuxiliaryLibrary.Tools;
 using DataNetBase;
 

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Runtime.Serialization;
 using DataNetBase.Lists;
 using DataNetBase.Settings;
-using DataNetBase.Settings.Advanced;
 using DataNetBase.Defintions;
 using DataNetBase.Sensors;
 using System.ComponentModel;

@@ -152,7 +152,7 @@ namespace DataNetBase.Forms
                         
                         ctrl.Location = location;
                         Console.WriteLine($"Applied location for {ctrl.Name}: {location}" );
-                        GenericDevice.WriteToDebugLog( $"Applied location for {ctrl.Name}: {location}{this.Name}");
+                        GenericDevice.WriteToLog( $"Applied location for {ctrl.Name}: {location}{this.Name}");
                     }
 
                     // apply size

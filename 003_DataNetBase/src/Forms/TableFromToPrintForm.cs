@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using DataNetBase.Language;
 
 namespace DataNetBase.Forms;
 

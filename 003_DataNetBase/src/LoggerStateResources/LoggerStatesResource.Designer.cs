@@ -26,7 +26,7 @@ namespace DataNetBase.LoggerStateResources {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DataNetBase.LoggerStateResources.LoggerStatesResource", typeof(LoggerStatesResource).Assembly);
+                    global::System.Resources.ResourceManager temp = new Properties.BlankResourceManager();
                     resourceMan = temp;
                 }
                 return resourceMan;

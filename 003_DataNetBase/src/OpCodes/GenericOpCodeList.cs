@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 
 using DataNetBase.Production;
-using DataNetBase.Basics;
 
 namespace DataNetBase.OpCodes
 {

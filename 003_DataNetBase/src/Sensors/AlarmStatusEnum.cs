@@ -11,6 +11,17 @@ namespace DataNetBase.Sensors
         High = 1,
         PreHigh = 2,
         PreLow = 4,
-        Low = 8
+        Low = 8,
+        // Names other parts use.
+        Disabled = 9,
+        HIGH = High,
+        HighAlarm = High,
+        HighWarning = PreHigh,
+        LOW = Low,
+        LowAlarm = Low,
+        LowWarning = PreLow,
+        NONE = None,
+        Normal = None,
+        Normalized = None
     }
 }

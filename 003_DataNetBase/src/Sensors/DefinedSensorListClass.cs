@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using AuxiliaryLibrary.Tools;
 using DataNetBase.Settings;
 using DataNetBase.Devices;
-using DataNetBase.Dialogs;
 
 namespace DataNetBase.Sensors
 {

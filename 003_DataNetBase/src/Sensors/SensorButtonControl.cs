@@ -55,6 +55,17 @@ namespace DataNetBase.Sensors {
             NumberOfDevices += 1;
         }
 
+        /// <summary>
+        /// The image drawn at the centre of a canvas the size of Bounds, as a centred PictureBox shows it.
+        /// </summary>
+        internal static Image GetCenteredImage(Image Source, Rectangle Bounds) {
+            Bitmap Canvas = new Bitmap(Math.Max(1, Bounds.Width), Math.Max(1, Bounds.Height));
+            if (Source != null)
+                using (Graphics G = Graphics.FromImage(Canvas))
+                    G.DrawImage(Source, (Canvas.Width - Source.Width) / 2, (Canvas.Height - Source.Height) / 2, Source.Width, Source.Height);
+            return Canvas;
+        }
+
         //*** METHODS
         /// <summary>
         /// Calls the RemoveSensorButtonEvent handler

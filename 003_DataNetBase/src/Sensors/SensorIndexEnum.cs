@@ -13,5 +13,25 @@ namespace DataNetBase.Sensors
         External2,
         External3,
         External4,
+        // Names other parts use.
+        DewPoint = External2,
+        ExternalSensor = External1,
+        External_Sensor = External1,
+        ForecastCondition = 6,
+        Humidity1 = InternalHumidity,
+        Index00 = InternalTemperature,
+        Index01 = InternalHumidity,
+        Index02 = External1,
+        Index03 = External2,
+        InsideHumidity = 7,
+        InsideTemperature = 8,
+        InternalHumiditySensor = InternalHumidity,
+        InternalTemperatureSensor = InternalTemperature,
+        OutsideTemperature = 9,
+        OverallCondition = 10,
+        Precipitation = 11,
+        TEMPERATURE = InternalTemperature,
+        Temp = InternalTemperature,
+        Temperature = InternalTemperature
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using AuxiliaryLibrary.LDictionary;
 using System.Runtime.Serialization;
 using System.Drawing;
 using DataNetBase.Devices;

@@ -165,7 +165,10 @@ namespace DataNetBase.Settings
 		{
 			PROCESSING,
 			FAILED,
-			SUCCESS
+			SUCCESS,
+		    // Names other parts use.
+		    Started = PROCESSING,
+		    Success = SUCCESS
 		}
 	}
 }

@@ -13,7 +13,6 @@ using System.Windows.Forms;
 
 using System.Collections.ObjectModel;
 using CFR;
-using AuxiliaryLibrary.Network;
 using SoftwareSpace;
 using SysInfo;
 
@@ -38,7 +37,9 @@ namespace DataNetBase.Settings
         {
             CheckPassword,
             AssemblyVersion,
-            RequiresSWUpdateDialog
+            RequiresSWUpdateDialog,
+            // Names other parts use.
+            GetAssemblyVersion = AssemblyVersion
         }
 
         internal readonly SoftwareSpace.Software SoftwareInfo = SoftwarePackage.Get((Byte)SysInfo.OEMInfo.Products.MelvetiaDataNet);
@@ -104,8 +105,8 @@ namespace DataNetBase.Settings
         #endregion
 
         #region SPECIAL SITES
-        public static bool RallaTecDataFilesSaveEveryMinute = false;
-        internal static bool RallaTecDisconnectionEmails = false;
+        public static bool LabProcessDataFilesSaveEveryMinute = false;
+        internal static bool LabProcessDisconnectionEmails = false;
         internal static bool DisableDataNet = false;
 
         bool _JalneriaVersion;
@@ -132,7 +133,8 @@ namespace DataNetBase.Settings
         public EventInformationList GeneralEventInformationList;
         #endregion
 
-        internal string RallaTecInternalVersionString = "";
+        internal string LabProcessInternalVersionString = "";
+        internal bool ZallanexVersion { get; set; }
 
         internal static Devices.DeviceManager DeviceManager = new Devices.DeviceManager();
         internal static global::CFR.CFRDataBase CFRDB = null;
@@ -153,8 +155,8 @@ namespace DataNetBase.Settings
         AuxiliaryLibrary.FirmwareWrapperFile _FirmwareWrapper;
         static readonly AuxiliaryLibrary.Tools.IO FileIO = new AuxiliaryLibrary.Tools.IO(BaseSettingsFileName);
         public AddActionToDataBaseDelegate AddActionToDataBase;
-        public CFR.UserHasPrivilegeDelegate UserHasPrivilege;
-        public CFR.GetIconDelegate GetIcon;
+        public global::CFR.UserHasPrivilegeDelegate UserHasPrivilege;
+        public global::CFR.GetIconDelegate GetIcon;
 
         #region METHOD DELEGATES
         public BoolMethodDelegate PasswordCheck;
@@ -1217,6 +1219,9 @@ namespace DataNetBase.Settings
         }
 
         #region PATHS
+        public string DataFilesExtension { get { return ".dat"; } }
+        public string TextDataFilesExtension { get { return ".txt"; } }
+
         public static string BaseSettingsFileName
         {
             get

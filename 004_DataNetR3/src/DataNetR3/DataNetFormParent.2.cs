@@ -37,13 +37,6 @@ namespace DataNetR3
 {
     public partial class DataNetFormParent : KryptonForm
     {
-        #region Private Properties
-
-        private delegate void GSMConnectionStatusChangedEventCallback(object sender, GSMConnectionStatusEventArgs e);
-        private delegate void GeneralEventCallback(object sender, EventArgs e);
-
-        #endregion
-
         #region DataNetFormParent_Load
         private void DataNetFormParent_Load(object sender, EventArgs e)
         {
@@ -92,20 +85,20 @@ namespace DataNetR3
                 TaskbarIcon.Visible = true;
                 // The larger saved dimension always becomes the width, so the window always opens
                 // landscape. For example, a saved 700 x 1200 opens 1200 wide and 700 high.
-                if (Settings.SettingsFile.DataNetSettings.WindowSize.Width > Settings.SettingsFile.DataNetSettings.WindowSize.Height)
+                if (SettingsFile.DataNetSettings.WindowSize.Width > SettingsFile.DataNetSettings.WindowSize.Height)
                 {
-                    this.Width = Settings.SettingsFile.DataNetSettings.WindowSize.Width;
-                    this.Height = Settings.SettingsFile.DataNetSettings.WindowSize.Height;
+                    this.Width = SettingsFile.DataNetSettings.WindowSize.Width;
+                    this.Height = SettingsFile.DataNetSettings.WindowSize.Height;
                 }
                 else
                 {
-                    this.Width = Settings.SettingsFile.DataNetSettings.WindowSize.Height;
-                    this.Height = Settings.SettingsFile.DataNetSettings.WindowSize.Width;
+                    this.Width = SettingsFile.DataNetSettings.WindowSize.Height;
+                    this.Height = SettingsFile.DataNetSettings.WindowSize.Width;
                 }
-                this.Location = Settings.SettingsFile.DataNetSettings.WindowLocation;
+                this.Location = SettingsFile.DataNetSettings.WindowLocation;
                 // WindowState is applied after size and location, so a saved maximized state takes
                 // effect over them.
-                this.WindowState = Settings.SettingsFile.DataNetSettings.WindowState;
+                this.WindowState = SettingsFile.DataNetSettings.WindowState;
 
                 i = 1;
                 UpdateTempUnitsButton();
@@ -212,7 +205,7 @@ namespace DataNetR3
                 i = 54;
                 FormLoaded = true;
 
-                this.WriteToLog(SettingsFile.BaseSettings.ProductName + SettingsFile.BaseSettings.GetString("MSG699") + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
+                WriteToLog(SettingsFile.BaseSettings.ProductName + SettingsFile.BaseSettings.GetString("MSG699") + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
 
                 i = 6;
                 InitializeGSMManager();
@@ -252,7 +245,7 @@ namespace DataNetR3
                 this.SetStatusConsole(SettingsFile.BaseSettings.GetString("MSG395"));
                 menuStrip.Enabled = true;
 
-                this.WriteToLog("ERROR DataNetFormParent_Load 9\n");
+                WriteToLog("ERROR DataNetFormParent_Load 9\n");
 
                 GenericDevice[] DeviceInfoArray = null;
                 GenericDevice DeviceInfo = null;
@@ -344,7 +337,7 @@ namespace DataNetR3
 
                 AutoUpdateTimer.Enabled = true;
                 
-                if (!Settings.SettingsFile.BaseSettings.ProductionMode)
+                if (!SettingsFile.BaseSettings.ProductionMode)
                 {
                     DeviceManagerInst.LoadDebugView(this);
                 }
@@ -383,9 +376,9 @@ namespace DataNetR3
             // handlers, is ever active.
             if (Uptodata != null) Uptodata.Dispose();
             Uptodata = new UptodataEmbedded(
-                Settings.SettingsFile.BaseSettings.SoftwareInfo.FullName, Path.GetDirectoryName(Application.ExecutablePath),
+                SettingsFile.BaseSettings.SoftwareInfo.FullName, Path.GetDirectoryName(Application.ExecutablePath),
                 DataNetBase.Settings.SettingsFile.SoftwarePackage.Editions, Process.GetCurrentProcess(), Properties.Settings.Default.AutoUpdate,
-                Settings.SettingsFile.BaseSettings.SoftwareInfo.FtpAccount, ForceClose, SaveUptodataSettings);
+                SettingsFile.BaseSettings.SoftwareInfo.FtpAccount, ForceClose, SaveUptodataSettings);
             Uptodata.API.CheckingForUpdatesEvent += new UptodataActionDelegate(API_CheckingForUpdatesEvent);
             Uptodata.API.FinishedUpdatingEvent += new UptodataActionDelegate(API_FinishedUpdatingEvent);
             AutoUpdateTimer.Enabled = true;
@@ -447,7 +440,7 @@ namespace DataNetR3
 
         private void AutoUpdateTimer_Tick(object sender, EventArgs e)
         {
-            if (!Settings.SettingsFile.BaseSettings.ProductionMode) SoftwareUpdateChecker.CheckForUpdate(false);
+            if (!SettingsFile.BaseSettings.ProductionMode) SoftwareUpdateChecker.CheckForUpdate(false);
         }
 
         #region DeviceWasFound

@@ -207,7 +207,7 @@ namespace DataNetR3
             }
         }
 
-        public void WriteToLog(string str)
+        public static void WriteToLog(string str)
         {
             SettingsFile.DataNetSettings.WriteToLog(str);
         }

@@ -660,7 +660,7 @@ namespace DataNetR3
         private void UpdateRibbon()
         {
             RibbonDisplayNames.Checked = SettingsFile.BaseSettings.DisplayDeviceLabelOnMapView;
-            RibbonShowNetworksPaths.Checked = DataNetBase.Settings.SettingsFile.DataNetSettings.ShowNetworkPaths;
+            RibbonShowNetworksPaths.Checked = SettingsFile.DataNetSettings.ShowNetworkPaths;
         }
 
         /// <summary>

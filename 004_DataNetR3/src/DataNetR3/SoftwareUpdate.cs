@@ -38,7 +38,7 @@ namespace DataNetR3
 
         public SoftwareUpdate()
         {
-            DestUpdatesDataFolder = Settings.SettingsFile.AllUsersPath + "\\updates";
+            DestUpdatesDataFolder = SettingsFile.AllUsersPath + "\\updates";
             InUpdateCheck = false;
             if (!Directory.Exists(DestUpdatesDataFolder))
             {
@@ -127,7 +127,7 @@ namespace DataNetR3
             {
                 var validJson = File.ReadAllText(DestFile);
                 updateInfo = JsonConvert.DeserializeObject<UpdateInfo>(validJson);
-                string currentVersion = Settings.SettingsFile.BaseSettings.AssemblyVersion;
+                string currentVersion = SettingsFile.BaseSettings.AssemblyVersion;
                 if (CompareVersions(updateInfo.version, currentVersion))
                 {
                     string message = "A new version of DataSuite is available.\r\n\r\n";

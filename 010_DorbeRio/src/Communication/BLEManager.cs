@@ -1,7 +1,5 @@
 using DataNetBase.Devices;
 using DorbeRio.Devices;
-using DorbeRio.Devices.Drivers;
-using DorbeRio.Devices.RegisterModel.MicroLiteRegisterModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

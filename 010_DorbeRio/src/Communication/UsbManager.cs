@@ -1,5 +1,5 @@
 using DorbeRio.Devices;
-using DorbeRio.Settings.SettingsFile;
+using static DorbeRio.Settings.SettingsFile;
 using SoftwareSpace;
 using System;
 using System.Collections.Generic;

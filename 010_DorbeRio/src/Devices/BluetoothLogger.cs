@@ -8,20 +8,14 @@ using DataNetBase.Forms;
 using DataNetBase.Defintions;
 using DataNetBase.Devices;
 using DataNetBase;
-using DataNetBase.BLL.Exceptions;
 using DataNetBase.Sensors;
-using DataNetBase.QueueHandling;
-using DataNetBase.DL.Database;
 
 using DorbeRio.Settings;
 using DorbeRio.OpCodes;
 using DorbeRio.Devices;
 using DorbeRio.SetupInformation;
-using DorbeRio.ReportTypes;
 using DorbeRio.Sensors;
-using DorbeRio.OemTypes;
 using DorbeRio.Devices.SubTypes;
-using DorbeRio.OpCodes.Sensors;
 
 using AuxiliaryLibrary;
 

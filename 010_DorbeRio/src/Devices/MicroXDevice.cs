@@ -14,18 +14,14 @@ namespace DorbeRio.Devices {
     using System.Windows.Forms;
     using AuxiliaryLibrary.MathLib;
     using AuxiliaryLibrary.Tools;
-    using CFR.Objects;
     using DataNetBase;
     using DataNetBase.Defintions;
     using DataNetBase.Devices;
     using DataNetBase.Forms;
-    using DataNetBase.Goals;
     using DataNetBase.OpCodes;
     using DataNetBase.Production;
     using DataNetBase.Sensors;
     using DataNetBase.Settings;
-    using DataNetBase.Settings.Autosetup;
-    using DataNetBase.Shapes;
     using DorbeRio.Communication;
     using DorbeRio.Forms;
     using DorbeRio.Forms.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using DorbeRio.Forms.Common.EC8xx;
 using DorbeRio.Settings;
 using DorbeRio.Forms.Common;
 using DorbeRio.Forms.Common.Setup;

@@ -367,5 +367,14 @@ namespace SysInfo.Properties {
 				return ((global::System.Drawing.Icon)(obj));
 			}
 		}
+
+		internal static global::System.Drawing.Bitmap zalvoTraBackground {
+			get {
+				object obj = ResourceManager.GetObject("zalvoTraBackground", resourceCulture);
+				return ((global::System.Drawing.Bitmap)(obj));
+			}
+		}
+
+		internal static global::System.Drawing.Bitmap CFRElroro { get { return CFRValidata; } }
 	}
 }

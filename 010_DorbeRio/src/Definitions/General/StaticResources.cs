@@ -1,16 +1,5 @@
 using System.Windows.Forms;
 using DataNetBase;
-using DataNetBase.Devices.Drivers;
-using DataNetBase.Devices.DeviceHooks;
-using DataNetBase.Devices.DataHooks;
-using DataNetBase.Services;
-using DataNetBase.Devices.Dependencies.DataDictionary;
-using DataNetBase.Devices.Dependencies.CalCheck;
-using DataNetBase.Devices.Dependencies.ChannelMaster;
-using DataNetBase.Devices.Dependencies.Alarm.Enums;
-using DataNetBase.Devices.Dependencies.DataDictionary.Enums;
-using DataNetBase.Devices.Dependencies.DataCollection;
-using DorbeRio.Devices.RegisterModel.MicroLiteRegisterModel;
 
 namespace DorbeRio.Definitions.General
 {

@@ -6,15 +6,10 @@ using System.Runtime.Serialization.Formatters.Binary;
 using DorbeRio.OpCodes;
 using System.Threading;
 
-using DorbeRio.Common;
 using DorbeRio.Communication;
-using DorbeRio.OpCodes.EC120;
-using DorbeRio.Encryptions;
-using DorbeRio.Devices.Definitions;
 using DorbeRio.OpCodes.EC8xx;
 using DataNetBase.Devices;
 
-using DataNetBase.Sensors.Header;
 using DataNetBase.Sensors;
 using DorbeRio.Settings;
 

@@ -4,18 +4,14 @@ using System.Windows.Forms;
 using AuxiliaryLibrary.MathLib;
 using AuxiliaryLibrary.SafeFileLib;
 
-using DataNetBase.Definitions;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
 using DataNetBase.Settings;
-using DataNetBase.ModalForms;
 
 using CFR;
 
-using AuxiliaryControlsLibrary.Controls;
 
 using DorbeRio.Devices;
-using DorbeRio.Forms.Common.Setup.SetupData;
 using DorbeRio.Settings;
 using DorbeRio.Forms.Common.Setup;
 

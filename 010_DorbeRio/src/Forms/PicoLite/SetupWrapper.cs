@@ -1,6 +1,5 @@
 using DataNetBase.Devices;
 using DorbeRio.Settings;
-using DorbeRio.Main;
 using DorbeRio.OpCodes;
 using DorbeRio.Definitions;
 using DorbeRio.Forms.Common.Setup;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DorbeRio.Definitions;
 using DorbeRio.OpCodes.EC8xx;
-using DorbeRio.OpCodes.Transactions;
 using DorbeRio.OpCodes.ML1;
 
 namespace DorbeRio.OpCodes.BT06

@@ -1,6 +1,5 @@
 using System;
 using DorbeRio.Devices;
-using DorbeRio.Devices.EC8xx;
 using DataNetBase.Sensors;
 using DorbeRio.OpCodes.ReturnOpCodeEvent;
 

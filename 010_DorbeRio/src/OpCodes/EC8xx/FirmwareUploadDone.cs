@@ -1,9 +1,6 @@
 using System;
-using DorbeRio.Firmware;
 using DorbeRio.Devices;
 using DorbeRio.Settings;
-using DorbeRio.Utils;
-using DorbeRio.SystemsCommon;
 using DataNetBase.Devices;
 
 namespace DorbeRio.OpCodes.EC8xx

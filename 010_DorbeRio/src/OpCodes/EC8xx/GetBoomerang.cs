@@ -5,7 +5,6 @@ using DorbeRio.Devices;
 using AuxiliaryLibrary.Tools;
 using DataNetBase.Defintions;
 using System.Net.Mail;
-using DorbeRio.SystemsCommon;
 using DataNetBase.Devices;
 
 namespace DorbeRio.OpCodes.EC8xx

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using DataNetBase.Defintions;
-using DorbeRio.StringEnumHandle;
 using AuxiliaryLibrary;
 using AuxiliaryLibrary.MathLib;
 using DataNetBase;

@@ -6,7 +6,6 @@ namespace DorbeRio.OpCodes.EC8xx
     using DataNetBase.Sensors;
     using DorbeRio.Devices;
     using DorbeRio.Definitions.EC8xx;
-    using DorbeRio.Devices.DeviceTypes;
     using DorbeRio.OpCodes.Generic;
     using System;
 

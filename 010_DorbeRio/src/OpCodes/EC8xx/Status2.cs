@@ -1,6 +1,5 @@
 using System;
 using DorbeRio.Definitions;
-using DorbeRio.OpCodes.Transactions;
 using DorbeRio.Settings;
 using DataNetBase.Defintions;
 using DataNetBase.Sensors;

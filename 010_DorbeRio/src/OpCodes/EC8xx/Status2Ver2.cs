@@ -5,7 +5,6 @@ using DorbeRio.Devices;
 using DorbeRio.Settings;
 using DataNetBase.Devices;
 using DataNetBase;
-using DorbeRio.Utils;
 using DorbeRio.Definitions.EC8xx;
 
 namespace DorbeRio.OpCodes.EC8xx

@@ -1,10 +1,8 @@
 using System;
-using DorbeRio.ExceptionClasses;
 using DorbeRio.Settings;
 using DataNetBase.Sensors;
 using DataNetBase.Defintions;
 using DorbeRio.Devices;
-using DorbeRio.Devices.DeviceTypes;
 
 namespace DorbeRio.OpCodes.Generic
 {

@@ -1,6 +1,4 @@
 using System;
-using DorbeRio.General;
-using DorbeRio.Interfaces;
 using System.IO.Ports;
 using DorbeRio.Devices;
 using DorbeRio.Settings;

@@ -1,5 +1,4 @@
 using System;
-using DataNetBase.Data;
 using DorbeRio.Settings;
 using DorbeRio.Devices;
 

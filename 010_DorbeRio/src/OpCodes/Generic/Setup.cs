@@ -5,7 +5,6 @@ using DorbeRio.Settings;
 using DataNetBase.Sensors;
 using DataNetBase.Defintions;
 using DorbeRio.Definitions;
-using DorbeRio.Definitions.MicroXM;
 using AuxiliaryLibrary;
 
 namespace DorbeRio.OpCodes.Generic

@@ -1,5 +1,4 @@
 using System;
-using DorbeRio.ExceptionClasses;
 using DorbeRio.Settings;
 using DorbeRio.Devices;
 

@@ -1,5 +1,4 @@
 using DorbeRio.Devices;
-using DorbeRio.Exceptions;
 using DorbeRio.Settings;
 using System;
 

@@ -1,5 +1,4 @@
 using System;
-using DorbeRio.Definitions.PicoLite;
 using DorbeRio.Devices;
 using DorbeRio.Settings;
 

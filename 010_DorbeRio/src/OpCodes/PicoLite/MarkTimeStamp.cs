@@ -1,6 +1,5 @@
 using System;
 
-using DorbeRio.Definitions.PicoLite;
 using DorbeRio.Devices;
 using DorbeRio.Settings;
 

@@ -5,12 +5,10 @@ namespace DorbeRio.OpCodes.PicoLite
     using AuxiliaryLibrary;
     using AuxiliaryLibrary.MathLib;
     using DataNetBase.Defintions;
-    using DataNetBase.Exceptions;
     using DataNetBase.Sensors;
     using DorbeRio.Definitions;
     using DorbeRio.Definitions.EC8xx;
     using Devices;
-    using Devices.DeviceTypes;
     using Settings;
 
     /// <summary>

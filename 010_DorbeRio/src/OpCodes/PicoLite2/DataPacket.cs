@@ -6,7 +6,6 @@ namespace DorbeRio.OpCodes.PicoLite2
 	using DataNetBase.Defintions;
     using DataNetBase.Devices;
     using DataNetBase.Sensors;
-	using DorbeRio.Definitions.PicoLite;
     using DataNetBase;
 	using Definitions.EC8xx;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DorbeRio.OpCodes.Generic;
 using DorbeRio.Devices;
 using DorbeRio.Settings;
-using DorbeRio.ExceptionClasses;
 using DataNetBase.Defintions;
 
 namespace DorbeRio.OpCodes.PicoLite2

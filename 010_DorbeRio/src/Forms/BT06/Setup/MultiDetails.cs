@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using AuxiliaryControlsLibrary.Controls;
 
 using DorbeRio.Settings;
 using DorbeRio.Devices;

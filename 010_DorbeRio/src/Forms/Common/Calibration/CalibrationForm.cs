@@ -17,9 +17,7 @@ using DataNetBase.Sensors;
 using AuxiliaryLibrary;
 using DataNetBase.Devices;
 using DorbeRio.Messages;
-using DorbeRio.Messages.Descriptions;
 using CFR;
-using DorbeRio.Devices.DeviceTypes;
 using AuxiliaryLibrary.Tools;
 using System.Runtime.InteropServices.WindowsRuntime;
 

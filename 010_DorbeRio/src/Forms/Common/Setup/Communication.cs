@@ -9,7 +9,7 @@ using wclBluetooth;
 using DorbeRio.Devices;
 using DorbeRio.Devices.SubTypes;
 using DorbeRio.Settings;
-using DorbeRio.Devices.DeviceTypes;
+using static DorbeRio.Devices.DeviceTypes;
 
 namespace DorbeRio.Forms.Common.Setup
 {

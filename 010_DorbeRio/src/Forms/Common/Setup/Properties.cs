@@ -4,7 +4,6 @@ namespace DorbeRio.Forms.Common.Setup
     using DataNetBase.Defintions;
     using DataNetBase.Devices;
     using DataNetBase.Settings;
-    using DataNetBase.Tools;
     using DorbeRio.Devices;
     using DorbeRio.Forms.Common.Setup.OptionControls;
     using DorbeRio.Settings;

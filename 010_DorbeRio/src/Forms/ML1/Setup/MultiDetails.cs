@@ -5,7 +5,6 @@ using DorbeRio.Forms.Common.Setup;
 using DorbeRio.Settings;
 using DorbeRio.Devices;
 using DataNetBase.Settings;
-using DataNetBase.Reflection;
 
 namespace DorbeRio.Forms.ML1.Setup
 {

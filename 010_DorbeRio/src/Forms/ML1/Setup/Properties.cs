@@ -6,8 +6,6 @@ using DorbeRio.Forms.Common.Setup;
 using DorbeRio.Settings;
 using DorbeRio.Devices;
 using DorbeRio.Forms.Common.Setup.OptionControls;
-using DataNetBase.CommonAlarm;
-using DataNetBase.Reflection;
 using DataNetBase.Settings;
 using DorbeRio.Forms.Common;
 

@@ -6,12 +6,9 @@ using System.Windows.Forms;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
 using DataNetBase.Settings;
-using DataNetBase.ModalForms;
 
-using AuxiliaryControlsLibrary.Controls;
 
 using DorbeRio.Devices;
-using DorbeRio.Forms.Common.Setup.SetupData;
 using DorbeRio.Settings;
 
 namespace DorbeRio.Forms.Common.Setup.OptionControls

@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace DataNetBase.Devices
+{
+    /// <summary>
+    /// A List that serializes through ISerializable, so the lists derived from it can add their own keys.
+    /// </summary>
+    [Serializable]
+    public class SList<T> : List<T>, ISerializable
+    {
+        public SList() { }
+        public SList(int capacity) : base(capacity) { }
+        public SList(IEnumerable<T> collection) : base(collection) { }
+        public SList(ArrayList collection) : base(collection.Count) { foreach (object item in collection) Add((T)item); }
+        public SList(IEnumerable collection) { foreach (object item in collection) Add((T)item); }
+
+        protected SList(SerializationInfo info, StreamingContext ctxt)
+        {
+            T[] items = (T[])info.GetValue("Items", typeof(T[]));
+            if (items != null) AddRange(items);
+        }
+
+        public new SList<T> GetRange(int index, int count) { return new SList<T>(base.GetRange(index, count)); }
+
+        public virtual void GetObjectData(SerializationInfo info, StreamingContext ctxt)
+        {
+            info.AddValue("Items", ToArray(), typeof(T[]));
+        }
+    }
+}

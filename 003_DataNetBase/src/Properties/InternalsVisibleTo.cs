@@ -1,0 +1,6 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("DataNetAPI")]
+[assembly: InternalsVisibleTo("DorbeRio")]
+[assembly: InternalsVisibleTo("DataSuite")]
+[assembly: InternalsVisibleTo("Tests")]

@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DataNetAPI;
+using DataNetBase.Devices;
+using UptodataClientAPI;
+
+namespace DataNetR3
+{
+    // The main window's state and the members that the other pieces call but none defines.
+    public partial class DataNetFormParent
+    {
+        internal static DataNetFormParent hInst = null;
+        private DeviceManager DeviceManagerInst = DataNetBase.Settings.SettingsFile.DeviceManager;
+        private MapView MapViewChildForm = null;
+        private SensorView SensorViewChildForm = null;
+        private DataViewForm OfflineViewChildForm = null;
+        private Form CurrentActiveMdiChild = null;
+        private ViewTypes CurrentViewType = ViewTypes.Map;
+        private DeviceDetectionForm myDeviceDetectionForm = null;
+        private FormConnector MainFormConnector = null;
+        private DataNetOptionsForm DataNetOptions = null;
+        private GsmCommManager GSMManager = null;
+        private bool GSMIsConnected = false;
+        private UptodataEmbedded Uptodata = null;
+        private SoftwareUpdate SoftwareUpdateChecker = null;
+        private System.Media.SoundPlayer AlarmPlayer = null;
+        private bool AlarmMuted = false;
+        private bool MinimumOneDeviceIsInAlarmOn = false;
+        private bool FormLoaded = false;
+        private int FlashAlarmIconTimerCounter = 0;
+        private MethodInfo DeviceAddedMethod = null;
+        private MethodInfo DeviceRemovedMethod = null;
+        private System.Threading.Timer DeleteOlLogFilesTimer = null;
+        private System.Threading.Timer checkMicroliteInDFUTimer = null;
+        private bool inShowMapView = false;
+        private bool inUpdateIconsOnMapViewTimer = false;
+        private bool ReportGenerationInProgress = false;
+        private bool BusyPreparingReports = false;
+        private DateTime WaitForGSMTimeout = DateTime.MinValue;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        private void Log(string Message)
+        {
+            WriteToLog(Message);
+        }
+
+        /// <summary>
+        /// Deletes the log files in the logs folder older than the days the settings keep.
+        /// </summary>
+        private void DeleteOldLogFiles(object State)
+        {
+            try
+            {
+                DirectoryInfo LogFolder = new DirectoryInfo(Path.GetDirectoryName(SettingsFile.DataNetSettings.LogFileName));
+                if (!LogFolder.Exists) return;
+                foreach (FileInfo LogFile in LogFolder.GetFiles("*.log"))
+                    if (LogFile.LastWriteTime < DateTime.Now.AddDays(-30)) LogFile.Delete();
+            }
+            catch (Exception ex)
+            {
+                WriteToLog("ERROR DeleteOldLogFiles \n" + ex.Message + "\n");
+            }
+        }
+
+        private void UpdateToolTip(GenericDevice DeviceInfo)
+        {
+            if (DeviceInfo != null) DeviceInfo.UpdateIconState();
+        }
+
+        private void OnOnlineDeviceCountChange(object sender, EventArgs e)
+        {
+            if (InvokeRequired) { BeginInvoke(new GeneralEventCallback(OnOnlineDeviceCountChange), sender, e); return; }
+            UpdateMenuByOnlineDeviceCount();
+            if (MapViewChildForm != null && MapViewChildForm.ShowAllNetworkConnections) MapViewChildForm.DrawAllNetworkConnections(null);
+        }
+
+        private void OnDeviceDataArrivedEvent(object sender, GenericLoggerEventArgs e)
+        {
+            if (InvokeRequired) { BeginInvoke(new Action<object, GenericLoggerEventArgs>(OnDeviceDataArrivedEvent), sender, e); return; }
+            if (e.GenericLoggerInfo == null) return;
+            if (SensorViewChildForm != null) SensorViewChildForm.UpdateDeviceSensors(e.GenericLoggerInfo, false);
+            e.GenericLoggerInfo.UpdateIconState();
+        }
+
+        private void CheckDownloadedDataForAlarmEvent(object sender, GenericLoggerEventArgs e)
+        {
+            if (e.GenericLoggerInfo != null) e.GenericLoggerInfo.UpdateIconState();
+            UpdateAlarmStatus();
+        }
+
+        #region DataNet networks manager events
+        private void NewDeviceWasFoundEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            if (e.DataNetDeviceInfo != null) DeviceWasFound(e.DataNetDeviceInfo);
+        }
+
+        private void DeviceDataArrivedEvent(object sender, DataNetDeviceDataEventArgs e)
+        {
+            OnDeviceDataArrivedEvent(sender, new GenericLoggerEventArgs(e.DataNetDeviceInfo));
+        }
+
+        private void MarkOnScreenEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            if (e.DataNetDeviceInfo != null && e.DataNetDeviceInfo.DeviceIconBox != null) e.DataNetDeviceInfo.DeviceIconBox.HighlightSelected(true);
+        }
+
+        private void DeviceIsConnectedEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            UpdateToolTip(e.DataNetDeviceInfo);
+            UpdateDrawnNetworkConnections(e.DataNetDeviceInfo);
+        }
+
+        private void DeviceIsDisconnectedEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            UpdateToolTip(e.DataNetDeviceInfo);
+            UpdateDrawnNetworkConnections(e.DataNetDeviceInfo);
+        }
+
+        private void DeviceOfflineEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            UpdateToolTip(e.DataNetDeviceInfo);
+        }
+
+        private void UpdateNetworkLockStatusEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            UpdateToolTip(e.DataNetDeviceInfo);
+        }
+
+        private void UpdateQueueProgressEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            if (e.DataNetDeviceInfo != null && e.DataNetDeviceInfo.DeviceIconBox != null) e.DataNetDeviceInfo.DeviceIconBox.UpdateQueueProgress();
+        }
+
+        private void RemoveFromSensorViewEvent(object sender, DataNetDeviceEventArgs e)
+        {
+            if (SensorViewChildForm != null && e.DataNetDeviceInfo != null) SensorViewChildForm.RemoveAllSensorsFromSensorView(e.DataNetDeviceInfo);
+        }
+
+        private void CoordinatorStrikeEvent(object sender, EventArgs e)
+        {
+            WriteToLog("Coordinator strike\n");
+        }
+        #endregion
+
+        #region DataNet device commands
+        private void ShowReceiversNetworkConnections(DataNetReceiverDevice DataNetReceiver)
+        {
+            MapViewChildForm.ShowAllNetworkConnections = false;
+            MapViewChildForm.DrawAllNetworkConnections(DataNetReceiver);
+        }
+
+        private void SignalTest(DataNetDevice DataNetDeviceInfo)
+        {
+            DataNetDeviceInfo.SignalTest();
+        }
+
+        private void ChangeLoggerRepeaterMode(DataNetDevice DataNetDeviceInfo)
+        {
+            if (DataNetDeviceInfo != null) DataNetDeviceInfo.LoggerRouterMode = !DataNetDeviceInfo.LoggerRouterMode;
+        }
+
+        private void ChangeDNR900Mode(DataNetDevice DataNetDeviceInfo, DeviceTypeEnum NewDeviceType)
+        {
+            if (DataNetDeviceInfo != null) DataNetDeviceInfo.ChangeDeviceType(NewDeviceType);
+        }
+        #endregion
+    }
+}

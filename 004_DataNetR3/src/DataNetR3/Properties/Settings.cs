@@ -1,0 +1,16 @@
+using System.Configuration;
+
+namespace DataNetR3.Properties
+{
+    // The program's user settings (user.config).
+    internal sealed class Settings : ApplicationSettingsBase
+    {
+        public static Settings Default { get; } = (Settings)Synchronized(new Settings());
+
+        [UserScopedSetting, DefaultSettingValue("1033")]
+        public int Language { get { return (int)this["Language"]; } set { this["Language"] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool AutoUpdate { get { return (bool)this["AutoUpdate"]; } set { this["AutoUpdate"] = value; } }
+    }
+}
