@@ -105,15 +105,16 @@ namespace Tests
         [Fact]
         public void UserAdministrationAddsAndDeactivatesUser()
         {
+            Scalar("INSERT INTO [UserGroups] ([GroupName]) VALUES ('Operators')"); // administrators can't be deactivated
             UserAdministrationForm Form = Show(new UserAdministrationForm());
             OnDialog = f =>
             {
                 Find(f, "UserNameTextBox").Text = "bob1";
-                ((ComboBox)Find(f, "GroupComboBox")).SelectedItem = "Administrator";
+                ((ComboBox)Find(f, "GroupComboBox")).SelectedItem = "Operators";
                 Click(f, "OKFormButton");
             };
             Click(Form, "AddUserButton");
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [Users] WHERE [UserName]='#bob1' AND [IsActive]=1 AND [GroupIndex]=1")));
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [Users] WHERE [UserName]='#bob1' AND [IsActive]=1 AND [GroupName]='Operators'")));
 
             ((ListView)Find(Form, "UsersListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "#bob1").Selected = true;
             Click(Form, "DeactivateButton");

@@ -5,6 +5,7 @@ using DataNetBase.Sensors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Validation = AuxiliaryLibrary.Tools.Validation;
 
 namespace DataNetAPI {
 	/// <summary>
@@ -200,7 +201,7 @@ namespace DataNetAPI {
 			InternalHumidityActiveHighWarning = OriginalCommandParameters.InternalHumidityActiveHighWarning;
 			InternalHumidityActiveLowWarning = OriginalCommandParameters.InternalHumidityActiveLowWarning;
 			ExternalSensorIndex = OriginalCommandParameters.ExternalSensorIndex;
-			SensorInfo = SensorInformation.Create(OriginalCommandParameters.SensorInfo);
+			SensorInfo = SensorInformation.Create(OriginalCommandParameters.SensorInfo, null);
 			LoadDataFromFile = OriginalCommandParameters.LoadDataFromFile;
 			CalibrationMessageIndex = OriginalCommandParameters.CalibrationMessageIndex;
 			NewCalibrationParameters = OriginalCommandParameters.NewCalibrationParameters;

@@ -25,7 +25,7 @@ namespace DataNetAPI
         {
             get
             {
-                return SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.ToDeviceArrayOfType<DataNetDevice>();
+                return SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.ToArray();
             }
         }
 

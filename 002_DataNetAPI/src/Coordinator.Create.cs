@@ -173,7 +173,7 @@ namespace DataNetAPI
         /// code that handles the reply.
         /// </summary>
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
-        internal CommandParameters CreateDataLoggerStatusRequestCommand(DataNetDevice DataNetDeviceInfo, bool CheckConnectionStatus)
+        internal CommandParameters CreateDataLoggerStatusRequestCommand(DataNetDevice DataNetDeviceInfo, bool CheckConnectionStatus = false)
         {
             CommandParameters myNewCommand = new CommandParameters();
 

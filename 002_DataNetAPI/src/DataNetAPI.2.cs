@@ -11,6 +11,7 @@ using AuxiliaryLibrary;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
+using static DataNetAPI.SettingsFile;
 
 #endregion
 

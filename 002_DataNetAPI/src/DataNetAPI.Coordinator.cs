@@ -82,7 +82,7 @@ namespace DataNetAPI
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private void DeviceTurnsOffMSGFunc()
 		{
-			TurnAllDevicesOff(AddOnStart: true);
+			TurnAllDevicesOff(TurnOffUSBConnectedDeviceToo: true);
 			if (DeviceIsDisconnectedEvent != null)
 			{
 				DeviceIsDisconnectedEvent(this, new DataNetDeviceEventArgs(null));
@@ -222,7 +222,7 @@ namespace DataNetAPI
 				{
 					// A logger attached directly over USB. All other devices are turned off and it
 					// becomes the only one, with no parent.
-					TurnAllDevicesOff(AddOnStart: false);
+					TurnAllDevicesOff(TurnOffUSBConnectedDeviceToo: false);
 					USBConnectedDeviceInfo.ParentDataNetDeviceInfo = null;
 					USBConnectedDeviceInfo.MyCoordinator = this;
 					USBConnectedDeviceInfo.ConnectedThroughUSB = true;
@@ -237,7 +237,7 @@ namespace DataNetAPI
 						DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 					}
 					USBConnectedDeviceInfo.UpdateIconState();
-					USBConnectedDeviceInfo.UpdateAntennaState(USBConnectedDeviceInfo.Reception, ConnectedThroughUSB: true);
+					USBConnectedDeviceInfo.UpdateAntennaState(USBConnectedDeviceInfo.Reception, ForceUpdateImage: true);
 					GetDeviceSetupStatus(USBConnectedDeviceInfo);
 					if (tempDeviceType != default(DeviceTypeEnum))
 					{
@@ -296,7 +296,7 @@ namespace DataNetAPI
 			SendAck();
 			DeviceTypeEnum tempDeviceType = (DeviceTypeEnum)DataMessage[10];
 			// All devices are turned off before the announcing device is looked up.
-			TurnAllDevicesOff(AddOnStart: true);
+			TurnAllDevicesOff(TurnOffUSBConnectedDeviceToo: true);
 			ulong address = (((((((ulong)(DataMessage[2] * 256) + DataMessage[3]) * 256ul + DataMessage[4]) * 256ul + DataMessage[5]) * 256ul + DataMessage[6]) * 256ul + DataMessage[7]) * 256ul + DataMessage[8]) * 256ul + DataMessage[9];
 			USBConnectedDeviceInfo = SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.FindDevice(address);
 			if (USBConnectedDeviceInfo == null)

@@ -1,5 +1,6 @@
 using System;
 using DataNetBase.Devices;
+using DataNetBase.DeviceIconBox;
 
 namespace DataNetAPI
 {

@@ -20,7 +20,6 @@ namespace DataNetAPI {
 	using SysInfo;
 	using AuxiliaryLibrary;
 
-	using SettingsFile = DataNetAPI.SettingsFile;
 
 	[Serializable()]
 	public partial class DataNetDevice : GenericLogger, ISerializable 

@@ -362,7 +362,7 @@ namespace DataNetAPI
                             {
                                 SensorIsValid = true;
                                 //Copy Sensor Information
-                                SensorInformation ModifiedSensorInformationFound = SensorInformation.Create(SensorInformationFound);
+                                SensorInformation ModifiedSensorInformationFound = SensorInformation.Create(SensorInformationFound, null);
 
                                 CommandList[CurrentCommandIndex].DataNetDeviceInfo.SensorInfoList.RemoveAt(SensorIndex);
                                 CommandList[CurrentCommandIndex].DataNetDeviceInfo.SensorInfoList.Insert(SensorIndex, ModifiedSensorInformationFound);

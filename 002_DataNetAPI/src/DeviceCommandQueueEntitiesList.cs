@@ -124,13 +124,13 @@ namespace DataNetAPI
         internal DeviceCommandQueue AddDeviceCommandQueue(DataNetDevice DataNetDeviceInfo, bool HighPriority)
         {
             DeviceCommandQueue Result = new DeviceCommandQueue(DataNetDeviceInfo);
-            if (DataNetDeviceInfo != null && DataNetDeviceInfo.DeviceType == DataNetBase.Devices.DeviceTypeEnum.ZigBeeCoordinator)
+            if (DataNetDeviceInfo != null && DataNetDeviceInfo.DeviceType == DeviceTypeEnum.ZigBeeCoordinator)
             {
                 this.DeviceCommandQueueList.Insert(0, Result);
             }
             else if (HighPriority && this.DeviceCommandQueueList.Count > 0)
             {
-                if (this.DeviceCommandQueueList[0].DataNetDeviceInfo.DeviceType == DataNetBase.Devices.DeviceTypeEnum.ZigBeeCoordinator)
+                if (this.DeviceCommandQueueList[0].DataNetDeviceInfo.DeviceType == DeviceTypeEnum.ZigBeeCoordinator)
                 {
                     this.DeviceCommandQueueList.Insert(1, Result);
                 }
@@ -149,7 +149,7 @@ namespace DataNetAPI
             Result.UpdateQueueProgressEvent += new DeviceCommandQueue.UpdateQueueProgressEventHandler(this.NewDeviceCommandQueue_UpdateQueueProgressEvent);
             Result.DeviceOfflineEvent += new DeviceCommandQueue.DeviceOfflineEventHandler(this.NewDeviceCommandQueue_DeviceOfflineEvent);
             Result.DeviceUpdatesEvent += new DeviceCommandQueue.DeviceUpdatesEventHandler(this.NewDeviceCommandQueue_DeviceUpdatesEvent);
-            if (DataNetDeviceInfo.DeviceType == DataNetBase.Devices.DeviceTypeEnum.ZigBeeCoordinator)
+            if (DataNetDeviceInfo.DeviceType == DeviceTypeEnum.ZigBeeCoordinator)
             {
                 Result.NetworkLockChangedEvent += new DeviceCommandQueue.NetworkLockChangedEventHandler(this.NewDeviceCommandQueue_NetworkLockChangedEvent);
             }
@@ -243,7 +243,7 @@ namespace DataNetAPI
                     bool flag = this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
                     if (this.DeviceCommandQueueList.Count > 0)
                     {
-                        if (this.DeviceCommandQueueList[0].DataNetDeviceInfo.DeviceType == DataNetBase.Devices.DeviceTypeEnum.ZigBeeCoordinator)
+                        if (this.DeviceCommandQueueList[0].DataNetDeviceInfo.DeviceType == DeviceTypeEnum.ZigBeeCoordinator)
                         {
                             this.DeviceCommandQueueList.Insert(1, DeviceCommandQueue);
                         }
@@ -446,7 +446,7 @@ namespace DataNetAPI
         /// </summary>
         private static bool FindQueuesThatAreNotCoordinator(DeviceCommandQueue CurrentDeviceCommandQueue)
         {
-            return CurrentDeviceCommandQueue.DataNetDeviceInfo != null && CurrentDeviceCommandQueue.DataNetDeviceInfo.DeviceType != DataNetBase.Devices.DeviceTypeEnum.ZigBeeCoordinator;
+            return CurrentDeviceCommandQueue.DataNetDeviceInfo != null && CurrentDeviceCommandQueue.DataNetDeviceInfo.DeviceType != DeviceTypeEnum.ZigBeeCoordinator;
         }
 
         /// <summary>

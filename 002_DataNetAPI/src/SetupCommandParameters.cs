@@ -45,7 +45,7 @@ namespace DataNetAPI
         {
             // An index outside 0..3 is ignored without any error.
             if ((SensorCommandParameters.ExternalSensorIndex < 0) || (SensorCommandParameters.ExternalSensorIndex > 3)) return;
-            SensorInfoArray[SensorCommandParameters.ExternalSensorIndex] = DataNetBase.Sensors.SensorInformation.Create(SensorCommandParameters.SensorInfo);
+            SensorInfoArray[SensorCommandParameters.ExternalSensorIndex] = DataNetBase.Sensors.SensorInformation.Create(SensorCommandParameters.SensorInfo, null);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace DataNetAPI
 
             // On DNL808 this also handles indexes 1..3, which go to external slots 1..3.
             if ((SensorIndex < 0) || (SensorIndex > 3)) return;
-            SensorInfoArray[SensorIndex] = DataNetBase.Sensors.SensorInformation.Create(SensorInfo);
+            SensorInfoArray[SensorIndex] = DataNetBase.Sensors.SensorInformation.Create(SensorInfo, null);
         }
 
 

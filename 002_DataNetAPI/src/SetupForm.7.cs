@@ -8,6 +8,7 @@ using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Forms;
 using DataNetBase.Sensors;
+using Validation = AuxiliaryLibrary.Tools.Validation;
 
 namespace DataNetAPI
 {

@@ -9,6 +9,7 @@ using AuxiliaryLibrary;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
+using static DataNetAPI.SettingsFile;
 
 namespace DataNetAPI
 {

@@ -115,8 +115,8 @@ namespace DataNetBase.Defintions
         MEMORY_8K = K8,
         MicroLiteIII32k = K32,
         MicroLiteIII8k = K8,
-        NotSupported = 52004,
-        Size128K = 52005,
+        NotSupported = 0,
+        Size128K = 128000,
         Size32K = K32
     }
 
@@ -211,7 +211,7 @@ namespace DataNetBase.DeviceIconBox
         /// 255 is a sentinel that marks an unset state. It is kept well apart from the real states,
         /// which run 0 to 14.
         /// </summary>
-        NotInitialized = 255// Image just need to show that Key isn't initialized, not to show up the correct Image.,
+        NotInitialized = 255,// Image just need to show that Key isn't initialized, not to show up the correct Image.
         // Names other parts use.
         ForceStopLoggerBackground = 15,
         LoggerBackground = DeviceIsOnline,
@@ -273,7 +273,7 @@ namespace DataNetBase.DeviceIconBox
         USBLoggerDisconnected = 251,// Image to identify that Logger is used as USBLogger. Logger is disconnected.
         CoolTrakConnected = 252,
         CoolTrakDisconnected = 253,
-        NotInitialized = 255 // Image just need to show that Key isn't initialized, not to show up the correct Image.,
+        NotInitialized = 255, // Image just need to show that Key isn't initialized, not to show up the correct Image.
         // Names other parts use.
         Disconnect = NoConnection,
         Level1 = Antenna1,

@@ -43,6 +43,6 @@ namespace AuxiliaryLibrary.MathLib
         public static explicit operator IntegerFraction(float Value) { return new IntegerFraction(Value); }
 
         /// <summary>A number typed by the user, e.g. "25.5".</summary>
-        public static explicit operator IntegerFraction(string Value) { return new IntegerFraction(Convert.ToSingle(Value)); }
+        public static implicit operator IntegerFraction(string Value) { return new IntegerFraction(Convert.ToSingle(Value)); }
     }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Security.Principal;
+using System.Windows.Forms;
 using Microsoft.Win32;
 
 namespace AuxiliaryLibrary.Security
@@ -54,6 +56,30 @@ namespace AuxiliaryLibrary.Security
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// True when the process may go on: UAC is off or the process is elevated. Otherwise (after
+        /// asking the user when AskUser is set) a copy of the program is started with administrator
+        /// rights and false is returned, so that the caller ends this one. Restart is the caller's own
+        /// restart; it is not used, because it would start the copy without those rights.
+        /// </summary>
+        public static bool CheckPrivileges(IWin32Window Owner, MethodInvoker Restart, bool AskUser)
+        {
+            if (!UACActivated || ProcessElevated)
+                return true;
+            if (AskUser && MessageBox.Show(Owner, Settings.SettingsFile.GetMSG("This program needs administrator rights. Restart it as administrator?"),
+                    Application.ProductName, MessageBoxButtons.YesNo) != DialogResult.Yes)
+                return false;
+            try
+            {
+                Process.Start(new ProcessStartInfo(Application.ExecutablePath) { Verb = "runas", UseShellExecute = true });
+            }
+            catch (Exception)
+            {
+                // The user refused the elevation prompt.
+            }
+            return false;
         }
     }
 }

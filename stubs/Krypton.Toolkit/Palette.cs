@@ -4,9 +4,9 @@ using System.Drawing;
 
 namespace Krypton.Toolkit
 {
-    public class PaletteBack { public Color Color1 { get; set; } public Color Color2 { get; set; } public InheritBool Draw { get; set; } }
+    public class PaletteBack { public Color Color1 { get; set; } public Color Color2 { get; set; } public InheritBool Draw { get; set; } public Image Image { get; set; } }
     public class PaletteBorder : PaletteBack { public PaletteDrawBorders DrawBorders { get; set; } }
-    public class PaletteContentText { public Font Font { get; set; } public Color Color1 { get; set; } public PaletteRelativeAlign TextH { get; set; } }
+    public class PaletteContentText { public Font Font { get; set; } public Color Color1 { get; set; } public Color Color2 { get; set; } public PaletteRelativeAlign TextH { get; set; } }
     public class PaletteContent { public PaletteContentText ShortText { get; } = new PaletteContentText(); public PaletteContentText LongText { get; } = new PaletteContentText(); }
     public class PaletteTriple
     {

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace DataNetBase
 {
     [Serializable()]
-    public class AlarmDB : ISerializable, IDeserializationCallback
+    internal class AlarmDB : ISerializable, IDeserializationCallback
     {
         #region Static Fields
         public static AlarmDB DataNetAlarmDB = new AlarmDB();

@@ -48,8 +48,8 @@ namespace DataNetBase
         /// </summary>
         public SetupCommandParameters SetupCommandParametersBackup;
 
-        public delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
-        public event InfoMessageEventHandler InfoMessageEvent;
+        internal delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
+        internal event InfoMessageEventHandler InfoMessageEvent;
 
         public CalibrationForm(DataNetDevice DataNetDeviceInfo)
         {

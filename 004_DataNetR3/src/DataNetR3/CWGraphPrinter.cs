@@ -13,7 +13,7 @@ namespace DataNetR3
     /// Prints a ScatterGraph on one landscape page: header text along the top, the graph image
     /// below it, and a legend of each plot in a strip at the right.
     /// </summary>
-    public class CWGraphPrinter : IDisposable
+    internal class CWGraphPrinter : IDisposable
     {
         List<PlotInformation> PlotInfoArray;
         ScatterGraph target = null;

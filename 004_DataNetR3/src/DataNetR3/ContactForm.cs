@@ -11,7 +11,7 @@ namespace DataNetR3
     /// Edits the passed ContactInformation in place. Fields are written back only from the OK
     /// handler, so Cancel or Escape leaves the object as it was.
     /// </summary>
-    public class ContactForm : CustomForm
+    internal class ContactForm : CustomForm
     {
         private ContactInformation ContactInfo;
         private System.ComponentModel.IContainer components;

@@ -5,7 +5,6 @@ namespace DataNetR3
     using System.Windows.Forms;
     using System.ComponentModel;
     using DataNetBase.Properties;
-    using SettingsFile = DataNetBase.SettingsFile;
 
     /// <summary>
     /// Modal prompt for the model of a unit in recovery mode. The caller reads deviceSelection

@@ -4,7 +4,6 @@ using DataNetBase.Devices;
 using DataNetBase.Properties;
 using DataNetBase.Settings;
 using Krypton.Toolkit;
-using mCoreLib;
 using Newtonsoft.Json;
 using System;
 using System.Globalization;

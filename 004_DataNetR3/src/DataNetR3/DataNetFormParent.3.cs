@@ -14,27 +14,14 @@ using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Net.Sockets;
 using nsKryptonForm = Krypton.Toolkit.KryptonForm;
-using WebBasedKeystore;
 using AuxiliaryLibrary;
 using DataNetAPI;
 using DataNetBase;
-using DataNetBase.FileFormatStructures;
-using DataNetBase.Peers;
-using DataNetBase.Rtcs.Hostlink.General;
-using DataNetBase.Databases;
-using DataNetBase.Alarms;
 using DataNetBase.Settings;
 using DataNetBase.Properties;
-using DataNetBase.Reports;
 using DataNetBase.Sensors;
 using DataNetBase.Devices;
-using DataNetBase.Validations;
-using DataNetBase.Rtcs;
-using DataNetBase.Alarms.Rules;
-using DataNetBase.Devices.RealtimeServices;
 using Isopoh.Cryptography.SecureArray;
-using Microlab;
-using MicroLibrary;
 using Debugging = System.Diagnostics.Debug;
 
 namespace DataNetR3
@@ -218,12 +205,12 @@ namespace DataNetR3
         /// <summary>
         /// Adapts InfoMessage events to the same log as WriteToLog.
         /// </summary>
-        public void WriteToLogInfoMessage(object sender, InfoMessageEventArgs e)
+        internal void WriteToLogInfoMessage(object sender, InfoMessageEventArgs e)
         {
             WriteToLog(e.InfoMessage);
         }
 
-        public SMSMessageInformation SendAlarmSMS(GenericLogger DeviceInfo, int SensorIndex, AlarmStatusEnum AlarmStatus, DateTime AlarmTime, string AlarmValueStr)
+        internal SMSMessageInformation SendAlarmSMS(GenericLogger DeviceInfo, int SensorIndex, AlarmStatusEnum AlarmStatus, DateTime AlarmTime, string AlarmValueStr)
         {
             try
             {
@@ -478,7 +465,7 @@ namespace DataNetR3
             }
         }
 
-        public EMailMessageInformation SendAlarmEMail(GenericLogger DeviceInfo, int SensorIndex, AlarmStatusEnum AlarmStatus, DateTime AlarmTime, string AlarmValueStr)
+        internal EMailMessageInformation SendAlarmEMail(GenericLogger DeviceInfo, int SensorIndex, AlarmStatusEnum AlarmStatus, DateTime AlarmTime, string AlarmValueStr)
         {
             try
             {

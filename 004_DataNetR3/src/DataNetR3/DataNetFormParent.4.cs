@@ -13,10 +13,6 @@ using System.Reflection.Emit;
 using System.Text;
 using System.Windows.Forms;
 using DataNetAPI;
-using DataNetAPI.Data;
-using DataNetAPI.Streaming.MCC;
-using DataNetAPI.Streaming.MQTT;
-using DataNetAPI.Streaming.Multicast;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Settings;
@@ -25,8 +21,6 @@ using Krypton.Toolkit;
 using LocalizationLibrary;
 using DorbeRio.Devices;
 using CFR;
-using Microsoft.Web.WebView2.Core;
-using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using NationalInstruments.UI.WindowsForms;
 using System.Security.Principal;
@@ -36,7 +30,6 @@ using NationalInstruments.UI;
 using static Krypton.Toolkit.KryptonTaskDialog;
 using Isopoh.Cryptography.Argon2;
 using Isopoh.Cryptography.SecureArray;
-using UptodataRoot;
 
 #endregion
 

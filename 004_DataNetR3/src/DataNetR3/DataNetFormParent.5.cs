@@ -8,18 +8,11 @@ using System.Timers;
 using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
-using DataNetBase.Alarms;
 using DataNetBase.Settings;
-using DataNetBase.TranslationTablesHandling;
-using DataNetBase.SensorsHandling;
-using DataNetBase.VersionsHandling.GUI;
 using CFR;
 using AuxiliaryLibrary;
 using DorbeRio.Devices;
 using DorbeRio.Communication;
-using DorbeRio.Communication.Generic;
-using DorbeRio.Communication.WiFiServer;
-using DorbeRio.NetworkControllers;
 
 using Krypton.Ribbon;
 

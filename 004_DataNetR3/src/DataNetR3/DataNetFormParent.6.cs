@@ -4,27 +4,13 @@ using System.Windows.Forms;
 using System.Text;
 using DataNetBase;
 using DataNetBase.Communication;
-using DataNetBase.Communication.Structures;
 using DataNetBase.Devices;
-using DataNetBase.Devices.Structures;
-using DataNetBase.Devices.Validators;
-using DataNetBase.DeviceHistoryFile;
 using DataNetBase.DeviceIconBox;
 using DataNetBase.Settings;
-using DataNetBase.SensorControl;
-using DataNetBase.SensorControlSimple;
-using DataNetBase.Settings.SensorChannel;
-using DataNetBase.Settings.SensorChannelHistory;
-using DataNetBase.Settings.SensorMapping;
-using DataNet_Mobile;
-using HMS.Controls.HMSWebBrowser;
 using System.Runtime.InteropServices;
 using LocalizationLibrary;
 using System.Diagnostics;
-using DorbeRio.Devices.Base;
 using DorbeRio.Devices;
-using DorbeRio.Devices.XMLDeviceData;
-using DorbeRio.Devices.Validators;
 
 namespace DataNetR3
 {

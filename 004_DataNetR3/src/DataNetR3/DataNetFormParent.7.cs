@@ -5,23 +5,14 @@ using Krypton.Toolkit;
 using Krypton.Ribbon;
 using System.Data;
 using System.Text;
-using DataNetR3.Report;
 using DataNetR3.Properties;
 
 using CFR;
 using SysInfo;
-using nsUptodataBE;
 using DataNetAPI;
-using DataNetAPI.Players;
 using DataNetBase.Devices;
-using DataNetBase.Devices.Pictures.Manager;
-using DataNetBase.Devices.DeviceUpdate;
-using DataNetBase.Firmware;
-using DataNetBase.Wireless;
 
 using DataNetBase.Settings;
-using DataNetBase.DataTypes;
-using DataNetR3.DataViewObjects;
 
 namespace DataNetR3
 {

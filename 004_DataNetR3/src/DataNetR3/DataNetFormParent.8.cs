@@ -13,24 +13,14 @@ using System.Security.Cryptography;
 using System.Net.Mail;
 using System.Net.Mime;
 using System.Web;
-using ExtensionMethods;
 using SoftwareSpace;
 
-using AuxiliaryLibrary.FTPs;
 using AuxiliaryLibrary.Settings;
 using AuxiliaryLibrary.Security;
 using DataNetBase;
 using DataNetBase.Settings;
-using DataNetBase.Presentations;
-using DataNetBase.Communications;
 using DataNetBase.Devices;
-using DataNetBase.Dialogs;
-using DataNetBase.GridMap;
-using DataNetBase.Calculation.TableContenter.TableRows;
-using DataNetBase.TranslatorLibrary;
 using DataNetBase.Report;
-using DataNetBase.AlarmDB;
-using DataNetBase.Serialization;
 
 using DorbeRio.Devices;
 using DorbeRio.Devices.SubTypes;

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DataNetAPI;
 using DataNetBase.Devices;
-using UptodataClientAPI;
+using UptodataClient;
 
 namespace DataNetR3
 {

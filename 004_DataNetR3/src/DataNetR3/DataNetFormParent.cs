@@ -12,13 +12,10 @@ using System.Web;
 using System.Threading;
 using DataNetBase.Devices;
 using DataNetBase;
-using DataNetBase.GraphCareControl;
-using DataNetBase.LanguageControl;
 using DataNetBase.Settings;
 using Krypton.Ribbon;
 using Krypton.Toolkit;
 using Newtonsoft.Json;
-using UptodataClientAPI;
 
 namespace DataNetR3
 {

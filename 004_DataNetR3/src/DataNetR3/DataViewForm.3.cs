@@ -26,7 +26,7 @@ namespace DataNetR3
 		/// Shows one sensor on its own. A non-null histogram info selects the histogram path;
 		/// otherwise the sensor is drawn as a line plot with its alarm levels.
 		/// </summary>
-		public void ShowSensorInfoOnlyOnGraph(GenericLogger DeviceInfo, SensorInformation SensorInfo, SensorHistogramInformation SensorHistogramInfo)
+		internal void ShowSensorInfoOnlyOnGraph(GenericLogger DeviceInfo, SensorInformation SensorInfo, SensorHistogramInformation SensorHistogramInfo)
 		{
 			try
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
-using Microsoft.Office.Interop.Excel;
 using DataNetBase;
 
 namespace DataNetR3
@@ -15,7 +14,7 @@ namespace DataNetR3
         /// </summary>
         static SolidBrush myBrush = new SolidBrush(SystemColors.Control);
         private delegate void CallbackFunction();
-        public delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
+        internal delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
         private delegate void UpdateOnlineDataCallback();
     }
 }

@@ -11,7 +11,7 @@ using DorbeRio.Definitions.EC8xx;
 
 namespace DataNetR3
 {
-  public partial class DefineSensorsForm : CustomForm
+  internal partial class DefineSensorsForm : CustomForm
   {
     private const int MAXIMUM_SENSOR_NAME = 10;
     private DefinedSensorListClass DefinedSensorList;

@@ -10,7 +10,7 @@ namespace DataNetR3
     /// <summary>
     /// Formulario principal de la configuración de grupos
     /// </summary>
-    public class GroupForm : CustomForm
+    internal class GroupForm : CustomForm
     {
         #region ATRIBUTOS
 

@@ -4,12 +4,9 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 using DataNetBase;
-using DataNetBase.Database;
-using DataNetBase.Verification;
 
 using DataNetAPI;
 using DataNetR3.Properties;
-using Uptodata;
 
 namespace DataNetR3
 {

@@ -1,17 +1,10 @@
 using System.IO;
 using System.Windows.Forms;
 using DataNetBase;
-using DataNetBase.Alerts;
-using DataNetBase.Objects;
 using DataNetBase.Devices;
-using DataNetBase.Timing;
 using DataNetBase.Settings;
 using DataNetAPI;
-using Uptodata;
 using System.Threading;
-using DataNetBase.Settings.MapView;
-using DataNetBase.Database;
-using DataNetBase.Verification;
 
 namespace DataNetR3
 {

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DataNetBase;
-using DataNetBase.Classes;
 using DataNetBase.Forms;
-using DataNetBase.Classes.Communications;
 
 namespace DataNetR3
 {

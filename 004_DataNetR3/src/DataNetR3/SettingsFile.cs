@@ -30,7 +30,7 @@ namespace DataNetR3
     /// (SerializationInfo, StreamingContext) constructor.
     /// </summary>
     [Serializable()]
-    public sealed class SettingsFile : ISerializable, IDeserializationCallback
+    internal sealed class SettingsFile : ISerializable, IDeserializationCallback
     {
         public static readonly string BOOMERANG_PROFILE_NAME = "Boomerang Report Profile";
         /// <summary>

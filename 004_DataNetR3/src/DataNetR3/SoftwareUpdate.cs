@@ -5,7 +5,6 @@ using System.Net;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using DataNetBase;
-using DataNetBase.Dialogs;
 
 namespace DataNetR3
 {
