@@ -14,12 +14,7 @@ namespace Krypton.Ribbon
         public void AddRange(T[] items) { foreach (var item in items) Add(item); }
     }
 
-    public class KryptonRibbonContext : Component
-    {
-        public string ContextName { get; set; }
-        public string ContextTitle { get; set; }
-        public Color ContextColor { get; set; }
-    }
+    public class KryptonRibbonContext : Component { }
 
     public class KryptonRibbonTab : Component
     {
@@ -28,7 +23,6 @@ namespace Krypton.Ribbon
         public string Text { get => Header.Text; set => Header.Text = value; }
         public bool Visible { get => visible; set { visible = value; Header.Available = value; } }
         bool visible = true;
-        public string KeyTip { get; set; }
     }
 
     public class KryptonRibbonGroup : Component
@@ -63,23 +57,20 @@ namespace Krypton.Ribbon
     {
         ToolStripItem item;
         GroupButtonType buttonType;
-        string textLine1 = "", textLine2 = "";
+        string textLine1 = "";
         bool isChecked, enabled = true;
-        Image imageSmall, imageLarge;
+        Image imageSmall;
 
         public event EventHandler Click;
         public GroupButtonType ButtonType { get => buttonType; set { buttonType = value; item = null; } }
         public string TextLine1 { get => textLine1; set { textLine1 = value; Refresh(); } }
-        public string TextLine2 { get => textLine2; set { textLine2 = value; Refresh(); } }
         public Image ImageSmall { get => imageSmall; set { imageSmall = value; Refresh(); } }
-        public Image ImageLarge { get => imageLarge; set { imageLarge = value; Refresh(); } }
         public bool Enabled { get => enabled; set { enabled = value; Refresh(); } }
         public bool Checked
         {
             get => item is ToolStripButton b ? b.Checked : isChecked;
             set { isChecked = value; Refresh(); }
         }
-        public string ToolTipTitle { get; set; }
         public KryptonContextMenu KryptonContextMenu { get; set; }
 
         internal override ToolStripItem Item => item;
@@ -118,11 +109,10 @@ namespace Krypton.Ribbon
         void Refresh()
         {
             if (item == null) return;
-            item.Text = (textLine1 + " " + textLine2).Trim();
-            item.Image = imageSmall ?? imageLarge;
+            item.Text = textLine1;
+            item.Image = imageSmall;
             item.DisplayStyle = item.Image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;
             item.Enabled = enabled;
-            item.ToolTipText = ToolTipTitle;
             item.Available = Visible;
             if (item is ToolStripButton b) b.Checked = isChecked;
         }
@@ -148,20 +138,17 @@ namespace Krypton.Ribbon
     public class KryptonRibbonQATButton : Component
     {
         internal readonly ToolStripButton Button = new ToolStripButton();
-        string text = "", toolTipTitle;
+        string toolTipTitle;
         public KryptonRibbonQATButton() { Button.Click += (s, e) => Click?.Invoke(this, e); }
         public event EventHandler Click;
         public Image Image { get => Button.Image; set { Button.Image = value; Refresh(); } }
-        public string Text { get => text; set { text = value; Refresh(); } }
         public string ToolTipTitle { get => toolTipTitle; set { toolTipTitle = value; Refresh(); } }
-        public string ToolTipBody { get; set; }
         public bool Enabled { get => Button.Enabled; set => Button.Enabled = value; }
-        public bool Visible { get => visible; set { visible = value; Button.Available = value; } }
-        bool visible = true;
 
+        // Shows its image, or its tooltip title where it has none.
         void Refresh()
         {
-            Button.Text = string.IsNullOrEmpty(text) ? toolTipTitle : text;
+            Button.Text = toolTipTitle;
             Button.ToolTipText = toolTipTitle;
             Button.DisplayStyle = Button.Image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
         }

@@ -38,19 +38,14 @@ namespace Krypton.Toolkit
         public KryptonContextMenuItem() { item.Click += (s, e) => Click?.Invoke(this, e); }
         public event EventHandler Click;
         public string Text { get => item.Text; set => item.Text = value; }
-        public Image Image { get => item.Image; set => item.Image = value; }
         public bool Checked { get => item.Checked; set => item.Checked = value; }
         public bool CheckOnClick { get => item.CheckOnClick; set => item.CheckOnClick = value; }
-        public bool Enabled { get => item.Enabled; set => item.Enabled = value; }
-        public bool Visible { get => item.Available; set => item.Available = value; }
         internal override IEnumerable<ToolStripItem> ToolStripItems() { yield return item; }
     }
 
     public class KryptonContextMenuCheckBox : KryptonContextMenuItemBase
     {
         readonly ToolStripMenuItem item = new ToolStripMenuItem { CheckOnClick = true };
-        public KryptonContextMenuCheckBox() { item.CheckedChanged += (s, e) => CheckedChanged?.Invoke(this, e); }
-        public event EventHandler CheckedChanged;
         public string Text { get => item.Text; set => item.Text = value; }
         public bool Checked { get => item.Checked; set => item.Checked = value; }
         internal override IEnumerable<ToolStripItem> ToolStripItems() { yield return item; }
@@ -78,15 +73,6 @@ namespace Krypton.Toolkit
                 if (target.Count > 0) target.Add(new ToolStripSeparator());
                 foreach (var tsi in group.ToolStripItems()) target.Add(tsi);
             }
-        }
-
-        public bool Show(object caller, Point screenPt)
-        {
-            if (!RaiseOpening()) return false;
-            var strip = new ContextMenuStrip();
-            Fill(strip.Items);
-            strip.Show(screenPt);
-            return true;
         }
     }
 }
