@@ -48,6 +48,7 @@ namespace DataNetBase
                 this.VacationFromDate = (DateTime)info.GetValue("VacationFromDate", typeof(DateTime));
                 this.VacationToDate = (DateTime)info.GetValue("VacationToDate", typeof(DateTime));
                 this.NumberOfResend = (byte)info.GetValue("NumberOfResend", typeof(byte));
+                this.ReceiveDisconnectionAlerts = info.GetBoolean("ReceiveDisconnectionAlerts");
             }
             catch (Exception ex)
             {
@@ -113,6 +114,8 @@ namespace DataNetBase
             get { return this._VacationToDate; }
             set { this._VacationToDate = value; }
         }
+
+        public bool ReceiveDisconnectionAlerts { get; set; }
 
         public byte NumberOfResend
         {
@@ -218,6 +221,7 @@ namespace DataNetBase
                 info.AddValue("VacationFromDate", this.VacationFromDate, typeof(DateTime));
                 info.AddValue("VacationToDate", this.VacationToDate, typeof(DateTime));
                 info.AddValue("NumberOfResend", this.NumberOfResend, typeof(byte));
+                info.AddValue("ReceiveDisconnectionAlerts", this.ReceiveDisconnectionAlerts);
             }
             catch (Exception ex)
             {

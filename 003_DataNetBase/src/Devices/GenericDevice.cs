@@ -1049,6 +1049,15 @@ namespace DataNetBase.Devices
 
         internal abstract void Log(Exception e);
 
+        /// <summary>
+        /// Device commands only some families have; the others refuse them.
+        /// </summary>
+        public virtual APIResult SetDFU() { return APIResult.NotSupported; }
+
+        public virtual APIResult EraseEprom() { return APIResult.NotSupported; }
+
+        internal int saveDataFilesCounter;
+
         #region ISerializable members
         /// <summary>
         /// Sets the backing field directly, bypassing the Offline setter, so no image update, event

@@ -112,6 +112,13 @@ namespace DataNetBase.Devices
 
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
         internal abstract bool Save(DateTime FileDate, string ErrorString, bool DataFile);
+
+        public virtual APIResult ResendSetupAndRun() { return APIResult.NotSupported; }
+
+        /// <summary>
+        /// Set when the user runs the logger from its context menu.
+        /// </summary>
+        internal bool RunFromContextMenu;
         #endregion
 
         #region Properties

@@ -17,10 +17,21 @@ namespace DataNetBase.Devices
         public SList(ArrayList collection) : base(collection.Count) { foreach (object item in collection) Add((T)item); }
         public SList(IEnumerable collection) { foreach (object item in collection) Add((T)item); }
 
+        [NonSerialized] T[] SerializedItems;
+
+        /// <summary>
+        /// The items are taken in once the whole graph is read, when every one of them is complete.
+        /// </summary>
         protected SList(SerializationInfo info, StreamingContext ctxt)
         {
-            T[] items = (T[])info.GetValue("Items", typeof(T[]));
-            if (items != null) AddRange(items);
+            SerializedItems = (T[])info.GetValue("Items", typeof(T[]));
+        }
+
+        [OnDeserialized]
+        void AddSerializedItems(StreamingContext ctxt)
+        {
+            if (SerializedItems != null) AddRange(SerializedItems);
+            SerializedItems = null;
         }
 
         public new SList<T> GetRange(int index, int count) { return new SList<T>(base.GetRange(index, count)); }

@@ -39,6 +39,7 @@ namespace DataNetBase.Sensors
         public bool AlarmEnabled;
         public float SystemGain = 1, SystemOffset;
         public bool USBRunnable;
+        public float DisplayedUserDefinedFirstValue, DisplayedUserDefinedSecondValue, DisplayedLoggerFirstValue, DisplayedLoggerSecondValue;
         [NonSerialized] public CalibrationInformation CalibrationInfo;
 
         [NonSerialized] public AlarmStatusEnum AlarmStatus;
@@ -53,6 +54,8 @@ namespace DataNetBase.Sensors
         [NonSerialized] public TreeNode SensorTreeNode;
         [NonSerialized] internal SensorButtonControl SensorButton;
         [NonSerialized] internal GenericLogger deviceInfo;
+        [NonSerialized] public SensorInformation FunctionFatherSensorInfo;
+        [NonSerialized] internal HistogramInformation HistogramInfo;
 
         /// <summary>
         /// One entry per sensor type, built by InitSystemSensorInfoList.
@@ -195,6 +198,12 @@ namespace DataNetBase.Sensors
 
         public float LastSampleValue { get { return GetLastSample(); } }
 
+        public DateTime LastTimeValue { get { return LastSampleTime; } }
+
+        public AnnotatedTimeStamp LastTimeStamp { get { return TimeStampArray.Count > 0 ? TimeStampArray[TimeStampArray.Count - 1] : null; } }
+
+        public bool SensorSupportsUnitType { get { return IsTemperatureSensor(); } }
+
         #endregion
 
         #region Samples
@@ -216,10 +225,16 @@ namespace DataNetBase.Sensors
             return SampleValueArray.Count > 0 ? SampleValueArray[SampleValueArray.Count - 1] : 0;
         }
 
+        public float GetLastSampleValue(bool CalibrationMode)
+        {
+            if (!CalibrationMode) return GetLastSample();
+            return CalibrationValueArray.Count > 0 ? CalibrationValueArray[CalibrationValueArray.Count - 1] : 0;
+        }
+
         public string GetLastSampleString(bool WithUnit)
         {
             if (SampleValueArray.Count < 1) return "";
-            return GetSampleString(GetLastSample(), SettingsFile.BaseSettings.CelsiusMode) + (WithUnit ? " " + GetUnit(SettingsFile.BaseSettings.CelsiusMode) : "");
+            return GetSampleString(GetLastSample(), SettingsFile.BaseSettings.CelsiusMode) + (WithUnit ? " " + SensorUnitString(SettingsFile.BaseSettings.CelsiusMode) : "");
         }
 
         public string GetSampleString(float Value, bool CelsiusMode)
@@ -228,10 +243,29 @@ namespace DataNetBase.Sensors
             return Value.ToString(FormatString);
         }
 
-        public string GetUnit(bool CelsiusMode)
+        public string SensorUnitString(bool CelsiusMode)
         {
             if (IsTemperatureSensor()) return CelsiusMode ? Celsius : Fahrenheit;
             return SensorUnit;
+        }
+
+        public string GetSensorNameString(bool CelsiusMode)
+        {
+            return SensorName + " (" + SensorUnitString(CelsiusMode) + ")";
+        }
+
+        public string GetSensorTypeName()
+        {
+            SystemSensorInformation SystemSensor = GetSystemSensorInfo(SensorType);
+            return SystemSensor != null ? SystemSensor.SensorName : SensorType.ToString();
+        }
+
+        /// <summary>
+        /// Limits are consistent when low lies under high and both lie within the sensor's range.
+        /// </summary>
+        public bool CheckAlarmConsistency()
+        {
+            return LowAlarmValue < HighAlarmValue && LowAlarmValue >= SensorMinimum && HighAlarmValue <= SensorMaximum;
         }
 
         /// <summary>
@@ -293,6 +327,7 @@ namespace DataNetBase.Sensors
             return StartValue + DigitalValue * StepValue;
         }
 
+
         public ushort GetDigitalValueFromSensorValue(float SensorValue)
         {
             return (ushort)Math.Round((SensorValue - StartValue) / StepValue);
@@ -316,6 +351,11 @@ namespace DataNetBase.Sensors
         public bool SameSensorType(SensorInformation SensorInfo)
         {
             return SensorType == SensorInfo.SensorType && SameUserDefinedSensorType(SensorInfo);
+        }
+
+        public bool SameNonDefinedSensorType(SensorInformation SensorInfo)
+        {
+            return SensorInfo != null && !UserDefinedSensor && !SensorInfo.UserDefinedSensor && SensorType == SensorInfo.SensorType;
         }
 
         public bool SameUserDefinedSensorType(SensorInformation SensorInfo)
@@ -355,6 +395,62 @@ namespace DataNetBase.Sensors
             AlarmDelayWorkerState = State;
             if (AlarmDelayWorkerMethod != null)
                 ThreadPool.QueueUserWorkItem(delegate { AlarmDelayWorkerMethod(new object[] { SensorInfo, State }); });
+        }
+
+        #endregion
+
+        #region Conversions the device parts call
+
+        // Field sizes of a sensor name and unit in the device frames.
+        public const byte SENSOR_NAME_SIZE = 16, SENSOR_UNIT_SIZE = 5;
+
+        // Absolute values count from StartValue; offsets (Absolute false) are plain step counts.
+        public float GetSensorValueFromDigitalValue(uint DigitalValue, bool Absolute, bool CalibrationRunMode = false)
+        {
+            return Absolute ? GetSensorValueFromDigitalValue(DigitalValue) : DigitalValue * StepValue;
+        }
+
+        public ushort GetDigitalValueFromSensorValue(float SensorValue, bool Absolute, bool Rounded = true)
+        {
+            return Absolute ? GetDigitalValueFromSensorValue(SensorValue) : (ushort)Math.Round(SensorValue / StepValue);
+        }
+
+        // An offset at the working point LastSample, for sensors whose steps are not linear.
+        public short GetDigitalOffsetValue(float Offset, float LastSample)
+        {
+            return (short)(GetDigitalValueFromSensorValue(LastSample + Offset) - GetDigitalValueFromSensorValue(LastSample));
+        }
+
+        // Relative humidity corrected for the temperature (the humidity chip's compensation rule).
+        public float GetCompensatedHumidityValueFromDigitalAndTemperature(uint DigitalValue, float Temperature)
+        {
+            return (Temperature - 25) * (0.01f + 0.00008f * DigitalValue) + GetSensorValueFromDigitalValue(DigitalValue);
+        }
+
+        // Range from the sensor type's steps; false when the type is unknown.
+        public bool UpdateSensorMinMax()
+        {
+            SystemSensorInformation SysInfo = GetSystemSensorInfo(SensorType);
+            if (SysInfo == null)
+                return false;
+            SensorMinimum = StartValue;
+            SensorMaximum = StartValue + SysInfo.NumberOfSteps * StepValue;
+            SortOutMinMax();
+            return true;
+        }
+
+        public void SetSensorTypeInfo(SensorTypeEnum NewSensorType)
+        {
+            SystemSensorInformation SysInfo = GetSystemSensorInfo(NewSensorType);
+            SensorType = NewSensorType;
+            if (SysInfo == null)
+                return;
+            SensorName = SysInfo.SensorName;
+            SensorUnit = SysInfo.SensorUnit;
+            StartValue = SysInfo.StartValue;
+            StepValue = SysInfo.StepValue;
+            SensorMinimum = SysInfo.SensorMinimum;
+            SensorMaximum = SysInfo.SensorMaximum;
         }
 
         #endregion

@@ -135,14 +135,21 @@ namespace DataNetBase.Settings
 
         internal string LabProcessInternalVersionString = "";
         internal bool ZallanexVersion { get; set; }
+        internal bool DataSuiteClosing;
+
+        /// <summary>
+        /// The device family last put into firmware-update (DFU) mode.
+        /// </summary>
+        internal byte updatedDFUDevice;
+        internal readonly byte DFU_DEVICE_NONE = 0, DFU_DEVICE_MICROLITE = 1, DFU_DEVICE_MICROLOG = 2, DFU_DEVICE_MICROAIR = 3;
 
         internal static Devices.DeviceManager DeviceManager = new Devices.DeviceManager();
         internal static global::CFR.CFRDataBase CFRDB = null;
         internal Communication.EmailProfileInformationManager EmailSettings;
         #endregion
         #region Private fields
-        static string static__DataNetDataFilesFolderPath = AllUsersPath + @"\DataNetData";
-        static string static__TextDataFilesFolderPath = AllUsersPath + @"\TextDataFiles";
+        static string static__DataNetDataFilesFolderPath = AllUsersPath + @"\DataNetData\";
+        static string static__TextDataFilesFolderPath = AllUsersPath + @"\TextDataFiles\";
 
         string _DataFilesFolderPath = static__DataNetDataFilesFolderPath; // the object still belongs to the fiole when being deserealized, and binary serialization mechanism assigns value Directly to field skipping Propery
         string _TextDataFilesFolderPath = static__TextDataFilesFolderPath; // the object still belongs to the fiole when being deserealized, and binary serialization mechanism assigns value Directly to field skipping Propery
@@ -233,7 +240,7 @@ namespace DataNetBase.Settings
             SetDateTimeFormat();
             if (!Subscribed)
             {
-                Conversion.Subscribe(ConvertFrom);
+                Conversion.Subscribe(new ClassConversionDelegate(ConvertFrom));
                 Subscribed = true;
             }
         }
