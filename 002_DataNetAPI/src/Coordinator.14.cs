@@ -9,6 +9,9 @@ namespace DataNetAPI
     // The device commands DataNetDevice calls, built from the Create*/Send* pieces like the other public API methods.
     public partial class Coordinator
     {
+        // Bit masks named by their binary pattern.
+        private const byte B00000100 = 0x04, B00001000 = 0x08, B00001111 = 0x0F, B11110000 = 0xF0;
+
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
         internal APIResult SetupLoggerAndSensors(DataNetDevice DataNetDeviceInfo, SetupCommandParameters SetupCommand)
         {

@@ -553,7 +553,7 @@ namespace DataNetAPI
 
             // The not-available message is logged, but the command is still built and returned, so
             // callers cannot rely on a null result to skip it.
-            WriteToLog(Common.Cultured("ReturnFeatureCurrentlyNotAvailableInThisProductVersion"));
+            WriteToLog(SettingsFile.BaseSettings.GetString("ReturnFeatureCurrentlyNotAvailableInThisProductVersion"));
             myNewCommand.CommandOpCode = OpCodeEnum.RefreshNetworkRoutingTables;
             myNewCommand.DataNetDeviceInfo = USBConnectedDeviceInfo;
             return myNewCommand;

@@ -769,7 +769,10 @@ namespace DataNetAPI
 
         ZigBeeCoordinator = 0xff,
 
-        Unknown = 0xfe, UnknownDevice = Unknown, USBLogger = USB910
+        Unknown = ZigBeeRouter, UnknownDevice = ZigBeeCoordinator, USBLogger = USB910,
+
+        // Named by the main program's calibration form and DNR900 mode commands.
+        Gx = 130, G2, Gx1, G22, VarioLog, TTC, Mini100ExtTemperature, Mini100ExtPressure, Mini100ExtCurrent, AUTODETECT = 230, DNR900_FHSS, DNR900_NORMRATE
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -810,7 +813,8 @@ namespace DataNetAPI
     {
         InternalHumidityOff,
         InternalHumidityOnDontSendData = 0x10,
-        InternalHumidityOnSendData = 0x20
+        InternalHumidityOnSendData = 0x20,
+        HumidityPlusTemperature = 0x30
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -819,7 +823,8 @@ namespace DataNetAPI
     {
         InternalTemperatureOff,
         InternalTemperatureOnDontSendData,
-        InternalTemperatureOnSendData
+        InternalTemperatureOnSendData,
+        TemperatureComputedByDigitalOnly
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

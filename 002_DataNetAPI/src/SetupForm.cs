@@ -245,7 +245,7 @@ namespace DataNetAPI
                 // A new list is built on every read. Every control in the flow layout must be a
                 // ContactControl, or the cast in the loop throws InvalidCastException.
                 List<ContactInformation> Conatcts = new List<ContactInformation>();
-                foreach (DataNetAPI.Controls.ContactControl ConactInfo in ContactInfoFlowLayout.Controls)
+                foreach (DataNetBase.Controls.ContactControl ConactInfo in ContactInfoFlowLayout.Controls)
                 {
                     Conatcts.Add(ConactInfo.ContactInfo);
                 }

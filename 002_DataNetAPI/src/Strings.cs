@@ -40,7 +40,15 @@ namespace DataNetAPI
 
     internal static class StringTable
     {
-        static readonly Dictionary<int, string> Table = new Dictionary<int, string> { { 20050, "On" }, { 20037, "Off" }, { 38131, "Invalid value" } };
+        static readonly Dictionary<int, string> Table = new Dictionary<int, string> { { 20050, "On" }, { 20037, "Off" }, { 38131, "Invalid value" },
+            { 44745, "Date/Time" }, { 44758, "Comment" }, { 44771, "Time Between Samples" }, { 44784, "Time Between Transmissions" },
+            { 44797, "High/Low Alarm Delay" }, { 44810, "Warning Delay" }, { 44823, "Alarm Duration" }, { 44836, "Logger Mode" },
+            { 44849, "Transmission Mode" }, { 44864, "Simple Mode" }, { 20011, "Sensor Input" }, { 44879, "Sensor Type" }, { 44892, "Sensor Name" },
+            { 44905, "Low Alarm Level" }, { 44918, "Low Warning Level" }, { 44931, "High Warning Level" }, { 44944, "High Alarm Level" },
+            { 44957, "Input Unit" }, { 44970, "Input #" } };
         internal static string Get(int ID) { string s; return Table.TryGetValue(ID, out s) ? s : ID.ToString(); }
+
+        // The code also looks strings up by their number in the base settings.
+        internal static string GetString(this DataNetBase.Settings.SettingsFile Settings, int ID) { return Settings.GetString(Get(ID)); }
     }
 }

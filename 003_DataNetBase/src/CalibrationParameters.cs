@@ -109,7 +109,7 @@ namespace DataNetBase
     [Serializable()]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.ComponentModel.Browsable(false)]
-    public class CalibrationParameters :
+    public partial class CalibrationParameters :
         ISerializable
     {
         public List<UInt16> FactorArray;

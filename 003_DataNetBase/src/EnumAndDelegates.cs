@@ -134,7 +134,11 @@ namespace DataNetBase.Defintions
         /// <summary>
         /// EndOfPause takes the value 3, the same value DISCONNECTED has in TimeStampTypeEnum.
         /// </summary>
-        EndOfPause = 3
+        EndOfPause = 3,
+        // Names other parts use.
+        NONE = 0,
+        START_OF_EVENT = 4,
+        END_OF_EVENT = 5
     }
 
     /// <summary>

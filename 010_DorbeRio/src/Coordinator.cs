@@ -666,10 +666,10 @@ namespace DorbeRio
         /// </summary>
         private SetDeviceDelegate SetDeviceMethodForType(Type type)
         {
-            if (Utilities.OfType(type, typeof(MicroLogDevice)))
-                return new SetDeviceDelegate(CommManager.HID.HIDManager.AttachDeviceReference);
-            else if (type == typeof(MicroLiteIDevice))
+            if (type == typeof(MicroLiteIDevice))
                 return new SetDeviceDelegate(CommManager.COM.AttachDeviceReference);
+            else if (Utilities.OfType(type, typeof(MicroLogDevice)))
+                return new SetDeviceDelegate(CommManager.HID.HIDManager.AttachDeviceReference);
             else
                 throw new Exception("Type <" + type.ToString() + " not recognized");
         }
@@ -712,7 +712,7 @@ namespace DorbeRio
         /// <summary>
         /// Host-side add. MicroX devices get the removal callback before they join the list.
         /// </summary>
-        public override void AddDevice(GenericDevice deviceInfo)
+        internal override void AddDevice(GenericDevice deviceInfo)
         {
             if (deviceInfo is MicroXDevice)
             {
@@ -724,7 +724,7 @@ namespace DorbeRio
         /// <summary>
         /// Only BT06 devices are removed here, and the settings are saved so the removal persists.
         /// </summary>
-        public override void RemoveDevice(GenericDevice deviceInfo)
+        internal override void RemoveDevice(GenericDevice deviceInfo)
         {
             if (deviceInfo is BT06Device)
             {
@@ -733,13 +733,13 @@ namespace DorbeRio
             }
         }
 
-        public override DeviceList<GenericDevice> GetDeviceList()
+        internal override DeviceList<GenericDevice> GetDeviceList()
         {
             DeviceList<GenericDevice> result = Devices.ToGenericDevice();
             return result;
         }
 
-        public override void OpenMultiSetupDialog(DeviceList<GenericDevice> DeviceInfoList, GenericDevice ClickedDevice)
+        internal override void OpenMultiSetupDialog(DeviceList<GenericDevice> DeviceInfoList, GenericDevice ClickedDevice)
         {
             if (OpenMultiSetupDialogEvent != null)
                 OpenMultiSetupDialogEvent(DeviceInfoList, ClickedDevice);
@@ -805,7 +805,7 @@ namespace DorbeRio
         /// <summary>
         /// The list depends on the PicoLite setting, matching the models that Create accepts.
         /// </summary>
-        public override Software[] GetSoftwareInfo()
+        internal override Software[] GetSoftwareInfo()
         {
             if(SettingsFile.BaseSettings.PicoLiteEnabled)
                 return new Software[] { SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo, 
@@ -817,7 +817,7 @@ namespace DorbeRio
                                         SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo };
         }
 
-        public override ImageKey[] GetTreeViewImages()
+        internal override ImageKey[] GetTreeViewImages()
         {
             if (SettingsFile.BaseSettings.PicoLiteEnabled)
                 return new ImageKey[] { MicroLogDevice.TreeViewImageKey, 
@@ -829,7 +829,7 @@ namespace DorbeRio
                                         MicroLiteIDevice.TreeViewImageKey };
         }
 
-        public override void LoadDebugView(System.Windows.Forms.Form ParentForm)
+        internal override void LoadDebugView(System.Windows.Forms.Form ParentForm)
         {            
             SettingsFile.DorbeRioSettings.StartDebugger(ParentForm);
         }

@@ -8,6 +8,7 @@ namespace Krypton.Toolkit
     {
         public Image ImageCheckedNormal { get; set; } public Image ImageCheckedPressed { get; set; }
         public Image ImageCheckedTracking { get; set; } public Image ImagePressed { get; set; }
+        public Image ImageDisabled { get; set; } public Image ImageNormal { get; set; } public Image ImageTracking { get; set; }
     }
 
     public class ButtonValues

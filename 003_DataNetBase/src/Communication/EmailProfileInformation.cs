@@ -53,7 +53,7 @@ namespace DataNetBase.Communication
     /// The saved e-mail profiles; mail goes out through the selected one, one message at a time.
     /// </summary>
     [Serializable]
-    internal class EmailProfileInformationManager : List<EmailProfileInformation>
+    internal partial class EmailProfileInformationManager : List<EmailProfileInformation>
     {
         int _SelectedIndex;
         [NonSerialized] EMailManager _Manager;
@@ -96,6 +96,7 @@ namespace DataNetBase.Communication
         public void SendEmail(GenericDevice DeviceInfo, string Subject, string TextMessage, List<BaseContactInformation> ContactGroupList, List<string> AttachmentFilePathList, bool CheckIfContactWorks)
         {
             if (Active) Manager.SendEmail(DeviceInfo, Subject, TextMessage, ContactGroupList, AttachmentFilePathList, CheckIfContactWorks);
+            ReportSent(Active);
         }
 
         public void SendEmail(GenericDevice DeviceInfo, List<BaseContactInformation> ContactGroupList, List<string> AttachmentFilePathList, bool CheckIfContactWorks)

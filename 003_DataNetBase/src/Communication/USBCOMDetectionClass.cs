@@ -20,6 +20,9 @@ namespace DataNetBase.Communication
         public event USBCOMPortDetectionEventHandler USBCOMPortWasDetectedEvent;
         public event USBCOMPortDetectionEventHandler USBCOMPortWasDisonnectedEvent;
 
+        // Watches for units in firmware-update (DFU) mode.
+        internal readonly USBUtils usbUtils = new USBUtils();
+
         public USBCOMDetectionClass(IntPtr NewHandle)
         {
             DataNetBase.Settings.SettingsFile.WriteToDisconnectionsLog("USBDetectionClass -  Constructor");
@@ -38,6 +41,7 @@ namespace DataNetBase.Communication
 
                 if (CurrentEvent == Structures.DeviceEvent.Arrival || CurrentEvent == Structures.DeviceEvent.RemoveComplete)
                 {
+                    usbUtils.usbNodeChangeDetected = true;
                     // The header is read first to learn the device type, since the lParam layout
                     // after it depends on that type.
                     Structures.BroadcastHeader Bh = (Structures.BroadcastHeader)Marshal.PtrToStructure(aMessage.LParam, typeof(Structures.BroadcastHeader));

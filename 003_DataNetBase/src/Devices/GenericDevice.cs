@@ -16,7 +16,7 @@ namespace DataNetBase.Devices
     [Serializable]
     [Browsable(false)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class GenericDevice : System.Runtime.Serialization.ISerializable, System.Runtime.Serialization.IDeserializationCallback
+    public abstract partial class GenericDevice : System.Runtime.Serialization.ISerializable, System.Runtime.Serialization.IDeserializationCallback
     {
         protected string _Tag = string.Empty;
         protected string _UID = string.Empty;
@@ -432,6 +432,9 @@ namespace DataNetBase.Devices
             get { return _AssemblyVersion; }
             internal set { _AssemblyVersion = value; }
         }
+
+        /// <summary>The PCB version that marks a MicroLite III among the MicroLite units.</summary>
+        internal readonly byte MicroLiteIIIPCBVersion = 3;
 
         public virtual byte PCBVersion
         {

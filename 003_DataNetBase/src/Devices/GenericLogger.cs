@@ -326,7 +326,7 @@ namespace DataNetBase.Devices
         }
 
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
-        internal bool HasTemperatureSensor
+        internal virtual bool HasTemperatureSensor
         {
             get
             {
@@ -636,6 +636,24 @@ namespace DataNetBase.Devices
                     WriteToLog("Error at Generic logger when saving serialized device file: Exception message: " + e.Message + " ");
             }
         }//internal override void SaveDataFile()
+
+        /// <summary>
+        /// Adds the samples imported from the phone to the logger's temperature, humidity and
+        /// external sensors (those the file marks active), then saves the data file.
+        /// </summary>
+        internal void SaveMobileToDataFile(MobileDataFile Mobile)
+        {
+            System.Collections.ArrayList[] Samples = { Mobile.temperatureSamples, Mobile.humiditySamples, Mobile.externalSamples };
+            bool[] Active = { Mobile.TemperatureActive, Mobile.HumidityActive, Mobile.ExternalActive };
+            for (int i = 0; i < Mobile.sampleTimeArray.Count; i++)
+            {
+                LoggerTime t = (LoggerTime)Mobile.sampleTimeArray[i];
+                DateTime Time = new DateTime(t.year, t.month, t.day, t.hour, t.minute, t.second);
+                for (int s = 0; s < Samples.Length && s < SensorInfoList.Count; s++)
+                    if (Active[s]) SensorInfoList[s].Add(Time, Convert.ToSingle(Samples[s][i]));
+            }
+            SaveDataFile();
+        }
         #endregion
 
         #region Report Strings

@@ -9,7 +9,7 @@ namespace DataNetBase.Devices
     /// A List that serializes through ISerializable, so the lists derived from it can add their own keys.
     /// </summary>
     [Serializable]
-    public class SList<T> : List<T>, ISerializable
+    public partial class SList<T> : List<T>, ISerializable
     {
         public SList() { }
         public SList(int capacity) : base(capacity) { }

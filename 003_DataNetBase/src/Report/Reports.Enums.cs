@@ -21,7 +21,8 @@ namespace DataNetBase.Report
         /// <summary>
         /// Manual reports are generated on request. The other three follow a calendar period.
         /// </summary>
-        Manual
+        Manual,
+        Boomerang
     }
 
     /// <summary>

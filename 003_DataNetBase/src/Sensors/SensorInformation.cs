@@ -15,7 +15,7 @@ namespace DataNetBase.Sensors
     /// the samples and time stamps it has received. The system list holds one entry per sensor type.
     /// </summary>
     [Serializable]
-    public class SensorInformation : ISerializable, IDeserializationCallback
+    public partial class SensorInformation : ISerializable, IDeserializationCallback
     {
         public enum AlarmDelayWorkerStateEnum { None, High, Low, Stop }
 
@@ -403,6 +403,22 @@ namespace DataNetBase.Sensors
 
         // Field sizes of a sensor name and unit in the device frames.
         public const byte SENSOR_NAME_SIZE = 16, SENSOR_UNIT_SIZE = 5;
+
+        // The main window logs what the sensors report.
+        internal static event Settings.InfoMessageEventHandler InfoMessageEvent;
+
+        /// <summary>
+        /// A user-defined sensor maps this sensor's Base1/Base2 to Value1/Value2 linearly; the two
+        /// base values must differ and the mapped sensor range must stay within +-1.7014117E+38.
+        /// </summary>
+        internal bool ValidateDefinedSensorValues(float Base1, float Base2, float Value1, float Value2)
+        {
+            if (Base1 == Base2) return false;
+            double Slope = ((double)Value2 - Value1) / ((double)Base2 - Base1);
+            foreach (double x in new double[] { SensorMinimum, SensorMaximum })
+                if (Math.Abs(Value1 + (x - Base1) * Slope) > 1.7014117E+38) return false;
+            return true;
+        }
 
         // Absolute values count from StartValue; offsets (Absolute false) are plain step counts.
         public float GetSensorValueFromDigitalValue(uint DigitalValue, bool Absolute, bool CalibrationRunMode = false)

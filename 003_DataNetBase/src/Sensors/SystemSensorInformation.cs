@@ -16,7 +16,7 @@ namespace DataNetBase.Sensors
     [Serializable]
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     [System.ComponentModel.Browsable(false)]
-    internal class SystemSensorInformation: SensorInformation
+    internal partial class SystemSensorInformation: SensorInformation
     {
         /// <summary>
         /// The number of printable steps when moving the mouse over the graph area.

@@ -882,8 +882,9 @@ namespace DataNetBase.Settings
             }
             else
             {
-                // With UAC off, every run passes, and the first run only records the user.
-                if (UACRegisteredUser == null)
+                // With UAC off, every run passes, and the first run only records the user (a
+                // Windows account; other hosts have no SID to record).
+                if (UACRegisteredUser == null && Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
                     UACRegisteredUser = WindowsIdentity.GetCurrent().User;
                     return true;

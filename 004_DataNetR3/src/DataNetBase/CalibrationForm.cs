@@ -9,6 +9,7 @@ using DataNetAPI;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
 using DataNetBase.Settings;
+using SettingsFile = DataNetBase.Settings.SettingsFile;
 using DataNetBase.Forms;
 using CFR;
 
@@ -394,8 +395,8 @@ namespace DataNetBase
 				{
 					if (!SettingsFile.BaseSettings.CelsiusMode)
 					{
-                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(10).ToString();
-                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(110).ToString();
+                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(10.0).ToString();
+                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(110.0).ToString();
 					}
 					else
 					{
@@ -407,8 +408,8 @@ namespace DataNetBase
 				{
 					if (!SettingsFile.BaseSettings.CelsiusMode)
 					{
-                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(0).ToString();
-                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(50).ToString();
+                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(0.0).ToString();
+                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(50.0).ToString();
 					}
 					else
 					{
@@ -420,8 +421,8 @@ namespace DataNetBase
 				{
 					if (!SettingsFile.BaseSettings.CelsiusMode)
 					{
-                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(0).ToString();
-                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(350).ToString();
+                        Point1LoggerTextBox.Text = Point1RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(0.0).ToString();
+                        Point2LoggerTextBox.Text = Point2RefTextBox.Text = TemperatureConverter.CelsiusToFahrenheit(350.0).ToString();
 					}
 					else
 					{

@@ -2,6 +2,7 @@ using AuxiliaryLibrary.Tools;
 using DataNetBase;
 using DataNetBase.Defintions;
 using DataNetBase.Forms;
+using Validation = AuxiliaryLibrary.Tools.Validation;
 using System;
 using System.Windows.Forms;
 

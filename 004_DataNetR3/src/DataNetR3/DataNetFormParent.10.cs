@@ -75,7 +75,7 @@ namespace DataNetR3
             // and any unsaved changes would be lost.
             SettingsFile.DataNetSettings.SaveSettings();
 
-            LocalizationLibrary.LanguageForm lang = new LocalizationLibrary.LanguageForm(DataNetR3.Properties.Settings.Default.Language);
+            LanguageForm lang = new LanguageForm();
 
             if (lang.ShowDialog(this) == DialogResult.OK)
             {

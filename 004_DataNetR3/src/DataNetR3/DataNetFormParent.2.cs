@@ -27,6 +27,7 @@ using System.Net.Sockets;
 using UptodataAPI;
 using UptodataClient;
 using Krypton.Toolkit;
+using LocalizationLibrary;
 
 
 namespace DataNetR3
@@ -106,10 +107,10 @@ namespace DataNetR3
 
                 i = 2;
 
-                Coordinator.SendConnectivityAlarmSMS = new SendConnectivityAlarmSMSDelegate(SendConnectivityAlarmSMS);
-                Coordinator.SendBatteryAlarmSMS = new SendBatteryAlarmSMSDelegate(SendBatteryAlarmSMS);
-                Coordinator.SendConnectivityAlarmEMail = new SendConnectivityAlarmEMailDelegate(SendConnectivityAlarmEMail);
-                Coordinator.SendBatteryAlarmEMail = new SendBatteryAlarmEMailDelegate(SendBatteryAlarmEMail);
+                DataNetAPI.Coordinator.SendConnectivityAlarmSMS = new SendConnectivityAlarmSMSDelegate(SendConnectivityAlarmSMS);
+                DataNetAPI.Coordinator.SendBatteryAlarmSMS = new SendBatteryAlarmSMSDelegate(SendBatteryAlarmSMS);
+                DataNetAPI.Coordinator.SendConnectivityAlarmEMail = new SendConnectivityAlarmEMailDelegate(SendConnectivityAlarmEMail);
+                DataNetAPI.Coordinator.SendBatteryAlarmEMail = new SendBatteryAlarmEMailDelegate(SendBatteryAlarmEMail);
 
                 // The settings and this form share the same manager instance. It receives this
                 // form's window handle, which already exists during Load.
@@ -304,7 +305,7 @@ namespace DataNetR3
                 }
                 else
                 {
-                    SettingsFile.BaseSettings.TCPToComDeviceList = new TCPDeviceList(50099, "", "203.0.113.36", DataNetNetworksManager.TCPIPWasConnected, DataNetNetworksManager.TCPIPWasDisconnected);
+                    SettingsFile.BaseSettings.TCPToComDeviceList = new TCPDeviceList(50099, Properties.Settings.Default.TCPToComAddress, "", DataNetNetworksManager.TCPIPWasConnected, DataNetNetworksManager.TCPIPWasDisconnected);
                 }
                 
                 // This is subscribed only once the list exists, so devices added to the DataNet
@@ -361,7 +362,7 @@ namespace DataNetR3
                 // Every failure during loading ends here and is only logged with the last step
                 // marker. The form still opens, and whatever came after the failing step is
                 // skipped.
-                Log("ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message + "\n");
+                Log("ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message + "\n"); Console.Error.WriteLine("TMPDBG " + ex);
             }
         }
         #endregion

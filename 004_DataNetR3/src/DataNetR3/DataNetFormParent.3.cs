@@ -15,6 +15,7 @@ using System.Diagnostics;
 using System.Net.Sockets;
 using nsKryptonForm = Krypton.Toolkit.KryptonForm;
 using AuxiliaryLibrary;
+using CFR;
 using DataNetAPI;
 using DataNetBase;
 using DataNetBase.Settings;
@@ -156,7 +157,7 @@ namespace DataNetR3
                         // The gateway text is added only for a DataNetDevice reached through USB
                         // whose DeviceType is 255. It is appended right after MSG709 with no
                         // separator.
-                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
+                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (int)(CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
                             SMSMessage += SettingsFile.BaseSettings.GetString("MSG1104"); // Wireless gateway communication error!
                     }
                     // The flag follows the offline state even when no SMS was built. The device
@@ -171,7 +172,7 @@ namespace DataNetR3
                         SMSMessage = CurrentDeviceInfo.CreateSMSMessageHeader(DateTime.Now) + " - " + SettingsFile.BaseSettings.GetString("MSG710"); // Device back on-line
                         // On recovery the gateway text is joined with ", ", unlike the offline
                         // case.
-                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
+                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (int)(CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
                             SMSMessage += ", " + SettingsFile.BaseSettings.GetString("MSG1491"); // Wireless gateway communication back on-line!
                     }
                     CurrentDeviceInfo.SMSConnectivityAlarmWasSent = false;
@@ -419,7 +420,7 @@ namespace DataNetR3
                         string str = "";
                         // The e-mail uses MSG1221 for the gateway error, a different string from
                         // the SMS MSG1104. It is appended with no separator.
-                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
+                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (int)(CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
                             str = SettingsFile.BaseSettings.GetString("MSG1221"); // Wireless gateway communication error!
                         EMailMessage += str;
                         // Here the device is marked for saving only when an e-mail text was
@@ -436,7 +437,7 @@ namespace DataNetR3
                         Subscribed = false;
                         string str = "";
                         // On recovery the gateway line goes on a new line of the e-mail.
-                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
+                        if (CurrentDeviceInfo is DataNetDevice && (CurrentDeviceInfo as DataNetDevice).ConnectedThroughUSB && (int)(CurrentDeviceInfo as DataNetDevice).DeviceType == 255)
                             str = "\n" + SettingsFile.BaseSettings.GetString("MSG1491"); // Wireless gateway communication back on-line!
                         EMailMessage += str;
                         CurrentDeviceInfo.NewDataWasAddedSinceLastSave = true;

@@ -21,6 +21,7 @@ using DataNetBase;
 using DataNetBase.Settings;
 using DataNetBase.Devices;
 using DataNetBase.Report;
+using static DataNetBase.AlarmDB;
 
 using DorbeRio.Devices;
 using DorbeRio.Devices.SubTypes;

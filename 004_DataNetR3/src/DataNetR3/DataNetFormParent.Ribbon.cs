@@ -91,7 +91,8 @@ namespace DataNetR3
         private void OnRibbonManageAccess(object sender, EventArgs e)
         {
             if (SettingsFile.BaseSettings.CFRMode)
-                SettingsFile.CFRDB.ManageUsers(this);
+                using (DatPass.UserAdministrationForm UserAdministration = new DatPass.UserAdministrationForm())
+                    UserAdministration.ShowDialog(this);
         }
 
         private void autocorrectSampleTimeToolStripMenuItem_CheckedChanged(object sender, EventArgs e)

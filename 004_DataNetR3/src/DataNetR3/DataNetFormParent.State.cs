@@ -39,6 +39,27 @@ namespace DataNetR3
         private bool ReportGenerationInProgress = false;
         private bool BusyPreparingReports = false;
         private DateTime WaitForGSMTimeout = DateTime.MinValue;
+        private bool SoftwareTimedOutMode = false;
+        private DataNetBase.CalibrationForm CalibrationDialog = null;
+        private DataViewForm DeviceDataView = null;
+        private UpdateCenterForm UpdateCenterDialog = null;
+
+        private int OnlineDeviceCount { get { return DeviceManagerInst.OnlineDeviceCount; } }
+
+        /// <summary>The size a view takes, kept up to date on resizing.</summary>
+        private System.Drawing.Size ViewSize;
+
+        // The WM_DEVICECHANGE parts read in WndProc, laid out as Win32 defines them.
+        private enum DeviceEvent { DeviceArrival = 0x8000, DeviceRemoveComplete = 0x8004 }
+        private enum DeviceType { Port = 3 }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        private struct BroadcastHeader
+        {
+            public int Size;
+            public DeviceType Type;
+            public int Reserved;
+        }
 
         protected override void Dispose(bool disposing)
         {
@@ -49,19 +70,19 @@ namespace DataNetR3
 
         private void Log(string Message)
         {
-            WriteToLog(Message);
+            WriteToLog(Message); Console.Error.WriteLine("DBG " + Message);
         }
 
         /// <summary>
-        /// Deletes the log files in the logs folder older than the days the settings keep.
+        /// Deletes the log files (named by LogFileForm: run number, date and time) older than 30 days.
         /// </summary>
         private void DeleteOldLogFiles(object State)
         {
             try
             {
-                DirectoryInfo LogFolder = new DirectoryInfo(Path.GetDirectoryName(SettingsFile.DataNetSettings.LogFileName));
+                DirectoryInfo LogFolder = new DirectoryInfo(SettingsFile.AllUsersPath);
                 if (!LogFolder.Exists) return;
-                foreach (FileInfo LogFile in LogFolder.GetFiles("*.log"))
+                foreach (FileInfo LogFile in LogFolder.GetFiles("???? ???? ?? ?? ?? ?? ?? ?? *.txt"))
                     if (LogFile.LastWriteTime < DateTime.Now.AddDays(-30)) LogFile.Delete();
             }
             catch (Exception ex)
@@ -164,12 +185,12 @@ namespace DataNetR3
 
         private void ChangeLoggerRepeaterMode(DataNetDevice DataNetDeviceInfo)
         {
-            if (DataNetDeviceInfo != null) DataNetDeviceInfo.LoggerRouterMode = !DataNetDeviceInfo.LoggerRouterMode;
+            if (DataNetDeviceInfo != null) DataNetDeviceInfo.ToggleLoggerRepeaterMode();
         }
 
         private void ChangeDNR900Mode(DataNetDevice DataNetDeviceInfo, DeviceTypeEnum NewDeviceType)
         {
-            if (DataNetDeviceInfo != null) DataNetDeviceInfo.ChangeDeviceType(NewDeviceType);
+            if (DataNetDeviceInfo != null) DataNetDeviceInfo.ChangeDNR900Mode(NewDeviceType);
         }
         #endregion
     }

@@ -315,7 +315,7 @@ namespace DataNetR3
                 }
 
                 // LOck device box. It is true by default.
-                DeviceIconBox.DeviceBox.LockMovement = LockMapViewToolStripMenuItem.Checked;
+                DataNetBase.DeviceIconBox.DeviceBox.LockMovement = LockMapViewToolStripMenuItem.Checked;
                 //
                 // Initialize the Report Generator.
                 //
@@ -346,6 +346,7 @@ namespace DataNetR3
             }
             catch (Exception Error)
             {
+                Console.Error.WriteLine("TMPDBG " + Error);
                 // Without PrintDEBUGMessages the error is not shown or logged here, and the form
                 // opens with whatever parts were set up.
                 if(SettingsFile.BaseSettings.PrintDEBUGMessages)
@@ -777,6 +778,7 @@ namespace DataNetR3
             }
             else
             {
+                SoftwareTimedOutMode = TimedOut;
                 this.Visible = !TimedOut;
                 foreach (Form form in this.OwnedForms)
                 {

@@ -6,7 +6,6 @@ using DataNetBase.Report;
 using DataNetBase.Sensors;
 using NationalInstruments;
 using NationalInstruments.UI;
-using NationalInstruments.UI.Renderers;
 using NationalInstruments.UI.WindowsForms;
 using System;
 using System.Collections.Generic;

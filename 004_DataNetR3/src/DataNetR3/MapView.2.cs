@@ -61,7 +61,7 @@ namespace DataNetR3
             lock (CreatingNewDeviceBox)
             {
                 if (DeviceInfo.DeviceIconBox != null && !DeviceInfo.DeviceIconBox.IsDisposed) return;
-                DeviceBox Box = new DeviceBox(DeviceInfo.UpdateImage, DeviceInfo.GetDeviceBoxSize(), DeviceInfo.DeviceName, DeviceInfo);
+                DeviceBox Box = new DeviceBox(DeviceInfo.UpdateImage, DeviceInfo.GetDeviceBoxSize(), DeviceInfo.Comment, DeviceInfo);
                 DeviceInfo.DeviceIconBox = Box;
                 Box.RelativeX = DeviceInfo.IconRelativeXLocationOnMap;
                 Box.RelativeY = DeviceInfo.IconRelativeYLocationOnMap;

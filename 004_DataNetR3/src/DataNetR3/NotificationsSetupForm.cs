@@ -6,6 +6,7 @@ using DataNetBase;
 using DataNetBase.Forms;
 using DataNetBase.Devices;
 using DataNetBase.Sensors;
+using DataNetAPI;
 
 namespace DataNetR3
 {

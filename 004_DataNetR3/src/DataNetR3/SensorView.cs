@@ -32,18 +32,18 @@ namespace DataNetR3
             if (Remove) { RemoveAllSensorsFromSensorView(LoggerInfo); return; }
             foreach (SensorInformation SensorInfo in LoggerInfo.SensorInfoList)
             {
-                if (SensorInfo == null || !SensorInfo.Enabled) continue;
+                if (SensorInfo == null || !SensorInfo.SensorExists) continue;
                 Button Tile;
                 if (!SensorButtons.TryGetValue(SensorInfo, out Tile))
                 {
                     Tile = new Button { Tag = LoggerInfo, BackColor = Color.WhiteSmoke };
                     SensorInformation Sensor = SensorInfo;
                     Tile.DoubleClick += (s, e) => { if (DeviceMenuEvent != null) DeviceMenuEvent(this, new DeviceMenuEventArgs(LoggerInfo, Sensor, MenuCommandEnum.DisplayOnlineData)); };
-                    Tile.MouseHover += (s, e) => SensorToolTip.Show(LoggerInfo.DeviceName, Tile);
+                    Tile.MouseHover += (s, e) => SensorToolTip.Show(LoggerInfo.Comment, Tile);
                     SensorButtons[SensorInfo] = Tile;
                     SensorsPanel.Controls.Add(Tile);
                 }
-                Tile.Text = LoggerInfo.DeviceName + "\n" + SensorInfo.Name + "\n" + SensorInfo.LastSampleString;
+                Tile.Text = LoggerInfo.Comment + "\n" + SensorInfo.SensorName + "\n" + (SensorInfo.SampleValueArray.Count > 0 ? SensorInfo.GetSampleString(SensorInfo.LastSampleValue, SettingsFile.BaseSettings.CelsiusMode) : "");
                 Tile.BackColor = SensorInfo.AlarmStatus == AlarmStatusEnum.None ? Color.WhiteSmoke : Color.OrangeRed;
                 Tile.Size = SensorViewMode == SensorViewModeEnum.SlimMode ? new Size(150, 60) : new Size(220, 110);
             }

@@ -153,6 +153,11 @@ namespace DataNetR3
             get => DorbeRio.Settings.SettingsFile.DorbeRioSettings;
         }
 
+        // These three are the base library's.
+        public static CFR.CFRDataBase CFRDB { get => DataNetBase.Settings.SettingsFile.CFRDB; set => DataNetBase.Settings.SettingsFile.CFRDB = value; }
+        public static SoftwareSuite SoftwarePackage => DataNetBase.Settings.SettingsFile.SoftwarePackage;
+        public static string AllUsersPath => DataNetBase.Settings.SettingsFile.AllUsersPath;
+
         #region Temporary funcion temporary - time drift fix
         /// <summary>
         /// Reads a whole number of days from the first line of a file named TDTF beside the

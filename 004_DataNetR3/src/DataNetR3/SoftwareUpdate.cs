@@ -98,7 +98,7 @@ namespace DataNetR3
                 {
                     MessageBox.Show(ParentForm, "Cannot check for updates. Please verify your Internet connection is working properly and try again.", "DataSuite", MessageBoxButtons.OK);
                 }
-                ParentForm.WriteToLog("CheckForUpdates error:" + e.Message);
+                DataNetFormParent.WriteToLog("CheckForUpdates error:" + e.Message);
                 InUpdateCheck = false;
             }
         }
@@ -221,7 +221,7 @@ namespace DataNetR3
             {
                 prog.Close();
                 MessageBox.Show(ParentForm, "Download failed");
-                ParentForm.WriteToLog("CheckForUpdates Download setup failed:" + e.Message);
+                DataNetFormParent.WriteToLog("CheckForUpdates Download setup failed:" + e.Message);
                 InUpdateCheck = false;
             }
         }

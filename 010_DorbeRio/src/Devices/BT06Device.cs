@@ -153,7 +153,7 @@ namespace DorbeRio.Devices
 			}
 		}
 
-    public override string CreateStringInfoWithData(bool ForCalibration)
+    internal override string CreateStringInfoWithData(bool ForCalibration)
     {
       string sInfo = "";
 
@@ -212,7 +212,7 @@ namespace DorbeRio.Devices
 
         }
 
-		public override string GetFullVersionString()
+		internal override string GetFullVersionString()
 		{
 			return SettingsFile.BaseSettings.GetString("MSG541") + SettingsFile.BaseSettings.SPACE + this.inFirmwareVersion.ToString() + "\r\n";
 		}
@@ -426,7 +426,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override void UpdateImage()
+        internal override void UpdateImage()
 		{
 			if (actionStage == ActionStages.InConnecting)
 			{
@@ -442,12 +442,12 @@ namespace DorbeRio.Devices
 				if (Running)
 				{
 					if (AlarmStatus)
-						DeviceIconBox.UpdateStateImage(this, DorbeRio.Properties.Resources.BackgroundAlarm, BatteryImage, null, DeviceOnlineImage);
+						DeviceIconBox.UpdateStateImage(DeviceOnlineImage, BatteryImage, null);
 					else
-						DeviceIconBox.UpdateStateImage(this, DorbeRio.Properties.Resources.BackgroundRun, BatteryImage, null, DeviceOnlineImage);
+						DeviceIconBox.UpdateStateImage(DeviceOnlineImage, BatteryImage, null);
 				}
 				else
-					DeviceIconBox.UpdateStateImage(this, DorbeRio.Properties.Resources.BackgroundIdle, BatteryImage, null, DeviceOnlineImage);
+					DeviceIconBox.UpdateStateImage(DeviceOnlineImage, BatteryImage, null);
 			}
 
 			if (Offline)
@@ -456,7 +456,7 @@ namespace DorbeRio.Devices
 				UpdateImage(this.DeviceOnlineImage);
 		}
 
-		public override void ArchiveOnlineData(DataNetBase.Sensors.WorkerDelegate AlarmDelayWorkerMethod)
+		internal override void ArchiveOnlineData(DataNetBase.Sensors.WorkerDelegate AlarmDelayWorkerMethod)
 		{
 			if (Downloading || actionStage != ActionStages.None)
 				return;
@@ -469,7 +469,7 @@ namespace DorbeRio.Devices
 
 		
 
-		public override void SaveDataFile()
+		internal override void SaveDataFile()
 		{
 			if (Downloading || actionStage != ActionStages.None)
 				return;
@@ -1116,7 +1116,7 @@ namespace DorbeRio.Devices
 			// 3.0 V maps to 100 %. Example: byte 70 gives 2.7 V, so 100 * 2.7 / 3 = 90. The next
 			// line caps the result at 100, because voltages above 3 V would exceed it.
 			BatteryLevel = (byte)(100 * (voltage / 3) ); 
-			BatteryLevel = (byte)Math.Min(100, BatteryLevel);
+			BatteryLevel = (byte)Math.Min(100, (int)BatteryLevel);
 
 			if (!Offline && !Running)
 			{
@@ -1175,14 +1175,14 @@ namespace DorbeRio.Devices
 				{
 					if (in_AdvertisedTemperature < SensorInfoList[0].LowAlarmValue)
 					{
-						SensorInfoList[0].AlarmStatus = (AlarmStatusEnum)SensorInfoList[0].LowAlarm;
+						SensorInfoList[0].AlarmStatus = AlarmStatusEnum.LOW;
 						in_AdvertisedTemperature_Alarm = true;
 
 						Log("BT06 InternalTemperature low alarm:" + TemperatureCelsiusToDisplayUnit(in_AdvertisedTemperature));
 					}
 					else if (in_AdvertisedTemperature > SensorInfoList[0].HighAlarmValue)
 					{
-						SensorInfoList[0].AlarmStatus = (AlarmStatusEnum)SensorInfoList[0].HighAlarm;
+						SensorInfoList[0].AlarmStatus = AlarmStatusEnum.HIGH;
 						in_AdvertisedTemperature_Alarm = true;
 
 						Log("BT06 InternalTemperature high alarm:" + TemperatureCelsiusToDisplayUnit(in_AdvertisedTemperature));
@@ -1203,14 +1203,14 @@ namespace DorbeRio.Devices
 				{
 					if (in_AdvertisedHumidity < SensorInfoList[1].LowAlarmValue)
 					{
-						SensorInfoList[1].AlarmStatus = (AlarmStatusEnum)SensorInfoList[1].LowAlarm;
+						SensorInfoList[1].AlarmStatus = AlarmStatusEnum.LOW;
 						in_AdvertisedHumidity_Alarm = true;
 
 						Log("BT06 InternalHumidity low alarm:" + in_AdvertisedHumidity);
 					}
 					else if (in_AdvertisedHumidity > SensorInfoList[1].HighAlarmValue)
 					{
-						SensorInfoList[1].AlarmStatus = (AlarmStatusEnum)SensorInfoList[1].HighAlarm;
+						SensorInfoList[1].AlarmStatus = AlarmStatusEnum.HIGH;
 						in_AdvertisedHumidity_Alarm = true;
 
 						Log("BT06 InternalHumidity high alarm:" + in_AdvertisedHumidity);
@@ -1319,6 +1319,8 @@ namespace DorbeRio.Devices
 		private const bool UsingKeepAlive = true;
 
 		private const int CONNECT_RETRY_ERROR = 0x0005105C;
+		/// <summary>Seconds given to the logger, after its next sample is due, to have stored it.</summary>
+		private const int EXTRA_WAIT_FOR_DATA = 5;
 		private const int WRITE_RECONNECT_ERROR = 0x00030001;
 
 		private System.Threading.Timer commandsTimer = null;
@@ -1471,7 +1473,7 @@ namespace DorbeRio.Devices
                 }
                 catch (Exception ex)
                 {
-                    DorbeRio.Communication.MicroXDevice.WriteToLog("ERROR OnCommandsTimer - " + ex.Message);
+                    DorbeRio.Devices.MicroXDevice.WriteToLog("ERROR OnCommandsTimer - " + ex.Message);
                 }
             }
             finally
@@ -3005,7 +3007,7 @@ namespace DorbeRio.Devices
 
 		#endregion Handle responses from logger
 
-		public override void DeviceIconDoubleClick()
+		internal override void DeviceIconDoubleClick()
 		{
 			if (Offline || DeviceIsBusy)
 				return;
@@ -3027,7 +3029,7 @@ namespace DorbeRio.Devices
 			
 		#endregion
 
-		public override byte GetMaximumNumberOfSensors()
+		internal override byte GetMaximumNumberOfSensors()
 		{
 			return 2;
 		}
@@ -3200,6 +3202,12 @@ namespace DorbeRio.Devices
 		/// <summary>
 		///     Background boomerang alert end method
 		/// </summary>
+		/// <summary>Tells whether the Boomerang report e-mail went out.</summary>
+		private void OnBoomerangReportSent(bool Sent)
+		{
+			Log("Boomerang report " + (Sent ? "sent" : "not sent"));
+		}
+
 		private void StartPDFEMailAutoGenerationWorker_RunWorkerCompleted(object sender,
 			System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
@@ -3359,7 +3367,7 @@ namespace DorbeRio.Devices
 		#endregion
 		#region Public Overridden Methods
 
-		public override string FirmwareDeviceName
+		internal override string FirmwareDeviceName
         {
             get
             {
@@ -3391,12 +3399,12 @@ namespace DorbeRio.Devices
                 }
             }
 
-		public override bool TimeStampEnabled
+		internal override bool TimeStampEnabled
 		{
 			get { return true; }
 		}
 
-		public override int TreeViewImageIndex
+		internal override int TreeViewImageIndex
 		{
 			get { return TreeViewImageKey.Key; }
 		}
@@ -3435,7 +3443,7 @@ namespace DorbeRio.Devices
         #endregion
         #region public override methods
 
-        public override DataNetBase.Devices.DeviceUpdateEnum UpdateDevice
+        internal override DataNetBase.Devices.DeviceUpdateEnum UpdateDevice
         {
             get
             {
@@ -3450,14 +3458,14 @@ namespace DorbeRio.Devices
         /// <summary>
         ///     gets the whether a BT06 has a temperature sensor <seealso cref="System.Collections.Generic.List{SensorInformation}"/>
         /// </summary>
-        public override bool HasTemperatureSensor
+        internal override bool HasTemperatureSensor
         {
             get { return true; }
 		}
 
 		#region Menu
 
-		public override DataNetBase.Devices.DeviceCapabilityList WhatCanDeviceDo()
+		internal override DataNetBase.Devices.DeviceCapabilityList WhatCanDeviceDo()
 		{
 			DataNetBase.Devices.DeviceCapabilityList devCap = new DataNetBase.Devices.DeviceCapabilityList();
 			Log("Menu-> Offline:" + Offline + " InSetup:" + InSetup + " Downloading:" + Downloading + " DeviceBusy:" + DeviceIsBusy + " Running:" + Running);
@@ -3490,7 +3498,7 @@ namespace DorbeRio.Devices
 		}
 		#endregion
 
-		public override void OpenCalibrationDialog()
+		internal override void OpenCalibrationDialog()
 		{
 			// Calibration needs firmware 2.03 or later. Older devices get a message and return
 			// without calibrating.
@@ -3649,7 +3657,7 @@ namespace DorbeRio.Devices
 
 		double[] CalibrationOffsets = new double[10];
 
-		public override void Log(string str)
+		internal override void Log(string str)
 		{
 			MicroXDevice.WriteToLog(DeviceTypeName + " [" + SerialNumber + " " + Comment + "]: " + str);
 			MicroXDevice.WriteToLogFile(DeviceTypeName + " [" + SerialNumber + " " + Comment + "]: " + str);

@@ -145,6 +145,12 @@ namespace DorbeRio.Devices
         public const int SetCalibration1Opcode = 0x4312;
         public const int SetCalibration2Opcode = 0x4313;
 
+        // Names the logger code uses for the opcodes above; replies start with the same byte as commands.
+        public const byte protocolByte = 0x2A;
+        public const int RunningOpcode = RunOpcode, GetDownloadParametersOpcode = GetDownloadparamsOpcode, GetDownloadProtocolVersionOpcode = GetProtocolVersionOpcode,
+            SetBroadcastParamsOpcode = SetBrodacastParamsOpcode, GetPDFOpcode = GetPDF, SendPDF0Opcode = SetPDF0, SendPDF1Opcode = SetPDF1, SendPDF2Opcode = SetPDF2,
+            SendPDF3Opcode = SetPDF3, SendPDF4Opcode = SetPDF4, SendPDF5Opcode = SetPDF5, SendPDF6Opcode = SetPDF6, SendPDF7Opcode = SetPDF7;
+
     }
     
 }

@@ -188,7 +188,7 @@ namespace DorbeRio.Devices
         {
         }
 
-        public override SensorInformation GetBySensorType(ExternalSensorTypeEnum value)
+        internal override SensorInformation GetBySensorType(ExternalSensorTypeEnum value)
         {
             throw new NotImplementedException();
         }
@@ -201,7 +201,7 @@ namespace DorbeRio.Devices
             return APIResult.Success;
         }
 
-        public override bool IsDownloading()
+        internal override bool IsDownloading()
         {
             return false;
         }
@@ -211,23 +211,23 @@ namespace DorbeRio.Devices
             throw new NotImplementedException();
         }
 
-        public override APIResult RequestLeave()
+        internal override APIResult RequestLeave()
         {
             return Remove();
         }
 
-        public override void DeviceIconDoubleClick()
+        internal override void DeviceIconDoubleClick()
         {
             if (DeviceManagerClient.DeviceMenuEvent != null)
                 DeviceManagerClient.DeviceMenuEvent(this, new DeviceMenuEventArgs(this, MenuCommandEnum.Download));
         }
 
-        public override bool LegalSetup()
+        internal override bool LegalSetup()
         {
             throw new NotSupportedException();
         }
 
-        public override bool LoadCalibration(CalibrationParameterList CalibrationParametersArray)
+        internal override bool LoadCalibration(CalibrationParameterList CalibrationParametersArray)
         {
             throw new NotSupportedException();
         }
@@ -241,49 +241,49 @@ namespace DorbeRio.Devices
 
         #region Abstract MicroXDevice Members
 
-        public override string GetDeviceTypeName()
+        internal override string GetDeviceTypeName()
         {
             return DeviceTypeName;
         }
         
 
-        public override bool CanGenerateReport()
+        internal override bool CanGenerateReport()
         {
             return true;
         }
 
-        public override bool BatteryAlarmCapable()
+        internal override bool BatteryAlarmCapable()
         {
             return false;
         }
 
-        public override bool ConnectivityAlarmCapable()
+        internal override bool ConnectivityAlarmCapable()
         {
             return false;
         }
 
-        public override bool ShowBatteryLevelInReport()
+        internal override bool ShowBatteryLevelInReport()
         {
             return true;
         }
 
-        public override bool ShowFirmwareVersionInReport()
+        internal override bool ShowFirmwareVersionInReport()
         {
             return true;
             
         }
 
-        public override bool ShowLeftNetworkInReport()
+        internal override bool ShowLeftNetworkInReport()
         {
             return false;
         }
 
-        public override bool ShowOnSensorView()
+        internal override bool ShowOnSensorView()
         {
             return true;
         }
 
-        public override bool ShowOnReports()
+        internal override bool ShowOnReports()
         {
             return true;
         }
@@ -293,12 +293,12 @@ namespace DorbeRio.Devices
             return APIResult.Success;
         }
 
-        public override void LoadDeviceConfiguration()
+        internal override void LoadDeviceConfiguration()
         {
 
         }
 
-        public override DeviceCapabilityList WhatCanDeviceDo()
+        internal override DeviceCapabilityList WhatCanDeviceDo()
         {
             DeviceCapabilityList WhatCan = new DeviceCapabilityList();
 
@@ -327,13 +327,13 @@ namespace DorbeRio.Devices
 
             return WhatCan;
         }
-        public override void Log(string str)
+        internal override void Log(string str)
         {
             // Every log line starts with the device type name and serial number in brackets.
             DorbeRio.Devices.MicroXDevice.WriteToLog(DeviceTypeName + " [" + SerialNumber.ToString() + "]: " + str);
         }
 
-        public override void Log(Exception e)
+        internal override void Log(Exception e)
         {
             Log(e.Message);
         }
@@ -345,7 +345,7 @@ namespace DorbeRio.Devices
             {
                 return base.AlarmStatus;
             }
-            set
+            internal set
             {
                 // Changes are ignored until the device is ready, and also when the value does not
                 // change, so no redundant events are raised.
@@ -368,7 +368,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override APIResult Reset(bool DoOnlyIfLogger)
+        internal override APIResult Reset(bool DoOnlyIfLogger)
         {
             // The user must confirm; when they decline, the result is still success.
             if (MessageBox.Show("Are you sure you wish to reset unit?", "Unit Reset", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -381,7 +381,7 @@ namespace DorbeRio.Devices
         {
           get
             {
-                MathLib.IntegerFraction version = new MathLib.IntegerFraction(base.FirmwareVersion);
+                AuxiliaryLibrary.MathLib.IntegerFraction version = new AuxiliaryLibrary.MathLib.IntegerFraction(base.FirmwareVersion);
                 // The fractional part of the firmware value gives the third version field.
                 float fwRev = base.FirmwareVersion - (int)base.FirmwareVersion;
                 // adding 0.001 to deal with version 1.0 returning .99999 !
@@ -399,7 +399,7 @@ namespace DorbeRio.Devices
         }
 
         
-        public override int TreeViewImageIndex
+        internal override int TreeViewImageIndex
         {
             get { return TreeViewImageKey.Key; }
         }
@@ -414,7 +414,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override void HandleSoftwareCrash()
+        internal override void HandleSoftwareCrash()
         {
         }
 
@@ -431,7 +431,7 @@ namespace DorbeRio.Devices
             throw new NotSupportedException();
         }
 
-        public override string QueueProgressString
+        internal override string QueueProgressString
         {
             get
             {
@@ -439,7 +439,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override bool IsDeviceIconBoxLoadable
+        internal override bool IsDeviceIconBoxLoadable
         {
             get
             {
@@ -452,12 +452,12 @@ namespace DorbeRio.Devices
             set { _IsDeviceIconBoxLoadable = value; }
         }
 
-        public override Byte GetMaximumNumberOfSensors()
+        internal override Byte GetMaximumNumberOfSensors()
         {
             return 0;
         }
 
-        public override bool DebugCommand(Byte DebugOpCodeByte, string DebugCommandParametersString)
+        internal override bool DebugCommand(Byte DebugOpCodeByte, string DebugCommandParametersString)
         {
             throw new NotSupportedException();
         }
@@ -477,7 +477,7 @@ namespace DorbeRio.Devices
             return APIResult.None;
         }
 
-        public override DeviceCapabilityList WhatCanDeviceDo(bool multiDevice)
+        internal override DeviceCapabilityList WhatCanDeviceDo(bool multiDevice)
         {
             // In a multi-device selection, setup and stop are enabled whenever they are present,
             // even if this device's own state would disable them.
@@ -492,7 +492,7 @@ namespace DorbeRio.Devices
             return WhatCan;
         }
 
-        public override bool IsAlarmNotificationEnabled()
+        internal override bool IsAlarmNotificationEnabled()
         {
             // Alarm notifications are off only for the MicroLite1 type when the settings mark a
             // Jalneria version.
@@ -517,32 +517,32 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override bool SupportsMultipleSetupInfos
+        internal override bool SupportsMultipleSetupInfos
         {
             get { return false; }
         }
 
-        public override void SaveDeviceConfiguration()
+        internal override void SaveDeviceConfiguration()
         {
         }
 
-        public override void OpenCalibrationDialog()
+        internal override void OpenCalibrationDialog()
         {
 
         }
 
-        public override bool Save(DateTime FileDate, string ErrorString, bool DataFile)
+        internal override bool Save(DateTime FileDate, string ErrorString, bool DataFile)
         {
             return base.Save<BluetoothLogger>(FileDate, ErrorString, DataFile);
         }
 
-        public override void PopulateSensorInfo()
+        internal override void PopulateSensorInfo()
         {
             throw new NotImplementedException();
 
         }
 
-        public override TimeSpan CalculateRecordingTime()
+        internal override TimeSpan CalculateRecordingTime()
         {
             // The recording time is unlimited.
             TimeSpan dt = TimeSpan.MaxValue;
@@ -555,17 +555,17 @@ namespace DorbeRio.Devices
         /// for example: MicroLiteDevice should save NTC temperature calibration and CO2 calibration
         /// </summary>
         /// <returns></returns>
-        public override bool SaveCalibrationInformationAsFactoryDefault()
+        internal override bool SaveCalibrationInformationAsFactoryDefault()
         {
             return false;
         }
 
-        public override void UpdateImage()
+        internal override void UpdateImage()
         {
         }
 
 
-        public override GenericDeviceSetupInformation CreateSetupInformationInstance()
+        internal override GenericDeviceSetupInformation CreateSetupInformationInstance()
         {
             return new BluetoothSetupInformation(this);
         }
@@ -576,7 +576,7 @@ namespace DorbeRio.Devices
             return APIResult.SavedSetupSendFailed;
         }
 
-        public override void StartInitialSetupWizard()
+        internal override void StartInitialSetupWizard()
         {
         }
 
@@ -595,7 +595,7 @@ namespace DorbeRio.Devices
             return APIResult.Success;
         }
 
-        public override APIResult Download()
+        internal override APIResult Download()
         {
             return APIResult.Success;
         }
@@ -611,11 +611,11 @@ namespace DorbeRio.Devices
             throw new NotSupportedException();
         }
 
-        public override void SetFirmwareAutoUpdateMode(bool EnableAutoUpdate)
+        internal override void SetFirmwareAutoUpdateMode(bool EnableAutoUpdate)
         {
         }
 
-        public override APIResult TurnOff(bool DoOnlyIfLogger)
+        internal override APIResult TurnOff(bool DoOnlyIfLogger)
         {
             // The device is removed only if stopping succeeds; otherwise the result is an unknown
             // error.
@@ -626,22 +626,22 @@ namespace DorbeRio.Devices
         }
 
 
-        public override void UpdateIconState()
+        internal override void UpdateIconState()
         {
             UpdateImage();
         }
 
-        public override bool AddOrCancelUpdateFirmware(bool AddUpdate)
+        internal override bool AddOrCancelUpdateFirmware(bool AddUpdate)
         {
             return true;
         }
 
-        public override bool UploadFirmware(bool SilentMode)
+        internal override bool UploadFirmware(bool SilentMode)
         {
             return false;
         }
 
-        public override void OpenSetupDialog()
+        internal override void OpenSetupDialog()
         {
             OpenSetupDialog(false, false);
         }
@@ -651,7 +651,7 @@ namespace DorbeRio.Devices
             throw new NotImplementedException();
         }
 
-        public override GenericLogger LoadDataFromTo(DateTime StartDateTime, DateTime EndDateTime)
+        internal override GenericLogger LoadDataFromTo(DateTime StartDateTime, DateTime EndDateTime)
         {
             return base.LoadDataFromTo<BluetoothLogger>(StartDateTime,EndDateTime);
         }
@@ -661,7 +661,7 @@ namespace DorbeRio.Devices
             throw new NotSupportedException();
         }
 
-        public override SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum SensorType)
+        internal override SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum SensorType)
         {
             throw new NotSupportedException();
         }
@@ -709,7 +709,7 @@ namespace DorbeRio.Devices
 
 
         #region Firmware Update
-        public override string[] FirmwareUpdateCenterStringCollection
+        internal override string[] FirmwareUpdateCenterStringCollection
         {
             get 
             {
@@ -724,29 +724,29 @@ namespace DorbeRio.Devices
             return APIResult.Success;
         }
 
-        public override string FirmwareDeviceName
+        internal override string FirmwareDeviceName
         {
             get { return ""; }
         }
         #endregion
 
-        public override bool CanDeviceSaveData()
+        internal override bool CanDeviceSaveData()
         {
             return true;
         }
 
-        public override Size GetDeviceBoxSize()
+        internal override Size GetDeviceBoxSize()
         {
             // The device box is square, using the shared icon box size on both sides.
             return new Size(GenericDevice.IconBoxSize, GenericDevice.IconBoxSize);
         }
 
-        public override bool IsSetupEnabled()
+        internal override bool IsSetupEnabled()
         {
             return true;
         }
 
-        public override string CreateStringInfoWithData(bool ForCalibration)
+        internal override string CreateStringInfoWithData(bool ForCalibration)
         {
             string str = "Bluetooth device " + btAddress;
 
@@ -897,12 +897,12 @@ namespace DorbeRio.Devices
 
 
 
-        public override void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, DataNetBase.Sensors.WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, DataNetBase.Sensors.WorkerDelegate AlarmDelayWorker_DoWork)
         {
             throw new NotImplementedException();
         }
 
-        public override void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, DataNetBase.Sensors.WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, DataNetBase.Sensors.WorkerDelegate AlarmDelayWorker_DoWork)
         {
             throw new NotImplementedException();
         }
@@ -918,7 +918,7 @@ namespace DorbeRio.Devices
             throw new NotImplementedException();
         }
 
-        public override void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
         {
             throw new NotImplementedException();
         }
@@ -933,7 +933,7 @@ namespace DorbeRio.Devices
             throw new NotImplementedException();
         }
 
-        public override ExternalSensorTypeEnum GetExternalSensorType(SensorTypeEnum value)
+        internal override ExternalSensorTypeEnum GetExternalSensorType(SensorTypeEnum value)
         {
             throw new NotImplementedException();
         }

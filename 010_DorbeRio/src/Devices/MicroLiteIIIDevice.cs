@@ -52,7 +52,7 @@ namespace DorbeRio.Devices
                 }
             }
         }
-        public override bool SupportsYuvalV1
+        public override bool SupportsMivaraV1
         {
             get
             {
@@ -66,7 +66,7 @@ namespace DorbeRio.Devices
         public override Version ThresholdOldestFW => FirmwareVersion >= 1.01f ? new  Version(1, 0) : new Version(0, 0);
 
 
-        public override bool SupportsYuvalV2
+        public override bool SupportsMivaraV2
         {
             get
             {
@@ -144,7 +144,7 @@ namespace DorbeRio.Devices
             get { return Properties.Resources.MicroLite_map_new; }
         }
 
-        public override bool TimeStampEnabled
+        internal override bool TimeStampEnabled
         {
             get
             {
@@ -152,7 +152,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override int TreeViewImageIndex
+        internal override int TreeViewImageIndex
         {
             get
             {
@@ -174,7 +174,7 @@ namespace DorbeRio.Devices
             get { return _DeviceID; }
         }
 
-        public override string FirmwareDeviceName
+        internal override string FirmwareDeviceName
         {
             get
             {
@@ -214,8 +214,8 @@ namespace DorbeRio.Devices
                 unitFunctionList.Add(UnitFunctionalityEnum.StopOnKeyPress);
                 unitFunctionList.Add(UnitFunctionalityEnum.MemorySize);
                 // Min/max display and LED-on-alarm are offered only from firmware 1.01, the same
-                // limit as SupportsYuvalV2.
-                if (SupportsYuvalV2)
+                // limit as SupportsMivaraV2.
+                if (SupportsMivaraV2)
                 {
                     unitFunctionList.Add(UnitFunctionalityEnum.ShowMinMax);
                     unitFunctionList.Add(UnitFunctionalityEnum.LEDOnAlarmMode);
@@ -336,7 +336,7 @@ namespace DorbeRio.Devices
             return APIResult.OK;
         }
 
-        public override SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum SensorType)
+        internal override SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum SensorType)
         {
             switch (SensorType)
             {
@@ -353,7 +353,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override SensorInformation GetBySensorType(ExternalSensorTypeEnum value)
+        internal override SensorInformation GetBySensorType(ExternalSensorTypeEnum value)
         {
             switch (value)
             {
@@ -372,7 +372,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
         {
             SensorInfo = SensorInformation.Create(
                 (SensorInformation)SensorInformation.SystemSensorInfoList[SensorTypeEnum.Voltage0_10V],
@@ -381,7 +381,7 @@ namespace DorbeRio.Devices
             MicroXDevice.FillInExternalSensor(this, ref SensorInfo, ExternalSensorActive);
         }
 
-        public override void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
         {
             SensorInfo = SensorInformation.Create(
                 (SensorInformation)SensorInformation.SystemSensorInfoList[SensorTypeEnum.Current4_20mA],
@@ -396,7 +396,7 @@ namespace DorbeRio.Devices
             AddExternalNTCSensor(out SensorInfo, OpCodes.Status.ExternalSensorActive, new WorkerDelegate(AlarmDelayWorker_DoWork));
         }
 
-        public override void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
+        internal override void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork)
         {
             SensorInfo = SensorInformation.Create(
                 (SensorInformation)SensorInformation.SystemSensorInfoList[SensorTypeEnum.NTC50X20CM],

@@ -108,7 +108,7 @@ namespace DorbeRio.Devices {
         public SortOutNewDeviceDelegate SortOutNewDevice;
         public CheckDownloadedDataForAlarmEventHandler CheckDownloadedDataForAlarm;
         public SensorAlarmStatusChangedEventHandler SensorAlarmStatusChanged;
-        public DeviceAlarmStatusChangedEventHandler DeviceAlarmStatusChanged;
+        internal DeviceAlarmStatusChangedEventHandler DeviceAlarmStatusChanged;
         public static SubscribeToEventDelegate SubscribeToEvent;
         public static uint SerialNumberProductionIndex;
         protected IdentificationStages _IdentificationStage;
@@ -137,7 +137,7 @@ namespace DorbeRio.Devices {
         /// <param name="report">The report buffer.</param>
         public abstract void Send(byte[] report);
 
-        public override bool IsDownloading() { return Downloading; }
+        internal override bool IsDownloading() { return Downloading; }
 
         protected abstract APIResult UpdateCalibration();
         protected abstract APIResult CreateCalibrationCommands(CalibrationParameters calibrationParameterInfo, bool run, Form parent, ProcessingRequestMessages msgs);
@@ -146,11 +146,11 @@ namespace DorbeRio.Devices {
         #region Abstractions
         public abstract bool LegitExternalSensorType(SensorTypeEnum sensorTypeEnum);
         public abstract void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo);
-        public abstract void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
+        internal abstract void AddExternalVoltage0_10VSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
         public abstract void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo);
-        public abstract void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
+        internal abstract void AddExternalCurrent4_20mASensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
         public abstract void AddExternalNTCSensor(out SensorInformation SensorInfo);
-        public abstract void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
+        internal abstract void AddExternalNTCSensor(out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork);
         protected abstract void AddInternalNTCSensor();
         protected abstract void AddInternalDigitalTemperatureSensor();
         /// <summary>
@@ -158,9 +158,9 @@ namespace DorbeRio.Devices {
         /// </summary>
         /// <param name="sensorType"></param>
         /// <returns></returns>
-        public abstract SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum sensorType);
-        public abstract SensorInformation GetBySensorType(ExternalSensorTypeEnum value);
-        public abstract ExternalSensorTypeEnum GetExternalSensorType(SensorTypeEnum value);
+        internal abstract SensorTypeEnum ConvertFromLocalSensorTypeEnum(ExternalSensorTypeEnum sensorType);
+        internal abstract SensorInformation GetBySensorType(ExternalSensorTypeEnum value);
+        internal abstract ExternalSensorTypeEnum GetExternalSensorType(SensorTypeEnum value);
         public abstract SensorInformation[] GetStaticSensors();
         protected abstract void StartAutoFirmwareUpload(bool checkPassword, bool requireStopMode);
         protected abstract void CustomInitialization();
@@ -234,7 +234,7 @@ namespace DorbeRio.Devices {
         /// Dew point (index 3) is derived from other readings and takes no memory. It is left out
         /// of the count used for recording time.
         /// </summary>
-        public override byte ActiveSensorCount {
+        internal override byte ActiveSensorCount {
             get {
                 return (byte)(base.ActiveSensorCount - (SensorInfoList[3].ActiveSensor ? 1 : 0));
             }
@@ -242,7 +242,7 @@ namespace DorbeRio.Devices {
 
         public override bool LeftNetwork {
             get { return false; }
-            set { }
+            internal set { }
         }
 
         public virtual DeviceTypes.Enums DeviceType {
@@ -297,7 +297,7 @@ namespace DorbeRio.Devices {
                 // A disposed parent form also counts as offline, even when the base flag is false.
                 return base.Offline || ParentForm != null && ParentForm.IsDisposed;
             }
-            set {
+            internal set {
                 if (base.Offline != value) {
                     base.Offline = value;
                     if (base.Offline) {
@@ -324,22 +324,22 @@ namespace DorbeRio.Devices {
             }
         }
 
-        public override bool SupportsMultipleSetupInfos { get { return false; } }
+        internal override bool SupportsMultipleSetupInfos { get { return false; } }
         #endregion
 
         #region Device behaviour
-        public override APIResult RequestLeave() {
+        internal override APIResult RequestLeave() {
             return Remove();
         }
 
-        public override void DeviceIconDoubleClick() {
+        internal override void DeviceIconDoubleClick() {
             if (DeviceManagerClient.DeviceMenuEvent != null)
                 DeviceManagerClient.DeviceMenuEvent(this, new DeviceMenuEventArgs(this, MenuCommandEnum.Setup));
         }
 
-        public override bool LegalSetup() { throw new NotSupportedException(); }
+        internal override bool LegalSetup() { throw new NotSupportedException(); }
 
-        public override bool LoadCalibration(CalibrationParameterList CalibrationParametersArray) { throw new NotSupportedException(); }
+        internal override bool LoadCalibration(CalibrationParameterList CalibrationParametersArray) { throw new NotSupportedException(); }
 
         protected override APIResult AuxCancelDownload() {
             IgnoreDownload = true;
@@ -348,15 +348,15 @@ namespace DorbeRio.Devices {
             return APIResult.Success;
         }
 
-        public override string GetDeviceTypeName() { return DeviceTypeName; }
-        public override bool CanGenerateReport() { return true; }
-        public override bool BatteryAlarmCapable() { return false; }
-        public override bool ConnectivityAlarmCapable() { return false; }
-        public override bool ShowBatteryLevelInReport() { return true; }
-        public override bool ShowFirmwareVersionInReport() { return true; }
-        public override bool ShowLeftNetworkInReport() { return false; }
-        public override bool ShowOnSensorView() { return true; }
-        public override bool ShowOnReports() { return true; }
+        internal override string GetDeviceTypeName() { return DeviceTypeName; }
+        internal override bool CanGenerateReport() { return true; }
+        internal override bool BatteryAlarmCapable() { return false; }
+        internal override bool ConnectivityAlarmCapable() { return false; }
+        internal override bool ShowBatteryLevelInReport() { return true; }
+        internal override bool ShowFirmwareVersionInReport() { return true; }
+        internal override bool ShowLeftNetworkInReport() { return false; }
+        internal override bool ShowOnSensorView() { return true; }
+        internal override bool ShowOnReports() { return true; }
         #endregion
 
         #region AlarmStatus
@@ -366,7 +366,7 @@ namespace DorbeRio.Devices {
             }
             // Changes are ignored until the device is Ready. Clearing the device alarm also clears
             // every sensor alarm, before the image update and the event fire.
-            set {
+            internal set {
                 if (Ready) {
                     if (base.AlarmStatus != value) {
                         base.AlarmStatus = value;
@@ -391,7 +391,7 @@ namespace DorbeRio.Devices {
         /// Backs up the current setup before calibration mode changes the device. The finally block
         /// always stops the run, puts the backup back, and sends it, even after an exception.
         /// </summary>
-        public override void OpenCalibrationDialog() {
+        internal override void OpenCalibrationDialog() {
             if (!PreRun()) return;
             // The backup is created as the concrete Setup subtype in use, so ReconstructSetup puts
             // back the same opcode class.
@@ -891,7 +891,7 @@ namespace DorbeRio.Devices {
             AddExternalPT100Sensor(this, out SensorInfo, OpCodes.Status.ExternalSensorActive, AlarmDelayWorker_DoWork);
         }
 
-        public static void AddExternalPT100Sensor(MicroXDevice deviceInfo, out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork) {
+        internal static void AddExternalPT100Sensor(MicroXDevice deviceInfo, out SensorInformation SensorInfo, bool ExternalSensorActive, WorkerDelegate AlarmDelayWorker_DoWork) {
             SensorInfo = SensorInformation.Create(SensorInformation.SystemSensorInfoList[SensorTypeEnum.THERMO_COUPLE], AlarmDelayWorker_DoWork);
             FillInExternalSensor(deviceInfo, ref SensorInfo, ExternalSensorActive);
         }
@@ -950,15 +950,15 @@ namespace DorbeRio.Devices {
             return SensorInfoList[2].GetUserDefinedValue(digitalValue, SupportsMivaraV1);
         }
 
-        public override bool IsSameType(GenericDevice other) {
+        internal override bool IsSameType(GenericDevice other) {
             return (other is MicroXDevice) ? (DeviceType == (other as MicroXDevice).DeviceType) && (MemorySize.Equals((other as MicroXDevice).MemorySize)) && (FullFirmwareVersion == other.FullFirmwareVersion) : false;
         }
 
-        public override void UpdateIconState() {
+        internal override void UpdateIconState() {
             UpdateImage();
         }
 
-        public override void UpdateImage() {
+        internal override void UpdateImage() {
             if (Offline)
                 UpdateImage(DeviceOfflineImage);
             else
@@ -974,11 +974,11 @@ namespace DorbeRio.Devices {
         /// Reset forces a 60-second interval into the cached status before an autosetup that does
         /// not start a run.
         /// </summary>
-        override public APIResult Reset(bool doOnlyIfLogger) { OpCodes.Status.Interval = 60; return AutoSetup(true, false); }
+        override internal APIResult Reset(bool doOnlyIfLogger) { OpCodes.Status.Interval = 60; return AutoSetup(true, false); }
         /// <summary>
         /// Removal happens only after a successful stop.
         /// </summary>
-        override public APIResult TurnOff(bool DoOnlyIfLogger) { if (Stop(false) == APIResult.Success) return Remove(); else return APIResult.CommandFailed; }
+        override internal APIResult TurnOff(bool DoOnlyIfLogger) { if (Stop(false) == APIResult.Success) return Remove(); else return APIResult.CommandFailed; }
         protected bool ValidateCalibration() { for (int i = 0; i < 3; i++) { SensorInformation si = SensorInfoList[(byte)i]; if (si.SensorExists) if (!si.CalibrationInfo.Valid) return false; } return true; }
         override public APIResult ResetCalibration() { return ResetCalibration(null); }
         /// <summary>
@@ -1024,7 +1024,7 @@ namespace DorbeRio.Devices {
         }
         override public APIResult UpdateFirmware() { return APIResult.CommandFailed; }
         override public APIResult CancelFirmwareUpdate() { FirmwareUpdatePendingCancellation = true; return APIResult.Success; }
-        override public bool UploadFirmware(bool SilentMode) {
+        override internal bool UploadFirmware(bool SilentMode) {
             if (BaseSettings.FirmwareWrapper == null) ErrorMessageBox(BaseSettings.GetString("MSG1457"), BaseSettings.GetString("MSG1458"));
             else {
                 try {
@@ -1037,12 +1037,12 @@ namespace DorbeRio.Devices {
             return false;
         }
         override public APIResult ResetAlarm() { return APIResult.CommandFailed; }
-        override public void HandleSoftwareCrash() {
+        override internal void HandleSoftwareCrash() {
         }
         #endregion
 
         #region Device Information
-        override public string CreateStringInfoWithData(bool ForCalibration) {
+        override internal string CreateStringInfoWithData(bool ForCalibration) {
             string strInfo = "";
             strInfo += GetDeviceTypeName() + "\r\n";
             strInfo += GetSerialNumberFullString();
@@ -1104,11 +1104,11 @@ namespace DorbeRio.Devices {
             return strInfo;
         }
 
-        override public Size GetDeviceBoxSize() {
+        override internal Size GetDeviceBoxSize() {
             return new Size(IconBoxSize, IconBoxSize);
         }
 
-        override public DeviceCapabilityList WhatCanDeviceDo() {
+        override internal DeviceCapabilityList WhatCanDeviceDo() {
             DeviceCapabilityList dcl = new DeviceCapabilityList();
             if (Offline) {
                 dcl.Add(DeviceCapabilitiesEnum.Remove);
@@ -1137,7 +1137,7 @@ namespace DorbeRio.Devices {
             return dcl;
         }
 
-        override public DeviceCapabilityList WhatCanDeviceDo(bool multiDevice) {
+        override internal DeviceCapabilityList WhatCanDeviceDo(bool multiDevice) {
             DeviceCapabilityList dcl = WhatCanDeviceDo();
             if (multiDevice) {
                 if (dcl.Contains(DeviceCapabilitiesEnum.Start_Application))
@@ -1148,25 +1148,25 @@ namespace DorbeRio.Devices {
             return dcl;
         }
 
-        override public bool IsSetupEnabled() {
+        override internal bool IsSetupEnabled() {
             return true;
         }
 
-        override public bool IsAlarmNotificationEnabled() {
+        override internal bool IsAlarmNotificationEnabled() {
             if (BaseSettings.JalneriaVersion && DeviceType == DeviceTypes.Enums.MicroLite1) return false;
             else return true;
         }
 
-        override public bool CanDeviceSaveData() {
+        override internal bool CanDeviceSaveData() {
             return true;
         }
 
         override public APIResult CallDevice() { throw new NotSupportedException(); }
-        override public bool DebugCommand(byte DebugOpCodeByte, string DebugCommandParametersString) { throw new NotSupportedException(); }
+        override internal bool DebugCommand(byte DebugOpCodeByte, string DebugCommandParametersString) { throw new NotSupportedException(); }
         /// <summary>
         ///  Returns true if device properties are copied and loaded into DeviceIconBox, or if we can be sure this action will succeed.
         /// </summary>
-        override public bool IsDeviceIconBoxLoadable {
+        override internal bool IsDeviceIconBoxLoadable {
             get {
                 return _IsDeviceIconBoxLoadable || !Offline;
             }
@@ -1175,7 +1175,7 @@ namespace DorbeRio.Devices {
             }
         }
 
-        override public bool IsSelectable() {
+        override internal bool IsSelectable() {
             if (!base.IsSelectable()) return false;
             else if (!Offline) return true;
             else return false;
@@ -1186,7 +1186,7 @@ namespace DorbeRio.Devices {
         #endregion
 
         #region Setup
-        override public void OpenSetupDialog() { OpenSetupDialog(false, false); }
+        override internal void OpenSetupDialog() { OpenSetupDialog(false, false); }
         public void OpenSetupDialog(bool Autorun, bool RunAfterSetup) { OpenSetupDialog(null, Autorun, RunAfterSetup, null); }
         public void OpenSetupDialog(bool Autorun, bool RunAfterSetup, SensorInformation SensorInfo) { OpenSetupDialog(null, Autorun, RunAfterSetup, SensorInfo); }
         public void OpenSetupDialog(GenericSetup[] GenericSetups, bool Autorun, bool RunAfterSetup) { OpenSetupDialog(GenericSetups, Autorun, RunAfterSetup, null); }
@@ -1206,9 +1206,9 @@ namespace DorbeRio.Devices {
         public void UpdateImage(Image LoggerImage) {
             if (DeviceIconBox == null) {
             } else if (Running) {
-                DeviceIconBox.UpdateStateImage(this, Resources.empty_device_back, BatteryImage, null, LoggerImage);
+                DeviceIconBox.UpdateStateImage(LoggerImage, BatteryImage, null);
             } else
-                DeviceIconBox.UpdateStateImage(this, Resources.empty_device_back, BatteryImage, null, LoggerImage);
+                DeviceIconBox.UpdateStateImage(LoggerImage, BatteryImage, null);
         }
         #endregion
 
@@ -1219,7 +1219,7 @@ namespace DorbeRio.Devices {
             return APIResult.Success;
         }
 
-        override public GenericDeviceSetupInformation CreateSetupInformationInstance() {
+        override internal GenericDeviceSetupInformation CreateSetupInformationInstance() {
             return new MicroXDeviceSetupInformation(this);
         }
 
@@ -1274,11 +1274,11 @@ namespace DorbeRio.Devices {
         public static void WriteToLog(string str, GenericDevice deviceInfo) {
             DorbeRioSettings.WriteLine(str, deviceInfo);
         }
-        public override void Log(string str) {
+        internal override void Log(string str) {
             WriteToLog(DeviceTypeName + " [" + SerialNumber + "]: " + str);
         }
 
-        public override void Log(Exception e) {
+        internal override void Log(Exception e) {
             Log(e.Message);
         }
 
@@ -1286,7 +1286,7 @@ namespace DorbeRio.Devices {
         /// Updates the Firmware on the device
         /// </summary>
         /// <returns>whether the task succeeded/failed to initiate</returns>
-        override public bool AddOrCancelUpdateFirmware(bool AddUpdate) {
+        override internal bool AddOrCancelUpdateFirmware(bool AddUpdate) {
             if (!Ready)
                 return false;
             if (AddUpdate)
@@ -1297,7 +1297,7 @@ namespace DorbeRio.Devices {
             return true;
         }
 
-        public override TimeSpan CalculateRecordingTime() {
+        internal override TimeSpan CalculateRecordingTime() {
             return GetLoggingDuration(TimeBetweenSamples, ActiveSensorCount, SampleCapacity);
         }
 
@@ -1361,7 +1361,7 @@ namespace DorbeRio.Devices {
             return true;
         }
 
-        public override void SaveDeviceConfiguration() {
+        internal override void SaveDeviceConfiguration() {
             SaveFileDialog saveFileDialog = new SaveFileDialog { Filter = SettingsFile.SetupFileExtensionFullString, DefaultExt = SettingsFile.SetupFileExtensionFullString, FileName = OpCodes.ID.DeviceTypeName.Replace("/", "_").Replace("\\", "_") + SettingsFile.SetupFileExtension };
             if (saveFileDialog.ShowDialog(ParentForm) == DialogResult.OK) {
                 try {
@@ -1376,7 +1376,7 @@ namespace DorbeRio.Devices {
             }
         }
 
-        public override void LoadDeviceConfiguration() {
+        internal override void LoadDeviceConfiguration() {
             OpenFileDialog openFileDialog = new OpenFileDialog() { Filter = SettingsFile.SetupFileExtensionFullString, DefaultExt = SettingsFile.SetupFileExtensionFullString };
             if (openFileDialog.ShowDialog(ParentForm) == DialogResult.OK) {
                 try {
@@ -1387,7 +1387,7 @@ namespace DorbeRio.Devices {
             }
         }
 
-        public override void StartInitialSetupWizard() {
+        internal override void StartInitialSetupWizard() {
             string ExpectedParentForm = null;
             StartInitialSetupWizard(ref ExpectedParentForm);
         }
@@ -1431,7 +1431,7 @@ namespace DorbeRio.Devices {
                 ParentCoordinator.UpdateToolTip(this);
         }
 
-        public bool SendReportByEMail(BaseReportProfileInformation BoomerangReport, out string ErrorSuccess) {
+        internal bool SendReportByEMail(BaseReportProfileInformation BoomerangReport, out string ErrorSuccess) {
             if (ParentCoordinator != null && ParentCoordinator.SendReportByEMail != null)
                 return ParentCoordinator.SendReportByEMail(BoomerangReport, this, out ErrorSuccess);
             else
@@ -1604,7 +1604,7 @@ namespace DorbeRio.Devices {
         /// An update counts as available only when the firmware version in the pending upload is
         /// strictly newer than the running one. The setter always throws.
         /// </summary>
-        override public DeviceUpdateEnum UpdateDevice {
+        override internal DeviceUpdateEnum UpdateDevice {
             get {
                 if (Offline) return DeviceUpdateEnum.NoUpdate;
                 else {
@@ -1620,7 +1620,7 @@ namespace DorbeRio.Devices {
             }
         }
 
-        override public string QueueProgressString { get { return QueueProgress.ToString() + "%"; } }
+        override internal string QueueProgressString { get { return QueueProgress.ToString() + "%"; } }
         /// <summary>
         /// Progress is stored in the icon box. With no icon box, the setter has no effect and the
         /// getter returns 0.
@@ -1831,7 +1831,7 @@ namespace DorbeRio.Devices {
         /// <summary>
         /// Saves the data of the device, instead of discarding it
         /// </summary>
-        public override void ArchiveOnlineData() {
+        internal override void ArchiveOnlineData() {
             ArchiveOnlineData(AlarmDelayWorker_DoWork);
         }
 
@@ -2110,7 +2110,7 @@ namespace DorbeRio.Devices {
             DefaultSetup(sensorInformation);
         }
 
-        override public APIResult Download() {
+        override internal APIResult Download() {
             IgnoreDownload = false;
             return InvokeOpCode(OpCodes.Download.GenericCommand);
         }

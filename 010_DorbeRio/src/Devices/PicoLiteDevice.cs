@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Management;
 using UsbLibrary;
+using DataNetBase;
 using DataNetBase.Devices;
 using System.Threading;
 using System.Drawing;
@@ -26,6 +27,16 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
 using DorbeRio.Testers.PicoLite;
+using Setup = DorbeRio.OpCodes.PicoLite.Setup;
+using Download = DorbeRio.OpCodes.PicoLite.Download;
+using DataPacket = DorbeRio.OpCodes.PicoLite.DataPacket;
+using MarkTimeStamp = DorbeRio.OpCodes.PicoLite.MarkTimeStamp;
+using Reset = DorbeRio.OpCodes.PicoLite.Reset;
+using SetBoomerang = DorbeRio.OpCodes.EC8xx.SetBoomerang;
+using FirmwareUpload = DorbeRio.OpCodes.EC8xx.FirmwareUpload;
+using FirmwareSegmentUploaded = DorbeRio.OpCodes.EC8xx.FirmwareSegmentUploaded;
+using SetCalibration = DorbeRio.OpCodes.EC8xx.SetCalibration;
+using GetCalibration = DorbeRio.OpCodes.EC8xx.GetCalibration;
 
 
 namespace DorbeRio.Devices
@@ -51,7 +62,7 @@ namespace DorbeRio.Devices
         /// <summary>
         /// Battery levels above 100 are shown as the MSG397 text instead of a percentage.
         /// </summary>
-        public override string BatteryLevelPercentageString { get { return BatteryLevel > 100 ? SettingsFile.BaseSettings.GetString("MSG397") : BatteryLevel + "%"; } }
+        internal override string BatteryLevelPercentageString { get { return BatteryLevel > 100 ? SettingsFile.BaseSettings.GetString("MSG397") : BatteryLevel + "%"; } }
 
         public override string DeviceTypeName
         {
@@ -153,9 +164,9 @@ namespace DorbeRio.Devices
         public UInt16 IntervalUnits { get { return (UInt16)((OpCodes.GetDebugMode as GetDebugMode).State == DebugMode.StateEnum.On ? 1 : 60); } }
 
         public override bool SupportsAveraging { get { return false; } }
-        public override bool TimeStampEnabled { get { return true; } }
+        internal override bool TimeStampEnabled { get { return true; } }
 
-        public override Int32 TreeViewImageIndex { get { return TreeViewImageKey.Key; } }
+        internal override Int32 TreeViewImageIndex { get { return TreeViewImageKey.Key; } }
         public static ImageKey TreeViewImageKey { get { return new ImageKey(15, Properties.Resources.PicoliteTree); } }
 
         public override Image DeviceOfflineImage { get { return DorbeRio.Properties.Resources.PicoLite_map_new_dis; } }
@@ -163,7 +174,7 @@ namespace DorbeRio.Devices
 
         public static DeviceDescription DeviceID { get { return _DeviceID; } }
 
-        public override string FirmwareDeviceName { get { return staticFirmwareDeviceName; } }
+        internal override string FirmwareDeviceName { get { return staticFirmwareDeviceName; } }
 
         public static ProtocolTypeEnum ProtocolType { get { return _ProtocolType; } }
         public override ProtocolTypeEnum Protocol { get { return _ProtocolType; } }
@@ -264,7 +275,7 @@ namespace DorbeRio.Devices
 
         public override DeviceTypes.Enums ClassTypeToDeviceType()
         {
-            return DataNetBase.Devices.DeviceTypes.Enums.PicoLite;
+            return DeviceTypes.Enums.PicoLite;
         }
 
         public override APIResult FinishFirmwareUpload()
@@ -354,7 +365,7 @@ namespace DorbeRio.Devices
         /// The reset is sent only after the user confirms it. The DoOnlyIfLogger argument is not
         /// used.
         /// </summary>
-        public override APIResult Reset(bool DoOnlyIfLogger)
+        internal override APIResult Reset(bool DoOnlyIfLogger)
         {
             if (DialogResult.Yes == MessageBox.Show("Are you sure you wish to reset unit?", "Unit Reset", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 return Reset();
@@ -489,7 +500,7 @@ namespace DorbeRio.Devices
             return base.Download(args);
         }
 
-        public override APIResult CancelDownload(bool Prompt)
+        internal override APIResult CancelDownload(bool Prompt)
         {
             return AuxCancelDownload();
         }
@@ -542,7 +553,7 @@ namespace DorbeRio.Devices
 
         protected APIResult TestHardware(OpCodeInvokerArgs args)
         {
-            (OpCodes.Test as DorbeRio.OpCodes.PicoLite.Test).Run();
+            (OpCodes.Test as DorbeRio.OpCodes.PicoLite.TestHardware).Run();
 
             return APIResult.OK;
         }
@@ -719,7 +730,7 @@ namespace DorbeRio.Devices
         /// A unit that is still needed for a firmware upload gets a 5 second grace period before
         /// disposal. Removing the reference unit always clears the reference and raises Removed.
         /// </summary>
-        public override void Predispose()
+        internal override void Predispose()
         {
             if (DoNotDispose) StartDisposeTimer();
 
@@ -757,7 +768,7 @@ namespace DorbeRio.Devices
         }
 
 
-        public override DeviceCapabilityList WhatCanDeviceDo()
+        internal override DeviceCapabilityList WhatCanDeviceDo()
         {
             DeviceCapabilityList dcl = base.WhatCanDeviceDo();
 
@@ -784,14 +795,14 @@ namespace DorbeRio.Devices
             return dcl;
         }
 
-        public override DeviceCapabilityList WhatCanDeviceDo(bool multiDevice) { return base.WhatCanDeviceDo(multiDevice); }
+        internal override DeviceCapabilityList WhatCanDeviceDo(bool multiDevice) { return base.WhatCanDeviceDo(multiDevice); }
 
         /// <summary>
         /// A unit that matches the remembered serial number and has an existing setup file becomes
         /// the reference device directly. Any other unit becomes the reference only if the setup
         /// wizard completes with OK. Toggling the current reference device clears it.
         /// </summary>
-        public override void ToggleReferenceDevice()
+        internal override void ToggleReferenceDevice()
         {
             if (!IsReferenceDevice)
                 if ((ReferenceSetupFilePath != null) && (ReferenceDeviceSN == SerialNumber)) { ReferenceDevice = this; }
@@ -805,7 +816,7 @@ namespace DorbeRio.Devices
         /// wizard, and every other unit runs the tester against it. A test already in progress is
         /// not started again.
         /// </summary>
-        public override void StartInitialSetupWizard()
+        internal override void StartInitialSetupWizard()
         {
             if (ParentForm.InvokeRequired) { base.StartInitialSetupWizard(); return; }
 
@@ -825,7 +836,7 @@ namespace DorbeRio.Devices
             }
         }
 
-        public override void RunTests()
+        internal override void RunTests()
         {
             // The tester dialog is created and shown on the parent form's thread.
             ParentCoordinator.Parent.Invoke(new MethodInvoker(delegate ()
@@ -846,7 +857,7 @@ namespace DorbeRio.Devices
             return base.Remove();
         }
 
-        public override void PopulateSensorInfo()
+        internal override void PopulateSensorInfo()
         {
             lock (SetSensorLock)
             {

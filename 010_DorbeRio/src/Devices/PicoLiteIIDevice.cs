@@ -87,7 +87,7 @@ namespace DorbeRio.Devices
 
 
 
-        public override string FirmwareDeviceName
+        internal override string FirmwareDeviceName
         {
             get
             {
@@ -203,7 +203,7 @@ namespace DorbeRio.Devices
         /// Download device's data.
         /// </summary>
         /// <returns>If not succesfull, returns an error message.</returns>
-        public override APIResult Download()
+        internal override APIResult Download()
         {
             // After the flash has been erased once, further downloads are refused with
             // FlashAlreadyErased.
@@ -289,8 +289,8 @@ namespace DorbeRio.Devices
             SensorInfoList[0].SensorInput = 0;
             SensorInfoList[0].SensorType = SensorTypeEnum.PicoLiteTemp;
             SensorInfoList[0].SensorExists = true;
-            // Device info is linked only when SupportsYuvalV2 is true; otherwise it is null.
-            SensorInfoList[0].deviceInfo = this.SupportsYuvalV2 ? this : null;
+            // Device info is linked only when SupportsMivaraV2 is true; otherwise it is null.
+            SensorInfoList[0].deviceInfo = this.SupportsMivaraV2 ? this : null;
 
             // from this point on, device has active internal NTC
             SensorInfoList[0].ActiveSensor = true;
@@ -310,7 +310,7 @@ namespace DorbeRio.Devices
             return parameters;
         }
         
-        public override DeviceCapabilityList WhatCanDeviceDo ()
+        internal override DeviceCapabilityList WhatCanDeviceDo ()
         {
             DeviceCapabilityList unitFunctionList = base.WhatCanDeviceDo();
             // The serial number capability is taken off what the base reports.
@@ -442,7 +442,7 @@ namespace DorbeRio.Devices
         /// </summary>
         [System.ComponentModel.Browsable(false)]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public override System.Collections.Generic.List<string> CreateDeviceInfoExcelReportStrings(DateTime StartDateTime, string ListSeparator)
+        internal override System.Collections.Generic.List<string> CreateDeviceInfoExcelReportStrings(DateTime StartDateTime, string ListSeparator)
         {
             List<string> temp = base.CreateDeviceInfoExcelReportStrings(StartDateTime, ListSeparator);
             // With fewer than two rows there is nothing to add; otherwise the run time goes in as
@@ -461,7 +461,7 @@ namespace DorbeRio.Devices
         /// </summary>
         [System.ComponentModel.Browsable(false)]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public override List<string> CreateDeviceInfoPDFReportStrings(DateTime StartDateTime, string ListSeparator)
+        internal override List<string> CreateDeviceInfoPDFReportStrings(DateTime StartDateTime, string ListSeparator)
         {
             List<string> temp = base.CreateDeviceInfoPDFReportStrings(StartDateTime, ListSeparator);
             if (temp.Count > 1)

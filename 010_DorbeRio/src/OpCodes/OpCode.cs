@@ -39,13 +39,15 @@ namespace DorbeRio.OpCodes
         }
 
         protected int CheckSumByteLocation { get => _CheckSumByteLocation; set => _CheckSumByteLocation = value; }
+        /// <summary>The first byte of a report after any report id, as the device's protocol sets it.</summary>
+        protected int StartByte { get { return deviceInfo.StartByte; } }
         protected byte[] OpCodeSend { get => _OpCode; set => _OpCode = value; }
         protected byte[] OpCodeAck { get => _OpCodeAck; set => _OpCodeAck = value; }
 
         protected byte Length { get => _Length; set => _Length = value; }
         /// <summary>
-        /// Report size depends only on the protocol family. None and unknown protocols give 0,
-        /// which leaves both report buffers empty.
+        /// Report size depends only on the protocol family. None gives 0, which leaves both report
+        /// buffers empty; the HID protocols use the 65-byte EC8xx report.
         /// </summary>
         public virtual int ReportSize
         {
@@ -64,7 +66,7 @@ namespace DorbeRio.OpCodes
                     case ProtocolTypeEnum.None:
                         return 0;
                     default:
-                        return 0;
+                        return EC8xx.OpCodes.ReportSize;
                 }
             }
         }

@@ -27,6 +27,11 @@ namespace DorbeRio.OpCodes
         public abstract void Populate(ref byte[] Report, ref long Index);
         public abstract object Clone();
 
+        public void Parse(byte[] Report, ref int Index) { long i = Index; Parse(Report, ref i); Index = (int)i; }
+        public bool ParseDataPacketTime(byte[] Report, ref int Index, Time StartingTime) { long i = Index; bool result = ParseDataPacketTime(Report, ref i, StartingTime); Index = (int)i; return result; }
+        public void Populate(ref byte[] Report, ref int Index) { long i = Index; Populate(ref Report, ref i); Index = (int)i; }
+        public void Set(string dateTime) { Set(DateTime.Parse(dateTime)); }
+
         /// <summary>A time whose month or day is out of range (see Invalidate) is not valid.</summary>
         public bool Valid { get { return Month >= 1 && Month <= 12 && Day >= 1 && Day <= DateTime.DaysInMonth(2000 + Year, Month) && Hour < 24 && Minute < 60 && Second < 60; } }
 

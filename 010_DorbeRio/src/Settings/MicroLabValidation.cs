@@ -20,7 +20,7 @@ namespace DorbeRio.Settings
 
             // Online registration with the serial number alone; the message from assignment is
             // passed on by reference.
-            return SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo.Register(ref msg);
+            return SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo.Register(out msg);
         }
 
 
@@ -37,7 +37,7 @@ namespace DorbeRio.Settings
 
             SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo.FillUserDetails(Company, Name, Email, Phone, Country, State, City, Zip, Street, Industry, Subscribe, Tag);
 
-            return SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo.Register(ref msg);
+            return SettingsFile.DorbeRioSettings.MicroLabSoftwareInfo.Register(out msg);
         }
 
         /// <summary>

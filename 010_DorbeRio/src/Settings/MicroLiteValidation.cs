@@ -19,7 +19,7 @@ namespace DorbeRio.Settings
                 throw new Exception(msg);
 
             // Online registration with the serial number only.
-            return SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo.Register(ref msg);
+            return SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo.Register(out msg);
         }
 
 
@@ -36,7 +36,7 @@ namespace DorbeRio.Settings
 
             SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo.FillUserDetails(Company, Name, Email, Phone, Country, State, City, Zip, Street, Industry, Subscribe, Tag);
 
-            return SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo.Register(ref msg);
+            return SettingsFile.DorbeRioSettings.MicroLiteSoftwareInfo.Register(out msg);
         }
 
         public static bool RegisterOffline(string SN, string ActivationKey)

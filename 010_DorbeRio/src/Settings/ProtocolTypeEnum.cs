@@ -16,6 +16,7 @@ namespace DorbeRio.Settings
         MicroLiteIITempRH,
         MicroLiteIIExt,
         PicoLite,
-        BT06
+        BT06,
+        ML2, ECG8, ML4, ML5, ML4DFU, MicroLite
     };
 }

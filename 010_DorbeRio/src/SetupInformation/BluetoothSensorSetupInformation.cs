@@ -19,7 +19,7 @@ namespace DorbeRio.SetupInformation
         /// There are six headers, in the same order as the values built in
         /// GetSensorSetupColumnStrings.
         /// </summary>
-        public override List<string> GetSensorSetupColumnHeaders()
+        public List<string> GetSensorSetupColumnHeaders()
         {
             List<string> setupHeaders = new List<string>();
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG505"));
@@ -30,7 +30,7 @@ namespace DorbeRio.SetupInformation
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG514"));            
             return setupHeaders;
         }
-        public override List<string> GetSensorSetupColumnStrings(string TimeZoneId, Boolean CelsiusMode)
+        public List<string> GetSensorSetupColumnStrings(string TimeZoneId, Boolean CelsiusMode)
         {
             List<string> setupData = new List<string>();
             setupData.Add((SettingsFile.BaseSettings.UTC0 ? TimeZoneInfo.ConvertTimeBySystemTimeZoneId(SetupTime, TimeZoneId) : SetupTime).ToString(SettingsFile.BaseSettings.DateTimeFormat));

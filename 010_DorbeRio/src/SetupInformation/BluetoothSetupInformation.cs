@@ -35,7 +35,7 @@ namespace DorbeRio.SetupInformation
         /// The column order must match GetDeviceSetupColumnStrings exactly: time, comment, sample
         /// interval, alarm delay.
         /// </summary>
-        public override List<string> GetDeviceSetupColumnHeaders()
+        internal override List<string> GetDeviceSetupColumnHeaders()
         {
             List<string> setupHeaders = new List<string>();
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG505"));
@@ -44,7 +44,7 @@ namespace DorbeRio.SetupInformation
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG508"));
             return setupHeaders;
         }
-        public override List<string> GetDeviceSetupColumnStrings(string TimeZoneId)
+        internal override List<string> GetDeviceSetupColumnStrings(string TimeZoneId)
         {
             List<string> setupData = new List<string>();
             // Converted to TimeZoneId only when UTC0 is set. Otherwise the stored local time is

@@ -11,6 +11,7 @@ namespace DorbeRio.SetupInformation
     [Serializable]
     public class MicroXDeviceSetupInformation : GenericDeviceSetupInformation
     {
+        [NonSerialized] internal MicroXDevice LoggerInfo;
         public MicroXDeviceSetupInformation() {}
         public MicroXDeviceSetupInformation(MicroXDevice deviceInfo)
         {
@@ -27,7 +28,7 @@ namespace DorbeRio.SetupInformation
         /// The column order must match GetDeviceSetupColumnStrings: time, comment, sample interval,
         /// alarm delay.
         /// </summary>
-        public override List<string> GetDeviceSetupColumnHeaders()
+        internal override List<string> GetDeviceSetupColumnHeaders()
         {
             List<string> setupHeaders = new List<string>();
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG505"));
@@ -36,7 +37,7 @@ namespace DorbeRio.SetupInformation
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG508"));
             return setupHeaders;
         }
-        public override List<string> GetDeviceSetupColumnStrings(string TimeZoneId)
+        internal override List<string> GetDeviceSetupColumnStrings(string TimeZoneId)
         {
             List<string> setupData = new List<string>();
             setupData.Add((SettingsFile.BaseSettings.UTC0 ? TimeZoneInfo.ConvertTimeBySystemTimeZoneId(SetupTime, TimeZoneId) : SetupTime).ToString(SettingsFile.BaseSettings.DateTimeFormat));

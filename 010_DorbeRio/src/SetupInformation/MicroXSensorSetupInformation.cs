@@ -12,10 +12,11 @@ namespace DorbeRio.SetupInformation
     [Serializable]
     public class MicroXSensorSetupInformation : SensorSetupInformation
     {
+        [NonSerialized] internal MicroXDevice LoggerInfo;
         public MicroXSensorSetupInformation(SensorInformation SensorInfo)
             : base(SensorInfo) { }
 
-        public override List<string> GetSensorSetupColumnHeaders()
+        public List<string> GetSensorSetupColumnHeaders()
         {
             List<string> setupHeaders = new List<string>();
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG505"));
@@ -26,7 +27,7 @@ namespace DorbeRio.SetupInformation
             setupHeaders.Add(SettingsFile.BaseSettings.GetString("MSG514"));            
             return setupHeaders;
         }
-        public override List<string> GetSensorSetupColumnStrings(string TimeZoneId, Boolean CelsiusMode)
+        public List<string> GetSensorSetupColumnStrings(string TimeZoneId, Boolean CelsiusMode)
         {
             List<string> setupData = new List<string>();
             // This label fills the name columns for a battery voltage sensor on a BluLite device.

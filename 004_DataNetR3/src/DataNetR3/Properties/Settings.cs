@@ -12,5 +12,9 @@ namespace DataNetR3.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool AutoUpdate { get { return (bool)this["AutoUpdate"]; } set { this["AutoUpdate"] = value; } }
+
+        /// <summary>The host of the TCP-to-COM bridge devices (port 50099).</summary>
+        [UserScopedSetting, DefaultSettingValue("203.0.113.36")]
+        public string TCPToComAddress { get { return (string)this["TCPToComAddress"]; } set { this["TCPToComAddress"] = value; } }
     }
 }

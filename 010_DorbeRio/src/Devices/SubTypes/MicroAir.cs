@@ -77,10 +77,10 @@ namespace DorbeRio.Devices.SubTypes
         public float SnapshotExternal;
         public float SnapshotDewpoint;
 
-        public Time SnapshotTime;
+        public DorbeRio.OpCodes.EC8xx.Time SnapshotTime;
 
 
-        override public bool Supports3PointCalibration
+        override internal bool Supports3PointCalibration
         {
             get
             {
@@ -320,7 +320,7 @@ namespace DorbeRio.Devices.SubTypes
             StartGetSnapshotTimer();
 
             // give a lot of info to the client as first comand - should get ON ERROR if air already has this info !
-            OpCodes.EC8xx.MicroAirCommands.SetCommand(OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.GetWifiParams);
+            DorbeRio.OpCodes.EC8xx.MicroAirCommands.SetCommand(DorbeRio.OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.GetWifiParams);
             InvokeOpCode(GenericOpCodeEnum.MicroAirCommands);
             
         }
@@ -356,7 +356,7 @@ namespace DorbeRio.Devices.SubTypes
             // with download traffic.
             if (!Downloading && !Offline)
             {
-                OpCodes.EC8xx.MicroAirCommands.SetCommand(OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.GetSnapshot);
+                DorbeRio.OpCodes.EC8xx.MicroAirCommands.SetCommand(DorbeRio.OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.GetSnapshot);
                 InvokeOpCode(GenericOpCodeEnum.MicroAirCommands);
             }
         }
@@ -366,7 +366,7 @@ namespace DorbeRio.Devices.SubTypes
         public void SendMicroAirDownloadNext()
         {
             WiFiServer.Log("SendMicroAirDownloadNext");
-            OpCodes.EC8xx.MicroAirCommands.SetCommand(OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.NextDownload);
+            DorbeRio.OpCodes.EC8xx.MicroAirCommands.SetCommand(DorbeRio.OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.NextDownload);
             InvokeOpCode(GenericOpCodeEnum.MicroAirCommands);
         }
 
@@ -438,7 +438,7 @@ namespace DorbeRio.Devices.SubTypes
 
         }
 
-        public override void Log(string str)
+        internal override void Log(string str)
         {
             MicroXDevice.WriteToLog(DeviceTypeName + " [" + SerialNumber.ToString() + " " + Comment + "]: " + str);
             MicroXDevice.WriteToLogFile(DeviceTypeName + " [" + SerialNumber.ToString() + " " + Comment + "]: " + str);
@@ -456,7 +456,7 @@ namespace DorbeRio.Devices.SubTypes
         {
             WiFiServer.Log("Send CommSetup");
             // Only queues the SetWifiParams command. Success is returned before any reply arrives.
-            OpCodes.EC8xx.MicroAirCommands.SetCommand(OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.SetWifiParams);
+            DorbeRio.OpCodes.EC8xx.MicroAirCommands.SetCommand(DorbeRio.OpCodes.EC8xx.MicroAirCommands.MicroAirCommandsEnum.SetWifiParams);
             InvokeOpCode(GenericOpCodeEnum.MicroAirCommands);
             return APIResult.Success;
         }
@@ -489,7 +489,7 @@ namespace DorbeRio.Devices.SubTypes
         /// this info should be the detailed version for
         /// version screen and report screen
         /// </summary>
-        public override string CreateStringInfoWithData(bool ForCalibration)
+        internal override string CreateStringInfoWithData(bool ForCalibration)
         {
             string result = "";
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using AuxiliaryLibrary.MathLib;
-using AuxiliaryLibrary.SafeFileLib;
 
 using DataNetBase.Devices;
 using DataNetBase.Sensors;

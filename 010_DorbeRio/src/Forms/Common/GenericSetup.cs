@@ -73,17 +73,17 @@ namespace DorbeRio.Forms.Common
         protected SetupForm SetupFormView;
         protected EnableSetupDelegate EnableSetupAndRun;
 
-        protected Properties PropertiesTabPage, MultiPropertiesTabPage;
+        protected Setup.Properties PropertiesTabPage, MultiPropertiesTabPage;
         protected MultiDetails MultiDetailsTagPage;
         protected ValvovikStyleSensors SensorsTabPage;
         protected Display DisplayTabPage;
         protected Boomerang BoomerangTabPage;
-        protected Communication CommSetupTabPage;
+        protected Setup.Communication CommSetupTabPage;
         protected abstract bool supportsDisplay { get; }
 
         protected abstract void PopulateMultiDetails();
         protected abstract void PopulateSetup();
-        protected abstract void PopulateProperties(Properties PropertiesTabPage);
+        protected abstract void PopulateProperties(Setup.Properties PropertiesTabPage);
         protected abstract void PopulateSensors();
         protected abstract void PopulateDisplay();
         protected abstract void PopulateBoomerang();
@@ -107,6 +107,50 @@ namespace DorbeRio.Forms.Common
         protected abstract void Run();
         protected abstract void Stop();
         protected abstract void GetStatus();
+
+        /// <summary>
+        /// Shows the setup dialog: InitializePages builds and fills this family's pages, which go
+        /// into the dialog's tabs. With Autorun the setup is sent as the pages hold it, without
+        /// showing the dialog.
+        /// </summary>
+        protected void ShowSetupForm(GenericSetup[] GenericSetups, bool Autorun, bool RunAfterSetup, Action InitializePages)
+        {
+            SetupFormView = new SetupForm();
+            Container view = new Container(this, GenericSetups);
+            EnableSetupAndRun = view.EnableSetupAndRun;
+            InitializePages();
+            SetupTabPages = new List<GenericSetupPage>();
+            foreach (GenericSetupPage page in new GenericSetupPage[] { isMultiSetup ? MultiPropertiesTabPage : PropertiesTabPage, MultiDetailsTagPage, SensorsTabPage, supportsDisplay ? DisplayTabPage : null, supportsBoomerang ? BoomerangTabPage : null, CommSetupTabPage })
+                if (page != null) SetupTabPages.Add(page);
+            addAdditionalTabPages();
+            if (MultiDetailsTagPage != null && GenericSetups != null)
+                foreach (GenericSetup other in GenericSetups) if (other != this) MultiDetailsTagPage.Initialize(other.deviceInfo);
+            view.AddPages(SetupTabPages.ToArray());
+            SetupFormView.SetSetupView(view);
+            try
+            {
+                if (Autorun) view.PerformSetup(RunAfterSetup);
+                else SetupFormView.ShowDialog(deviceInfo.ParentForm);
+            }
+            finally { SetupFormView = null; }
+        }
+
+        /// <summary>Sends this logger's setup and, in a setup of several, the same pages to the others.</summary>
+        internal void PerformSetup(bool RunDevice, GenericSetup[] Others)
+        {
+            if (isMultiSetup && MultiDetailsTagPage != null) PopulateMultiDetails();
+            Setup(RunDevice);
+            if (Others != null)
+                foreach (GenericSetup other in Others)
+                    if (other != this)
+                    {
+                        other.SetMultiSetupPages(SetupTabPages.ToArray());
+                        other.Setup(RunDevice);
+                    }
+        }
+
+        internal void SaveSetupFile() { deviceInfo.SaveDeviceConfiguration(); }
+        internal void LoadSetupFile() { deviceInfo.LoadDeviceConfiguration(); }
 
         #region Public
         public OpCodeList OpCodex { get { return deviceInfo.OpCodes; } }

@@ -320,6 +320,17 @@ namespace DorbeRio.Forms.EC8xx
             ShowDialog(MultiSetupWrappers, Autorun, RunAfterSetup, null);
         }
 
+        public override void ShowDialog(Common.GenericSetup[] MultiSetupWrappers, bool Autorun, bool RunAfterSetup, DataNetBase.Sensors.SensorInformation SensorInfo)
+        {
+            multiSetupWrappers = MultiSetupWrappers;
+            ShowSetupForm(MultiSetupWrappers, Autorun, RunAfterSetup, () =>
+            {
+                InitializeSetupPages();
+                InitializeTagPages();
+                if (SensorInfo != null) InitializeSensorSetup(SensorInfo);
+            });
+        }
+
         protected override void InitializeSetupPages()
         {
             SensorsTabPage = new Setup.Sensors();

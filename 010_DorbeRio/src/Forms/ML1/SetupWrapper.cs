@@ -209,6 +209,16 @@ namespace DorbeRio.Forms.ML1
                 ((DorbeRio.Forms.ML1.Setup.Sensors)SensorsTabPage).JalneriaRestoreDefaults();
         }
 
+        public override void ShowDialog(GenericSetup[] MultiSetupWrappers, bool Autorun, bool RunAfterSetup, SensorInformation SensorInfo)
+        {
+            ShowSetupForm(MultiSetupWrappers, Autorun, RunAfterSetup, () =>
+            {
+                InitializeSetupPages();
+                InitializeTagPages();
+                if (SensorInfo != null) InitializeSensorSetup(SensorInfo);
+            });
+        }
+
         private void InitializeSensorSetup(SensorInformation SensorInfo)
 		{
             SensorsTabPage.Setup(SensorInfo);

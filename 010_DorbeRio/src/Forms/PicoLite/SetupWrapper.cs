@@ -30,7 +30,7 @@ namespace DorbeRio.Forms.PicoLite
 		{
 			base.PopulateSetup();
 		}
-		protected override void PopulateProperties(Properties PropertiesTabPage)
+		protected override void PopulateProperties(Common.Setup.Properties PropertiesTabPage)
 		{
 			base.PopulateProperties(PropertiesTabPage);
 			// The timer run time is converted to the PicoLite time format.

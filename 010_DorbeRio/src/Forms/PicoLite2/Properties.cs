@@ -44,7 +44,7 @@ namespace DorbeRio.Forms.PicoLite2
             Initialize(deviceInfo, deviceInfo.OpCodes);
         }
 		
-		public override void Initialize(MicroXDevice deviceInfo, OpCodeList OpCodes)
+		public override void Initialize(MicroXDevice deviceInfo, DorbeRio.OpCodes.OpCodeList OpCodes)
 		{
 			// Status is always taken from deviceInfo.OpCodes, while the next lines read the
 			// OpCodes argument.

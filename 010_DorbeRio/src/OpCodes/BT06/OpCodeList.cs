@@ -58,7 +58,7 @@ namespace DorbeRio.OpCodes.BT06
 		/// Puts the opcode at the front of the queue ahead of pending commands; if it's already
 		/// queued, the queue is left as it is.
 		/// </summary>
-		public DataNetBase.Devices.APIResult AddWakeUpToList(Definitions.GenericOpCodeEnum genericOpCode)
+		public DataNetBase.Devices.APIResult AddWakeUpToList(GenericOpCodeEnum genericOpCode)
 		{
 			if (genericOpCode != GenericOpCodeEnum.DownloadNext)
 				deviceInfo.Log(">> Adding command [" + genericOpCode.ToString() + "] to queue...");

@@ -8,7 +8,12 @@ namespace DorbeRio.OpCodes.EC8xx
     public class DataPacket : DorbeRio.OpCodes.Generic.DataPacket
     {
         public DataPacket(MicroXDevice deviceInfo)
-            : base(deviceInfo, deviceInfo.Protocol)
+            : this(deviceInfo, deviceInfo.Protocol)
+        {
+        }
+
+        public DataPacket(MicroXDevice deviceInfo, Settings.ProtocolTypeEnum ProtocolType)
+            : base(deviceInfo, ProtocolType)
         {
             // A null expected time marks the first packet of a download, so its stamp is taken as
             // the start time and not checked.
@@ -30,7 +35,7 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             throw new NotSupportedException("Not Implemented. Use ParseAck(data, Status) instead.");
         }
-        protected sealed override bool VerifyAck(ref int Index)
+        protected override bool VerifyAck(ref int Index)
         {
             byte ackByte = InReport[Index++];
             // Both the DataPacket ack and the TimeStamp ack are accepted, since both carry entries

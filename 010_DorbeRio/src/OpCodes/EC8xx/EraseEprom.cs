@@ -17,7 +17,7 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            this.OpCodeSend = DorbeRio.OpCodes.OpCodes.Send.EraseEprom;
+            this.OpCodeSend = DorbeRio.OpCodes.EC8xx.OpCodes.Send.EraseEprom;
         }
 
         protected override void InitializeOpCodeAck()
@@ -41,7 +41,7 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             base.PopulateReport();
 
-            int Index = DorbeRio.OpCodes.OpCodes.StartByte;
+            int Index = DorbeRio.OpCodes.EC8xx.OpCodes.StartByte;
             PopulateOpCodeSend(ref Index);
         }
     }

@@ -19,12 +19,12 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            this.OpCodeSend = DorbeRio.OpCodes.OpCodes.Send.GetCalibration;
+            this.OpCodeSend = DorbeRio.OpCodes.EC8xx.OpCodes.Send.GetCalibration;
         }
 
         protected override void InitializeOpCodeAck()
         {
-            this.OpCodeAck = DorbeRio.OpCodes.OpCodes.Ack.Calibration;
+            this.OpCodeAck = DorbeRio.OpCodes.EC8xx.OpCodes.Ack.Calibration;
         }
 
         #region Populate and Parse
@@ -32,15 +32,15 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             base.PopulateReport();
 
-            int Index = DorbeRio.OpCodes.OpCodes.StartByte;
+            int Index = DorbeRio.OpCodes.EC8xx.OpCodes.StartByte;
             PopulateOpCodeSend(ref Index);
         }
 
         protected override void PopulateGainOffset(ref int Index)
         {
-            PopulateGainOffsetAux(ref Index, ref Temperature);
-            PopulateGainOffsetAux(ref Index, ref External);
-            PopulateGainOffsetAux(ref Index, ref Humidity);
+            PopulateGainOffsetAux(ref Index, Temperature);
+            PopulateGainOffsetAux(ref Index, External);
+            PopulateGainOffsetAux(ref Index, Humidity);
         }
 
         protected override void PopulateGainOffsetAux(ref int Index, ref float value)

@@ -55,12 +55,12 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            this.OpCodeSend = DorbeRio.OpCodes.OpCodes.Send.MicroAirOpcode;
+            this.OpCodeSend = DorbeRio.OpCodes.EC8xx.OpCodes.Send.MicroAirOpcode;
         }
 
         protected override void InitializeOpCodeAck()
         {
-            this.OpCodeAck = DorbeRio.OpCodes.OpCodes.Ack.MicroAirCommandsOpcode;
+            this.OpCodeAck = DorbeRio.OpCodes.EC8xx.OpCodes.Ack.MicroAirCommandsOpcode;
         }
 
         public override bool ParseAck(ref byte[] data)
@@ -115,6 +115,8 @@ namespace DorbeRio.OpCodes.EC8xx
             throw new NotSupportedException();
         }
 
+        public static void SetCommand(MicroAirCommandsEnum Command) { SetCommand(Command, CommandParamters); }
+
         public static void SetCommand(MicroAirCommandsEnum Command, CommandParams CommandParams)
         {
             CommandToSend = Command;
@@ -126,7 +128,7 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             base.PopulateReport();
 
-            int Index = DorbeRio.OpCodes.OpCodes.StartByte;
+            int Index = DorbeRio.OpCodes.EC8xx.OpCodes.StartByte;
             PopulateOpCodeSend(ref Index);
             PopulateCommand(ref Index);
         }

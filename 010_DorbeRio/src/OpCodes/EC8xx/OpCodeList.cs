@@ -290,6 +290,13 @@ namespace DorbeRio.OpCodes.EC8xx
             return AnalysisResultEnum.None;
         }
 
+        /// <summary>
+        /// HID reports arrive one whole report at a time, so there is no stream to split.
+        /// </summary>
+        protected override void SortOutIncomingDataStream(byte[] data)
+        {
+        }
+
         public override AnalysisResultEnum Analyze(byte[] data, out ErrorCodeEnum errorCode)
         {
             // errorCode is set only on the DataPacket path; every other path leaves it None.

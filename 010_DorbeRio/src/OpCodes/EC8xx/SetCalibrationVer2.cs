@@ -20,7 +20,7 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            this.OpCodeSend = DorbeRio.OpCodes.OpCodes.Send.SetCalibration;
+            this.OpCodeSend = DorbeRio.OpCodes.EC8xx.OpCodes.Send.SetCalibration;
         }
 
         protected override void InitializeOpCodeAck()
@@ -43,9 +43,9 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void PopulateGainOffset(ref int Index)
         {
-            PopulateGainOffsetAux(ref Index, ref Temperature);
-            PopulateGainOffsetAux(ref Index, ref External);
-            PopulateGainOffsetAux(ref Index, ref Humidity);
+            PopulateGainOffsetAux(ref Index, Temperature);
+            PopulateGainOffsetAux(ref Index, External);
+            PopulateGainOffsetAux(ref Index, Humidity);
         }
 
         protected override void PopulateGainOffsetAux(ref int Index, ref float value)

@@ -19,7 +19,7 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            this.OpCodeSend = DorbeRio.OpCodes.OpCodes.Send.SetDFU;
+            this.OpCodeSend = DorbeRio.OpCodes.EC8xx.OpCodes.Send.SetDFU;
         }
 
         protected override void InitializeOpCodeAck()
@@ -43,7 +43,7 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             base.PopulateReport();
 
-            int Index = DorbeRio.OpCodes.OpCodes.StartByte;
+            int Index = DorbeRio.OpCodes.EC8xx.OpCodes.StartByte;
             PopulateOpCodeSend(ref Index);
         }
     }

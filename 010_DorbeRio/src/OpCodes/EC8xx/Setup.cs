@@ -13,12 +13,12 @@ namespace DorbeRio.OpCodes.EC8xx
 		public Setup(Devices.MicroXDevice deviceInfo)
 			: base(deviceInfo, deviceInfo.Protocol)
 		{
-			CurrentTime = new OpCodes.EC8xx.Time();
+			CurrentTime = new Time();
 		}
 
 		protected override void InitializeOpCodeSend()
 		{
-			OpCodeSend = Send.Setup;
+			OpCodeSend = OpCodes.Send.Setup;
 		}
 
 		protected override void InitializeOpCodeAck()
@@ -118,7 +118,7 @@ namespace DorbeRio.OpCodes.EC8xx
 		}
 		protected int getAverageOffset()
 		{  // if device was read, but does not have the new upper average point, then need to use offset on V2 devices.
-			return ((deviceInfo.IdentificationStage == Definitions.IdentificationStages.Identified) 
+			return ((deviceInfo.IdentificationStage == IdentificationStages.Identified) 
 				&& (!deviceInfo.SupportsMivaraV2)
 				) ? 1 : 0;
 		}

@@ -65,7 +65,7 @@ namespace DorbeRio.OpCodes.EC8xx
 
 		protected override void InitializeOpCodeAck()
 		{
-			OpCodeAck = Ack.Status2;
+			OpCodeAck = OpCodes.Ack.Status2;
 		}
 
 		public override bool ParseAck(ref byte[] data)
@@ -192,7 +192,7 @@ namespace DorbeRio.OpCodes.EC8xx
 					ExternalSensorInfo.SensorUnit = unit.Name;
 			}
 
-			PopulateStringIn(ref Index, 6, ref this.ExternalSensorInfo._SensorName);
+			PopulateStringIn(ref Index, 6, ref this.ExternalSensorInfo.SensorName);
 		}
 	}
 }

@@ -67,7 +67,7 @@ namespace DorbeRio.OpCodes.EC8xx
             
             // The sensor is only stored once the handshake got a reply, so a device that never
             // answered adds nothing to the saved sensor list.
-            if (DefinedSensorApplicable && deviceInfo.IdentificationStage != HandShakeStageEnum.NoReplay)
+            if (DefinedSensorApplicable && deviceInfo.IdentificationStage != IdentificationStages.NoReplay)
             {
                 this.ExternalSensorInfo.CalculateGainOffset(true);                 
                 
@@ -162,13 +162,13 @@ namespace DorbeRio.OpCodes.EC8xx
         protected void PopulateDefinedSensorName(ref int Index)
         {
             if(DefinedSensorApplicable)
-                PopulateStringIn(ref Index, SetDefinedSensorVer2.MAX_SENSOR_NAME, ref ExternalSensorInfo._SensorName);
+                PopulateStringIn(ref Index, SetDefinedSensorVer2.MAX_SENSOR_NAME, ref ExternalSensorInfo.SensorName);
         }
 
         protected void PopulateDefinedSensorCustomUnitName(ref int Index)
         {
             if (DefinedSensorApplicable)                          
-                PopulateStringIn(ref Index, SetDefinedSensor.MAX_CUSTOM_UNIT_NAME, ref ExternalSensorInfo._SensorUnit);            
+                PopulateStringIn(ref Index, SetDefinedSensor.MAX_CUSTOM_UNIT_NAME, ref ExternalSensorInfo.SensorUnit);            
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace DorbeRio.OpCodes.EC8xx
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Stop;
+            OpCodeSend = OpCodes.Send.Stop;
         }
 
         protected override void InitializeOpCodeAck()

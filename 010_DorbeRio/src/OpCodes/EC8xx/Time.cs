@@ -4,7 +4,7 @@ using DorbeRio;
 namespace DorbeRio.OpCodes.EC8xx
 {
 	[Serializable]
-	public class Time : OpCodes.Time
+	public class Time : DorbeRio.OpCodes.Time
 	{
 		public static Time Now
 		{
@@ -19,7 +19,7 @@ namespace DorbeRio.OpCodes.EC8xx
 		{
 		}
 
-		public Time(OpCodes.Time TimeObject)
+		public Time(DorbeRio.OpCodes.Time TimeObject)
 			: base(TimeObject)
 		{
 		}
@@ -63,7 +63,7 @@ namespace DorbeRio.OpCodes.EC8xx
 			Second = dateTime.Second;
 		}
 
-		public override bool ParseDataPacketTime(byte[] Report, ref long Index, OpCodes.Time StartingTime)
+		public override bool ParseDataPacketTime(byte[] Report, ref long Index, DorbeRio.OpCodes.Time StartingTime)
 		{
 			// Bit 6 of the first byte flags a time stamp and is the return value.
 			byte HighBit = (byte)((Report[Index] & 0x40) >> 6);

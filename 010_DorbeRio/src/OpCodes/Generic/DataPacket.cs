@@ -52,7 +52,7 @@ namespace DorbeRio.OpCodes.Generic
 
 		public UInt32 CurrentAddress { get; set; }
 		public UInt32 ExpectedNumberOfPackets { get; set; }
-		public abstract bool Valid { get; }
+		public virtual bool Valid { get { int Index = deviceInfo.StartByte; return VerifyAck(ref Index); } }
 
 		public DataPacket(MicroXDevice deviceInfo, ProtocolTypeEnum ProtocolType)
 			: base(deviceInfo, ProtocolType)
@@ -164,7 +164,7 @@ namespace DorbeRio.OpCodes.Generic
                             ExternalSensorData.SensorValue = (UInt16)(InReport[Index++] << 8);
                             ExternalSensorData.SensorValue += InReport[Index++];
 
-                            SensorTypeEnum ExternalSensor = this.deviceInfo.OpCodes.Status.ExternalSensorType;
+                            SensorTypeEnum ExternalSensor = this.deviceInfo.OpCodes.Status.StandardizedExternalSensorType;
 
                             try
                             {
@@ -204,6 +204,8 @@ namespace DorbeRio.OpCodes.Generic
 			// Clears the expected packet time before a new download.
 			this.ExpectedPacketTime = null;
 		}
+
+		public virtual void InitializeTime(Time time) { SetCurrentTime(time); }
 
 		public void SetCurrentTime(Time time)
 		{

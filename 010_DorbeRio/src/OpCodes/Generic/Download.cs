@@ -14,13 +14,16 @@ namespace DorbeRio.OpCodes.Generic
             NumberOfPackets = 0,
             MemoryFull = 1,
             EndOfPackets = 15,
-            EndOfCycleReached = 16
+            EndOfCycleReached = 16,
+            NoMoreData = NumberOfPackets,
+            Empty = 2
         }
 
         public enum DownloadCommandEnum : byte
         {
             Next = 0,
             Anew = 1,
+            First = Anew,
             Cancel = 2,
             GetDownloadInfo = 3,
         }

@@ -12,7 +12,7 @@ namespace DorbeRio.OpCodes.Generic
     [Serializable]
     public abstract class SetDefinedSensor : OpCode
     {
-        public SystemSensorInformation ExternalSensorInfo { get; set; }
+        internal SystemSensorInformation ExternalSensorInfo { get; set; }
 
         public SetDefinedSensor(MicroXDevice deviceInfo, ProtocolTypeEnum ProtocolType) :
             base(deviceInfo, ProtocolType)

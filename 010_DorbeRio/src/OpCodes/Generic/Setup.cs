@@ -45,7 +45,7 @@ namespace DorbeRio.OpCodes.Generic
         private bool _ExternalSensorActive = false;
 
         #region External Sensor properties
-        public SystemSensorInformation ExternalSensorInfo;
+        internal SystemSensorInformation ExternalSensorInfo;
         #endregion
 
         #region LCD and LED
@@ -342,7 +342,7 @@ namespace DorbeRio.OpCodes.Generic
             }
         }
 
-        public ExternalSensorTypeEnum ExternalSensorType { get; set; }
+        internal ExternalSensorTypeEnum ExternalSensorType { get; set; }
         protected bool IsExternalSensorTemperature
         {
 

@@ -13,7 +13,7 @@ namespace DorbeRio.OpCodes.ML1
     {
         private const int BytesPerEntry = 12;
 
-        public override int InReportSize { get { return PacketSizeAck.DownloadPacket; } }
+        public override int InReportSize { get { return OpCodes.PacketSizeAck.DownloadPacket; } }
 
         public DataPacket(Devices.MicroXDevice deviceInfo)
             : base(deviceInfo, Settings.ProtocolTypeEnum.ML1)
@@ -27,7 +27,7 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeAck()
         {
-            OpCodeAck = Ack.DataPacket;
+            OpCodeAck = OpCodes.Ack.DataPacket;
         }
 
         public override bool ParseAck(ref byte[] data)
@@ -210,7 +210,7 @@ namespace DorbeRio.OpCodes.ML1
             throw new Exception("Illegal function call PopulateReport");
         }
 
-        protected override void ParseDataAux(ref int Index, Time StampTime, TimeStampStateEnum TimeStampState)
+        protected override void ParseDataAux(ref int Index, DorbeRio.OpCodes.Time StampTime, TimeStampStateEnum TimeStampState)
         {
             // Skips the 4-byte entry header before the samples.
             Index += 4;

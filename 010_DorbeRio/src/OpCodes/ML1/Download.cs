@@ -9,7 +9,7 @@ namespace DorbeRio.OpCodes.ML1
     /// </summary>
     public class Download : Generic.Download
     {
-        public override int OutReportSize { get { return PacketSizeSend.DownloadPacket; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.DownloadPacket; } }
 
         public Download(MicroXDevice deviceInfo)
             : base(deviceInfo, ProtocolTypeEnum.ML1)
@@ -19,7 +19,7 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Download;
+            OpCodeSend = OpCodes.Send.Download;
         }
 
         protected override void InitializeOpCodeAck()

@@ -13,7 +13,7 @@ namespace DorbeRio.OpCodes.ML1
     /// </summary>
     public class Run : Generic.Run
     {
-        public override int OutReportSize { get { return PacketSizeSend.Run; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.Run; } }
 
         public Run(MicroXDevice deviceInfo)
             : base(deviceInfo, ProtocolTypeEnum.ML1)
@@ -21,7 +21,7 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Run;
+            OpCodeSend = OpCodes.Send.Run;
         }
 
         protected override void InitializeOpCodeAck()

@@ -14,7 +14,7 @@ namespace DorbeRio.OpCodes.ML1
     {
         private const int PacketSNLength = 4;
 
-        public override int OutReportSize { get { return PacketSizeSend.SetSN; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.SetSN; } }
 
         public SetSN(MicroXDevice deviceInfo)
             : base(deviceInfo, ProtocolTypeEnum.ML1)
@@ -24,7 +24,7 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.SetSN;
+            OpCodeSend = OpCodes.Send.SetSN;
         }
 
         protected override void InitializeOpCodeAck()

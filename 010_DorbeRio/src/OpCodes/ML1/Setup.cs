@@ -19,7 +19,7 @@ namespace DorbeRio.OpCodes.ML1
         private AverageControlEnum _AverageControl;
         private bool _SpikeEliminationEnabled;
 
-        public override int OutReportSize { get { return PacketSizeSend.Setup; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.Setup; } }
 
         public SampleCapacityKEnum SampleCapacityK { get; set; }
 
@@ -67,7 +67,7 @@ namespace DorbeRio.OpCodes.ML1
         
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Setup;
+            OpCodeSend = OpCodes.Send.Setup;
         }
 
         protected override void InitializeOpCodeAck()

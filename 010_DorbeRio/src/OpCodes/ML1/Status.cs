@@ -14,8 +14,8 @@ namespace DorbeRio.OpCodes.ML1
     /// </summary>
     public class Status : Setup
     {
-        public override int OutReportSize { get { return PacketSizeSend.Status; } }
-        public override int InReportSize { get { return PacketSizeAck.Status; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.Status; } }
+        public override int InReportSize { get { return OpCodes.PacketSizeAck.Status; } }
 
         public Status(MicroXDevice deviceInfo)
             : base(deviceInfo)
@@ -26,12 +26,12 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Status;
+            OpCodeSend = OpCodes.Send.Status;
         }
 
         protected override void InitializeOpCodeAck()
         {
-            OpCodeAck = Ack.Status;
+            OpCodeAck = OpCodes.Ack.Status;
         }
 
         public override bool ParseAck(ref byte[] data)

@@ -9,7 +9,7 @@ namespace DorbeRio.OpCodes.ML1
     /// </summary>
     public class Stop : Generic.Stop
     {
-        public override int OutReportSize { get { return PacketSizeSend.Stop; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.Stop; } }
 
         public Stop(MicroXDevice deviceInfo)
             : base(deviceInfo, ProtocolTypeEnum.ML1)
@@ -18,7 +18,7 @@ namespace DorbeRio.OpCodes.ML1
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.Stop;
+            OpCodeSend = OpCodes.Send.Stop;
         }
 
         protected override void InitializeOpCodeAck()

@@ -10,7 +10,7 @@ namespace DorbeRio.OpCodes.ML1
     internal class SwitchToFahrenheit : OpCode
     {
         /// <summary>Size of the outgoing report.</summary>
-        public override int OutReportSize { get { return PacketSizeSend.SetFahrenheit; } }
+        public override int OutReportSize { get { return OpCodes.PacketSizeSend.SetFahrenheit; } }
 
         /// <summary>
         /// Constructor.
@@ -26,7 +26,7 @@ namespace DorbeRio.OpCodes.ML1
         protected override void InitializeOpCodeSend()
         {
             // This command is send-only; the device sends no ack that this class can parse.
-            OpCodeSend = Send.SetFahrenheit;
+            OpCodeSend = OpCodes.Send.SetFahrenheit;
         }
 
         /// <summary>

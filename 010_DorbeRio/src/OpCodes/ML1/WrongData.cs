@@ -10,7 +10,7 @@ namespace DorbeRio.OpCodes.ML1
     public class WrongData : OpCode
     {
         /// <summary>Size of the incoming report.</summary>
-        public override int InReportSize { get { return PacketSizeAck.ErrorWrongData; } }
+        public override int InReportSize { get { return OpCodes.PacketSizeAck.ErrorWrongData; } }
 
         /// <summary>Op code event triggered when this op code in detected in an incoming report.</summary>
         private event ErrorOpCodeDelegate WrongDataOpCodeEvent;
@@ -37,7 +37,7 @@ namespace DorbeRio.OpCodes.ML1
         {
             // The ack pattern is stored in OpCodeSend, so the shared send and verify code works
             // for this reply.
-            OpCodeSend = Ack.ErrorWrongData;
+            OpCodeSend = OpCodes.Ack.ErrorWrongData;
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace DorbeRio.OpCodes.PicoLite
         {
             return Convert.ToUInt16(InReport[Index++]);
         }
-        protected virtual void AddReading(ref int Index, UInt16 Reading, Time StampTime, bool IncludeTimeStamp, TimeStampTypeEnum timeStampType)
+        protected virtual void AddReading(ref int Index, UInt16 Reading, DorbeRio.OpCodes.Time StampTime, bool IncludeTimeStamp, TimeStampTypeEnum timeStampType)
         {
             // The raw value is converted with the temperature sensor, and the device calibration
             // is then applied to the result.
@@ -219,7 +219,7 @@ namespace DorbeRio.OpCodes.PicoLite
         {
             throw new Exception("Illegal function call PopulateReport");
         }
-        public override void InitializeTime(Time time)
+        public override void InitializeTime(DorbeRio.OpCodes.Time time)
         {
             CurrentTime = new Time(time);
         }

@@ -61,6 +61,9 @@ namespace DorbeRio.OpCodes.PicoLite
             OutReport[Index++] = Convert.ToByte(Command);
         }
 
+        protected override void PopulateDownloadInfo(ref int Index) { PopulateAddresses(ref Index); }
+        protected override void PopulateMessageType(ref int Index) { MessageType = MessageTypeEnum.NumberOfPackets; }
+
         protected virtual void PopulateDownloadTimeDate(ref int Index)
         {
             StartTimeDate.Parse(InReport, ref Index);

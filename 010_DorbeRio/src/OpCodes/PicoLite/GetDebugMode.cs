@@ -16,12 +16,12 @@ namespace DorbeRio.OpCodes.PicoLite
 
         protected override void InitializeOpCodeSend()
         {
-            OpCodeSend = Send.GetDebugMode;
+            OpCodeSend = OpCodes.Send.GetDebugMode;
         }
 
         protected override void InitializeOpCodeAck()
         {
-            OpCodeAck = Ack.GetDebugMode;
+            OpCodeAck = OpCodes.Ack.GetDebugMode;
         }
 
         public override bool ParseAck(ref byte[] data)

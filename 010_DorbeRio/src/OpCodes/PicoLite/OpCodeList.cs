@@ -27,8 +27,8 @@ namespace DorbeRio.OpCodes.PicoLite
                 Download = new PicoLite.Download(deviceInfo);
                 DownloadTimeStamp = new DownloadTimeStamp(deviceInfo);
                 Reset = new Reset(deviceInfo);
-                OnlineDataPacket = new OnlineDataPacket(deviceInfo);
-                OnlineTimeStamp = new OnlineTimeStamp(deviceInfo);
+                OnlineDataPacket = new EC8xx.OnlineDataPacket(deviceInfo);
+                OnlineTimeStamp = new EC8xx.OnlineTimeStamp(deviceInfo);
                 SetDebugMode = new SetDebugMode(deviceInfo);
                 GetDebugMode = new GetDebugMode(deviceInfo);
                 MarkTimeStamp = new MarkTimeStamp(deviceInfo);

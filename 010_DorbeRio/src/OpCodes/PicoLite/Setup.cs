@@ -26,7 +26,7 @@ namespace DorbeRio.OpCodes.PicoLite
 
 		protected override void InitializeOpCodeSend()
 		{
-			OpCodeSend = Send.Setup;
+			OpCodeSend = OpCodes.Send.Setup;
 		}
 
 		protected override void InitializeOpCodeAck()

@@ -27,12 +27,12 @@ namespace DorbeRio.OpCodes.PicoLite
 
 		protected override void InitializeOpCodeSend()
 		{
-			OpCodeSend = Send.Status;
+			OpCodeSend = OpCodes.Send.Status;
 		}
 
 		protected override void InitializeOpCodeAck()
 		{
-			OpCodeAck = Ack.Status;
+			OpCodeAck = OpCodes.Ack.Status;
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace DorbeRio.OpCodes.PicoLite2
         protected override void InitializeOpCodeSend() {}
         protected override void InitializeOpCodeAck()
         {
-			OpCodeAck = Ack.DataPacket;
+			OpCodeAck = OpCodes.Ack.DataPacket;
         }
 
 		public override bool ParseAck(ref byte[] data)
@@ -160,7 +160,7 @@ namespace DorbeRio.OpCodes.PicoLite2
 		///     Add a single reading to the reading list for a specific sensor. Also, include the
 		///     timestamp if the user requested it.
 		/// </summary>
-		protected virtual void AddReading(ref int Index, ushort Reading, Time StampTime, bool IncludeTimeStamp, PicoLite2TimeStampTypeEnum PicoLite2TimeStampType)
+		protected virtual void AddReading(ref int Index, ushort Reading, DorbeRio.OpCodes.Time StampTime, bool IncludeTimeStamp, PicoLite2TimeStampTypeEnum PicoLite2TimeStampType)
 		{
 			// Time stamps shift the time by the device's time difference before recording.
 			if (IncludeTimeStamp) StampTime.Increase(((PicoLiteIIDevice)deviceInfo).TimeDifferenceInSeconds);
@@ -176,7 +176,7 @@ namespace DorbeRio.OpCodes.PicoLite2
 
 			if (IncludeTimeStamp)
 			{
-				var ats = new AnnotatedTimeStamp(StampTime.ToDateTime(), value, PicoLite2TimeStampType);
+				var ats = new AnnotatedTimeStamp(StampTime.ToDateTime(), value, (TimeStampTypeEnum)PicoLite2TimeStampType);
 				addTimeStamp(ats);
 
 				if (PicoLite2TimeStampType == PicoLite2TimeStampTypeEnum.END_OF_EVENT)

@@ -19,6 +19,7 @@ namespace DorbeRio.OpCodes.PicoLite2
         FirmwareSegmentUploaded = 0x32,
         TestHardware = 0x41,
         GetBoomerang = 0x43,
+        MicroAirCommand = 0x45,
         GetDebugMode = 0x91,
     }
 }

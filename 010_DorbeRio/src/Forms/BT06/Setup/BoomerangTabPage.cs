@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Security.Principal;
 
-using AuxiliaryLibrary.PleaseWait;
 
 using DataNetBase.Settings;
 

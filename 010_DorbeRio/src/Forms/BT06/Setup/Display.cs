@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using AuxiliaryLibrary;
-using AuxiliaryLibrary.PleaseWait;
 
 using DataNetBase.Settings;
 using DataNetBase.Devices;
@@ -35,9 +34,9 @@ namespace DorbeRio.Forms.BT06.Setup
 		public override void Initialize(MicroXDevice deviceInfo)
 		{
 			base.Initialize(deviceInfo);
-            // The LED group is shown only on devices that report SupportsYuvalV2. The initial
+            // The LED group is shown only on devices that report SupportsMivaraV2. The initial
             // state is read from the device status.
-            this.ML2LEDConfigurationGroup.Visible = deviceInfo.SupportsYuvalV2;
+            this.ML2LEDConfigurationGroup.Visible = deviceInfo.SupportsMivaraV2;
             this.EnableLEDOnAlarm = deviceInfo.OpCodes.Status.EnableLEDOnAlarm;
 		}
 

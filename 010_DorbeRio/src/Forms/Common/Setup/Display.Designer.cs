@@ -1,7 +1,7 @@
 namespace DorbeRio.Forms.Common.Setup
 {
     using System.Windows.Forms;
-    using OpCodes.Generic.Setup;
+    using static OpCodes.Generic.Setup;
 
     public partial class Display
     {

@@ -1,6 +1,6 @@
 namespace DorbeRio.Forms.Common.Setup
 {
-    using OpCodes.Generic.Setup;
+    using static OpCodes.Generic.Setup;
     using Devices;
 
     public partial class Display : GenericSetupPage, ISetupControl

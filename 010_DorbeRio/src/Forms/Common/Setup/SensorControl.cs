@@ -9,6 +9,7 @@ namespace DorbeRio.Forms.Common.Setup
     using DataNetBase.Sensors;
     using AuxiliaryLibrary.Tools;
     using DorbeRio.Devices;
+    using DorbeRio.Settings;
 
     public partial class SensorControl : UserControl, ISetupControl
     {
@@ -26,7 +27,7 @@ namespace DorbeRio.Forms.Common.Setup
             }
         }
         public readonly SensorInformation OriginalSensorInfo;
-        public readonly ExternalSensorTypeEnum OriginalSensorType;
+        internal readonly ExternalSensorTypeEnum OriginalSensorType;
         public bool Fahrenheit
         {
             get;
@@ -38,7 +39,7 @@ namespace DorbeRio.Forms.Common.Setup
             get { return this.SensorName.Enabled; }
         }
 
-        public ExternalSensorTypeEnum PreviousSensorType
+        internal ExternalSensorTypeEnum PreviousSensorType
         {
             get;
             set;
@@ -137,14 +138,14 @@ namespace DorbeRio.Forms.Common.Setup
 
         protected MicroXDevice deviceInfo;
 
-        public ExternalSensorTypeEnum SelectedSensorType
+        internal ExternalSensorTypeEnum SelectedSensorType
         {
             get
             {
                 // This cast throws if nothing is selected; callers must make sure a type is chosen
                 // first.
                 if (this.ShowSensorComboBox)
-                    return (ExternalSensorTypeEnum)((SensorInformation)this.SensorTypeComboBox.SelectedItem).Type;
+                    return this.deviceInfo.GetExternalSensorType(((SensorInformation)this.SensorTypeComboBox.SelectedItem).SensorType);
                 else return 0;
             }
             set
@@ -157,7 +158,7 @@ namespace DorbeRio.Forms.Common.Setup
             }
         }
 
-        public SystemSensorInformation SelectedSensor
+        internal SystemSensorInformation SelectedSensor
         {
             get
             {
@@ -436,7 +437,7 @@ namespace DorbeRio.Forms.Common.Setup
             // Minus sign, both the local and the invariant decimal separator, Escape and Enter are
             // let through alongside whatever Validation.ValidateKey accepts; any other key is
             // dropped.
-            if (Char != NumberFormatInfo.CurrentInfo.NegativeSign && Char != NumberFormatInfo.CurrentInfo.NumberDecimalSeparator && Char != NumberFormatInfo.InvariantInfo.NumberDecimalSeparator && e.KeyChar != Convert.ToChar(Keys.Escape) && e.KeyChar != Convert.ToChar(Keys.Return) && !Validation.ValidateKey((byte)e.KeyChar))
+            if (Char != NumberFormatInfo.CurrentInfo.NegativeSign && Char != NumberFormatInfo.CurrentInfo.NumberDecimalSeparator && Char != NumberFormatInfo.InvariantInfo.NumberDecimalSeparator && e.KeyChar != Convert.ToChar(Keys.Escape) && e.KeyChar != Convert.ToChar(Keys.Return) && !AuxiliaryLibrary.Tools.Validation.ValidateKey((byte)e.KeyChar))
             {
                 e.Handled = true;
             }

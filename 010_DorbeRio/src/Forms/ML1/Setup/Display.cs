@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DorbeRio.Forms.Common.Setup.OptionControls;
 using DorbeRio.Forms.Common.Setup;
 using DorbeRio.Forms.Common;
-using AuxiliaryLibrary.HelpMenu;
 using DataNetBase.Settings;
 using DorbeRio.Settings;
 using DorbeRio.Devices;

@@ -64,7 +64,7 @@ namespace DorbeRio.Forms.Common.Setup.OptionControls
 
             this.RunDelayTimeBox.Enabled = this.PushToRunDelayCheckBox.Checked;
 
-            (parent as GenericSetupPage).HandleControlChange();
+            (parent as GenericSetupPage).HandleControlChange(1);
         }
 
         #region  IOptionControl Support
