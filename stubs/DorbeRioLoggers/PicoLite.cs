@@ -106,7 +106,7 @@ namespace DorbeRioLoggers
         void Answer(byte[] r)
         {
             byte op = r[1];
-            if (op != 0x42 && op != 0x91 && op != 0x31) Reply(0x28, op);
+            if (op != 0x31) Reply(0x28, op);
             switch (op)
             {
                 case 0x12: Reply(0x21, Status()); break;
@@ -138,7 +138,7 @@ namespace DorbeRioLoggers
         void Setup(byte[] r)
         {
             Flags = r[2];
-            ClockOffset = Bcd(r, 3) - DateTime.Now;
+            ClockOffset = TimeSpan.FromSeconds(Math.Round((Bcd(r, 3) - DateTime.Now).TotalSeconds));
             Led = r[9]; Utc = r[10];
             Interval = Math.Max((ushort)1, BitConverter.ToUInt16(r, 11));
             AlarmHigh = r[13]; AlarmLow = r[14];
@@ -146,7 +146,7 @@ namespace DorbeRioLoggers
             AlarmDelay = (ushort)(r[20] << 8 | r[21]);
             Gain = (ushort)(r[25] << 8 | r[26]);
             Offset = (short)(r[27] << 8 | r[28]);
-            Comment = Encoding.ASCII.GetString(r, 49, 16).TrimEnd('\0', ' ');
+            Comment = Encoding.ASCII.GetString(r, 49, 15).TrimEnd('\0', ' ');
             RunStart = RunEnd = null;
             Stamps.Clear();
             if (TimerStart != null) RunStart = TimerStart;
@@ -169,7 +169,7 @@ namespace DorbeRioLoggers
             Encoding.ASCII.GetBytes(SerialNumber.PadLeft(8, '0')).CopyTo(b, 35);
             b[43] = (byte)(Gain >> 8); b[44] = (byte)Gain; b[45] = (byte)(Offset >> 8); b[46] = (byte)Offset;
             byte[] comment = Encoding.ASCII.GetBytes(Comment);
-            Array.Copy(comment, 0, b, 47, Math.Min(comment.Length, 16));
+            Array.Copy(comment, 0, b, 47, Math.Min(comment.Length, 15));
             return b;
         }
 

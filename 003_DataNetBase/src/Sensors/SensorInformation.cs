@@ -543,6 +543,7 @@ namespace DataNetBase.Sensors
             AddSystemSensor(SensorTypeEnum.InternalMicroXHumidity, "Humidity", "%", 0, 0.1f, 1000, 1);
             AddSystemSensor(SensorTypeEnum.InternalNTC_EC800_16Bit, "Temperature", Celsius, -40, 0.01f, 12000, 2);
             AddSystemSensor(SensorTypeEnum.PicoLite2Temperature, "Temperature", Celsius, -40, 0.1f, 1200, 1);
+            AddDorbeRioSystemSensors();
         }
 
         static void AddSystemSensor(SensorTypeEnum Type, string Name, string Unit, float Start, float Step, int Steps, byte Decimals)

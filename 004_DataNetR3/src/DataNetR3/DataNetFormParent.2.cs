@@ -362,7 +362,7 @@ namespace DataNetR3
                 // Every failure during loading ends here and is only logged with the last step
                 // marker. The form still opens, and whatever came after the failing step is
                 // skipped.
-                Log("ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message + "\n"); Console.Error.WriteLine("TMPDBG " + ex);
+                Log("ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message + "\n");
             }
         }
         #endregion

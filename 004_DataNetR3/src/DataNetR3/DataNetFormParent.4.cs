@@ -252,7 +252,6 @@ namespace DataNetR3
             }
             catch (Exception ex)
             {
-                Console.Error.WriteLine("TMPDBG " + ex);
                 if (DataNetBase.Settings.SettingsFile.BaseSettings.PrintDEBUGMessages)
                 {
                     WriteToLog("ERROR CreateMapView \n" + ex.Message + "\n");

@@ -70,7 +70,7 @@ namespace DataNetR3
 
         private void Log(string Message)
         {
-            WriteToLog(Message); Console.Error.WriteLine("DBG " + Message);
+            WriteToLog(Message);
         }
 
         /// <summary>

@@ -346,7 +346,6 @@ namespace DataNetR3
             }
             catch (Exception Error)
             {
-                Console.Error.WriteLine("TMPDBG " + Error);
                 // Without PrintDEBUGMessages the error is not shown or logged here, and the form
                 // opens with whatever parts were set up.
                 if(SettingsFile.BaseSettings.PrintDEBUGMessages)

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the program through its Main on a UI thread of its own, with its AllUsers product
+    /// folder made for the run (and removed after it if the run made it).
+    /// </summary>
+    public class MainWindowFixture : IDisposable
+    {
+        public Form Main;
+        readonly string Folder = DataNetBase.Settings.SettingsFile.AllUsersPath.Replace('\\', '/');
+        readonly bool MadeFolder;
+
+        public MainWindowFixture()
+        {
+            MadeFolder = !Directory.Exists(Folder);
+            Directory.CreateDirectory(Folder);
+            DataNetR3.Properties.Settings.Default.TCPToComAddress = "127.0.0.1";
+            var EntryPoint = typeof(DataNetR3.DataNetFormParent).Assembly.EntryPoint;
+            var UIThread = new Thread(() => EntryPoint.Invoke(null, EntryPoint.GetParameters().Length == 0 ? null : new object[] { new string[0] })) { IsBackground = true };
+            UIThread.SetApartmentState(ApartmentState.STA);
+            UIThread.Start();
+            // Waits for the form's own mark of a finished Load.
+            var FormLoaded = typeof(DataNetR3.DataNetFormParent).GetField("FormLoaded", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int i = 0; i < 600 && (Main == null || !(bool)FormLoaded.GetValue(Main)); i++)
+            {
+                Thread.Sleep(100);
+                Main = DataNetR3.DataNetFormParent.hInst;
+            }
+        }
+
+        public T OnUI<T>(Func<T> f) { return (T)Main.Invoke(f); }
+
+        public void Dispose()
+        {
+            if (MadeFolder) try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+
+    public class MainWindowTests : IClassFixture<MainWindowFixture>
+    {
+        readonly MainWindowFixture W;
+        public MainWindowTests(MainWindowFixture W) { this.W = W; }
+
+        static Control Ribbon(Form Main) { return (Control)Main.GetType().GetField("Ribbon1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main); }
+
+        [Fact]
+        public void Main_window_starts_with_its_ribbon_and_map_view()
+        {
+            Assert.NotNull(W.Main);
+            Assert.True(W.OnUI(() => W.Main.Visible && Ribbon(W.Main).Visible && Ribbon(W.Main).Height > 0));
+            Assert.True(W.OnUI(() => W.Main.MdiChildren.Any(c => c.GetType().Name == "MapView" && c.Visible)));
+        }
+
+        [Fact]
+        public void Ribbon_Run_All_asks_to_run_every_logger()
+        {
+            string Question = DataNetBase.Settings.SettingsFile.BaseSettings.GetString("MSG1494");
+            ToolStripItem RunAll = W.OnUI(() =>
+            {
+                var Settings = Ribbon(W.Main).GetType().GetProperty("RibbonTabs").GetValue(Ribbon(W.Main));
+                Ribbon(W.Main).GetType().GetProperty("SelectedTab").SetValue(Ribbon(W.Main), ((System.Collections.IList)Settings)[1]);
+                return Ribbon(W.Main).Controls.OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == "Run All");
+            });
+            W.Main.BeginInvoke((Action)(() => RunAll.PerformClick()));
+            Form Asked = null;
+            for (int i = 0; i < 100 && Asked == null; i++)
+            {
+                Thread.Sleep(100);
+                Asked = W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"));
+            }
+            Assert.NotNull(Asked);
+            string Text = W.OnUI(() => (string)Asked.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Asked));
+            W.OnUI(() => { Asked.DialogResult = DialogResult.No; return 0; });
+            Assert.Equal(Question, Text);
+        }
+    }
+}
