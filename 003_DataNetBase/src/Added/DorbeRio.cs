@@ -8,18 +8,6 @@ namespace DataNetBase.Sensors
 {
     public partial class SensorInformation
     {
-        /// <summary>The inputs of the DorbeRio loggers (MicroLog, MicroLite, PicoLite) that the list above lacks.</summary>
-        static void AddDorbeRioSystemSensors()
-        {
-            AddSystemSensor(SensorTypeEnum.INTERNAL_TC, "Temperature", Celsius, -40, 0.1f, 1250, 1);
-            AddSystemSensor(SensorTypeEnum.DewPoint, "Dew Point", Celsius, -40, 0.1f, 1250, 1);
-            AddSystemSensor(SensorTypeEnum.CUSTOM_SENSOR_CURRENT, "Current", "mA", 0, 0.01f, 2000, 2);
-            AddSystemSensor(SensorTypeEnum.VOLTAGE_0_5V, "Voltage 0-5V", "V", 0, 0.001f, 5000, 3);
-            AddSystemSensor(SensorTypeEnum.NTC103AT, "External NTC", Celsius, -50, 0.1f, 2000, 1);
-            AddSystemSensor(SensorTypeEnum.NTC50X20CM, "External NTC", Celsius, -50, 0.1f, 2000, 1);
-            AddSystemSensor(SensorTypeEnum.THERMO_COUPLE, "Thermocouple", Celsius, -200, 0.1f, 16000, 1);
-        }
-
         public bool ContainsSamples { get { return SampleTimeArray.Count > 0; } }
         public string Text { get { return SensorName; } }
         public float Range { get { return SensorMaximum - SensorMinimum; } }

@@ -543,7 +543,13 @@ namespace DataNetBase.Sensors
             AddSystemSensor(SensorTypeEnum.InternalMicroXHumidity, "Humidity", "%", 0, 0.1f, 1000, 1);
             AddSystemSensor(SensorTypeEnum.InternalNTC_EC800_16Bit, "Temperature", Celsius, -40, 0.01f, 12000, 2);
             AddSystemSensor(SensorTypeEnum.PicoLite2Temperature, "Temperature", Celsius, -40, 0.1f, 1200, 1);
-            AddDorbeRioSystemSensors();
+            AddSystemSensor(SensorTypeEnum.INTERNAL_TC, "Temperature", Celsius, -40, 0.1f, 1250, 1);
+            AddSystemSensor(SensorTypeEnum.DewPoint, "Dew Point", Celsius, -40, 0.1f, 1250, 1);
+            AddSystemSensor(SensorTypeEnum.CUSTOM_SENSOR_CURRENT, "Current", "mA", 0, 0.01f, 2000, 2);
+            AddSystemSensor(SensorTypeEnum.VOLTAGE_0_5V, "Voltage 0-5V", "V", 0, 0.001f, 5000, 3);
+            AddSystemSensor(SensorTypeEnum.NTC103AT, "External NTC", Celsius, -50, 0.1f, 2000, 1);
+            AddSystemSensor(SensorTypeEnum.NTC50X20CM, "External NTC", Celsius, -50, 0.1f, 2000, 1);
+            AddSystemSensor(SensorTypeEnum.THERMO_COUPLE, "Thermocouple", Celsius, -200, 0.1f, 16000, 1);
         }
 
         static void AddSystemSensor(SensorTypeEnum Type, string Name, string Unit, float Start, float Step, int Steps, byte Decimals)

@@ -26,7 +26,7 @@ namespace DorbeRio.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DorbeRio.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::DataNetBase.Properties.BlankResourceManager();
                     resourceMan = temp;
                 }
                 return resourceMan;

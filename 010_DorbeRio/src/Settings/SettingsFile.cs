@@ -55,7 +55,8 @@ namespace DorbeRio.Settings
         public void StartDebugger(Form ParentForm)
         {
             if (Debugger == null || Debugger.IsDisposed) Debugger = new LogFileForm("MicroX Log", true);
-            Debugger.MakeLogFormVisible(true);
+            // Shown once debug messages are on (the About box turns them on and loads the debug view again).
+            Debugger.MakeLogFormVisible(DataNetBase.Settings.SettingsFile.BaseSettings.PrintDEBUGMessages);
         }
 
         public void WriteLine(string str)

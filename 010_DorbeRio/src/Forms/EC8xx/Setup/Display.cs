@@ -13,7 +13,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(Display));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
             LEDConfigurationGroup.SuspendLayout();
             LCDConfigurationGroup.SuspendLayout();
             SuspendLayout();

@@ -61,7 +61,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(MultiDetails));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MultiDetails));
             this.SuspendLayout();
             // 
             // MultiDetails

@@ -142,7 +142,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(Properties));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
             this.SuspendLayout();
             // 
             // Properties

@@ -19,7 +19,7 @@ namespace DorbeRio.Forms.ML2.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(Boomerang));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Boomerang));
             SettingsGroup.SuspendLayout();
             ContactsGroup.SuspendLayout();
             SettingsPanel.SuspendLayout();

@@ -7,7 +7,7 @@ namespace DorbeRio.Forms.ML2.Setup
     {
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(Sensors));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Sensors));
             this.SuspendLayout();
             //
             // Sensors

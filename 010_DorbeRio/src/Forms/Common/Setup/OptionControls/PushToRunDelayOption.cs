@@ -130,7 +130,7 @@ namespace DorbeRio.Forms.Common.Setup.OptionControls
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(PushToRunDelayOption));
+            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(PushToRunDelayOption));
             this.PushToRunDelayCheckBox = new CheckBox();
             this.RunDelayTimeBox = new DateTimePicker();
             this.IntervalUnitLabel = new Label();
