@@ -26,9 +26,11 @@ namespace Tests
             DB = new CFRDataBase(new Form(), DataBaseApplications.DataNet, CFRSettingsFile.SoftwareInfo, null);
             DB.CFRDBPath = Dir + @"\";
             Assert.True(DB.OpenDBConnection());
+            // Message boxes left open by the program in an earlier test class are not this test's.
+            List<Form> Earlier = Application.OpenForms.Cast<Form>().ToList();
             Closer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Earlier.Contains(f)).ToList())
                     if (f.GetType().Name == "MessageBoxForm") { MessageBoxes++; f.Close(); } else OnDialog(f);
             };
             Closer.Start();

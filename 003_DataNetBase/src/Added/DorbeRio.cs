@@ -30,6 +30,7 @@ namespace DataNetBase.Sensors
         /// </summary>
         public bool CompareClockAndSample(SensorInformation Other, float Resolution, bool TimeStamp)
         {
+            if (!ActiveSensor && !Other.ActiveSensor) return true;
             if (TimeStamp)
             {
                 if (LastTimeStamp == null || Other.LastTimeStamp == null) return false;

@@ -25,7 +25,7 @@ namespace DorbeRio.Devices
     [Serializable]
     public class MicroLogDevice : MicroXDevice, ISerializable
     {
-        public const int CommentLength = 16, SNLength = 10;
+        public const int CommentLength = 16, SNLength = 8;
         protected static readonly DeviceDescription _DeviceID = new DeviceDescription(0x10C4, 0xEA61, Win32Usb.HIDGuid);
         protected static readonly ProtocolTypeEnum _ProtocolType = ProtocolTypeEnum.EC8xx;
         public static Type Type { get { return typeof(MicroLogDevice); } }
@@ -138,7 +138,8 @@ namespace DorbeRio.Devices
                 case AnalysisResultEnum.DownloadInfoReceived:
                     NumberOfDownloadPackets = (int)OpCodes.Download.NumberOfPackets;
                     CurrentDownloadPacketNumber = 0;
-                    if (NumberOfDownloadPackets > 0) { Downloading = true; OpCodes.Download.Next(); }
+                    if (OpCodes.Download.MessageType == DorbeRio.OpCodes.Generic.Download.MessageTypeEnum.EndOfPackets) DownloadFinished(true);
+                    else if (NumberOfDownloadPackets > 0) { Downloading = true; OpCodes.Download.Next(); }
                     else DownloadFinished(true);
                     break;
                 case AnalysisResultEnum.DownloadNextPacket:
@@ -297,6 +298,7 @@ namespace DorbeRio.Devices
             return Setup();
         }
 
+        public override APIResult DownloadNext() { OpCodes.Download.Next(); return APIResult.Success; }
         public override APIResult DownloadTimeStamps() { return InvokeOpCode(GenericOpCodeEnum.DownloadTimeStamp); }
 
         public override OpCodeList LoadSetupFile(string FileName) { return LoadSetupFile<DorbeRio.OpCodes.EC8xx.OpCodeList>(FileName); }

@@ -37,7 +37,7 @@ namespace DorbeRio.OpCodes
 
         public void Invalidate() { Year = Month = Day = Hour = Minute = 0; Second = 0; }
 
-        public DateTime ToDateTime() { return new DateTime(2000 + Year, Month, Day, Hour, Minute, Second); }
+        public DateTime ToDateTime() { return Valid ? new DateTime(2000 + Year, Month, Day, Hour, Minute, Second) : DateTime.MinValue; }
 
         public void Increase(long Seconds) { Set(ToDateTime().AddSeconds(Seconds)); }
         public void Decrease(long Seconds) { Set(ToDateTime().AddSeconds(-Seconds)); }

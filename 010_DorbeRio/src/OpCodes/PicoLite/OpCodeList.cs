@@ -28,7 +28,7 @@ namespace DorbeRio.OpCodes.PicoLite
                 DownloadTimeStamp = new DownloadTimeStamp(deviceInfo);
                 Reset = new Reset(deviceInfo);
                 OnlineDataPacket = new EC8xx.OnlineDataPacket(deviceInfo);
-                OnlineTimeStamp = new EC8xx.OnlineTimeStamp(deviceInfo);
+                OnlineTimeStamp = new OnlineTimeStamp(deviceInfo);
                 SetDebugMode = new SetDebugMode(deviceInfo);
                 GetDebugMode = new GetDebugMode(deviceInfo);
                 MarkTimeStamp = new MarkTimeStamp(deviceInfo);

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using AuxiliaryLibrary;
+using AuxiliaryLibrary.Tools;
+using DataNetBase.Devices;
+using DataNetBase.Sensors;
+using DorbeRio.Communication;
+using DorbeRio.Devices;
+using DorbeRio.Forms.Common.Test;
+using DorbeRio.Testers.Generic;
+using DorbeRioLoggers;
+using Xunit;
+using static DorbeRio.Settings.SettingsFile;
+
+namespace Tests
+{
+    /// <summary>
+    /// The host the DorbeRio plug-in runs in: the main program when another test has started it,
+    /// else what the program gives it (its device manager delegates and a main form).
+    /// </summary>
+    public class DorbeRioHost
+    {
+        public Form Form;
+        static DeviceManager Manager { get { return DataNetBase.Settings.SettingsFile.DeviceManager; } }
+
+        public DorbeRioHost()
+        {
+            if (DorbeRioSettings.Coordinator == null)
+            {
+                Manager.InitializeDelegates(new GenericDeviceMethodDelegate(d => { }), DeviceManager.SubscriptionType.DeviceAdded);
+                Manager.InitializeDelegates(new GenericDeviceMethodDelegate(d => { }), DeviceManager.SubscriptionType.UpdateToolTip);
+                Manager.InitializeDelegates(new CheckDownloadedDataForAlarmEventHandler((s, e) => { }), DeviceManager.SubscriptionType.CheckDownloadedDataForAlarm);
+                Manager.InitializeDelegates(new SensorAlarmStatusChangedEventHandler((l, i, t, a, v) => { }), DeviceManager.SubscriptionType.SensorAlarmStatusChanged);
+                Manager.InitializeDelegates(new DeviceAlarmStatusChangedEventHandler((l, a) => { }), DeviceManager.SubscriptionType.DeviceAlarmStatusChanged);
+                DorbeRioSettings.Start();
+                Thread ui = new Thread(() =>
+                {
+                    Form form = new Form();
+                    form.Load += (s, e) => Manager.Ready(form);
+                    Application.Run(form);
+                }) { IsBackground = true };
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+            }
+            Form = Until(() => DorbeRioSettings.Coordinator).Parent;
+        }
+
+        public void Scan() { Form.Invoke((MethodInvoker)Manager.InvokeScanForDevice); }
+
+        public T Added<T>(uint serialNumber, int seconds = 30) where T : MicroXDevice
+        {
+            return Until(() => DorbeRioSettings.Coordinator.GetEnumerable().OfType<T>().FirstOrDefault(d => d.SerialNumber == serialNumber), seconds);
+        }
+
+        public static T Until<T>(Func<T> found, int seconds = 30)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(200))
+            {
+                T result = found();
+                if (result != null && !result.Equals(false)) return result;
+            }
+            return found();
+        }
+    }
+
+    [CollectionDefinition("DorbeRio")]
+    public class DorbeRioCollection : ICollectionFixture<DorbeRioHost> { }
+
+    [Collection("DorbeRio")]
+    public class DorbeRioLoggerTests
+    {
+        readonly DorbeRioHost Host;
+        public DorbeRioLoggerTests(DorbeRioHost host) { Host = host; }
+
+        PicoLiteDevice[] FindPicoLites(params PicoLite[] picos)
+        {
+            Environment.SetEnvironmentVariable("USBHID_STANDIN", string.Join(";", picos.Select(p => p.Endpoint)));
+            Host.Scan();
+            return picos.Select(p => Host.Added<PicoLiteDevice>(uint.Parse(p.SerialNumber))).ToArray();
+        }
+
+        [Fact]
+        public void PicoLiteIsFoundSetUpWithNewIntervalAndReadsItBack()
+        {
+            using (PicoLite pico = new PicoLite("31000001"))
+            {
+                PicoLiteDevice device = FindPicoLites(pico)[0];
+                Assert.NotNull(device);
+                Assert.Equal(60, device.OpCodes.Status.Interval);
+                device.OpCodes.Setup.Interval = 180;
+                device.OpCodes.Setup.Comment = "Freezer";
+                device.Setup();
+                Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 180));
+                Assert.Equal(TimeSpan.FromMinutes(3), pico.SampleInterval);
+                Assert.Equal("Freezer", device.OpCodes.Status.Comment);
+            }
+        }
+
+        [Fact]
+        public void MicroAirConnectsOverWiFiAndIsAddedToTheDeviceList()
+        {
+            Host.Scan();
+            using (MicroAir air = new MicroAir("32000001", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
+            {
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000001);
+                Assert.NotNull(device);
+            }
+        }
+
+        [Fact]
+        public void DownloadBringsRecordedSamplesIntoTheDataFile()
+        {
+            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
+            try
+            {
+                using (PicoLite pico = new PicoLite((31100000 + new Random().Next(99999)).ToString()))
+                {
+                    DateTime start = DateTime.Now.AddMinutes(-100);
+                    pico.RunSince(start);
+                    PicoLiteDevice device = FindPicoLites(pico)[0];
+                    Assert.NotNull(device);
+                    MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start) : null);
+                    Assert.NotNull(saved);
+                    SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType);
+                    Assert.Equal(101, temperature.SampleValueArray.Count);
+                    Assert.Equal(start.AddMinutes(100).ToString("g"), temperature.SampleTimeArray.Last().ToString("g"));
+                    Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + pico.SerialNumber).Replace('\\', '/'), true);
+                }
+            }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = false; }
+        }
+        /// <summary>The operator at the test bench: presses both head buttons, confirms the prompts and the manual steps.</summary>
+        static void Operate(params PicoLite[] heads)
+        {
+            foreach (PicoLite head in heads) head.PressButton();
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                foreach (Button button in Controls(form).OfType<Button>().Where(b => b.Enabled && b.Visible && (b.Name == "ManualOKButton" || b.Text.Replace("&", "") == "Yes")))
+                    form.BeginInvoke((MethodInvoker)button.PerformClick);
+        }
+
+        static IEnumerable<Control> Controls(Control parent) { return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c))); }
+
+        [Fact]
+        public void PicoLiteProductionTesterPassesAgainstAReferenceUnitAndWritesItsReport()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), firmware = DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath;
+            Directory.CreateDirectory(folder);
+            FirmwareWrapperFile package = new FirmwareWrapperFile();
+            package.DeviceFirmwareList[PicoLiteDevice.staticFirmwareDeviceName] = new DeviceFirmwareInformation { FirmwareVersion = 1f, FirmwareByteArray = new byte[64] };
+            using (IO io = new IO(firmware, false)) io.EncryptAndSerialize(package);
+            try
+            {
+                using (PicoLite reference = new PicoLite("31000003"), unit = new PicoLite("31000004"))
+                {
+                    PicoLiteDevice[] devices = FindPicoLites(reference, unit);
+                    string setup = Path.Combine(folder, "Reference" + SetupFileExtension);
+                    using (IO io = new IO(setup, false)) io.EncryptAndSerialize((DorbeRio.OpCodes.EC8xx.OpCodeList)devices[0].OpCodes);
+                    PicoLiteDevice.ReferenceSetupFilePath = setup;
+                    PicoLiteDevice.ReferenceDeviceSN = devices[0].SerialNumber;
+                    devices[0].ShouldPromptRun = false;
+                    devices[0].ToggleReferenceDevice();
+                    Assert.True(devices[0].IsReferenceDevice);
+
+                    // The unit's initial configuration opens its tester; the operator types the new
+                    // serial number, sets up and presses the head buttons.
+                    DataNetBase.Settings.SettingsFile.BaseSettings.ProductionMode = true;
+                    Host.Form.BeginInvoke((MethodInvoker)devices[1].StartInitialSetupWizard);
+                    Form dialog = DorbeRioHost.Until(() => (Form)Host.Form.Invoke((Func<Form>)(() => Application.OpenForms.OfType<AutoSetupAndTest>().FirstOrDefault())));
+                    Assert.NotNull(dialog);
+                    dialog.Invoke((MethodInvoker)(() =>
+                    {
+                        // Under Mono a hidden control gets its window on the thread that first shows it;
+                        // made here, every one of them belongs to the dialog's thread as on Windows.
+                        foreach (Control control in Controls(dialog)) control.Handle.ToString();
+                        dialog.Controls.Find("SNTextBox", true)[0].Text = "31000005";
+                        dialog.Controls.Find("minimumBatteryVolTextBox", true)[0].Text = "2.9";
+                        ((Button)dialog.Controls.Find("setupButton", true)[0]).PerformClick();
+                    }));
+                    string report = DorbeRioHost.Until(() => { Operate(reference, unit); return Directory.GetFiles(folder, "*" + Tester.TEST_FILE_EXTENSION).FirstOrDefault(); }, 240);
+                    Assert.NotNull(report);
+                    Assert.Equal("31000005", unit.SerialNumber);
+                    Tester saved = Tester.Load(report);
+                    Assert.True(saved.AllPassed == DorbeRio.Definitions.General.ResultEnum.OK, string.Join(Environment.NewLine, saved.Details.Select(d => d.Key + ": " + d.Value)));
+                    dialog.Invoke((MethodInvoker)dialog.Close);
+                }
+            }
+            finally
+            {
+                DataNetBase.Settings.SettingsFile.BaseSettings.ProductionMode = false;
+                File.Delete(firmware);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
