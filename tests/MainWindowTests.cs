@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
@@ -69,12 +70,14 @@ namespace Tests
                 Ribbon(W.Main).GetType().GetProperty("SelectedTab").SetValue(Ribbon(W.Main), ((System.Collections.IList)Settings)[1]);
                 return Ribbon(W.Main).Controls.OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == "Run All");
             });
+            // Message boxes left open by the program in an earlier test class are not this test's.
+            List<Form> Earlier = W.OnUI(() => Application.OpenForms.Cast<Form>().ToList());
             W.Main.BeginInvoke((Action)(() => RunAll.PerformClick()));
             Form Asked = null;
             for (int i = 0; i < 100 && Asked == null; i++)
             {
                 Thread.Sleep(100);
-                Asked = W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"));
+                Asked = W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !Earlier.Contains(f)));
             }
             Assert.NotNull(Asked);
             string Text = W.OnUI(() => (string)Asked.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Asked));
