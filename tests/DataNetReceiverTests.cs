@@ -110,8 +110,8 @@ namespace Tests
             Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList[0].SampleTimeArray.Count >= 60 && (B.CommandQueue == null || B.CommandQueue.GetCurrentCommand() == null), 120));
             List<DateTime> Times = B.SensorInfoList[0].SampleTimeArray;
             Assert.True(Times.Zip(Times.Skip(1), (a, b) => (b - a).TotalSeconds).All(s => s == 60));
-            DataNetDevice FromFile = B.LoadDataFromTo<DataNetDevice>(Times[0], Times[Times.Count - 1]);
-            Assert.Equal(Times, FromFile.SensorInfoList[0].SampleTimeArray);
+            // The main window's save timer may be writing the same day file at that moment.
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LoadDataFromTo<DataNetDevice>(Times[0], Times[Times.Count - 1]).SensorInfoList[0].SampleTimeArray.SequenceEqual(Times), 10));
         }
 
         [Fact]

@@ -19,8 +19,7 @@ using static DorbeRio.Settings.SettingsFile;
 namespace Tests
 {
     /// <summary>
-    /// The host the DorbeRio plug-in runs in: the main program when another test has started it,
-    /// else what the program gives it (its device manager delegates and a main form).
+    /// The host the DorbeRio plug-in runs in: the main program, started here when no other test has started it.
     /// </summary>
     public class DorbeRioHost
     {
@@ -29,23 +28,12 @@ namespace Tests
 
         public DorbeRioHost()
         {
-            if (DorbeRioSettings.Coordinator == null)
-            {
-                Manager.InitializeDelegates(new GenericDeviceMethodDelegate(d => { }), DeviceManager.SubscriptionType.DeviceAdded);
-                Manager.InitializeDelegates(new GenericDeviceMethodDelegate(d => { }), DeviceManager.SubscriptionType.UpdateToolTip);
-                Manager.InitializeDelegates(new CheckDownloadedDataForAlarmEventHandler((s, e) => { }), DeviceManager.SubscriptionType.CheckDownloadedDataForAlarm);
-                Manager.InitializeDelegates(new SensorAlarmStatusChangedEventHandler((l, i, t, a, v) => { }), DeviceManager.SubscriptionType.SensorAlarmStatusChanged);
-                Manager.InitializeDelegates(new DeviceAlarmStatusChangedEventHandler((l, a) => { }), DeviceManager.SubscriptionType.DeviceAlarmStatusChanged);
-                DorbeRioSettings.Start();
-                Thread ui = new Thread(() =>
-                {
-                    Form form = new Form();
-                    form.Load += (s, e) => Manager.Ready(form);
-                    Application.Run(form);
-                }) { IsBackground = true };
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-            }
+            // Each device's opcode queue, request timers and the receivers' serial listeners hold
+            // pool threads for long; with every part in one test process, Mono adds a pool thread
+            // only every half second past its minimum, so a new logger's queue could wait for tens
+            // of seconds.
+            ThreadPool.SetMinThreads(200, 200);
+            new MainWindowFixture();
             Form = Until(() => DorbeRioSettings.Coordinator).Parent;
         }
 
@@ -144,7 +132,7 @@ namespace Tests
 
         static IEnumerable<Control> Controls(Control parent) { return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c))); }
 
-        [Fact(Skip = "Flaky under Mono: the tester's dialog thread races the stand-in's reset; passes alone")]
+        [Fact]
         public void PicoLiteProductionTesterPassesAgainstAReferenceUnitAndWritesItsReport()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), firmware = DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath;

@@ -18,16 +18,22 @@ namespace Tests
         public Form Main;
         readonly string Folder = DataNetBase.Settings.SettingsFile.AllUsersPath.Replace('\\', '/');
         readonly bool MadeFolder;
+        static Thread UIThread;
 
         public MainWindowFixture()
         {
             MadeFolder = !Directory.Exists(Folder);
             Directory.CreateDirectory(Folder);
             DataNetR3.Properties.Settings.Default.TCPToComAddress = "127.0.0.1";
-            var EntryPoint = typeof(DataNetR3.DataNetFormParent).Assembly.EntryPoint;
-            var UIThread = new Thread(() => EntryPoint.Invoke(null, EntryPoint.GetParameters().Length == 0 ? null : new object[] { new string[0] })) { IsBackground = true };
-            UIThread.SetApartmentState(ApartmentState.STA);
-            UIThread.Start();
+            // One program a test process, as on a desktop: Mono's X11 driver is not safe with two UI threads.
+            lock (typeof(MainWindowFixture))
+                if (UIThread == null)
+                {
+                    var EntryPoint = typeof(DataNetR3.DataNetFormParent).Assembly.EntryPoint;
+                    UIThread = new Thread(() => EntryPoint.Invoke(null, EntryPoint.GetParameters().Length == 0 ? null : new object[] { new string[0] })) { IsBackground = true };
+                    UIThread.SetApartmentState(ApartmentState.STA);
+                    UIThread.Start();
+                }
             // Waits for the form's own mark of a finished Load.
             var FormLoaded = typeof(DataNetR3.DataNetFormParent).GetField("FormLoaded", BindingFlags.Instance | BindingFlags.NonPublic);
             for (int i = 0; i < 600 && (Main == null || !(bool)FormLoaded.GetValue(Main)); i++)

@@ -50,6 +50,7 @@ namespace UsbLibrary
         public readonly string UID;
         public uint VID, PID;
         internal TcpClient Client;
+        internal bool Connecting;
         readonly object SendLock = new object();
 
         internal SpecifiedDevice(string UID) { this.UID = UID; }
@@ -109,8 +110,9 @@ namespace UsbLibrary
                 SpecifiedDevice device;
                 lock (DevicesLock)
                 {
-                    if (Devices.TryGetValue(endpoint, out device) && device.Client != null) continue;
+                    if (Devices.TryGetValue(endpoint, out device) && (device.Client != null || device.Connecting)) continue;
                     if (device == null) Devices[endpoint] = device = new SpecifiedDevice(endpoint);
+                    device.Connecting = true;
                 }
                 try
                 {
@@ -122,6 +124,7 @@ namespace UsbLibrary
                     device.Client = client;
                 }
                 catch (Exception) { continue; }
+                finally { lock (DevicesLock) device.Connecting = false; }
                 new Thread(() => ReadLoop(device)) { IsBackground = true, Name = "HID " + endpoint }.Start();
                 DeviceEventArgs e = new DeviceEventArgs(device.UID, device.VID, device.PID);
                 if (OnDeviceArrived != null) OnDeviceArrived(this, e);
