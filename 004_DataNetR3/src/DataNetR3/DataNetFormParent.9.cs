@@ -273,6 +273,18 @@ namespace DataNetR3
                     case DataNetBase.Devices.MenuCommandEnum.DNR900_NORMRATE:
                         ChangeDNR900Mode(e.DeviceInfo as DataNetAPI.DataNetDevice, DataNetAPI.DeviceTypeEnum.DNR900_NORMRATE);
                         break;
+                    case DataNetBase.Devices.MenuCommandEnum.ChangeDNR900ToRepeater:
+                        ChangeDNR900Mode(e.DeviceInfo as DataNetAPI.DataNetDevice, DataNetAPI.DeviceTypeEnum.ZigBeeRouter);
+                        break;
+                    case DataNetBase.Devices.MenuCommandEnum.ChangeDNR900ToReceiver:
+                        ChangeDNR900Mode(e.DeviceInfo as DataNetAPI.DataNetDevice, DataNetAPI.DeviceTypeEnum.ZigBeeCoordinator);
+                        break;
+                    case DataNetBase.Devices.MenuCommandEnum.ChangeDNR900ToSubstituteReceiver:
+                        ChangeDNR900Mode(e.DeviceInfo as DataNetAPI.DataNetDevice, DataNetAPI.DeviceTypeEnum.SubstituteReceiver);
+                        break;
+                    case DataNetBase.Devices.MenuCommandEnum.CallDevice:
+                        e.DeviceInfo.CallDevice();
+                        break;
                     case DataNetBase.Devices.MenuCommandEnum.CLEAR_COMMUNICATION_COUNTERS:
                         if (e.DeviceInfo is DataNetAPI.DataNetDevice)
                             ((DataNetAPI.DataNetDevice)e.DeviceInfo).ClearCommunicationCounters();
