@@ -22,9 +22,9 @@ namespace DataNetAPI
 			{
 				USBConnectedDeviceInfo = new DataNetReceiverDevice(this);
 				SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(USBConnectedDeviceInfo);
-				if (DeviceIsConnectedEvent != null)
+				if (NewDeviceWasFoundEvent != null)
 				{
-					DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+					NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 			}
 			else
@@ -131,6 +131,10 @@ namespace DataNetAPI
 					USBConnectedDeviceInfo.SerialNumber = serialNumber;
 					SetDeviceSensors(USBConnectedDeviceInfo);
 					SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(USBConnectedDeviceInfo);
+					if (NewDeviceWasFoundEvent != null)
+					{
+						NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+					}
 				}
 				else
 				{

@@ -1875,6 +1875,18 @@ namespace DataNetAPI {
 			return Result;
 		}
 
+		internal override ContextMenuStripOpeningDelegate ContextMenuStripOpening
+		{
+			get
+			{
+				if(IsCoordinatorOrSubstituteReceiver())
+					return DataNetBase.Settings.SettingsFile.DeviceManager.CoordinatorContextMenuStripOpening;
+				if(DeviceType == DeviceTypeEnum.ZigBeeRouter || DeviceType == DeviceTypeEnum.DNR800)
+					return DataNetBase.Settings.SettingsFile.DeviceManager.RepeaterContextMenuStripOpening;
+				return base.ContextMenuStripOpening;
+			}
+		}
+
 		[Browsable(false)]
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal override Size GetDeviceBoxSize()

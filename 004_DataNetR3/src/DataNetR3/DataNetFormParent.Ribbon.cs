@@ -78,7 +78,7 @@ namespace DataNetR3
         private void addSetupFileToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void setupFileToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void bluetoothDevicesStrip_ItemClicked(object sender, EventArgs e) { }
-        private void GSMDeviceToolStripMenuItem_Click(object sender, EventArgs e) { }
+        private void GSMDeviceToolStripMenuItem_Click(object sender, EventArgs e) { using (CoolTrakDevicesForm Form = new CoolTrakDevicesForm()) Form.ShowDialog(this); }
         private void resistorValueConverterToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void viewReportsToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void menuStrip_ItemClicked(object sender, ToolStripItemClickedEventArgs e) { }

@@ -425,8 +425,8 @@ namespace DataNetR3
 
             // This English default stays only if UpdateRibbonLanguage cannot load a translation.
             this.RunALLQATButton.ToolTipTitle = "Run All";
-            // The GSM shortcut starts disabled regardless of settings.
-            this.GSMQATButton.Enabled = false;
+            // The GSM shortcut opens the CoolTrak devices and is enabled with the CoolTrak menu item.
+            this.GSMQATButton.Enabled = CoolTrakToolStripMenuItem.Enabled;
 
             //
             // Lock MapView

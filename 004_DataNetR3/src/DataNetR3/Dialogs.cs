@@ -201,6 +201,57 @@ namespace DataNetR3
         internal void SetDownloadText(string Text) { DownloadLabel.Text = Text; }
         internal void UpdateProgress(int Position) { Progress.Value = Math.Min(Position, Progress.Maximum); Application.DoEvents(); }
     }
+
+    /// <summary>The CoolTrak (GSM, TCP/IP) devices reached over the TCP-to-COM link: the assigned serial numbers,
+    /// each one's connection status with Connect, and whether they connect at start.</summary>
+    internal class CoolTrakDevicesForm : SimpleDialog
+    {
+        private readonly DataNetBase.Communication.TCPDeviceList List = SettingsFile.BaseSettings.TCPToComDeviceList;
+        private readonly ListView Devices = new ListView { View = View.Details, Width = 380, Height = 170, FullRowSelect = true, HideSelection = false };
+        private readonly TextBox SerialNumberTextBox = new TextBox { Width = 120 };
+        private readonly CheckBox AutoConnectCheckBox = new CheckBox { Text = "Connect at start", AutoSize = true };
+
+        internal CoolTrakDevicesForm() : base("CoolTrak", 420, 360, false)
+        {
+            Devices.Columns.Add("Serial number", 140);
+            Devices.Columns.Add("Status", 220);
+            foreach (string SN in List.SocketDevicesSNs) Devices.Items.Add(new ListViewItem(new[] { SN, List.GetStatus(SN) }) { Name = SN });
+            AutoConnectCheckBox.Checked = SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices;
+            Button AddButton = new Button { Text = "Add" }, RemoveButton = new Button { Text = "Remove" }, ConnectButton = new Button { Text = "Connect" }, ConnectAllButton = new Button { Text = "Connect all" };
+            AddButton.Click += (s, e) =>
+            {
+                uint SN;
+                if (!uint.TryParse(SerialNumberTextBox.Text.Trim(), out SN)) return;
+                string Name = DataNetBase.Communication.TCPDeviceList.GetStandardizedSN(SN);
+                if (!Devices.Items.ContainsKey(Name)) Devices.Items.Add(new ListViewItem(new[] { Name, "" }) { Name = Name });
+                Sync();
+            };
+            RemoveButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) Devices.Items.Remove(Item); Sync(); };
+            ConnectButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) List.Connect(Item.Name); };
+            ConnectAllButton.Click += (s, e) => List.ConnectAll();
+            OKBtn.Click += (s, e) => SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices = AutoConnectCheckBox.Checked;
+            List.OnStatusChangedEvent += StatusChanged;
+            FormClosed += (s, e) => List.OnStatusChangedEvent -= StatusChanged;
+            FlowLayoutPanel Row = new FlowLayoutPanel { AutoSize = true };
+            Row.Controls.AddRange(new Control[] { SerialNumberTextBox, AddButton, RemoveButton });
+            FlowLayoutPanel Connects = new FlowLayoutPanel { AutoSize = true };
+            Connects.Controls.AddRange(new Control[] { ConnectButton, ConnectAllButton });
+            Body.Controls.AddRange(new Control[] { Devices, Row, Connects, AutoConnectCheckBox });
+        }
+
+        // The link's list follows the serial numbers shown.
+        private void Sync()
+        {
+            List.Sync(Devices.Items.Cast<ListViewItem>().Select(Item => Item.Name).ToArray());
+            foreach (ListViewItem Item in Devices.Items) Item.SubItems[1].Text = List.GetStatus(Item.Name);
+        }
+
+        private void StatusChanged(string SN, string Status)
+        {
+            if (!IsHandleCreated || IsDisposed) return;
+            BeginInvoke((MethodInvoker)(() => { if (Devices.Items.ContainsKey(SN)) Devices.Items[SN].SubItems[1].Text = Status; }));
+        }
+    }
 }
 
 namespace DataNetR3.Dialogs

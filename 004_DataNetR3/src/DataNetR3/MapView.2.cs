@@ -67,6 +67,13 @@ namespace DataNetR3
                 Box.RelativeY = DeviceInfo.IconRelativeYLocationOnMap;
                 Box.DeviceLabelRelativeX = DeviceInfo.LabelRelativeXLocationOnMap;
                 Box.DeviceLabelRelativeY = DeviceInfo.LabelRelativeYLocationOnMap;
+                // A device never placed on the map (its label position is still 0,0) takes the cell of
+                // its consecutive box number on a grid, with its label on it, instead of the centre.
+                if (DeviceInfo.LabelRelativeXLocationOnMap == 0 && DeviceInfo.LabelRelativeYLocationOnMap == 0)
+                {
+                    Box.RelativeX = Box.DeviceLabelRelativeX = 0.1f + 0.16f * (Box.DeviceIndex % 6);
+                    Box.RelativeY = Box.DeviceLabelRelativeY = 0.12f + 0.19f * (Box.DeviceIndex / 6 % 5);
+                }
                 Box.BringControlToTop = c => c.BringToFront();
                 Box.ContextMenuStrip = ContextMenuFor(DeviceInfo);
                 Box.MouseDown += DeviceBox_MouseDown;
