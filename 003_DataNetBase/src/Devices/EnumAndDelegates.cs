@@ -270,12 +270,12 @@ namespace DataNetBase.Devices
         EmberStack,
         // Names other parts use.
         Idle = NoUpdate,
-        None = 3,
+        None = NoUpdate,
         Requested = 4,
         Stack = EmberStack,
         UpdateArmed = 5,
         UpdateAvailable = 6,
-        UpdateRequested = 7
+        UpdateRequested = Requested
     }
 
     /// <summary>

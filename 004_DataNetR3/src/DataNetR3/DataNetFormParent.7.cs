@@ -383,7 +383,7 @@ namespace DataNetR3
 
                 // The dialog is held in the UpdateCenterDialog field only while it is open. Once
                 // ShowDialog returns, it is disposed and the field is reset to null.
-                UpdateCenterDialog = new UpdateCenterForm();
+                UpdateCenterDialog = new UpdateCenterForm(Device => UploadFirmware(Device, true));
                 UpdateCenterDialog.ShowDialog(this);
                 UpdateCenterDialog.Dispose();
                 UpdateCenterDialog = null;

@@ -135,15 +135,38 @@ namespace DataNetR3
         }
     }
 
-    /// <summary>The devices and their firmware versions.</summary>
+    /// <summary>The firmware update center: the devices with their firmware and the firmware wrapper's version for
+    /// them; Update uploads the wrapper's image to the chosen devices, and each shows its progress.</summary>
     internal class UpdateCenterForm : SimpleDialog
     {
-        internal UpdateCenterForm() : base(SettingsFile.BaseSettings.ProductName, 420, 320, false)
+        private readonly ListView Devices = new ListView { View = View.Details, Width = 500, Height = 220, FullRowSelect = true, HideSelection = false };
+        private readonly Timer RefreshTimer = new Timer { Interval = 500 };
+
+        internal UpdateCenterForm(Func<GenericDevice, bool> UploadFirmware) : base(SettingsFile.BaseSettings.ProductName, 540, 340, false)
         {
-            ListBox Devices = new ListBox { Width = 380, Height = 220 };
+            foreach (string Column in new[] { "Device", "Firmware", "Wrapper", "Progress" }) Devices.Columns.Add(Column, Column == "Device" ? 200 : 95);
             foreach (GenericDevice Device in SettingsFile.BaseSettings.DeviceInfoList)
-                Devices.Items.Add(new DeviceItem(Device) + "  " + Device.GetFullVersionString());
-            Body.Controls.Add(Devices);
+                Devices.Items.Add(new ListViewItem(new[] { new DeviceItem(Device).ToString(), "", "", "" }) { Tag = Device });
+            Button UpdateButton = new Button { Text = "Update", AutoSize = true };
+            UpdateButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) UploadFirmware((GenericDevice)Item.Tag); ShowDevices(); };
+            Body.Controls.AddRange(new Control[] { Devices, UpdateButton });
+            RefreshTimer.Tick += (s, e) => ShowDevices();
+            RefreshTimer.Start();
+            FormClosed += (s, e) => RefreshTimer.Dispose();
+            ShowDevices();
+        }
+
+        private void ShowDevices()
+        {
+            AuxiliaryLibrary.FirmwareWrapperFile Wrapper = SettingsFile.BaseSettings.FirmwareWrapper;
+            foreach (ListViewItem Item in Devices.Items)
+            {
+                GenericDevice Device = (GenericDevice)Item.Tag;
+                AuxiliaryLibrary.DeviceFirmwareInformation Image;
+                Item.SubItems[1].Text = Device.FirmwareVersion.ToString("0.00");
+                Item.SubItems[2].Text = Wrapper != null && Wrapper.DeviceFirmwareList.TryGetValue(Device.FirmwareDeviceName, out Image) ? Image.FirmwareVersion.ToString("0.00") : "";
+                Item.SubItems[3].Text = Device.UpdateDevice == DeviceUpdateEnum.UpdateRequested && Device.DeviceIconBox != null ? Device.DeviceIconBox.QueueProgress + "%" : "";
+            }
         }
     }
 
