@@ -22,14 +22,18 @@ namespace DataNetAPI
 			{
 				USBConnectedDeviceInfo = new DataNetReceiverDevice(this);
 				SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(USBConnectedDeviceInfo);
-				if (NewDeviceWasFoundEvent != null)
+				if (DeviceIsConnectedEvent != null)
 				{
-					NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+					DeviceIsConnectedEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 			}
 			else
 			{
 				USBConnectedDeviceInfo.MyCoordinator = this;
+			}
+			if (NewDeviceWasFoundEvent != null)
+			{
+				NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 			}
 			MyDeviceCommandQueueEntitiesList.CoordinatorDataNetDeviceInfo = USBConnectedDeviceInfo;
 			// Only one device of this coordinator may be flagged as connected through USB. All are
@@ -131,15 +135,15 @@ namespace DataNetAPI
 					USBConnectedDeviceInfo.SerialNumber = serialNumber;
 					SetDeviceSensors(USBConnectedDeviceInfo);
 					SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(USBConnectedDeviceInfo);
-					if (NewDeviceWasFoundEvent != null)
-					{
-						NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
-					}
 				}
 				else
 				{
 					USBConnectedDeviceInfo.DeviceType = tempDeviceType;
 					USBConnectedDeviceInfo.MyCoordinator = this;
+				}
+				if (NewDeviceWasFoundEvent != null)
+				{
+					NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 				USBConnectedDeviceInfo.LeftNetwork = false;
 				USBConnectedDeviceInfo.IsSubstituteReceiver = IsSubRec;

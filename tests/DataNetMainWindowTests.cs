@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AuxiliaryLibrary;
+using AuxiliaryLibrary.Tools;
+using DataNetAPI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The main window with the receiver stand-in (started by MainWindowFixture on the TCP-to-COM port) assigned by its
+    /// serial number in the CoolTrak devices form, as a user does it.
+    /// </summary>
+    public class DataNetMainWindowFixture : IDisposable
+    {
+        public readonly MainWindowFixture W = new MainWindowFixture();
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        public DataNetMainWindowFixture()
+        {
+            // Stands for a registered DataNet module: the tests begin behind the licence check.
+            SettingsFile.DataNetAPISettings.DataNetSoftwareInfo = new SoftwareSpace.Software();
+        }
+
+        internal DataNetDevice Device(uint SerialNumber) { return SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.FirstOrDefault(d => d.SerialNumber == SerialNumber); }
+
+        internal Form MapView { get { return W.OnUI(() => W.Main.MdiChildren.First(c => c.GetType().Name == "MapView")); } }
+
+        internal ToolStripItem RibbonItem(string Text)
+        {
+            return W.OnUI(() =>
+            {
+                Control Ribbon = (Control)W.Main.GetType().GetField("Ribbon1", Private).GetValue(W.Main);
+                foreach (object Tab in (System.Collections.IList)Ribbon.GetType().GetProperty("RibbonTabs").GetValue(Ribbon))
+                {
+                    Ribbon.GetType().GetProperty("SelectedTab").SetValue(Ribbon, Tab);
+                    ToolStripItem Item = Ribbon.Controls.OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == Text);
+                    if (Item != null) return Item;
+                }
+                return null;
+            });
+        }
+
+        /// <summary>Clicks a device icon's menu item, as a right click on the icon and a click on the item do.</summary>
+        internal void MenuClick(DataNetDevice Device, string Item)
+        {
+            Form Map = MapView;
+            Map.BeginInvoke((MethodInvoker)(() =>
+            {
+                typeof(Control).GetMethod("OnMouseDown", Private).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+                ((ToolStripItem)Map.GetType().GetField(Item, Private).GetValue(Map)).PerformClick();
+            }));
+        }
+
+        internal T Opened<T>() where T : Form
+        {
+            return DataNetReceiverFixture.WaitFor(() => W.OnUI(() => Application.OpenForms.OfType<T>().Any()), 20) ? W.OnUI(() => Application.OpenForms.OfType<T>().First()) : null;
+        }
+
+        internal static T Field<T>(object Owner, string Name) { return (T)Owner.GetType().GetField(Name, Private).GetValue(Owner); }
+
+        public void Dispose()
+        {
+            // The link closed, and the network's devices dropped for the classes after this one.
+            W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
+            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
+        }
+    }
+
+    public class DataNetMainWindowTests : IClassFixture<DataNetMainWindowFixture>
+    {
+        readonly DataNetMainWindowFixture F;
+        static readonly uint[] Network = { 20001234, 30000101, 30000102, 40000201, 30000103 };
+
+        public DataNetMainWindowTests(DataNetMainWindowFixture F)
+        {
+            this.F = F;
+            if (F.Device(20001234) == null || F.Device(20001234).DeviceIconBox == null) AssignReceiver();
+        }
+
+        // The GSM button opens the CoolTrak devices: the receiver's serial is added and connected, and it connects at start.
+        void AssignReceiver()
+        {
+            ToolStripItem GSM = F.RibbonItem("GSM");
+            Assert.True(F.W.OnUI(() => GSM.Enabled));
+            F.W.Main.BeginInvoke((MethodInvoker)GSM.PerformClick);
+            DataNetR3.CoolTrakDevicesForm Form = F.Opened<DataNetR3.CoolTrakDevicesForm>();
+            Assert.NotNull(Form);
+            Form.Invoke((MethodInvoker)(() =>
+            {
+                DataNetMainWindowFixture.Field<TextBox>(Form, "SerialNumberTextBox").Text = "20001234";
+                Button(Form, "Add").PerformClick();
+                DataNetMainWindowFixture.Field<ListView>(Form, "Devices").Items[0].Selected = true;
+                Button(Form, "Connect").PerformClick();
+                DataNetMainWindowFixture.Field<CheckBox>(Form, "AutoConnectCheckBox").Checked = true;
+                Button(Form, "OK").PerformClick();
+            }));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => Network.All(sn => F.Device(sn) != null && F.Device(sn).DeviceIconBox != null && F.Device(sn).ReceivedStatus), 90));
+        }
+
+        static Button Button(Control Parent, string Text)
+        {
+            foreach (Control c in Parent.Controls)
+            {
+                if (c is Button && c.Text == Text) return (Button)c;
+                Button Found = Button(c, Text);
+                if (Found != null) return Found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void Receiver_assigned_by_serial_brings_its_network_onto_the_map_each_icon_on_its_own_place()
+        {
+            Assert.Equal(new[] { "20001234" }, DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.SocketDevicesSNs);
+            Assert.True(DataNetR3.SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices);
+            Assert.Equal("CoordinatorContextMenuStrip", F.W.OnUI(() => F.Device(20001234).DeviceIconBox.ContextMenuStrip.Name));
+            Assert.Equal("RepeaterContextMenuStrip", F.W.OnUI(() => F.Device(40000201).DeviceIconBox.ContextMenuStrip.Name));
+            Assert.Equal(Network.Length, F.W.OnUI(() => Network.Select(sn => F.Device(sn).DeviceIconBox.Location).Distinct().Count()));
+        }
+
+        [Fact]
+        public void Receiver_menu_filter_item_opens_the_loggers_filter()
+        {
+            F.MenuClick(F.Device(20001234), "MiniDataNetDeviceFilterCoordinatorToolStripMenuItem");
+            DataNetR3.LoggersFilterForm Filter = F.Opened<DataNetR3.LoggersFilterForm>();
+            Assert.NotNull(Filter);
+            Filter.Invoke((MethodInvoker)Filter.Close);
+        }
+
+        [Fact]
+        public void Update_center_uploads_the_wrappers_image_to_the_chosen_logger()
+        {
+            string WrapperPath = DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath;
+            FirmwareWrapperFile Wrapper = new FirmwareWrapperFile { FirmwareDate = DateTime.Today };
+            // The stand-in takes an image's first two bytes as its version.
+            Wrapper.DeviceFirmwareList["DNL900"] = new DeviceFirmwareInformation { FirmwareVersion = 2.6f, FirmwareByteArray = new byte[] { 2, 60 }.Concat(new byte[200]).ToArray() };
+            using (IO File = new IO(WrapperPath, false)) File.EncryptAndSerialize(Wrapper);
+            try
+            {
+                DataNetDevice B = F.Device(30000102);
+                Assert.True(B.FirmwareVersion < 2.6f);
+                ToolStripItem Update = F.RibbonItem("Firmware Update");
+                F.W.Main.BeginInvoke((MethodInvoker)Update.PerformClick);
+                DataNetR3.PasswordForm Password = F.Opened<DataNetR3.PasswordForm>();
+                Assert.NotNull(Password);
+                Password.Invoke((MethodInvoker)(() => { DataNetMainWindowFixture.Field<TextBox>(Password, "PasswordTextBox").Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword; Button(Password, "OK").PerformClick(); }));
+                DataNetR3.UpdateCenterForm Center = F.Opened<DataNetR3.UpdateCenterForm>();
+                Assert.NotNull(Center);
+                Center.Invoke((MethodInvoker)(() =>
+                {
+                    ListView Devices = DataNetMainWindowFixture.Field<ListView>(Center, "Devices");
+                    Devices.Items.Cast<ListViewItem>().First(i => i.Tag == B).Selected = true;
+                    Button(Center, "Update").PerformClick();
+                }));
+                Assert.True(DataNetReceiverFixture.WaitFor(() => Math.Abs(B.FirmwareVersion - 2.6f) < 0.001, 90));
+                Center.Invoke((MethodInvoker)Center.Close);
+            }
+            finally { System.IO.File.Delete(WrapperPath.Replace('\\', '/')); }
+        }
+
+        [Fact]
+        public void Logger_menu_maintenance_log_and_transmission_level_test_bring_the_loggers_answers()
+        {
+            DataNetDevice A = F.Device(30000101);
+            string Folder = DataNetBase.Settings.SettingsFile.AllUsersPath.Replace('\\', '/');
+            F.MenuClick(A, "DownloadMaintenanceLogLoggerToolStripMenuItem");
+            Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.GetFiles(Folder, "CoordinatorMaintenanceLog_*").Any(f => File.ReadAllText(f).Contains("SN 30000101") && File.ReadAllText(f).Contains("Device Boot-up after power on reset")), 60));
+            F.MenuClick(A, "TransmissionLevelTestLoggerToolStripMenuItem");
+            Assert.True(DataNetReceiverFixture.WaitFor(() => A.ExtraToolTipInfoString.Contains("Direct Radiation strength= 78%") && A.ExtraToolTipInfoString.Contains("Indirect Radiation strength= 78%"), 60));
+        }
+    }
+}
