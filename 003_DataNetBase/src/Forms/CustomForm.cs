@@ -239,7 +239,7 @@ namespace DataNetBase.Forms
             // drawing, and so the hit test result below replaces the default one.
             base.WndProc(ref m);
 
-            if (m.Msg == WM_NCPAINT || m.Msg == WM_NCACTIVATE || m.Msg == WM_SETTEXT || m.Msg == WM_ACTIVATE)
+            if ((m.Msg == WM_NCPAINT || m.Msg == WM_NCACTIVATE || m.Msg == WM_SETTEXT || m.Msg == WM_ACTIVATE) && Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
                 IntPtr dc = GetDCEx(m.HWnd, IntPtr.Zero, DCX_CACHE | DCX_CACHE | DCX_INTERSECTRGN | DCX_LOCKWINDOWUPDATE | DCX_WINDOW);
                 if (dc != IntPtr.Zero)
