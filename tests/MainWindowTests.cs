@@ -24,13 +24,12 @@ namespace Tests
         {
             MadeFolder = !Directory.Exists(Folder);
             Directory.CreateDirectory(Folder);
-            DataNetR3.Properties.Settings.Default.TCPToComAddress = "127.0.0.1";
             // One program a test process, as on a desktop: Mono's X11 driver is not safe with two UI threads.
             lock (typeof(MainWindowFixture))
                 if (UIThread == null)
                 {
-                    var EntryPoint = typeof(DataNetR3.DataNetFormParent).Assembly.EntryPoint;
-                    UIThread = new Thread(() => EntryPoint.Invoke(null, EntryPoint.GetParameters().Length == 0 ? null : new object[] { new string[0] })) { IsBackground = true };
+                    // Started as an executable, so it reads its own DataSuite.exe.config.
+                    UIThread = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(DataNetR3.DataNetFormParent).Assembly.Location)) { IsBackground = true };
                     UIThread.SetApartmentState(ApartmentState.STA);
                     UIThread.Start();
                 }

@@ -2,7 +2,7 @@ using System.Configuration;
 
 namespace DataNetR3.Properties
 {
-    // The program's user settings (user.config).
+    // The program's settings: the user settings (user.config) and the TCP-to-COM address (DataSuite.exe.config).
     internal sealed class Settings : ApplicationSettingsBase
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
@@ -14,7 +14,7 @@ namespace DataNetR3.Properties
         public bool AutoUpdate { get { return (bool)this["AutoUpdate"]; } set { this["AutoUpdate"] = value; } }
 
         /// <summary>The host of the TCP-to-COM bridge devices (port 50099).</summary>
-        [UserScopedSetting, DefaultSettingValue("203.0.113.36")]
+        [ApplicationScopedSetting, DefaultSettingValue("203.0.113.36")]
         public string TCPToComAddress { get { return (string)this["TCPToComAddress"]; } set { this["TCPToComAddress"] = value; } }
     }
 }
