@@ -223,7 +223,6 @@ namespace DataNetBase.Settings
         static SettingsFile()
         {
             BaseSettings = new SettingsFile();
-            BaseSettings.PicoLiteEnabled = true;
             if (!BaseSettings.PicoLiteEnabled)
                 SoftwarePackage.Remove(SoftwarePackage.Get((Byte)SysInfo.OEMInfo.Products.PicoLite));
         }
@@ -233,6 +232,7 @@ namespace DataNetBase.Settings
         /// </summary>
         private SettingsFile()
         {
+            PicoLiteEnabled = true;
                 IgnoreRegionalSettingsWhenExportingToCSV = false;
 
             // DateTimeFormat is only derived here and in OnDeserialization. Changing DateFormat or
