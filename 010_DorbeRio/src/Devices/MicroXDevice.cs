@@ -2230,6 +2230,8 @@ namespace DorbeRio.Devices {
         protected virtual APIResult Stopped(OpCodeInvokerArgs args) {
             AlarmStatus = false;
             RemoveAllSensorViewButtons();
+            Running = false;
+            GetStatus();
             return APIResult.Success;
         }
 

@@ -31,6 +31,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         public override void Initialize(MicroXDevice deviceInfo)
         {
+            base.Initialize(deviceInfo);
             // Other device types keep the designer defaults, with both buttons visible and
             // unchecked.
             if( deviceInfo.DeviceType == Enums.MicroAir )

@@ -20,7 +20,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         public override void Initialize(MicroXDevice deviceInfo)
         {
-            this.deviceInfo = deviceInfo;
+            base.Initialize(deviceInfo);
             LEDExternalSensorAlarmChecked = deviceInfo.OpCodes.Status.LEDBlinkOnExternalSensorAlarm;
             LEDInternalHumidityAlarmChecked = deviceInfo.OpCodes.Status.LEDBlinkOnInternalHumidityAlarm;
             LEDNormalizedChecked = deviceInfo.OpCodes.Status.RedLEDBlinkOnNormalized;

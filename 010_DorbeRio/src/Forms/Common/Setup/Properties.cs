@@ -693,7 +693,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         public override void Initialize(MicroXDevice deviceInfo)
         {
-            this.deviceInfo = deviceInfo;
+            base.Initialize(deviceInfo);
 
             // Sized from the enum so that each OptionsEnum value has exactly one slot. Every slot
             // is filled below, before PopulateOptions reads them.
