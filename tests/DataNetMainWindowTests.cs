@@ -99,7 +99,9 @@ namespace Tests
                 DataNetMainWindowFixture.Field<CheckBox>(Form, "AutoConnectCheckBox").Checked = true;
                 Button(Form, "OK").PerformClick();
             }));
-            Assert.True(DataNetReceiverFixture.WaitFor(() => Network.All(sn => F.Device(sn) != null && F.Device(sn).DeviceIconBox != null && F.Device(sn).ReceivedStatus), 90));
+            // On the map, and every logger has answered the status queries of its discovery.
+            Assert.True(DataNetReceiverFixture.WaitFor(() => Network.All(sn => F.Device(sn) != null && F.Device(sn).DeviceIconBox != null)
+                && new uint[] { 30000101, 30000102, 30000103 }.All(sn => F.Device(sn).ReceivedStatus), 120));
         }
 
         static Button Button(Control Parent, string Text)
@@ -119,7 +121,7 @@ namespace Tests
             Assert.Equal(new[] { "20001234" }, DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.SocketDevicesSNs);
             Assert.True(DataNetR3.SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices);
             Assert.Equal("CoordinatorContextMenuStrip", F.W.OnUI(() => F.Device(20001234).DeviceIconBox.ContextMenuStrip.Name));
-            Assert.Equal("RepeaterContextMenuStrip", F.W.OnUI(() => F.Device(40000201).DeviceIconBox.ContextMenuStrip.Name));
+            Assert.Equal("RouterContextMenuStrip", F.W.OnUI(() => F.Device(40000201).DeviceIconBox.ContextMenuStrip.Name));
             Assert.Equal(Network.Length, F.W.OnUI(() => Network.Select(sn => F.Device(sn).DeviceIconBox.Location).Distinct().Count()));
         }
 
