@@ -115,7 +115,8 @@ namespace DataNetAPI
 						uint tempSN = DecodeSerialNumber(DataMessage, ref ByteIndex);
 					}
 				}
-				if (IsSubRec)
+				// A receiver says type 0 in its hello (a new one is made a receiver below); a known one stays a receiver.
+				if (IsSubRec || tempDeviceType == default(DeviceTypeEnum))
 				{
 					tempDeviceType = DeviceTypeEnum.ZigBeeCoordinator;
 				}
