@@ -814,7 +814,8 @@ namespace DataNetAPI
         InternalHumidityOff,
         InternalHumidityOnDontSendData = 0x10,
         InternalHumidityOnSendData = 0x20,
-        HumidityPlusTemperature = 0x30
+        // The calibration setup's name: the humidity is measured and sent.
+        HumidityPlusTemperature = InternalHumidityOnSendData
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -824,7 +825,8 @@ namespace DataNetAPI
         InternalTemperatureOff,
         InternalTemperatureOnDontSendData,
         InternalTemperatureOnSendData,
-        TemperatureComputedByDigitalOnly
+        // The calibration setup's name: the digital sensor's temperature is measured and sent.
+        TemperatureComputedByDigitalOnly = InternalTemperatureOnSendData
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -187,10 +187,10 @@ namespace DorbeRioLoggers
             if (Packet < Packets) Reply(0x45, 0x16);
         }
 
-        /// <summary>Temperature (0.01 degree from -40) and humidity (0.01 %), each high byte first.</summary>
+        /// <summary>Temperature (0.01 degree from -40) and humidity (0.1 %), each high byte first.</summary>
         static byte[] Reading(DateTime t)
         {
-            int temperature = (int)Math.Round((Room.Temperature(t) + 40) * 100), humidity = (int)Math.Round(Room.Humidity(t) * 100);
+            int temperature = (int)Math.Round((Room.Temperature(t) + 40) * 100), humidity = (int)Math.Round(Room.Humidity(t) * 10);
             return new[] { (byte)(temperature >> 8), (byte)temperature, (byte)(humidity >> 8), (byte)humidity };
         }
 

@@ -443,12 +443,18 @@ namespace DataNetBase.Sensors
             return (Temperature - 25) * (0.01f + 0.00008f * DigitalValue) + GetSensorValueFromDigitalValue(DigitalValue);
         }
 
-        // Range from the sensor type's steps; false when the type is unknown.
+        // Scale from the sensor type (a user-defined sensor keeps its own) and range from its
+        // steps; false when the type is unknown.
         public bool UpdateSensorMinMax()
         {
             SystemSensorInformation SysInfo = GetSystemSensorInfo(SensorType);
             if (SysInfo == null)
                 return false;
+            if (!UserDefinedSensor)
+            {
+                StartValue = SysInfo.StartValue;
+                StepValue = SysInfo.StepValue;
+            }
             SensorMinimum = StartValue;
             SensorMaximum = StartValue + SysInfo.NumberOfSteps * StepValue;
             SortOutMinMax();
@@ -511,7 +517,7 @@ namespace DataNetBase.Sensors
         internal static void InitSystemSensorInfoList()
         {
             SystemSensorInfoList.Clear();
-            AddSystemSensor(SensorTypeEnum.InternalPT100Temperature, "Temperature", Celsius, -200, 0.01f, 80000, 2);
+            AddSystemSensor(SensorTypeEnum.InternalPT100Temperature, "Temperature", Celsius, -40, 0.01f, 16500, 2);
             AddSystemSensor(SensorTypeEnum.InternalDigitalTemperature, "Temperature", Celsius, -40, 0.01f, 16500, 2);
             AddSystemSensor(SensorTypeEnum.InternalHumidity, "Humidity", "%", 0, 0.01f, 10000, 1);
             AddSystemSensor(SensorTypeEnum.Voltage0_1V, "Voltage 0-1V", "V", 0, 0.0001f, 10000, 4);
@@ -531,7 +537,7 @@ namespace DataNetBase.Sensors
             AddSystemSensor(SensorTypeEnum.Voltage0_10V_EC8xx, "Voltage 0-10V", "V", 0, 0.01f, 1000, 2);
             AddSystemSensor(SensorTypeEnum.ExternalNTC_EC8xx, "External NTC", Celsius, -50, 0.1f, 2000, 1);
             AddSystemSensor(SensorTypeEnum.Current4_20mA_EC8xx, "Current 4-20mA", "mA", 4, 0.01f, 1600, 2);
-            AddSystemSensor(SensorTypeEnum.PicoLiteTemperature, "Temperature", Celsius, -40, 0.1f, 1200, 1);
+            AddSystemSensor(SensorTypeEnum.PicoLiteTemperature, "Temperature", Celsius, -40, 0.5f, 160, 1);
             AddSystemSensor(SensorTypeEnum.Voltage0_10V_MicroLiteII, "Voltage 0-10V", "V", 0, 0.01f, 1000, 2);
             AddSystemSensor(SensorTypeEnum.Current4_20mA_MicroLiteII, "Current 4-20mA", "mA", 4, 0.01f, 1600, 2);
             AddSystemSensor(SensorTypeEnum.ExternalNTC_MicroLiteII, "External NTC", Celsius, -50, 0.1f, 2000, 1);
@@ -543,13 +549,24 @@ namespace DataNetBase.Sensors
             AddSystemSensor(SensorTypeEnum.InternalMicroXHumidity, "Humidity", "%", 0, 0.1f, 1000, 1);
             AddSystemSensor(SensorTypeEnum.InternalNTC_EC800_16Bit, "Temperature", Celsius, -40, 0.01f, 12000, 2);
             AddSystemSensor(SensorTypeEnum.PicoLite2Temperature, "Temperature", Celsius, -40, 0.1f, 1200, 1);
-            AddSystemSensor(SensorTypeEnum.INTERNAL_TC, "Temperature", Celsius, -40, 0.1f, 1250, 1);
+            AddSystemSensor(SensorTypeEnum.INTERNAL_TC, "Temperature", Celsius, -40, 0.01f, 12500, 2);
             AddSystemSensor(SensorTypeEnum.DewPoint, "Dew Point", Celsius, -40, 0.1f, 1250, 1);
-            AddSystemSensor(SensorTypeEnum.CUSTOM_SENSOR_CURRENT, "Current", "mA", 0, 0.01f, 2000, 2);
             AddSystemSensor(SensorTypeEnum.VOLTAGE_0_5V, "Voltage 0-5V", "V", 0, 0.001f, 5000, 3);
             AddSystemSensor(SensorTypeEnum.NTC103AT, "External NTC", Celsius, -50, 0.1f, 2000, 1);
             AddSystemSensor(SensorTypeEnum.NTC50X20CM, "External NTC", Celsius, -50, 0.1f, 2000, 1);
             AddSystemSensor(SensorTypeEnum.THERMO_COUPLE, "Thermocouple", Celsius, -200, 0.1f, 16000, 1);
+            // Bases of user-defined sensors: each spans the base reading that DefineSensorsForm
+            // scales a defined sensor over (20, 10, 1, 50, or the maximum for UserMili).
+            AddSystemSensor(SensorTypeEnum.SensorTypeTemperatureMilivolt, "Temperature mV", "mV", 0, 0.001f, 20000, 3);
+            AddSystemSensor(SensorTypeEnum.SensorTypeTemperatureCurrent, "Temperature mA", "mA", 0, 0.001f, 20000, 3);
+            AddSystemSensor(SensorTypeEnum.SensorTypeAnalog2V, "Analog 2V", "", 0, 0.001f, 20000, 3);
+            AddSystemSensor(SensorTypeEnum.SensorTypeCurrentCurrent, "Current mA", "mA", 0, 0.001f, 20000, 3);
+            AddSystemSensor(SensorTypeEnum.SensorTypePt1000, "Pt1000", "kOhm", 0, 0.0005f, 20000, 4);
+            AddSystemSensor(SensorTypeEnum.SensorTypePt385_200R, "Pt385 200R", "kOhm", 0, 0.0005f, 20000, 4);
+            AddSystemSensor(SensorTypeEnum.SensorTypePt385, "Pt385", "kOhm", 0, 0.0005f, 20000, 4);
+            AddSystemSensor(SensorTypeEnum.SensorTypeResistor, "Resistor", "kOhm", 0, 0.0001f, 10000, 4);
+            AddSystemSensor(SensorTypeEnum.SensorTypeResistor100R, "Resistor 100R", "Ohm", 0, 0.001f, 50000, 3);
+            AddSystemSensor(SensorTypeEnum.SensorTypeUserMili, "User mV", "mV", 0, 0.1f, 20000, 1);
         }
 
         static void AddSystemSensor(SensorTypeEnum Type, string Name, string Unit, float Start, float Step, int Steps, byte Decimals)

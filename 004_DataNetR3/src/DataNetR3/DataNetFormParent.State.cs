@@ -126,6 +126,9 @@ namespace DataNetR3
         private void DeviceDataArrivedEvent(object sender, DataNetDeviceDataEventArgs e)
         {
             OnDeviceDataArrivedEvent(sender, new GenericLoggerEventArgs(e.DataNetDeviceInfo));
+            // An open calibration dialog enables Send from its logger's live data.
+            DataNetBase.CalibrationForm Dialog = CalibrationDialog;
+            if (Dialog != null && Dialog.CurrentDataNetDeviceInfo == e.DataNetDeviceInfo) Dialog.UpdateOnlineData(e.DataNetDeviceInfo.CreateStringInfoWithData(true));
         }
 
         private void MarkOnScreenEvent(object sender, DataNetDeviceEventArgs e)

@@ -440,7 +440,7 @@ namespace DorbeRio.Devices
         {
             switch (sensorType)
             {
-                case ExternalSensorTypeEnum.MBITCurrent: return SensorTypeEnum.CUSTOM_SENSOR_CURRENT;
+                case ExternalSensorTypeEnum.MBITCurrent: return SensorTypeEnum.Current4_20mA_EC8xx;
                 case ExternalSensorTypeEnum.MBITVoltage: return SensorTypeEnum.VOLTAGE_0_5V;
                 case ExternalSensorTypeEnum.THERMO_COUPLE: return SensorTypeEnum.NTC103AT;
                 case ExternalSensorTypeEnum.PT100: return SensorTypeEnum.THERMO_COUPLE;
