@@ -29,7 +29,8 @@ namespace Tests
             DataNetReceiverFixture.WaitFor(() => Started, 20);
             W = new MainWindowFixture();
             SettingsFile.DataNetAPISettings.DataNetSoftwareInfo = new SoftwareSpace.Software();
-            TCPDeviceList Link = DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList;
+            // The list of the CoolTrak devices' serials, made by the main window's start.
+            TCPDeviceList Link = DorbeRioHost.Until(() => DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList);
             if (!Link.Verified) Link.Address = Link.Address;
             DataNetReceiverFixture.WaitFor(() => Link.Verified, 20);
             if (!Link.Contains("20001234")) Link.Add("20001234");
