@@ -51,7 +51,9 @@ namespace Tests
 
         public void Dispose()
         {
-            DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Disconnect("20001234");
+            // The link closed, and the network's devices dropped for the classes after this one.
+            W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
+            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
         }
     }
 
