@@ -15,7 +15,7 @@ namespace DorbeRio.Forms
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(SetupForm));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SetupForm));
 			this.SuspendLayout();
 			// 
 			// SetupForm

@@ -158,7 +158,7 @@ namespace DorbeRio.Forms.PicoLite2
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Properties));
             this.SuspendLayout();
             // 
             // Properties

@@ -22,7 +22,7 @@ namespace DorbeRio.Forms.BT06.Setup
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Boomerang));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Boomerang));
 			this.SettingsGroup.SuspendLayout();
 			this.ContactsGroup.SuspendLayout();
 			this.SettingsPanel.SuspendLayout();

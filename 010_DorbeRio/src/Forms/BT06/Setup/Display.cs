@@ -48,7 +48,7 @@ namespace DorbeRio.Forms.BT06.Setup
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Display));
 			this.ML2LEDConfigurationGroup = new System.Windows.Forms.GroupBox();
 			this.DisableLEDInRunModeCheckBox = new System.Windows.Forms.CheckBox();
 			this.explanationLabel = new System.Windows.Forms.Label();

@@ -84,7 +84,7 @@ namespace DorbeRio.Forms.BT06.Setup
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MultiDetails));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MultiDetails));
 			this.SuspendLayout();
 			// 
 			// MultiDetails

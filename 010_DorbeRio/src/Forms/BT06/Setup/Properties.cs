@@ -181,7 +181,7 @@ namespace DorbeRio.Forms.BT06.Setup
         /// </summary>
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Properties));
             this.SuspendLayout();
             // 
             // $this

@@ -623,7 +623,7 @@ namespace DorbeRio.Forms.Common.Calibration
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(CalibrationForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CalibrationForm));
             this.SensorListLabel = new System.Windows.Forms.Label();
             this.SensorListComboBox = new System.Windows.Forms.ComboBox();
             this.Point1LoggerTextBox = new System.Windows.Forms.TextBox();

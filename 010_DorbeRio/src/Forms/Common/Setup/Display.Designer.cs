@@ -18,7 +18,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Display));
             this.LEDConfigurationGroup = new System.Windows.Forms.GroupBox();
             this.LEDInternalHumidityAlarm = new System.Windows.Forms.CheckBox();
             this.LEDExternalSensorAlarm = new System.Windows.Forms.CheckBox();

@@ -98,7 +98,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         protected void InitializeComponent()
         {
-            var resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(DorbeRio.Forms.Common.Setup.Properties));
+            var resources = new System.ComponentModel.ComponentResourceManager(typeof(DorbeRio.Forms.Common.Setup.Properties));
             this.UIDTextBox = new System.Windows.Forms.TextBox();
             this.RecordingTimeUnitLabel = new System.Windows.Forms.Label();
             this.AvaragingSpanUnitLabel = new System.Windows.Forms.Label();

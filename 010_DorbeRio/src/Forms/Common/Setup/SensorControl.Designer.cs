@@ -31,7 +31,7 @@ namespace DorbeRio.Forms.Common.Setup
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(SensorControl));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SensorControl));
             this.SensorName = new System.Windows.Forms.CheckBox();
             this.UnitsLabel = new System.Windows.Forms.Label();
             this.AlarmHighBox = new System.Windows.Forms.TextBox();

@@ -15,7 +15,7 @@ namespace DorbeRio.Forms.Common.Test
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(TestItem));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TestItem));
             this.TextLabel = new System.Windows.Forms.Label();
             this.statusImage = new System.Windows.Forms.PictureBox();
             this.ManualOKButton = new System.Windows.Forms.Button();

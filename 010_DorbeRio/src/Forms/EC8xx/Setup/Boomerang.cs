@@ -15,7 +15,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Boomerang));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Boomerang));
             SettingsGroup.SuspendLayout();
             ContactsGroup.SuspendLayout();
             SettingsPanel.SuspendLayout();

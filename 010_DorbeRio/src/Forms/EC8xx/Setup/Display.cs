@@ -13,7 +13,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Display));
             LEDConfigurationGroup.SuspendLayout();
             LCDConfigurationGroup.SuspendLayout();
             SuspendLayout();

@@ -61,7 +61,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MultiDetails));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MultiDetails));
             this.SuspendLayout();
             // 
             // MultiDetails

@@ -142,7 +142,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Properties));
             this.SuspendLayout();
             // 
             // Properties

@@ -11,7 +11,7 @@ namespace DorbeRio.Forms.EC8xx.Setup
     {
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Sensors));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Sensors));
             SuspendLayout();
             resources.ApplyResources(this, "$this");
             Name = "Sensors";

@@ -25,7 +25,7 @@ namespace DorbeRio.Forms.ML1.Setup
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Display));
             this.LEDConfigurationGroup.SuspendLayout();
             this.LCDConfigurationGroup.SuspendLayout();
             this.SuspendLayout();

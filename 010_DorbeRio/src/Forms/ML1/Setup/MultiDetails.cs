@@ -103,7 +103,7 @@ namespace DorbeRio.Forms.ML1.Setup
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MultiDetails));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MultiDetails));
             this.SuspendLayout();
             // 
             // MultiDetails

@@ -178,7 +178,7 @@ namespace DorbeRio.Forms.ML1.Setup
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Properties));
             this.SuspendLayout();
             // 
             // Properties

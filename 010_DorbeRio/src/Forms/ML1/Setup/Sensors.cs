@@ -10,7 +10,7 @@ namespace DorbeRio.Forms.ML1.Setup
     {
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Sensors));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Sensors));
             this.SuspendLayout();
             // 
             // Sensors

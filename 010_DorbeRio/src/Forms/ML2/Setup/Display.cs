@@ -35,7 +35,7 @@ namespace DorbeRio.Forms.ML2.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Display));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Display));
             this.ML2LEDConfigurationGroup = new System.Windows.Forms.GroupBox();
             this.DisableLEDInRunModeCheckBox = new System.Windows.Forms.CheckBox();
             this.explanationLabel = new System.Windows.Forms.Label();

@@ -77,7 +77,7 @@ namespace DorbeRio.Forms.ML2.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MultiDetails));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MultiDetails));
             this.SuspendLayout();
             //
             // MultiDetails

@@ -195,7 +195,7 @@ namespace DorbeRio.Forms.ML2.Setup
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Properties));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Properties));
             SuspendLayout();
             // 
             // Properties

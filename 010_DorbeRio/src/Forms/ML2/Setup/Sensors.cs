@@ -7,7 +7,7 @@ namespace DorbeRio.Forms.ML2.Setup
     {
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(Sensors));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Sensors));
             this.SuspendLayout();
             //
             // Sensors

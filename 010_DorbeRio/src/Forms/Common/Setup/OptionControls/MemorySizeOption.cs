@@ -53,7 +53,7 @@ namespace DorbeRio.Forms.Common.Setup.OptionControls
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(MemorySizeOption));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MemorySizeOption));
 			this.MemorySizeComboBox = new System.Windows.Forms.ComboBox();
 			this.memorySizeCheckBox = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();

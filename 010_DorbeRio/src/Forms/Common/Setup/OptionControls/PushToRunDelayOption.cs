@@ -130,7 +130,7 @@ namespace DorbeRio.Forms.Common.Setup.OptionControls
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(PushToRunDelayOption));
+            ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PushToRunDelayOption));
             this.PushToRunDelayCheckBox = new CheckBox();
             this.RunDelayTimeBox = new DateTimePicker();
             this.IntervalUnitLabel = new Label();

@@ -39,7 +39,7 @@ namespace DorbeRio.Forms.Common.Setup.OptionControls
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(ShowMinMaxOption));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ShowMinMaxOption));
 			this.showMinMaxCheckBox = new System.Windows.Forms.CheckBox();
 			this.showMinMax24HRCheckBox = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();
