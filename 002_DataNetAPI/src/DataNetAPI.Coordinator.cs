@@ -31,6 +31,10 @@ namespace DataNetAPI
 			{
 				USBConnectedDeviceInfo.MyCoordinator = this;
 			}
+			if (NewDeviceWasFoundEvent != null)
+			{
+				NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+			}
 			MyDeviceCommandQueueEntitiesList.CoordinatorDataNetDeviceInfo = USBConnectedDeviceInfo;
 			// Only one device of this coordinator may be flagged as connected through USB. All are
 			// cleared before the receiver is set.
@@ -136,6 +140,10 @@ namespace DataNetAPI
 				{
 					USBConnectedDeviceInfo.DeviceType = tempDeviceType;
 					USBConnectedDeviceInfo.MyCoordinator = this;
+				}
+				if (NewDeviceWasFoundEvent != null)
+				{
+					NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 				USBConnectedDeviceInfo.LeftNetwork = false;
 				USBConnectedDeviceInfo.IsSubstituteReceiver = IsSubRec;
