@@ -45,7 +45,8 @@ namespace Tests
         static object New(string Type, params object[] Args)
         {
             string[] Parts = Type.Split('@');
-            return Activator.CreateInstance(Assembly.Load(Parts[1]).GetType(Parts[0], true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Args, null);
+            return Assembly.Load(Parts[1]).GetType(Parts[0], true).GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(c => c.GetParameters().Length == Args.Length).Invoke(Args);
         }
 
         List<string> Opened(Func<object> Make)
