@@ -79,8 +79,8 @@ namespace Tests
             Faults.AddRange(Opened(() => New("DataNetR3.SignReportForm@DataSuite")));
             Faults.AddRange(Opened(() => New("DataNetR3.DebugButtonInfoForm@DataSuite", new DataNetR3.DebugButtonInformation())));
             Faults.AddRange(Opened(() => New("DataNetAPI.SetupForm@DataNetAPI", new DataNetAPI.DataNetDevice(), null)));
-            Faults.AddRange(Opened(() => New("DorbeRio.Forms.EC8xx.Setup.Properties@DorbeRio")));
-            Faults.AddRange(Opened(() => New("DorbeRio.Forms.PicoLite2.Properties@DorbeRio")));
+            Faults.AddRange(Opened(() => New("DorbeRio.Forms.EC8xx.Setup.Properties@DorbeRio", false, null, null)));
+            Faults.AddRange(Opened(() => New("DorbeRio.Forms.PicoLite2.Properties@DorbeRio", false, null, null)));
             Faults.AddRange(Opened(() => New("DorbeRio.Forms.ML2.Setup.Display@DorbeRio")));
             Faults.AddRange(Opened(() => New("DorbeRio.Forms.Common.Setup.OptionControls.PushToRunDelayOption@DorbeRio")));
             Assert.Empty(Faults);
