@@ -115,6 +115,8 @@ namespace Tests
                     Assert.NotNull(saved);
                     SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType);
                     Assert.Equal(101, temperature.SampleValueArray.Count);
+                    // The room's temperature, in the half degrees from -40 that the logger records.
+                    Assert.Equal(Enumerable.Range(0, 101).Select(i => Room.PicoLiteReading(start.AddMinutes(i)) * 0.5f - 40), temperature.SampleValueArray);
                     Assert.Equal(start.AddMinutes(100).ToString("g"), temperature.SampleTimeArray.Last().ToString("g"));
                     Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + pico.SerialNumber).Replace('\\', '/'), true);
                 }

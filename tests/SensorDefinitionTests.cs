@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DataNetAPI;
 using DataNetBase.Communication;
@@ -41,18 +42,30 @@ namespace Tests
         public DataNetDevice Logger(uint SerialNumber) { return SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.FirstOrDefault(d => d.SerialNumber == SerialNumber); }
 
         /// <summary>A map or sensor view menu command, as the main window receives it.</summary>
-        internal void Menu(GenericDevice Device, MenuCommandEnum Command)
+        internal static void Menu(GenericDevice Device, MenuCommandEnum Command)
         {
-            MethodInfo Handler = W.Main.GetType().GetMethod("DeviceMenuEvent", BindingFlags.Instance | BindingFlags.NonPublic);
-            W.Main.BeginInvoke((MethodInvoker)(() => Handler.Invoke(W.Main, new object[] { this, new DeviceMenuEventArgs(Device, Command) })));
+            Form Main = DataNetR3.DataNetFormParent.hInst;
+            MethodInfo Handler = Main.GetType().GetMethod("DeviceMenuEvent", BindingFlags.Instance | BindingFlags.NonPublic);
+            Main.BeginInvoke((MethodInvoker)(() => Handler.Invoke(Main, new object[] { null, new DeviceMenuEventArgs(Device, Command) })));
         }
 
-        public T Opened<T>(string Name = null) where T : Form
+        public static T Opened<T>(string Name = null) where T : Form
         {
-            return DorbeRioHost.Until(() => W.OnUI(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => Name == null || f.GetType().Name == Name)));
+            return DorbeRioHost.Until(() => (T)DataNetR3.DataNetFormParent.hInst.Invoke((Func<T>)(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => Name == null || f.GetType().Name == Name))));
         }
 
         public static T Find<T>(Form Form, string Name) where T : Control { return (T)Form.Controls.Find(Name, true)[0]; }
+
+        /// <summary>Calibration asks for the calibration password first.</summary>
+        public static void EnterCalibrationPassword()
+        {
+            Form Password = Opened<Form>("PasswordForm");
+            Password.Invoke((MethodInvoker)(() =>
+            {
+                Password.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().First().Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword;
+                Password.AcceptButton.PerformClick();
+            }));
+        }
 
         public void Dispose()
         {
@@ -71,8 +84,8 @@ namespace Tests
         [Fact]
         public void SetupOfADnl920OffersEachExternalInputItsSensorTypes()
         {
-            Net.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
-            Form Setup = Net.Opened<Form>("SetupForm");
+            DataNetMainWindowFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
+            Form Setup = DataNetMainWindowFixture.Opened<Form>("SetupForm");
             Assert.NotNull(Setup);
             try
             {
@@ -90,7 +103,7 @@ namespace Tests
         public void DownloadedValuesOfADnl920AreInDegreesAndPercent()
         {
             DataNetDevice A = Net.Logger(30000101);
-            Net.Menu(A, MenuCommandEnum.DOWNLOAD);
+            DataNetMainWindowFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
             Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList[1].SampleTimeArray.Count >= 30, 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
@@ -106,14 +119,9 @@ namespace Tests
         public void CalibrationOfADnl920SendsTheTemperatureOffsetToTheLogger()
         {
             DataNetDevice A = Net.Logger(30000101);
-            Net.Menu(A, MenuCommandEnum.DEVICE_CALIBRATE);
-            Form Password = Net.Opened<Form>("PasswordForm");
-            Password.Invoke((MethodInvoker)(() =>
-            {
-                Password.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().First().Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword;
-                Password.AcceptButton.PerformClick();
-            }));
-            Form Calibration = Net.Opened<DataNetBase.CalibrationForm>();
+            DataNetMainWindowFixture.Menu(A, MenuCommandEnum.DEVICE_CALIBRATE);
+            DataNetMainWindowFixture.EnterCalibrationPassword();
+            Form Calibration = DataNetMainWindowFixture.Opened<DataNetBase.CalibrationForm>();
             Assert.NotNull(Calibration);
             try
             {
@@ -137,7 +145,7 @@ namespace Tests
         public void TwoSensorsDefinedAndSavedAreOfferedToTheLoggersSetup()
         {
             Net.W.Main.BeginInvoke((MethodInvoker)(() => Net.W.Main.GetType().GetMethod("DefineSensorToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Net.W.Main, new object[] { null, EventArgs.Empty })));
-            Form Define = Net.Opened<Form>("DefineSensorsForm");
+            Form Define = DataNetMainWindowFixture.Opened<Form>("DefineSensorsForm");
             Assert.NotNull(Define);
             Define.Invoke((MethodInvoker)(() =>
             {
@@ -155,14 +163,85 @@ namespace Tests
             }));
             Assert.Equal(new[] { "Flow", "Level" }, DataNetBase.Settings.SettingsFile.BaseSettings.DefinedSensorList.Select(s => s.SensorName).OrderBy(n => n));
 
-            Net.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
-            Form Setup = Net.Opened<Form>("SetupForm");
+            DataNetMainWindowFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
+            Form Setup = DataNetMainWindowFixture.Opened<Form>("SetupForm");
             try
             {
                 Assert.Contains("Flow", Offered(Setup, "External1ComboBox"));
                 Assert.Contains("Level", Offered(Setup, "External4ComboBox"));
             }
             finally { Setup.Invoke((MethodInvoker)Setup.Close); }
+        }
+    }
+}
+
+namespace Tests
+{
+    [Collection("DorbeRio")]
+    public class DorbeRioSensorTests
+    {
+        readonly DorbeRioHost Host;
+        public DorbeRioSensorTests(DorbeRioHost host) { Host = host; }
+
+        [Fact]
+        public void PicoLiteCalibrationWritesSlot20WithGainAndOffsetInDegrees()
+        {
+            using (DorbeRioLoggers.PicoLite pico = new DorbeRioLoggers.PicoLite("31000007"))
+            {
+                Environment.SetEnvironmentVariable("USBHID_STANDIN", pico.Endpoint);
+                Host.Scan();
+                DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000007);
+                DataNetMainWindowFixture.Menu(device, MenuCommandEnum.DEVICE_CALIBRATE);
+                DataNetMainWindowFixture.EnterCalibrationPassword();
+                // The logger is stopped for its calibration: the user agrees.
+                Form Calibration = DorbeRioHost.Until(() => (Form)DataNetR3.DataNetFormParent.hInst.Invoke((Func<Form>)(() =>
+                {
+                    foreach (Button Yes in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").SelectMany(f => f.Controls.OfType<Button>()).Where(b => b.Text.Replace("&", "") == "Yes").ToArray())
+                        Yes.PerformClick();
+                    return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "CalibrationForm");
+                })));
+                Assert.NotNull(Calibration);
+                Button Send = DataNetMainWindowFixture.Find<Button>(Calibration, "SendButton");
+                // The form's own setup of the logger is done (its status has come back) before the points are entered.
+                Assert.True(DorbeRioHost.Until(() => (bool)Calibration.Invoke((Func<bool>)(() => Send.CanSelect)) && device.OpCodes.OpCodeQueue.Count == 0));
+                Thread.Sleep(2000);
+                // The logger reads 19 and 29 where the references read 20 and 30.
+                Calibration.Invoke((MethodInvoker)(() =>
+                {
+                    foreach (string[] Box in new[] { new[] { "Point1RefTextBox", "20" }, new[] { "Point1LoggerTextBox", "19" }, new[] { "Point2RefTextBox", "30" }, new[] { "Point2LoggerTextBox", "29" } })
+                        DataNetMainWindowFixture.Find<TextBox>(Calibration, Box[0]).Text = Box[1];
+                    Send.PerformClick();
+                }));
+                // The logger reports back gain 1000 (unity) and offset 2 half degrees in slot 20.
+                Assert.True(DorbeRioHost.Until(() => device.CalibrationParametersArray[0].ZeroArray[20] == 2));
+                Assert.Equal(1000, device.CalibrationParametersArray[0].FactorArray[20]);
+                float Reading = 19;
+                device.IncorporateCalibrationIntoReading(ref Reading);
+                Assert.Equal(20f, Reading);
+                Calibration.Invoke((MethodInvoker)Calibration.Close);
+            }
+        }
+
+        [Fact]
+        public void MicroAirDownloadsTheRoomsTemperatureAndHumidity()
+        {
+            Host.Scan();
+            using (DorbeRioLoggers.MicroAir air = new DorbeRioLoggers.MicroAir("32000002", DorbeRio.Communication.WiFiServer.GetLocalIPAddress() + ":" + DorbeRio.Settings.SettingsFile.DorbeRioSettings.WiFiServerPort))
+            {
+                DateTime start = DateTime.Now.AddMinutes(-30);
+                air.RunSince(start);
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000002);
+                Assert.NotNull(device);
+                DataNetMainWindowFixture.Menu(device, MenuCommandEnum.DOWNLOAD);
+                Assert.True(DorbeRioHost.Until(() => device.SensorInfoList[1].SampleValueArray.Count >= 30, 60));
+                for (int i = 0; i < 30; i++)
+                {
+                    DateTime t = start.AddMinutes(i);
+                    Assert.InRange(device.SensorInfoList[0].SampleValueArray[i] - DorbeRioLoggers.Room.Temperature(t), -0.006, 0.006);
+                    // The program corrects the humidity for the temperature: by less than 0.4 % in this room.
+                    Assert.InRange(device.SensorInfoList[1].SampleValueArray[i] - DorbeRioLoggers.Room.Humidity(t), -0.4, 0.4);
+                }
+            }
         }
     }
 }
