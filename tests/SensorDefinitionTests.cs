@@ -80,8 +80,8 @@ namespace Tests
         [Fact]
         public void SetupOfADnl920OffersEachExternalInputItsSensorTypes()
         {
-            DataNetMainWindowFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
-            Form Setup = DataNetMainWindowFixture.Opened<Form>("SetupForm");
+            ConnectedReceiverFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
+            Form Setup = ConnectedReceiverFixture.Opened<Form>("SetupForm");
             Assert.NotNull(Setup);
             try
             {
@@ -99,7 +99,7 @@ namespace Tests
         public void DownloadedValuesOfADnl920AreInDegreesAndPercent()
         {
             DataNetDevice A = Net.Logger(30000101);
-            DataNetMainWindowFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
+            ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
             Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList[1].SampleTimeArray.Count >= 30, 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
@@ -115,9 +115,9 @@ namespace Tests
         public void CalibrationOfADnl920SendsTheTemperatureOffsetToTheLogger()
         {
             DataNetDevice A = Net.Logger(30000101);
-            DataNetMainWindowFixture.Menu(A, MenuCommandEnum.DEVICE_CALIBRATE);
-            DataNetMainWindowFixture.EnterCalibrationPassword();
-            Form Calibration = DataNetMainWindowFixture.Opened<DataNetBase.CalibrationForm>();
+            ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DEVICE_CALIBRATE);
+            ConnectedReceiverFixture.EnterCalibrationPassword();
+            Form Calibration = ConnectedReceiverFixture.Opened<DataNetBase.CalibrationForm>();
             Assert.NotNull(Calibration);
             try
             {
@@ -141,7 +141,7 @@ namespace Tests
         public void TwoSensorsDefinedAndSavedAreOfferedToTheLoggersSetup()
         {
             Net.W.Main.BeginInvoke((MethodInvoker)(() => Net.W.Main.GetType().GetMethod("DefineSensorToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Net.W.Main, new object[] { null, EventArgs.Empty })));
-            Form Define = DataNetMainWindowFixture.Opened<Form>("DefineSensorsForm");
+            Form Define = ConnectedReceiverFixture.Opened<Form>("DefineSensorsForm");
             Assert.NotNull(Define);
             Define.Invoke((MethodInvoker)(() =>
             {
@@ -159,8 +159,8 @@ namespace Tests
             }));
             Assert.Equal(new[] { "Flow", "Level" }, DataNetBase.Settings.SettingsFile.BaseSettings.DefinedSensorList.Select(s => s.SensorName).OrderBy(n => n));
 
-            DataNetMainWindowFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
-            Form Setup = DataNetMainWindowFixture.Opened<Form>("SetupForm");
+            ConnectedReceiverFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
+            Form Setup = ConnectedReceiverFixture.Opened<Form>("SetupForm");
             try
             {
                 Assert.Contains("Flow", Offered(Setup, "External1ComboBox"));
@@ -187,8 +187,8 @@ namespace Tests
                 Environment.SetEnvironmentVariable("USBHID_STANDIN", pico.Endpoint);
                 Host.Scan();
                 DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000007);
-                DataNetMainWindowFixture.Menu(device, MenuCommandEnum.DEVICE_CALIBRATE);
-                DataNetMainWindowFixture.EnterCalibrationPassword();
+                ConnectedReceiverFixture.Menu(device, MenuCommandEnum.DEVICE_CALIBRATE);
+                ConnectedReceiverFixture.EnterCalibrationPassword();
                 // The logger is stopped for its calibration: the user agrees.
                 Form Calibration = DorbeRioHost.Until(() => (Form)DataNetR3.DataNetFormParent.hInst.Invoke((Func<Form>)(() =>
                 {
@@ -197,7 +197,7 @@ namespace Tests
                     return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "CalibrationForm");
                 })));
                 Assert.NotNull(Calibration);
-                Button Send = DataNetMainWindowFixture.Find<Button>(Calibration, "SendButton");
+                Button Send = ConnectedReceiverFixture.Find<Button>(Calibration, "SendButton");
                 // The form's own setup of the logger is done (its status has come back) before the points are entered.
                 Assert.True(DorbeRioHost.Until(() => (bool)Calibration.Invoke((Func<bool>)(() => Send.CanSelect)) && device.OpCodes.OpCodeQueue.Count == 0));
                 Thread.Sleep(2000);
@@ -205,7 +205,7 @@ namespace Tests
                 Calibration.Invoke((MethodInvoker)(() =>
                 {
                     foreach (string[] Box in new[] { new[] { "Point1RefTextBox", "20" }, new[] { "Point1LoggerTextBox", "19" }, new[] { "Point2RefTextBox", "30" }, new[] { "Point2LoggerTextBox", "29" } })
-                        DataNetMainWindowFixture.Find<TextBox>(Calibration, Box[0]).Text = Box[1];
+                        ConnectedReceiverFixture.Find<TextBox>(Calibration, Box[0]).Text = Box[1];
                     Send.PerformClick();
                 }));
                 // The logger reports back gain 1000 (unity) and offset 2 half degrees in slot 20.
@@ -228,7 +228,7 @@ namespace Tests
                 air.RunSince(start);
                 DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000002);
                 Assert.NotNull(device);
-                DataNetMainWindowFixture.Menu(device, MenuCommandEnum.DOWNLOAD);
+                ConnectedReceiverFixture.Menu(device, MenuCommandEnum.DOWNLOAD);
                 Assert.True(DorbeRioHost.Until(() => device.SensorInfoList[1].SampleValueArray.Count >= 30, 60));
                 for (int i = 0; i < 30; i++)
                 {
