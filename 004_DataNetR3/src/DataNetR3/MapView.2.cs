@@ -391,9 +391,10 @@ namespace DataNetR3
         private void ResetWallpaperMapViewToolStripMenuItem_Click(object sender, EventArgs e) { ResetWallpaper(); }
         private void DisplayDeviceNameToolStripMenuItem_Click(object sender, EventArgs e) { DisplayDeviceNames(!SettingsFile.BaseSettings.DisplayDeviceLabelOnMapView); }
 
+        private void setReferenceDeviceToolStripMenuItem_Click(object sender, EventArgs e) { ContextDevice.ToggleReferenceDevice(); }
+
         // Items whose job has no code anywhere in the tree.
         private void MarkTimeStampToolStripMenuItem_Click(object sender, EventArgs e) { }
-        private void setReferenceDeviceToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void debugModeToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void activateToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void deactivateToolStripMenuItem_Click(object sender, EventArgs e) { }
