@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AuxiliaryLibrary;
@@ -86,6 +87,112 @@ namespace Tests
                 Assert.Equal(TimeSpan.FromMinutes(3), pico.SampleInterval);
                 Assert.Equal("Freezer", device.OpCodes.Status.Comment);
             }
+        }
+
+        /// <summary>The map's Setup item (an icon's double-click) opens the logger's setup form.</summary>
+        Form OpenSetup(MicroXDevice device)
+        {
+            List<Form> earlier = (List<Form>)Host.Form.Invoke((Func<List<Form>>)(() => Application.OpenForms.Cast<Form>().ToList()));
+            Host.Form.BeginInvoke((MethodInvoker)(() => ((GenericDevice)device).DeviceIconDoubleClick()));
+            return DorbeRioHost.Until(() => (Form)Host.Form.Invoke((Func<Form>)(() => Application.OpenForms.OfType<DorbeRio.Forms.SetupForm>().FirstOrDefault(f => !earlier.Contains(f)))));
+        }
+
+        /// <summary>Sets the interval and comment on the form's Properties page and presses its Setup button.</summary>
+        static void SetUp(Form form, TimeSpan interval, string comment)
+        {
+            form.Invoke((MethodInvoker)(() =>
+            {
+                ((DateTimePicker)form.Controls.Find("IntervalTimeBox", true)[0]).Value = new DateTime(2000, 1, 1) + interval;
+                form.Controls.Find("CommentTextBox", true)[0].Text = comment;
+                Controls(form).OfType<DorbeRio.Forms.Common.Setup.Container>().First().SetupBtn.PerformClick();
+            }));
+        }
+
+        [Fact]
+        public void PicoLiteSetupFormWritesTheLoggerAndRefusesATooLongComment()
+        {
+            using (PicoLite pico = new PicoLite("31000006"))
+            {
+                PicoLiteDevice device = FindPicoLites(pico)[0];
+                Form form = OpenSetup(device);
+                Assert.NotNull(form);
+                SetUp(form, TimeSpan.FromMinutes(3), "Comment too long!");
+                Assert.True((bool)form.Invoke((Func<bool>)(() => form.Visible)));
+                Assert.Equal(TimeSpan.FromMinutes(1), pico.SampleInterval);
+                SetUp(form, TimeSpan.FromMinutes(3), "Freezer");
+                Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 180 && device.OpCodes.Status.Comment == "Freezer"));
+                Assert.Equal(TimeSpan.FromMinutes(3), pico.SampleInterval);
+            }
+        }
+
+        [Fact]
+        public void MicroAirSetupFormWritesTheLogger()
+        {
+            Host.Scan();
+            using (MicroAir air = new MicroAir("32000002", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
+            {
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000002);
+                Form form = OpenSetup(device);
+                Assert.NotNull(form);
+                SetUp(form, TimeSpan.FromMinutes(2), "Office");
+                Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 120 && device.OpCodes.Status.Comment == "Office"));
+                Assert.Equal("Office", air.Comment);
+            }
+        }
+
+        static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
+        }
+
+        /// <summary>Opens the map's menu on the logger's icon and clicks one of its items.</summary>
+        void ClickMapItem(GenericDevice device, string item)
+        {
+            Assert.True(DorbeRioHost.Until(() => device.DeviceIconBox != null));
+            ToolStripItem found = (ToolStripItem)Host.Form.Invoke((Func<ToolStripItem>)(() =>
+            {
+                // A right-click: the mouse goes down on the icon, then its menu opens.
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                ContextMenuStrip menu = device.DeviceIconBox.ContextMenuStrip;
+                menu.Show(device.DeviceIconBox, System.Drawing.Point.Empty);
+                menu.Close();
+                return Items(menu.Items).First(i => i.Name == item);
+            }));
+            Host.Form.BeginInvoke((MethodInvoker)found.PerformClick);
+        }
+
+        [Fact]
+        public void StopFromTheMapShowsTheLoggerStopped()
+        {
+            using (PicoLite pico = new PicoLite("31000007"))
+            {
+                pico.RunSince(DateTime.Now);
+                PicoLiteDevice device = FindPicoLites(pico)[0];
+                Assert.True(DorbeRioHost.Until(() => device.Running && device.FinishedDownloading));
+                ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => !pico.Running, 10));
+                Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
+            }
+        }
+
+        [Fact]
+        public void MapItemMakesThePicoLiteTheReferenceDeviceAndBack()
+        {
+            string setup = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + SetupFileExtension);
+            using (PicoLite pico = new PicoLite("31000008"))
+            try
+            {
+                PicoLiteDevice device = FindPicoLites(pico)[0];
+                using (IO io = new IO(setup, false)) io.EncryptAndSerialize((DorbeRio.OpCodes.EC8xx.OpCodeList)device.OpCodes);
+                PicoLiteDevice.ReferenceSetupFilePath = setup;
+                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                // Made the reference, the unit is set up from the reference file and run once the user agrees.
+                Assert.True(DorbeRioHost.Until(() => { Operate(); return pico.Running; }));
+                Assert.True(device.IsReferenceDevice);
+                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => !device.IsReferenceDevice, 5));
+            }
+            finally { File.Delete(setup); }
         }
 
         [Fact]
