@@ -270,12 +270,12 @@ namespace DataNetBase.Devices
         EmberStack,
         // Names other parts use.
         Idle = NoUpdate,
-        None = 3,
+        None = NoUpdate,
         Requested = 4,
         Stack = EmberStack,
         UpdateArmed = 5,
         UpdateAvailable = 6,
-        UpdateRequested = 7
+        UpdateRequested = Requested
     }
 
     /// <summary>
@@ -526,7 +526,7 @@ namespace DataNetBase.Devices
         CANCEL_DOWNLOAD = CancelDownload,
         CHANGE_LOGGER_REPEATER_MODE = EnableDisableRepeaterMode,
         CLEAR_COMMUNICATION_COUNTERS = ClearCommunicationCounters,
-        CONFIGURE = 50,
+        CONFIGURE = Setup,
         CONNECT_BTLOGGER = 51,
         COOLTRAK_MODEM_SETTINGS = CoolTrakModemSettings,
         DATANET_OFF = TurnOff,
@@ -541,21 +541,21 @@ namespace DataNetBase.Devices
         DOWNLOAD = DownloadData,
         DOWNLOAD_MAINTENANCE_LOG = DownloadMaintenanceLog,
         Download = DownloadData,
-        DownloadAll = 55,
+        DownloadAll = DownloadData,
         ERASE_EPROM = 56,
         FIRMWARE_CANCEL = CancelFirmwareUpdate,
-        FIRMWARE_INSTALLATION = 57,
+        FIRMWARE_INSTALLATION = UploadFirmareToCoordinator,
         FIRMWARE_UPDATE = UploadFirmwareToLogger,
         INITIAL_CONFIGURATION = 58,
         LEAVE_NETWORK = RequestLeaveNetwork,
-        LOAD_CONFIGURATION_FILE = 59,
+        LOAD_CONFIGURATION_FILE = LoadTemplateSetup,
         LOCK_UNLOCK_NETWORK = LockNetwork,
         LOGGER_RUN = RunLogger,
         LOGGER_STOP = StopLogger,
         NEW_NETWORK = FormNewNetwork,
         NEW_NETWORK_SIGNAL_TEST = SignalTest,
-        OPEN = 60,
-        REFRESH_DATANET_STATUS = 61,
+        OPEN = DisplayOnlineData,
+        REFRESH_DATANET_STATUS = DebugStatus,
         REFRESH_NETWORK_CONNECTIONS = RefreshNetworkConnections,
         REMOVE_DEVICE = RemoveDevice,
         RESET_ALARM = ResetAlarm,
@@ -563,16 +563,16 @@ namespace DataNetBase.Devices
         RUN_ALL = RunAll,
         RunAllMeasurements = RunAll,
         SAVE_CALIBRATION_FACTORY_DEFAULT = SaveCalibrationDataAsFactoryDefault,
-        SAVE_CONFIGURATION_FILE = 62,
+        SAVE_CONFIGURATION_FILE = SaveTemplateSetup,
         SHOW_NETWORK_CONNECTIONS = ShowNetworkConnections,
         SIMPLE_RESEND = ResendSetup,
         STOP_ALL = StopAll,
         StopAllMeasurements = StopAll,
         TEST_REPEATER_LEVEL = RepeaterTransmissionLeveLTest,
-        TURN_ALARM_RELAY_OFF = 63,
-        TURN_ALARM_RELAY_ON = 64,
+        TURN_ALARM_RELAY_OFF = ClearExternalAlarm,
+        TURN_ALARM_RELAY_ON = SetExternalAlarm,
         UPDATE_CLOCK = SendClock,
-        UPDATE_RECEIVER_FILTER = 65
+        UPDATE_RECEIVER_FILTER = DataNetDeviceFilter
     }
 }
 

@@ -135,15 +135,38 @@ namespace DataNetR3
         }
     }
 
-    /// <summary>The devices and their firmware versions.</summary>
+    /// <summary>The firmware update center: the devices with their firmware and the firmware wrapper's version for
+    /// them; Update uploads the wrapper's image to the chosen devices, and each shows its progress.</summary>
     internal class UpdateCenterForm : SimpleDialog
     {
-        internal UpdateCenterForm() : base(SettingsFile.BaseSettings.ProductName, 420, 320, false)
+        private readonly ListView Devices = new ListView { View = View.Details, Width = 500, Height = 220, FullRowSelect = true, HideSelection = false };
+        private readonly Timer RefreshTimer = new Timer { Interval = 500 };
+
+        internal UpdateCenterForm(Func<GenericDevice, bool> UploadFirmware) : base(SettingsFile.BaseSettings.ProductName, 540, 340, false)
         {
-            ListBox Devices = new ListBox { Width = 380, Height = 220 };
+            foreach (string Column in new[] { "Device", "Firmware", "Wrapper", "Progress" }) Devices.Columns.Add(Column, Column == "Device" ? 200 : 95);
             foreach (GenericDevice Device in SettingsFile.BaseSettings.DeviceInfoList)
-                Devices.Items.Add(new DeviceItem(Device) + "  " + Device.GetFullVersionString());
-            Body.Controls.Add(Devices);
+                Devices.Items.Add(new ListViewItem(new[] { new DeviceItem(Device).ToString(), "", "", "" }) { Tag = Device });
+            Button UpdateButton = new Button { Text = "Update", AutoSize = true };
+            UpdateButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) UploadFirmware((GenericDevice)Item.Tag); ShowDevices(); };
+            Body.Controls.AddRange(new Control[] { Devices, UpdateButton });
+            RefreshTimer.Tick += (s, e) => ShowDevices();
+            RefreshTimer.Start();
+            FormClosed += (s, e) => RefreshTimer.Dispose();
+            ShowDevices();
+        }
+
+        private void ShowDevices()
+        {
+            AuxiliaryLibrary.FirmwareWrapperFile Wrapper = SettingsFile.BaseSettings.FirmwareWrapper;
+            foreach (ListViewItem Item in Devices.Items)
+            {
+                GenericDevice Device = (GenericDevice)Item.Tag;
+                AuxiliaryLibrary.DeviceFirmwareInformation Image;
+                Item.SubItems[1].Text = Device.FirmwareVersion.ToString("0.00");
+                Item.SubItems[2].Text = Wrapper != null && Wrapper.DeviceFirmwareList.TryGetValue(Device.FirmwareDeviceName, out Image) ? Image.FirmwareVersion.ToString("0.00") : "";
+                Item.SubItems[3].Text = Device.UpdateDevice == DeviceUpdateEnum.UpdateRequested && Device.DeviceIconBox != null ? Device.DeviceIconBox.QueueProgress + "%" : "";
+            }
         }
     }
 
@@ -200,6 +223,57 @@ namespace DataNetR3
         internal void SetMax(int Max) { Progress.Maximum = Max; }
         internal void SetDownloadText(string Text) { DownloadLabel.Text = Text; }
         internal void UpdateProgress(int Position) { Progress.Value = Math.Min(Position, Progress.Maximum); Application.DoEvents(); }
+    }
+
+    /// <summary>The CoolTrak (GSM, TCP/IP) devices reached over the TCP-to-COM link: the assigned serial numbers,
+    /// each one's connection status with Connect, and whether they connect at start.</summary>
+    internal class CoolTrakDevicesForm : SimpleDialog
+    {
+        private readonly DataNetBase.Communication.TCPDeviceList List = SettingsFile.BaseSettings.TCPToComDeviceList;
+        private readonly ListView Devices = new ListView { View = View.Details, Width = 380, Height = 170, FullRowSelect = true, HideSelection = false };
+        private readonly TextBox SerialNumberTextBox = new TextBox { Width = 120 };
+        private readonly CheckBox AutoConnectCheckBox = new CheckBox { Text = "Connect at start", AutoSize = true };
+
+        internal CoolTrakDevicesForm() : base("CoolTrak", 420, 360, false)
+        {
+            Devices.Columns.Add("Serial number", 140);
+            Devices.Columns.Add("Status", 220);
+            foreach (string SN in List.SocketDevicesSNs) Devices.Items.Add(new ListViewItem(new[] { SN, List.GetStatus(SN) }) { Name = SN });
+            AutoConnectCheckBox.Checked = SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices;
+            Button AddButton = new Button { Text = "Add" }, RemoveButton = new Button { Text = "Remove" }, ConnectButton = new Button { Text = "Connect" }, ConnectAllButton = new Button { Text = "Connect all" };
+            AddButton.Click += (s, e) =>
+            {
+                uint SN;
+                if (!uint.TryParse(SerialNumberTextBox.Text.Trim(), out SN)) return;
+                string Name = DataNetBase.Communication.TCPDeviceList.GetStandardizedSN(SN);
+                if (!Devices.Items.ContainsKey(Name)) Devices.Items.Add(new ListViewItem(new[] { Name, "" }) { Name = Name });
+                Sync();
+            };
+            RemoveButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) Devices.Items.Remove(Item); Sync(); };
+            ConnectButton.Click += (s, e) => { foreach (ListViewItem Item in Devices.SelectedItems) List.Connect(Item.Name); };
+            ConnectAllButton.Click += (s, e) => List.ConnectAll();
+            OKBtn.Click += (s, e) => SettingsFile.DataNetSettings.AutoConnectCoolTrakDevices = AutoConnectCheckBox.Checked;
+            List.OnStatusChangedEvent += StatusChanged;
+            FormClosed += (s, e) => List.OnStatusChangedEvent -= StatusChanged;
+            FlowLayoutPanel Row = new FlowLayoutPanel { AutoSize = true };
+            Row.Controls.AddRange(new Control[] { SerialNumberTextBox, AddButton, RemoveButton });
+            FlowLayoutPanel Connects = new FlowLayoutPanel { AutoSize = true };
+            Connects.Controls.AddRange(new Control[] { ConnectButton, ConnectAllButton });
+            Body.Controls.AddRange(new Control[] { Devices, Row, Connects, AutoConnectCheckBox });
+        }
+
+        // The link's list follows the serial numbers shown.
+        private void Sync()
+        {
+            List.Sync(Devices.Items.Cast<ListViewItem>().Select(Item => Item.Name).ToArray());
+            foreach (ListViewItem Item in Devices.Items) Item.SubItems[1].Text = List.GetStatus(Item.Name);
+        }
+
+        private void StatusChanged(string SN, string Status)
+        {
+            if (!IsHandleCreated || IsDisposed) return;
+            BeginInvoke((MethodInvoker)(() => { if (Devices.Items.ContainsKey(SN)) Devices.Items[SN].SubItems[1].Text = Status; }));
+        }
     }
 }
 
