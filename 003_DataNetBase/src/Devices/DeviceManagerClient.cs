@@ -285,12 +285,11 @@ namespace DataNetBase.Devices
 		{
 			get
 			{					
-				return new string[]	{                                     
-										"ProductNameInfo",            
-										"DeviceIconBoxImageText",     
-										"DeviceIconBoxDisplayText",   
-										"DeviceStatus",               
-										"DeviceLiveView",             
+				// Public properties of GenericDevice: the device's name, serial number and type.
+				return new string[]	{
+										"Comment",
+										"SerialNumberString",
+										"DeviceTypeName",
 									};
 			}
 		}

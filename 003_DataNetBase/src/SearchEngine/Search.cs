@@ -64,7 +64,7 @@ namespace DataNetBase.SearchEngine
 
 		private void OnSearchFinished(IAsyncResult result)
 		{
-
+			if (DoneSearching != null) DoneSearching();
 		}
 
 		void AsyncInvokeSearch(String SearchString, String SearchCode)

@@ -888,26 +888,16 @@ namespace DataNetR3
         }
 
         /// <summary>
-        /// The registration window runs on its own STA thread because it uses a WPF dispatcher, and
-        /// that needs STA. Join blocks the caller until the window's dispatcher shuts down. A null
-        /// SoftwareInfo always returns false.
+        /// The registration window runs on the main window's thread (Mono's X11 driver is not safe
+        /// with a second UI thread); the caller waits until it is closed. A null SoftwareInfo always
+        /// returns false.
         /// </summary>
         public static bool OpenRegistrationWindow(SoftwareSpace.Software SoftwareInfo)
         {
-            Thread RegDlgThread = new Thread(new ParameterizedThreadStart(OpenRegistrationWindowInSTAMode));
-
-            //Get settings from App.Configuration file
-            if (DataNetBase.Properties.Settings.Default.Language > 0)
-            {
-                RegDlgThread.CurrentUICulture = new System.Globalization.CultureInfo(DataNetBase.Properties.Settings.Default.Language);
-            }
-
-            RegDlgThread.Name = "Validata Thread";
-            RegDlgThread.SetApartmentState(ApartmentState.STA);
-            // As a background thread it cannot keep the process alive if the main thread ends.
-            RegDlgThread.IsBackground = true;
-            RegDlgThread.Start(SoftwareInfo);
-            RegDlgThread.Join();
+            if (hInst != null && hInst.IsHandleCreated)
+                hInst.Invoke(new ParameterizedThreadStart(OpenRegistrationWindowInSTAMode), SoftwareInfo);
+            else
+                OpenRegistrationWindowInSTAMode(SoftwareInfo);
             return (SoftwareInfo != null) && SoftwareInfo.Valid;
 
         }
@@ -930,9 +920,9 @@ namespace DataNetR3
 
             ValidataWindow FindWindow;
             System.Object LockThis;
-            // If a window already exists for this SoftwareInfo, the empty lock waits until whoever
-            // holds that object releases it. The method then returns without opening a second
-            // window.
+            // If a window already exists for this SoftwareInfo, the method returns without opening
+            // a second window (the window's own thread holds the lock, so the empty lock does not
+            // wait).
             if ((FindWindow = ValidataWindow.GetObject(SoftwareInfo)) != null)
             {
                 lock (LockThis = FindWindow)
@@ -958,10 +948,6 @@ namespace DataNetR3
                     {
                         RegDlg.Show();
                     }
-                    // Shutting down the dispatcher when the window closes lets Dispatcher.Run
-                    // return, so the using block can dispose the window and the thread can end.
-                    RegDlg.Closed += (sender2, e2) => System.Windows.Threading.Dispatcher.CurrentDispatcher.InvokeShutdown();
-                    System.Windows.Threading.Dispatcher.Run();
                 }
                 catch
                 {

@@ -63,20 +63,12 @@ namespace DataNetR3
         // Ribbon buttons whose job has no code anywhere in the tree: the handlers do nothing.
         private void OnRibbonBackup(object sender, EventArgs e) { }
         private void OnRibbonRestore(object sender, EventArgs e) { }
-        private void OnRibbonAddSetup(object sender, EventArgs e) { }
-        private void OnRibbonAutoSetupOn(object sender, EventArgs e) { }
-        private void OnRibbonAutoSetupOff(object sender, EventArgs e) { }
         private void OnRibbonBluetooth(object sender, EventArgs e) { }
-        private void OnRibbonSearch(object sender, EventArgs e) { }
-        private void RibbonSearchBox_KeyDown(object sender, KeyEventArgs e) { }
-        private void RibbonSearchBox_TextChanged(object sender, EventArgs e) { }
         private void OnRibbonSupport(object sender, EventArgs e) { }
         private void OnRibbonResistorValue(object sender, EventArgs e) { }
         private void OnRibbonProdcutionViewReports(object sender, EventArgs e) { }
         private void BackupToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void RestoreToolStripMenuItem_Click(object sender, EventArgs e) { }
-        private void addSetupFileToolStripMenuItem_Click(object sender, EventArgs e) { }
-        private void setupFileToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void bluetoothDevicesStrip_ItemClicked(object sender, EventArgs e) { }
         private void GSMDeviceToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void resistorValueConverterToolStripMenuItem_Click(object sender, EventArgs e) { }

@@ -108,7 +108,7 @@ namespace DataNetR3
             ContextDevice = Box.DeviceInfo;
         }
 
-        private void SelectNone()
+        internal void SelectNone()
         {
             foreach (GenericDevice DeviceInfo in SelectedDeviceList)
                 if (DeviceInfo.DeviceIconBox != null) DeviceInfo.DeviceIconBox.Select(false);
