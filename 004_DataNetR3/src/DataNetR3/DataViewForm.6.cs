@@ -106,6 +106,9 @@ namespace DataNetR3
 
         internal void SaveProject(string FileName)
         {
+            // The loggers are written with their samples, as in their data files.
+            foreach (GenericLogger Device in DataDeviceList) Device.BeginSerialization();
+            DataDeviceList.SerializableDataFile = true;
             using (FileStream Stream = File.Create(FileName))
                 new BinaryFormatter().Serialize(Stream, new object[] { DataDeviceList, GraphInfoArray });
             NeedsToBeSaved = false;
