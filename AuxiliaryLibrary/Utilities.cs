@@ -5,10 +5,13 @@ namespace AuxiliaryLibrary
 {
     public static partial class Utilities
     {
-        /// <summary>The folder shared by every user of the machine (common application data).</summary>
+        /// <summary>
+        /// The folder shared by every user of the machine, the one getmobile writes its imports under:
+        /// %public% (%allusersprofile% before Windows Vista); common application data where it is not set.
+        /// </summary>
         public static string AllUsersPath
         {
-            get { return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData); }
+            get { return Environment.GetEnvironmentVariable(Environment.OSVersion.Version.Major >= 6 ? "public" : "allusersprofile") ?? Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData); }
         }
 
         /// <summary>Keeps only the digits of Text, e.g. "+972 (3) 555-1234" gives "97235551234".</summary>

@@ -12,6 +12,9 @@ namespace DataNetBase.Report
 			AllUnitsList.Add(new ReportUnitStruct(DeviceInfo.SerialNumber, true));
         }
 
+        /// <summary>A profile that lists no device yet.</summary>
+        protected BaseReportProfileInformation() { }
+
         public bool Celsius = true;
         public string GeneratedBy;
         public string Comment;

@@ -11,6 +11,7 @@ using DataNetBase;
 using DataNetBase.Devices;
 using DataNetBase.Report;
 using DataNetBase.Sensors;
+using NationalInstruments;
 using NationalInstruments.UI;
 
 namespace DataNetR3
@@ -129,9 +130,9 @@ namespace DataNetR3
         }
 
         /// <summary>Writes the data table to a CSV file; Excel reads it as well.</summary>
-        internal void ExportToExcelOrCSV(bool Excel)
+        internal void ExportToExcelOrCSV(bool CSV)
         {
-            using (SaveFileDialog Dialog = new SaveFileDialog { Filter = Excel ? "Excel (*.csv)|*.csv" : "CSV (*.csv)|*.csv" })
+            using (SaveFileDialog Dialog = new SaveFileDialog { Filter = CSV ? "CSV (*.csv)|*.csv" : "Excel (*.csv)|*.csv" })
             {
                 if (Dialog.ShowDialog(this) != DialogResult.OK) return;
                 FillTable();
@@ -149,6 +150,9 @@ namespace DataNetR3
 
         private static IEnumerable<double> Celsius(PlotInformation Plot) { return Plot.YDataArray; }
 
+        /// <summary>The time of a graph X value (DataConverter's seconds, as the plots are filled).</summary>
+        private static DateTime Time(double X) { return (DateTime)DataConverter.Convert(X, typeof(DateTime)); }
+
         /// <summary>Dew point (Magnus formula) from each logger's temperature and humidity.</summary>
         internal void CreatDewPointPlot()
         {
@@ -156,7 +160,7 @@ namespace DataNetR3
             foreach (GenericLogger Logger in DataPlots.Select(p => p.LoggerInfo).Distinct())
             {
                 PlotInformation T = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && IsTemperature(p));
-                PlotInformation H = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && p.SensorInfo.SensorType == SensorTypeEnum.Humidity);
+                PlotInformation H = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && p.SensorInfo.SensorType == SensorTypeEnum.HUMIDITY);
                 if (T == null || H == null) continue;
                 List<double> DewPoints = T.YDataArray.Zip(H.YDataArray, (t, h) => { double g = Math.Log(Math.Max(h, 0.1) / 100) + 17.62 * t / (243.12 + t); return 243.12 * g / (17.62 - g); }).ToList();
                 Result.AppendLine(Logger.GetCommentSerialNumberString() + ": " + DewPoints.Min().ToString("0.0") + " - " + DewPoints.Max().ToString("0.0") + " °C");
@@ -173,7 +177,7 @@ namespace DataNetR3
             {
                 double F0 = 0;
                 for (int i = 1; i < Plot.YDataArray.Length; i++)
-                    F0 += (DateTime.FromOADate(Plot.XDataArray[i]) - DateTime.FromOADate(Plot.XDataArray[i - 1])).TotalMinutes * Math.Pow(10, (Plot.YDataArray[i] - Tref) / z);
+                    F0 += (Time(Plot.XDataArray[i]) - Time(Plot.XDataArray[i - 1])).TotalMinutes * Math.Pow(10, (Plot.YDataArray[i] - Tref) / z);
                 Result.AppendLine(Plot.LoggerInfo.GetCommentSerialNumberString() + " " + Plot.SensorInfo.SensorName + ": F0 = " + F0.ToString("0.00"));
             }
             MessageBox.Show(this, Result.ToString(), SettingsFile.BaseSettings.ProductName);
@@ -308,7 +312,7 @@ namespace DataNetR3
             foreach (PlotInformation Plot in Plots)
                 MyEnhancedTable.Columns.Add("", Plot.LoggerInfo.Comment + " " + Plot.SensorInfo.SensorName);
             for (int i = 0; i < Plots[0].XDataArray.Length; i++)
-                MyEnhancedTable.Rows.Add(new object[] { DateTime.FromOADate(Plots[0].XDataArray[i]).ToString("g") }.Concat(Plots.Select(p => (object)(i < p.YDataArray.Length ? p.YDataArray[i].ToString(p.SensorInfo.FormatString) : ""))).ToArray());
+                MyEnhancedTable.Rows.Add(new object[] { Time(Plots[0].XDataArray[i]).ToString("g") }.Concat(Plots.Select(p => (object)(i < p.YDataArray.Length ? p.YDataArray[i].ToString(p.SensorInfo.FormatString) : ""))).ToArray());
         }
 
         private void FillStatisticsTable()
@@ -317,7 +321,7 @@ namespace DataNetR3
             foreach (PlotInformation Plot in DataPlots.Where(p => p.YDataArray.Length > 0))
                 StatisticsTable.Rows.Add(Plot.LoggerInfo.SerialNumber, Plot.LoggerInfo.Comment, Plot.SensorInfo.SensorName, Plot.YDataArray.Min().ToString(Plot.SensorInfo.FormatString),
                     Plot.YDataArray.Max().ToString(Plot.SensorInfo.FormatString), Plot.YDataArray.Average().ToString(Plot.SensorInfo.FormatString),
-                    DateTime.FromOADate(Plot.XDataArray.First()).ToString("g"), DateTime.FromOADate(Plot.XDataArray.Last()).ToString("g"), Plot.YDataArray.Length);
+                    Time(Plot.XDataArray.First()).ToString("g"), Time(Plot.XDataArray.Last()).ToString("g"), Plot.YDataArray.Length);
         }
         #endregion
 
@@ -390,7 +394,7 @@ namespace DataNetR3
 
         private void GraphToolStripPrintButton_Click(object sender, EventArgs e)
         {
-            using (CWGraphPrinter Printer = new CWGraphPrinter(scatterGraph1, PlotInfoArray, GraphHeaderTextBox.Text)) { }
+            using (CWGraphPrinter Printer = new CWGraphPrinter(scatterGraph1, PlotInfoArray, GraphHeaderTextBox.Text)) Printer.Print();
         }
 
         private void GraphToolStripPropertiesButton_Click(object sender, EventArgs e) { }
@@ -404,7 +408,7 @@ namespace DataNetR3
 
         private void PlotListView_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e) { if (e.IsSelected) ShowAlarmLevels(true, (int)e.Item.Tag); }
         private void PlotListView2_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e) { PlotListView_ItemSelectionChanged(sender, e); }
-        private void ExportToExcelToolStripButton_Click(object sender, EventArgs e) { ExportToExcelOrCSV(true); }
+        private void ExportToExcelToolStripButton_Click(object sender, EventArgs e) { ExportToExcelOrCSV(false); }
         private void ShowOnlyTimeStampsToolStripButton_CheckStateChanged(object sender, EventArgs e) { FillTable(); }
         private void TableToolStripPrintButton_Click(object sender, EventArgs e) { PrintControl(MyEnhancedTable); }
         private void StatisticsTableToolStripPrintButton_Click(object sender, EventArgs e) { PrintControl(StatisticsTable); }
