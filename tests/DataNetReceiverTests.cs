@@ -18,6 +18,7 @@ namespace Tests
     {
         readonly Process Receiver;
         readonly string DataFolder = DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath;
+        readonly bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
         bool Started;
         internal readonly DataNetNetworksManagerClass Manager;
         readonly TCPDeviceList Link;
@@ -69,7 +70,7 @@ namespace Tests
             if (Directory.Exists(DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath))
                 Directory.Delete(DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath, true);
             DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath = DataFolder;
-            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = false;
+            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder;
         }
     }
 

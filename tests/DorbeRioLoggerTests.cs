@@ -102,6 +102,7 @@ namespace Tests
         [Fact]
         public void DownloadBringsRecordedSamplesIntoTheDataFile()
         {
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
             DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
             try
             {
@@ -119,7 +120,7 @@ namespace Tests
                     Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + pico.SerialNumber).Replace('\\', '/'), true);
                 }
             }
-            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = false; }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
         /// <summary>The operator at the test bench: presses both head buttons, confirms the prompts and the manual steps.</summary>
         static void Operate(params PicoLite[] heads)

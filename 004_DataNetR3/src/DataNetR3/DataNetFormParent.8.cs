@@ -47,7 +47,7 @@ namespace DataNetR3
             {
                 return;
             }
-            string ImportProgramName = Path.Combine(Application.StartupPath, "getmobile.exe");
+            string ImportProgramName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "getmobile.exe");
             System.Diagnostics.ProcessStartInfo ImportStartInfo = new System.Diagnostics.ProcessStartInfo();
             ImportStartInfo.FileName = ImportProgramName;
             ImportStartInfo.Arguments = "";
