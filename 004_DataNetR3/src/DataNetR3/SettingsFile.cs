@@ -1273,7 +1273,7 @@ namespace DataNetR3
 
         /// <summary>
         /// Loads into the shared DataNetSettings. A missing settings file means defaults are built
-        /// and saved, and the finally block still runs after that return.
+        /// and saved first.
         /// </summary>
         public void LoadSettings() //try helps catch run time errors
         {
@@ -1292,11 +1292,12 @@ namespace DataNetR3
                 {
                     File.Copy(SettingsFileName, SettingsFileName_backup);
                 }
+                // A first start saves the defaults and then goes on as any start, so the data
+                // folders and the import folder are set in it too.
                 if (!File.Exists(SettingsFileName))
                 {
                     RestoreDefault();
                     SaveSettings();
-                    return;
                 }
                 // Waits up to 3 seconds and continues whether or not the lock was taken; only a
                 // taken lock is released.
@@ -1380,8 +1381,8 @@ namespace DataNetR3
                 {
                     Monitor.Exit(SettingsFileLock);
                 }
-                // Runs even after the first-run return or a failed load, so the reports file is
-                // loaded whenever it is still null.
+                // Runs even after a failed load, so the reports file is loaded whenever it is
+                // still null.
                 if (ReportsInfoFile.DataNetReportsInfoFile == null)
                 {
                     ReportsInfoFile.LoadDataNetReportsInfoFile(BaseSettings.ContactsInfoList, BaseSettings.GroupContactsInfoList);
