@@ -191,7 +191,7 @@ namespace DataNetR3
                 ExcelLines.Add("");
                 ExcelLines.AddRange(Data.CreateDeviceInfoExcelReportStrings(FromDateTime, ","));
                 ExcelLines.AddRange(Content(Sensors, ","));
-                if (Profile.GenerateSensorsGraph && Sensors.Count > 0) Graphs.Add(Graph(Logger.GetCommentSerialNumberString(), Sensors));
+                if (Profile.GenerateSensorsGraph && Sensors.Count > 0) Graphs.Add(Graph(Logger.Comment + ", S/N " + Logger.SerialNumber, Sensors));
             }
             if (Profile.PDF)
             {
