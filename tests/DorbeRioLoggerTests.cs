@@ -284,10 +284,14 @@ namespace Tests
                     Tester saved = Tester.Load(report);
                     Assert.True(saved.AllPassed == DorbeRio.Definitions.General.ResultEnum.OK, string.Join(Environment.NewLine, saved.Details.Select(d => d.Key + ": " + d.Value)));
                     dialog.Invoke((MethodInvoker)dialog.Close);
+                    devices[0].ToggleReferenceDevice();
                 }
             }
             finally
             {
+                // The closed tester stays subscribed to the reference unit's events: the unit stops being the
+                // reference before its removal would raise them.
+                if (PicoLiteDevice.ReferenceDevice != null) PicoLiteDevice.ReferenceDevice.ToggleReferenceDevice();
                 DataNetBase.Settings.SettingsFile.BaseSettings.ProductionMode = false;
                 File.Delete(firmware);
                 Directory.Delete(folder, true);
