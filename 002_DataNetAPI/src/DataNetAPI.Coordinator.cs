@@ -31,6 +31,10 @@ namespace DataNetAPI
 			{
 				USBConnectedDeviceInfo.MyCoordinator = this;
 			}
+			if (NewDeviceWasFoundEvent != null)
+			{
+				NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
+			}
 			MyDeviceCommandQueueEntitiesList.CoordinatorDataNetDeviceInfo = USBConnectedDeviceInfo;
 			// Only one device of this coordinator may be flagged as connected through USB. All are
 			// cleared before the receiver is set.
@@ -111,7 +115,8 @@ namespace DataNetAPI
 						uint tempSN = DecodeSerialNumber(DataMessage, ref ByteIndex);
 					}
 				}
-				if (IsSubRec)
+				// A receiver says type 0 in its hello (a new one is made a receiver below); a known one stays a receiver.
+				if (IsSubRec || tempDeviceType == default(DeviceTypeEnum))
 				{
 					tempDeviceType = DeviceTypeEnum.ZigBeeCoordinator;
 				}
@@ -136,6 +141,10 @@ namespace DataNetAPI
 				{
 					USBConnectedDeviceInfo.DeviceType = tempDeviceType;
 					USBConnectedDeviceInfo.MyCoordinator = this;
+				}
+				if (NewDeviceWasFoundEvent != null)
+				{
+					NewDeviceWasFoundEvent(this, new DataNetDeviceEventArgs(USBConnectedDeviceInfo));
 				}
 				USBConnectedDeviceInfo.LeftNetwork = false;
 				USBConnectedDeviceInfo.IsSubstituteReceiver = IsSubRec;

@@ -98,7 +98,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         protected void InitializeComponent()
         {
-            var resources = new global::DorbeRio.Properties.BlankComponentResources(typeof(DorbeRio.Forms.Common.Setup.Properties));
+            var resources = new System.ComponentModel.ComponentResourceManager(typeof(DorbeRio.Forms.Common.Setup.Properties));
             this.UIDTextBox = new System.Windows.Forms.TextBox();
             this.RecordingTimeUnitLabel = new System.Windows.Forms.Label();
             this.AvaragingSpanUnitLabel = new System.Windows.Forms.Label();
@@ -693,7 +693,7 @@ namespace DorbeRio.Forms.Common.Setup
 
         public override void Initialize(MicroXDevice deviceInfo)
         {
-            this.deviceInfo = deviceInfo;
+            base.Initialize(deviceInfo);
 
             // Sized from the enum so that each OptionsEnum value has exactly one slot. Every slot
             // is filled below, before PopulateOptions reads them.
