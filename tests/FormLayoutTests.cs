@@ -60,7 +60,7 @@ namespace Tests
                 try { Shown.Show(W.Main); } catch (Exception) { }
                 try { return Faults(Shown); } finally { Shown.Close(); }
             }));
-            Assert.True(Run.Wait(30000), "A form left the UI thread stuck");
+            Assert.True(Run.Wait(20000), "A form left the UI thread stuck");
             return Run.Result;
         }
 
