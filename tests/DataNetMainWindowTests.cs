@@ -63,32 +63,13 @@ namespace Tests
 
         internal static T Field<T>(object Owner, string Name) { return (T)Owner.GetType().GetField(Name, Private).GetValue(Owner); }
 
-        public void Dispose()
-        {
-            // The link closed, and the network's devices dropped for the classes after this one.
-            W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
-            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
-        }
-    }
-
-    public class DataNetMainWindowTests : IClassFixture<DataNetMainWindowFixture>
-    {
-        readonly DataNetMainWindowFixture F;
-        static readonly uint[] Network = { 20001234, 30000101, 30000102, 40000201, 30000103 };
-
-        public DataNetMainWindowTests(DataNetMainWindowFixture F)
-        {
-            this.F = F;
-            if (F.Device(20001234) == null || F.Device(20001234).DeviceIconBox == null) AssignReceiver();
-        }
-
         // The GSM button opens the CoolTrak devices: the receiver's serial is added and connected, and it connects at start.
-        void AssignReceiver()
+        internal void AssignReceiver()
         {
-            ToolStripItem GSM = F.RibbonItem("GSM");
-            Assert.True(F.W.OnUI(() => GSM.Enabled));
-            F.W.Main.BeginInvoke((MethodInvoker)GSM.PerformClick);
-            DataNetR3.CoolTrakDevicesForm Form = F.Opened<DataNetR3.CoolTrakDevicesForm>();
+            ToolStripItem GSM = RibbonItem("GSM");
+            Assert.True(W.OnUI(() => GSM.Enabled));
+            W.Main.BeginInvoke((MethodInvoker)GSM.PerformClick);
+            DataNetR3.CoolTrakDevicesForm Form = Opened<DataNetR3.CoolTrakDevicesForm>();
             Assert.NotNull(Form);
             Form.Invoke((MethodInvoker)(() =>
             {
@@ -100,11 +81,11 @@ namespace Tests
                 Button(Form, "OK").PerformClick();
             }));
             // On the map, and every logger has answered the status queries of its discovery.
-            Assert.True(DataNetReceiverFixture.WaitFor(() => Network.All(sn => F.Device(sn) != null && F.Device(sn).DeviceIconBox != null)
-                && new uint[] { 30000101, 30000102, 30000103 }.All(sn => F.Device(sn).ReceivedStatus), 120));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => DataNetMainWindowTests.Network.All(sn => Device(sn) != null && Device(sn).DeviceIconBox != null)
+                && new uint[] { 30000101, 30000102, 30000103 }.All(sn => Device(sn).ReceivedStatus), 120));
         }
 
-        static Button Button(Control Parent, string Text)
+        internal static Button Button(Control Parent, string Text)
         {
             foreach (Control c in Parent.Controls)
             {
@@ -113,6 +94,25 @@ namespace Tests
                 if (Found != null) return Found;
             }
             return null;
+        }
+
+        public void Dispose()
+        {
+            // The link closed, and the network's devices dropped for the classes after this one.
+            W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
+            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
+        }
+    }
+
+    public class DataNetMainWindowTests : IClassFixture<DataNetMainWindowFixture>
+    {
+        readonly DataNetMainWindowFixture F;
+        internal static readonly uint[] Network = { 20001234, 30000101, 30000102, 40000201, 30000103 };
+
+        public DataNetMainWindowTests(DataNetMainWindowFixture F)
+        {
+            this.F = F;
+            if (F.Device(20001234) == null || F.Device(20001234).DeviceIconBox == null) F.AssignReceiver();
         }
 
         [Fact]
@@ -150,14 +150,14 @@ namespace Tests
                 F.W.Main.BeginInvoke((MethodInvoker)Update.PerformClick);
                 DataNetR3.PasswordForm Password = F.Opened<DataNetR3.PasswordForm>();
                 Assert.NotNull(Password);
-                Password.Invoke((MethodInvoker)(() => { DataNetMainWindowFixture.Field<TextBox>(Password, "PasswordTextBox").Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword; Button(Password, "OK").PerformClick(); }));
+                Password.Invoke((MethodInvoker)(() => { DataNetMainWindowFixture.Field<TextBox>(Password, "PasswordTextBox").Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword; DataNetMainWindowFixture.Button(Password, "OK").PerformClick(); }));
                 DataNetR3.UpdateCenterForm Center = F.Opened<DataNetR3.UpdateCenterForm>();
                 Assert.NotNull(Center);
                 Center.Invoke((MethodInvoker)(() =>
                 {
                     ListView Devices = DataNetMainWindowFixture.Field<ListView>(Center, "Devices");
                     Devices.Items.Cast<ListViewItem>().First(i => i.Tag == B).Selected = true;
-                    Button(Center, "Update").PerformClick();
+                    DataNetMainWindowFixture.Button(Center, "Update").PerformClick();
                 }));
                 Assert.True(DataNetReceiverFixture.WaitFor(() => Math.Abs(B.FirmwareVersion - 2.6f) < 0.001, 90));
                 Center.Invoke((MethodInvoker)Center.Close);

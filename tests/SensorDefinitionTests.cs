@@ -16,22 +16,11 @@ namespace Tests
     /// The main program with the receiver stand-in (started by MainWindowFixture) on the port of its TCP-to-COM list, the receiver's serial assigned
     /// to that list and connected (the tries begin behind the licence check: the DataNet module stands registered).
     /// </summary>
-    public class ConnectedReceiverFixture : IDisposable
+    public class ConnectedReceiverFixture : DataNetMainWindowFixture
     {
-        public readonly MainWindowFixture W;
-
         public ConnectedReceiverFixture()
         {
-            // The main window fixture starts the receiver stand-in before the program.
-            W = new MainWindowFixture();
-            SettingsFile.DataNetAPISettings.DataNetSoftwareInfo = new SoftwareSpace.Software();
-            // The list of the CoolTrak devices' serials, made by the main window's start.
-            TCPDeviceList Link = DorbeRioHost.Until(() => DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList);
-            if (!Link.Verified) Link.Address = Link.Address;
-            DataNetReceiverFixture.WaitFor(() => Link.Verified, 20);
-            if (!Link.Contains("20001234")) Link.Add("20001234");
-            Link.Connect("20001234");
-            DataNetReceiverFixture.WaitFor(() => new uint[] { 30000101, 30000102 }.All(sn => Logger(sn) != null && Logger(sn).ReceivedStatus), 60);
+            if (Device(20001234) == null || Device(20001234).DeviceIconBox == null) AssignReceiver();
         }
 
         public DataNetDevice Logger(uint SerialNumber) { return SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.FirstOrDefault(d => d.SerialNumber == SerialNumber); }
@@ -60,13 +49,6 @@ namespace Tests
                 Password.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().First().Text = DataNetR3.SettingsFile.DataNetSettings.CalibrationPassword;
                 Password.AcceptButton.PerformClick();
             }));
-        }
-
-        public void Dispose()
-        {
-            // The link closed, and the network's devices dropped for the classes after this one.
-            W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
-            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
         }
     }
 
