@@ -124,7 +124,7 @@ namespace SysInfo
 		public enum Products : byte
 		{
 			MAIN = 0, DATPASS = 1, DAQLINK = 32, DATANET = 0x10, CFR = 0xA0, MODBUS = 0xA1, COOLTRAK = 0xA2, MICROLITE = 0x40, MICROLOGPRO2 = 0x30, PICOLITE = 0x50,
-			MelvetiaDataNet = DATANET, CoolTrak = COOLTRAK, PicoLite = PICOLITE, Prod_DatPassSuite = DATPASS, Prod_DatPass = CFR
+			MelvetiaDataNet = MAIN, CoolTrak = COOLTRAK, PicoLite = PICOLITE, Prod_DatPassSuite = DATPASS, Prod_DatPass = CFR
 		}
 
 		internal static readonly string
