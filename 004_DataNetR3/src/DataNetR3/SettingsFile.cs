@@ -76,6 +76,12 @@ namespace DataNetR3
             foreach (Software software in DataNetBase.Settings.SettingsFile.SoftwarePackage)
             {
                 software.OpenRegistrationDialogHandler = new OpenRegistrationDialogDelegate(DataNetFormParent.OpenRegistrationWindow);
+                foreach (SMTPSettings Account in software.DefaultEmailAccounts)
+                {
+                    Account.Server = Properties.Settings.Default.SMTPServer;
+                    Account.Port = Properties.Settings.Default.SMTPPort;
+                    Account.SSL = Properties.Settings.Default.SMTPSSL;
+                }
                 DorbeRioSettings.Start();
             }
             // Lets the base library ask for the password, the version and the update dialog

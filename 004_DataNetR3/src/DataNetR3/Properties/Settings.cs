@@ -16,5 +16,15 @@ namespace DataNetR3.Properties
         /// <summary>The host of the TCP-to-COM bridge devices (port 50099).</summary>
         [UserScopedSetting, DefaultSettingValue("203.0.113.36")]
         public string TCPToComAddress { get { return (string)this["TCPToComAddress"]; } set { this["TCPToComAddress"] = value; } }
+
+        /// <summary>The server, port and SSL of the default e-mail accounts.</summary>
+        [UserScopedSetting, DefaultSettingValue("smtp.gmail.com")]
+        public string SMTPServer { get { return (string)this["SMTPServer"]; } set { this["SMTPServer"] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("465")]
+        public int SMTPPort { get { return (int)this["SMTPPort"]; } set { this["SMTPPort"] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool SMTPSSL { get { return (bool)this["SMTPSSL"]; } set { this["SMTPSSL"] = value; } }
     }
 }
