@@ -6,7 +6,8 @@ using DataNetBase;
 namespace DataNetAPI
 {
     /// <summary>
-    /// Lets the user tick the contacts (from the base settings) that go into a list.
+    /// Lets the user tick the contacts and groups (from the base settings) that go into a list;
+    /// contacts only where the list holds single contacts (a device's GSM contacts).
     /// </summary>
     internal class SelectContactsForm : Form
     {
@@ -14,7 +15,7 @@ namespace DataNetAPI
         internal SList<BaseContactInformation> ContactGroupList;
         internal bool ListWasUpdated = false;
 
-        internal SelectContactsForm(SList<BaseContactInformation> ExistingContactsList)
+        internal SelectContactsForm(SList<BaseContactInformation> ExistingContactsList, bool ContactsOnly = false)
         {
             ContactGroupList = ExistingContactsList;
             Text = SettingsFile.BaseSettings.GetString("Select Contacts");
@@ -22,6 +23,9 @@ namespace DataNetAPI
             ContactsCheckedListBox.CheckOnClick = true;
             foreach (ContactInformation Contact in SettingsFile.BaseSettings.ContactsInfoList)
                 ContactsCheckedListBox.Items.Add(new ContactItem(Contact), ExistingContactsList.Exists(c => c.ContactID == Contact.ContactID));
+            if (!ContactsOnly)
+                foreach (GroupContactsInformation Group in SettingsFile.BaseSettings.GroupContactsInfoList)
+                    ContactsCheckedListBox.Items.Add(new ContactItem(Group), ExistingContactsList.Exists(c => c.ContactID == Group.ContactID));
             Button OKButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
             OKButton.Click += OKButton_Click;
             Controls.Add(ContactsCheckedListBox);
@@ -40,9 +44,9 @@ namespace DataNetAPI
 
         private class ContactItem
         {
-            public ContactInformation Contact;
-            public ContactItem(ContactInformation Contact) { this.Contact = Contact; }
-            public override string ToString() { return Contact.Name + " " + Contact.PhoneNumber; }
+            public BaseContactInformation Contact;
+            public ContactItem(BaseContactInformation Contact) { this.Contact = Contact; }
+            public override string ToString() { return Contact is ContactInformation ? Contact.Name + " " + ((ContactInformation)Contact).PhoneNumber : Contact.GetName; }
         }
     }
 }

@@ -376,7 +376,7 @@ namespace DataNetAPI
             SList<BaseContactInformation> ExistingContactsList = new SList<BaseContactInformation>(
                 SettingsFile.BaseSettings.TCPToComDeviceList[DataNetDeviceInfo.SerialNumberString].GSMContactInfoList.ToArray());
 
-            SelectContactsForm SelectContactsFormDialog = new SelectContactsForm(ExistingContactsList);
+            SelectContactsForm SelectContactsFormDialog = new SelectContactsForm(ExistingContactsList, true);
 
             if (SelectContactsFormDialog.ShowDialog() == DialogResult.OK)
             {

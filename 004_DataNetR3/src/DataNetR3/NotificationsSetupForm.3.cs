@@ -50,6 +50,9 @@ namespace DataNetR3
 
         private GenericLogger SelectedLogger { get { return DeviceTreeView.SelectedNode == null ? null : DeviceTreeView.SelectedNode.Tag as GenericLogger; } }
 
+        // The logger whose rows the tabs show: AfterSelect saves to it after the selection has moved on.
+        private GenericLogger ShownLogger;
+
         private NotificationInformation Notification(GenericLogger Logger, int Index, bool SMS)
         {
             if (Index >= Logger.SensorSettingsList.Count) return null;
@@ -68,7 +71,7 @@ namespace DataNetR3
 
         private void UpdateAllFields()
         {
-            GenericLogger Logger = SelectedLogger;
+            GenericLogger Logger = ShownLogger = SelectedLogger;
             if (Logger == null) return;
             bool SMS = FormMode == FormModeEnum.SMS;
             for (int i = 0; i < RowKeys.Length; i++)
@@ -87,7 +90,7 @@ namespace DataNetR3
 
         private void SaveDeviceInfo(bool SMS)
         {
-            GenericLogger Logger = SelectedLogger;
+            GenericLogger Logger = ShownLogger;
             if (Logger == null) return;
             for (int i = 0; i < RowKeys.Length; i++)
             {
