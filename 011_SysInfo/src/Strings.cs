@@ -9,8 +9,8 @@ namespace SysInfo
 	{
 		public Strings() { }
 
-		/// <summary>Format of the module codes: two hex digits at least, as SoftwareSuite.Get looks them up.</summary>
-		internal static readonly string i_invariant = "X2";
+		/// <summary>Format of the module codes: hex digits, as SoftwareSuite.Get looks them up.</summary>
+		internal static readonly string i_invariant = "X";
 		internal static readonly CultureInfo EnglishCulture = new CultureInfo("en-US");
 
 		public static string GetString(string str)
