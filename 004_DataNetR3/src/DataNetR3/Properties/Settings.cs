@@ -2,7 +2,7 @@ using System.Configuration;
 
 namespace DataNetR3.Properties
 {
-    // The program's settings: the user settings (user.config) and the TCP-to-COM address (DataSuite.exe.config).
+    // The program's settings: the user settings (user.config), the TCP-to-COM address and the e-mail server (DataSuite.exe.config).
     internal sealed class Settings : ApplicationSettingsBase
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
@@ -18,13 +18,13 @@ namespace DataNetR3.Properties
         public string TCPToComAddress { get { return (string)this["TCPToComAddress"]; } set { this["TCPToComAddress"] = value; } }
 
         /// <summary>The server, port and SSL of the default e-mail accounts.</summary>
-        [UserScopedSetting, DefaultSettingValue("smtp.gmail.com")]
+        [ApplicationScopedSetting, DefaultSettingValue("smtp.gmail.com")]
         public string SMTPServer { get { return (string)this["SMTPServer"]; } set { this["SMTPServer"] = value; } }
 
-        [UserScopedSetting, DefaultSettingValue("465")]
+        [ApplicationScopedSetting, DefaultSettingValue("465")]
         public int SMTPPort { get { return (int)this["SMTPPort"]; } set { this["SMTPPort"] = value; } }
 
-        [UserScopedSetting, DefaultSettingValue("True")]
+        [ApplicationScopedSetting, DefaultSettingValue("True")]
         public bool SMTPSSL { get { return (bool)this["SMTPSSL"]; } set { this["SMTPSSL"] = value; } }
     }
 }
