@@ -46,6 +46,8 @@ namespace Tests
         public void MicroLiteStatusPacketIsParsedIntoItsFields()
         {
             var device = new MicroLiteIIIDevice("ml3");
+            // No firmware package beside the program (one left by a stopped run lacks this family).
+            File.Delete(DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath.Replace('\\', '/'));
             device.OpCodes = new DorbeRio.OpCodes.EC8xx.OpCodeList(device);
             device.SetDeviceSensors();
             byte[] reply = new byte[65];

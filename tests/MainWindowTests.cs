@@ -20,6 +20,8 @@ namespace Tests
         readonly string Folder = DataNetBase.Settings.SettingsFile.AllUsersPath.Replace('\\', '/');
         readonly bool MadeFolder;
         static Thread UIThread;
+        /// <summary>The receiver stand-in the program reaches (a line "alarm &lt;serial&gt;" on its input sends an alarm).</summary>
+        internal static Process Receiver;
 
         public MainWindowFixture()
         {
@@ -31,7 +33,7 @@ namespace Tests
                 {
                     // A DataNet receiver on the TCP-to-COM port the main window reaches, running before the program
                     // starts as on a desk (the program checks that address once, at start).
-                    Process Receiver = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataNetReceiver.exe") + "\" 50099 " + Process.GetCurrentProcess().Id)
+                    Receiver = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataNetReceiver.exe") + "\" 50099 " + Process.GetCurrentProcess().Id)
                         { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true });
                     bool Listening = false;
                     Receiver.OutputDataReceived += (s, e) => Listening = true;
