@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using DataNetAPI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The program with the receiver and SMTP stand-ins (NotificationFixture), and logger A (30000101, temperature and
+    /// humidity) downloaded through the main window into its day files.
+    /// </summary>
+    public class DownloadedDataFixture : NotificationFixture
+    {
+        internal readonly DataNetDevice A;
+
+        public DownloadedDataFixture()
+        {
+            A = Logger(30000101);
+            W.OnUI(() => W.Main.GetType().GetMethod("DownloadDeviceData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(W.Main, new object[] { A }));
+            DataNetReceiverFixture.WaitFor(() => A.SensorInfoList[0].SampleTimeArray.Count >= 60 && (A.CommandQueue == null || A.CommandQueue.GetCurrentCommand() == null), 120);
+        }
+
+        /// <summary>A ribbon button's handler of the main window.</summary>
+        internal Action Ribbon(string Handler)
+        {
+            return () => W.Main.GetType().GetMethod(Handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(W.Main, new object[] { W.Main, EventArgs.Empty });
+        }
+
+        internal static IEnumerable<Control> All(Control Parent) { return Parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c))); }
+
+        internal static void Press(Form Dialog, string Text) { All(Dialog).OfType<Button>().First(b => b.Text == Text).PerformClick(); }
+
+        /// <summary>A message box's text; the box is closed with OK.</summary>
+        internal string Answer(Form Box)
+        {
+            return W.OnUI(() => { Box.DialogResult = DialogResult.OK; return (string)Box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Box); });
+        }
+    }
+
+    public class HistoryTests : IClassFixture<DownloadedDataFixture>
+    {
+        readonly DownloadedDataFixture F;
+        public HistoryTests(DownloadedDataFixture F) { this.F = F; }
+
+        DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[0]; } }
+
+        [Fact]
+        public void Report_of_a_new_profile_holds_the_periods_samples_and_is_mailed_to_its_contacts()
+        {
+            DataNetBase.Settings.SettingsFile.BaseSettings.ContactsInfoList.Add(new DataNetBase.ContactInformation { Name = "Rita", Email = "rita@lab.example" });
+            Form Password = F.Opens(F.Ribbon("OnRibbonReportsManager"));
+            var Manager = (DataNetR3.ReportsProfileManagerForm)F.Opens(() => { DownloadedDataFixture.All(Password).OfType<TextBox>().First().Text = "1234"; DownloadedDataFixture.Press(Password, "OK"); });
+            Form Contacts = F.Opens(() =>
+            {
+                DownloadedDataFixture.Press(Manager, "New");
+                Manager.ManualReportRadioButton.Checked = true;
+                Manager.ManualReportFromDateTimePicker.Value = FirstSample;
+                Manager.ManualReportToDateTimePicker.Value = DateTime.Now;
+                DownloadedDataFixture.Press(Manager, "Contacts...");
+            });
+            string Folder = F.W.OnUI(() =>
+            {
+                CheckedListBox Choices = DownloadedDataFixture.All(Contacts).OfType<CheckedListBox>().First();
+                Choices.SetItemChecked(Choices.Items.Cast<object>().ToList().FindIndex(c => c.ToString().StartsWith("Rita")), true);
+                DownloadedDataFixture.Press(Contacts, "OK");
+                return Path.Combine(DataNetR3.ReportsInfoFile.DataNetReportsInfoFile.ReportsFolderPath, Manager.GetReportProfileInfoToGenerate().FolderName).Replace('\\', '/');
+            });
+            F.W.Main.BeginInvoke((Action)(() => DownloadedDataFixture.Press(Manager, "Generate")));
+            string Report = null, Mail = null;
+            Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.Exists(Folder) && (Report = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault()) != null, 60));
+            // The data table holds logger A's first sample of the period: its time and its values.
+            var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).ToList();
+            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.GetSampleString(s.SampleValueArray[0], true))));
+            Assert.Contains("(" + Row + ")", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
+            Assert.Contains(Path.GetFileName(Report), Mail);
+        }
+
+        [Fact]
+        public void Dew_point_F0_and_CSV_export_are_computed_from_the_downloaded_samples()
+        {
+            Form Open = F.Opens(F.Ribbon("OnRibbonOpenData"));
+            Form Sync = F.Opens(() =>
+            {
+                CheckedListBox Loggers = DownloadedDataFixture.All(Open).OfType<CheckedListBox>().First();
+                for (int i = 0; i < Loggers.Items.Count; i++) Loggers.SetItemChecked(i, Loggers.Items[i].ToString().Contains("30000101"));
+                DownloadedDataFixture.All(Open).OfType<DateTimePicker>().First().Value = FirstSample;
+                DownloadedDataFixture.Press(Open, "OK");
+            });
+            F.W.OnUI(() => { DownloadedDataFixture.Press(Sync, "OK"); return 0; });
+            Assert.True(DataNetReceiverFixture.WaitFor(() => F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().Any(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))), 20));
+
+            Assert.Contains(F.A.GetCommentSerialNumberString() + ": ", F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
+            Assert.Contains(F.A.SensorInfoList[0].SensorName + ": F0 = ", F.Answer(F.Opens(F.Ribbon("OnRibbonCalculateFO"))));
+
+            string Csv = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            Form Save = F.Opens(F.Ribbon("OnRibbonExportCSV"));
+            F.W.OnUI(() =>
+            {
+                object Dialog = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic).GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Save);
+                ((Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).Text = Csv;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).PerformClick();
+                return 0;
+            });
+            Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Csv), 20));
+            string[] Lines = File.ReadAllLines(Csv);
+            File.Delete(Csv);
+            Assert.True(Lines.Length > 60);
+            Assert.StartsWith("\"" + FirstSample.ToString("g") + "\"", Lines[1]);
+        }
+
+        /// <summary>A phone sample file: records of an id, a length and the value; one record a sample.</summary>
+        static void Ds3(string FileName, string SerialNumber, DateTime Start, int Samples)
+        {
+            using (BinaryWriter File = new BinaryWriter(System.IO.File.Create(FileName)))
+            {
+                Action<int, byte[]> Record = (Id, Value) => { File.Write(Id); File.Write(Value.Length); File.Write(Value); };
+                Record(100, Encoding.ASCII.GetBytes(SerialNumber));
+                Record(101, BitConverter.GetBytes((int)DorbeRio.Devices.DeviceTypes.Enums.ML2_T_H));
+                Record(104, new byte[] { 1, 1, 0, 0 });
+                Record(119, Encoding.ASCII.GetBytes("Phone " + SerialNumber));
+                for (int i = 0; i < Samples; i++)
+                {
+                    DateTime t = Start.AddMinutes(i);
+                    Record(200, new[] { (byte)t.Hour, (byte)t.Minute, (byte)t.Second, (byte)t.Day, (byte)t.Month, (byte)(t.Year - 2000) }
+                        .Concat(BitConverter.GetBytes(20.0 + i)).Concat(BitConverter.GetBytes(50.0)).Concat(BitConverter.GetBytes(0.0)).ToArray());
+                }
+            }
+        }
+
+        [Fact]
+        public void Two_sample_files_on_the_phone_come_into_the_program()
+        {
+            string Phone = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Samples = Path.Combine(Phone, "Phone", "Downloads", "melvetia_samples");
+            Directory.CreateDirectory(Samples);
+            DateTime Start = DateTime.Today.AddHours(-3);
+            Ds3(Path.Combine(Samples, "a.ds3"), "41000001", Start, 5);
+            Ds3(Path.Combine(Samples, "b.ds3"), "41000002", Start, 7);
+            Environment.SetEnvironmentVariable("MEDIADEVICES_PHONE", Phone);
+            // The machine's public folder is the program's all-users folder.
+            Environment.SetEnvironmentVariable("public", AuxiliaryLibrary.Utilities.AllUsersPath);
+            Environment.SetEnvironmentVariable("allusersprofile", AuxiliaryLibrary.Utilities.AllUsersPath);
+            try
+            {
+                Form Connect = F.Opens(F.Ribbon("OnRibbonImportMobile"));
+                Assert.Equal("Data imported successfully.", F.Answer(F.Opens(() => Connect.DialogResult = DialogResult.OK)));
+                foreach (var File in new[] { new { Serial = 41000001u, Samples = 5 }, new { Serial = 41000002u, Samples = 7 } })
+                {
+                    var Logger = DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<DataNetBase.Devices.GenericLogger>().Single(d => d.SerialNumber == File.Serial);
+                    Assert.Equal(File.Samples, Logger.LoadDataFromTo(Start, Start.AddHours(1)).SensorInfoList[0].SampleValueArray.Count);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MEDIADEVICES_PHONE", null);
+                Environment.SetEnvironmentVariable("public", null);
+                Environment.SetEnvironmentVariable("allusersprofile", null);
+                Directory.Delete(Phone, true);
+            }
+        }
+    }
+}
