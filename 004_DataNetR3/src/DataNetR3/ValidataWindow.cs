@@ -24,11 +24,11 @@ namespace Registration
             this.SoftwareInfo = SoftwareInfo;
             Software[] Modules = (SoftwareInfo != null) ? new[] { SoftwareInfo } : Suite.Where(s => s.ShowInRegistration && s.ValidationRequired).ToArray();
             Text = (SoftwareInfo != null) ? SoftwareInfo.FullName : Suite.Product.FullName;
-            Size = new Size(480, 560);
+            Size = new Size(520, 620);
             StartPosition = FormStartPosition.CenterScreen;
 
             ListView ModuleList = new ListView { Name = "ModuleList", View = View.Details, FullRowSelect = true, HideSelection = false, MultiSelect = false, Dock = DockStyle.Top, Height = 100 };
-            foreach (string Column in new[] { "Module", "State", "Trial days left", "Key" }) ModuleList.Columns.Add(Column, 110);
+            foreach (string Column in new[] { "Module", "State", "Trial days left", "Key" }) ModuleList.Columns.Add(Column, Column == "Module" ? 200 : 95);
             foreach (Software Module in Modules) ModuleList.Items.Add(new ListViewItem(new[] { Module.FullName, "", "", "" }) { Tag = Module });
 
             TableLayoutPanel Table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
