@@ -75,6 +75,12 @@ namespace DataNetR3
             foreach (Software software in DataNetBase.Settings.SettingsFile.SoftwarePackage)
             {
                 software.OpenRegistrationDialogHandler = new OpenRegistrationDialogDelegate(DataNetFormParent.OpenRegistrationWindow);
+                foreach (SMTPSettings Account in software.DefaultEmailAccounts)
+                {
+                    Account.Server = Properties.Settings.Default.SMTPServer;
+                    Account.Port = Properties.Settings.Default.SMTPPort;
+                    Account.SSL = Properties.Settings.Default.SMTPSSL;
+                }
                 DorbeRioSettings.Start();
             }
         }
