@@ -98,6 +98,7 @@ namespace Tests
 
         public void Dispose()
         {
+            W.Dispose();
             // The link closed, and the network's devices dropped for the classes after this one.
             W.OnUI(() => { DataNetBase.Settings.SettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]); return 0; });
             SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();

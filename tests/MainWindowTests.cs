@@ -57,6 +57,8 @@ namespace Tests
 
         public void Dispose()
         {
+            // A dialog left open by a failed test would keep the main window disabled for the classes after it.
+            if (Main != null) OnUI(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToList()) f.Close(); return 0; });
             if (MadeFolder) try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }

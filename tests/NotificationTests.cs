@@ -28,7 +28,7 @@ namespace Tests
             Smtp = SmtpServer.Server.Start(MailFolder, DataNetR3.Properties.Settings.Default.SMTPPort);
             // The receiver stand-in that MainWindowFixture starts, assigned in the CoolTrak devices form.
             if (Device(20001234) == null || Device(20001234).DeviceIconBox == null) AssignReceiver();
-            DataNetReceiverFixture.WaitFor(() => new uint[] { 30000101, 30000102, 30000103 }.All(sn => Logger(sn) != null && Logger(sn).ReceivedStatus), 60);
+            Assert.True(DataNetReceiverFixture.WaitFor(() => new uint[] { 30000101, 30000102, 30000103 }.All(sn => Logger(sn) != null && Logger(sn).ReceivedStatus), 60), "the receiver's loggers were not detected");
         }
 
         internal DataNetAPI.DataNetDevice Logger(uint SerialNumber)
@@ -39,28 +39,40 @@ namespace Tests
         internal void Tell(string Line) { MainWindowFixture.Receiver.StandardInput.WriteLine(Line); }
 
         /// <summary>Runs a step on the UI thread that opens a modal form, and returns the form it opened.</summary>
-        internal Form Opens(Action Step)
+        internal T Opens<T>(Action Step) where T : Form
         {
             List<Form> Before = W.OnUI(() => Application.OpenForms.Cast<Form>().ToList());
             W.Main.BeginInvoke(Step);
-            Form Opened = null;
-            DataNetReceiverFixture.WaitFor(() => (Opened = W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => !Before.Contains(f) && f.Visible))) != null, 20);
-            return Opened;
+            T Form = null;
+            DataNetReceiverFixture.WaitFor(() => (Form = W.OnUI(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => !Before.Contains(f) && f.Visible))) != null, 20);
+            Assert.True(Form != null, typeof(T).Name + " did not open; open: " + W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
+            return Form;
         }
+
+        internal Form Opens(Action Step) { return Opens<Form>(Step); }
 
         /// <summary>The e-mail notification setup, opened as the ribbon's E-mail Alarm button does.</summary>
         internal Form EmailNotifications()
         {
             MethodInfo Handler = W.Main.GetType().GetMethod("EmailAlarmNotification", BindingFlags.Instance | BindingFlags.NonPublic);
-            return Opens(() => Handler.Invoke(W.Main, new object[] { null, EventArgs.Empty }));
+            return Opens<DataNetR3.NotificationsSetupForm>(() => Handler.Invoke(W.Main, new object[] { null, EventArgs.Empty }));
         }
 
         internal static T Find<T>(Form Form, string Name) where T : Control { return (T)Form.Controls.Find(Name, true).First(); }
 
-        internal static void Select(Form Form, uint SerialNumber)
+        /// <summary>Clicks a button on a page of the notification form, as the user does after choosing the page.</summary>
+        internal static void Click(Form Form, string Page, string Button)
+        {
+            Find<TabControl>(Form, "NotificationsTabControl").SelectedTab = Find<TabPage>(Form, Page);
+            Find<Button>(Form, Button).PerformClick();
+        }
+
+        /// <summary>Selects a logger in the form's tree; returns the logger the form edits.</summary>
+        internal static GenericLogger Select(Form Form, uint SerialNumber)
         {
             TreeView Tree = Find<TreeView>(Form, "DeviceTreeView");
             Tree.SelectedNode = Tree.Nodes.Cast<TreeNode>().First(n => ((GenericDevice)n.Tag).SerialNumber == SerialNumber);
+            return (GenericLogger)Tree.SelectedNode.Tag;
         }
 
         public new void Dispose()
@@ -80,34 +92,42 @@ namespace Tests
         public void Alarm_mails_a_contact_and_a_groups_members_the_text_built_from_the_alarm()
         {
             Form Setup = N.EmailNotifications();
-            // Contacts Ann, Bob and Cy, and the group Night of Bob and Cy, made on the Contacts page.
+            // Contacts Ann, Bob and Cy, and the group Night of Bob and Cy, made on the Contacts and Groups pages. Each
+            // step waits for the list that the dialog's caller fills once the dialog has closed.
             foreach (string Name in new[] { "Ann", "Bob", "Cy" })
             {
-                Form Contact = N.Opens(() => { NotificationFixture.Find<TabControl>(Setup, "NotificationsTabControl").SelectedTab = NotificationFixture.Find<TabPage>(Setup, "ContactsPage"); NotificationFixture.Find<Button>(Setup, "AddContactButton").PerformClick(); });
+                Form Contact = N.Opens<DataNetR3.ContactForm>(() => NotificationFixture.Click(Setup, "ContactsPage", "AddContactButton"));
                 N.W.OnUI(() => { NotificationFixture.Find<TextBox>(Contact, "NameTextBox").Text = Name; NotificationFixture.Find<TextBox>(Contact, "EMailTextBox").Text = Name.ToLower() + "@lab.example"; NotificationFixture.Find<Button>(Contact, "FormOKButton").PerformClick(); return 0; });
+                DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => BaseSettingsFile.BaseSettings.ContactsInfoList.Exists(c => c.Name == Name)), 10);
             }
-            Form Group = N.Opens(() => NotificationFixture.Find<Button>(Setup, "AddGroupButton").PerformClick());
+            Form Group = N.Opens<DataNetR3.GroupForm>(() => NotificationFixture.Click(Setup, "GroupPage", "AddGroupButton"));
             N.W.OnUI(() =>
             {
                 NotificationFixture.Find<TextBox>(Group, "GroupNameTextBox").Text = "Night";
                 CheckedListBox Members = NotificationFixture.Find<CheckedListBox>(Group, "ContactsCheckedListBox");
                 for (int i = 0; i < Members.Items.Count; i++) Members.SetItemChecked(i, ((DataNetBase.ContactInformation)Members.Items[i]).Name != "Ann");
                 NotificationFixture.Find<Button>(Group, "FormOKButton").PerformClick();
-                // Logger C: its temperature's High alarm mails Ann and the group.
-                NotificationFixture.Find<TabControl>(Setup, "NotificationsTabControl").SelectedTab = NotificationFixture.Find<TabPage>(Setup, "NotificationsSetupPage");
-                NotificationFixture.Select(Setup, 30000103);
-                NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureHighAlarmCheckBox").Checked = true;
                 return 0;
             });
-            Form Select = N.Opens(() => NotificationFixture.Find<Button>(Setup, "EMailTabInternalTempContactsButton").PerformClick());
+            DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => BaseSettingsFile.BaseSettings.GroupContactsInfoList.Count) == 1, 10);
+            // Logger C: its temperature's High alarm mails Ann and the group.
+            GenericLogger C = null;
+            Form Select = N.Opens<DataNetAPI.SelectContactsForm>(() =>
+            {
+                NotificationFixture.Find<TabControl>(Setup, "NotificationsTabControl").SelectedTab = NotificationFixture.Find<TabPage>(Setup, "NotificationsSetupPage");
+                C = NotificationFixture.Select(Setup, 30000103);
+                NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureHighAlarmCheckBox").Checked = true;
+                NotificationFixture.Find<Button>(Setup, "EMailTabInternalTempContactsButton").PerformClick();
+            });
             N.W.OnUI(() =>
             {
-                CheckedListBox Choices = (CheckedListBox)Select.Controls.OfType<CheckedListBox>().First();
+                CheckedListBox Choices = Select.Controls.OfType<CheckedListBox>().First();
                 for (int i = 0; i < Choices.Items.Count; i++) Choices.SetItemChecked(i, Choices.Items[i].ToString().StartsWith("Ann") || Choices.Items[i].ToString().EndsWith("Night"));
                 Select.Controls.OfType<Button>().First().PerformClick();
-                NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick();
                 return 0;
             });
+            DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => C.SensorSettingsList[0].EMailNotificationInfo.ContactList.Count) == 2, 10);
+            N.W.OnUI(() => { NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; });
 
             N.Tell("alarm 30000103");
             string Mail = null;
@@ -115,7 +135,6 @@ namespace Tests
             // The body is quoted-printable.
             Mail = Regex.Replace(Mail.Replace("=\r\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToByte(m.Groups[1].Value, 16)).ToString());
             foreach (string Name in new[] { "ann", "bob", "cy" }) Assert.Contains("X-Rcpt-To: " + Name + "@lab.example", Mail);
-            DataNetAPI.DataNetDevice C = N.Logger(30000103);
             Assert.Contains(C.SensorInfoList[0].SensorName + " " + BaseSettingsFile.BaseSettings.GetString("MSG108"), Mail);
         }
 
@@ -123,16 +142,17 @@ namespace Tests
         public void Notification_form_keeps_each_loggers_ticks()
         {
             Form Setup = N.EmailNotifications();
+            GenericLogger A = null, B = null;
             N.W.OnUI(() =>
             {
-                NotificationFixture.Select(Setup, 30000102);
+                B = NotificationFixture.Select(Setup, 30000102);
                 NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureHighAlarmCheckBox").Checked = true;
-                NotificationFixture.Select(Setup, 30000101);
+                A = NotificationFixture.Select(Setup, 30000101);
                 NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick();
                 return 0;
             });
-            Assert.True(N.Logger(30000102).SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
-            Assert.False(N.Logger(30000101).SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
+            Assert.True(B.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
+            Assert.False(A.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
         }
     }
 }
