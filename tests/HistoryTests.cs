@@ -81,9 +81,27 @@ namespace Tests
             Assert.Contains(Path.GetFileName(Report), Mail);
         }
 
-        [Fact]
-        public void Dew_point_F0_and_CSV_export_are_computed_from_the_downloaded_samples()
+        /// <summary>Names the file in a Save As dialog and saves.</summary>
+        void SaveAs(Form Save, string FileName)
         {
+            F.W.OnUI(() =>
+            {
+                object Dialog = Owner(Save);
+                ((Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).Text = FileName;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).PerformClick();
+                return 0;
+            });
+        }
+
+        static readonly Type DialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+        static CommonDialog Owner(Form Dialog) { return (CommonDialog)DialogForm.GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog); }
+
+        DataNetR3.DataViewForm View { get { return F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().FirstOrDefault(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))); } }
+
+        /// <summary>Logger A's data since its first sample in a history view, opened from the ribbon's Open Data.</summary>
+        DataNetR3.DataViewForm History()
+        {
+            if (View != null) return View;
             Form Open = F.Opens(F.Ribbon("OnRibbonOpenData"));
             Form Sync = F.Opens(() =>
             {
@@ -93,25 +111,62 @@ namespace Tests
                 DownloadedDataFixture.Press(Open, "OK");
             });
             F.W.OnUI(() => { DownloadedDataFixture.Press(Sync, "OK"); return 0; });
-            Assert.True(DataNetReceiverFixture.WaitFor(() => F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().Any(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))), 20));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => View != null, 20));
+            return View;
+        }
 
+        [Fact]
+        public void Dew_point_F0_and_CSV_export_are_computed_from_the_downloaded_samples()
+        {
+            History();
             Assert.Contains(F.A.GetCommentSerialNumberString() + ": ", F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
             Assert.Contains(F.A.SensorInfoList[0].SensorName + ": F0 = ", F.Answer(F.Opens(F.Ribbon("OnRibbonCalculateFO"))));
 
             string Csv = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
             Form Save = F.Opens(F.Ribbon("OnRibbonExportCSV"));
-            F.W.OnUI(() =>
-            {
-                object Dialog = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic).GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Save);
-                ((Control)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).Text = Csv;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog)).PerformClick();
-                return 0;
-            });
+            SaveAs(Save, Csv);
             Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Csv), 20));
             string[] Lines = File.ReadAllLines(Csv);
             File.Delete(Csv);
             Assert.True(Lines.Length > 60);
             Assert.StartsWith("\"" + FirstSample.ToString("g") + "\"", Lines[1]);
+        }
+
+        [Fact]
+        public void The_history_graph_prints_to_the_file_the_print_dialog_names()
+        {
+            // A printer for the dialog to list: CUPS's scheduler with one queue.
+            string Cups = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Ps = Path.Combine(Cups, "graph.ps");
+            Directory.CreateDirectory(Cups);
+            File.WriteAllText(Path.Combine(Cups, "cupsd.conf"), "Listen " + Cups + "/cups.sock\nBrowsing No\n");
+            File.WriteAllText(Path.Combine(Cups, "cups-files.conf"), string.Format("FileDevice Yes\nServerRoot {0}\nRequestRoot {0}\nCacheDir {0}\nStateDir {0}\nTempDir {0}\nErrorLog {0}/log\n", Cups));
+            File.WriteAllText(Path.Combine(Cups, "printers.conf"), "<DefaultPrinter Office>\nDeviceURI file:///dev/null\nState Idle\nAccepting Yes\n</DefaultPrinter>\n");
+            Environment.SetEnvironmentVariable("CUPS_SERVER", Cups + "/cups.sock");
+            using (System.Diagnostics.Process Scheduler = System.Diagnostics.Process.Start("/usr/sbin/cupsd", "-f -c " + Cups + "/cupsd.conf -s " + Cups + "/cups-files.conf"))
+                try
+                {
+                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Cups + "/cups.sock"), 20));
+                    DataNetR3.DataViewForm Graph = History();
+                    Form Print = F.Opens(() => ((ToolStripButton)typeof(DataNetR3.DataViewForm).GetField("GraphToolStripPrintButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Graph)).PerformClick());
+                    // Print to file, named in the Save As dialog that printing opens.
+                    F.W.Main.BeginInvoke((Action)(() =>
+                    {
+                        ((CheckBox)typeof(PrintDialog).GetField("chkbox_print", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Owner(Print))).Checked = true;
+                        DownloadedDataFixture.Press(Print, "OK");
+                    }));
+                    Form Save = null;
+                    Assert.True(DataNetReceiverFixture.WaitFor(() => (Save = F.W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Print && f.Visible && DialogForm.IsInstanceOfType(f)))) != null, 20));
+                    SaveAs(Save, Ps);
+                    string Page = null;
+                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Ps) && (Page = File.ReadAllText(Ps)).Contains("%%EOF"), 30), Ps + ": " + string.Join(", ", Directory.GetFiles(Cups)) + F.W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text))));
+                    Assert.Contains("%%Pages: 1", Page);
+                    Assert.Contains("image", Page);
+                }
+                finally
+                {
+                    Scheduler.Kill();
+                    Environment.SetEnvironmentVariable("CUPS_SERVER", null);
+                }
         }
 
         /// <summary>A phone sample file: records of an id, a length and the value; one record a sample.</summary>
