@@ -148,7 +148,9 @@ namespace Tests
         [Fact]
         public void SettingsFileSavesAndLoadsBack()
         {
+            // The main window of an earlier class keeps running on the settings object it made: it gets it back.
             SettingsFile Settings = SettingsFile.BaseSettings;
+            string DateFormat = Settings.DateFormat;
             Settings.DateFormat = "yyyy-MM-dd";
             Settings.CelsiusMode = false;
             Settings.ContactsInfoList.Clear();
@@ -163,7 +165,8 @@ namespace Tests
             Assert.False(SettingsFile.BaseSettings.CelsiusMode);
             Assert.Equal("ops@example.org", SettingsFile.BaseSettings.ContactsInfoList[0].Email);
             Assert.Equal(Run + 1, SettingsFile.BaseSettings.RunNumber);
-            SettingsFile.BaseSettings.CelsiusMode = true;
+            SettingsFile.BaseSettings = Settings;
+            Settings.DateFormat = DateFormat;
         }
 
         [Fact]

@@ -22,9 +22,10 @@ namespace Tests
     /// <summary>
     /// The host the DorbeRio plug-in runs in: the main program, started here when no other test has started it.
     /// </summary>
-    public class DorbeRioHost
+    public class DorbeRioHost : IDisposable
     {
         public Form Form;
+        readonly MainWindowFixture W;
         static DeviceManager Manager { get { return DataNetBase.Settings.SettingsFile.DeviceManager; } }
 
         public DorbeRioHost()
@@ -34,13 +35,15 @@ namespace Tests
             // only every half second past its minimum, so a new logger's queue could wait for tens
             // of seconds.
             ThreadPool.SetMinThreads(200, 200);
-            new MainWindowFixture();
+            W = new MainWindowFixture();
             Form = Until(() => DorbeRioSettings.Coordinator).Parent;
         }
 
+        public void Dispose() { W.CloseDialogs(); }
+
         public void Scan() { Form.Invoke((MethodInvoker)Manager.InvokeScanForDevice); }
 
-        public T Added<T>(uint serialNumber, int seconds = 30) where T : MicroXDevice
+        public T Added<T>(uint serialNumber, int seconds = 60) where T : MicroXDevice
         {
             return Until(() => DorbeRioSettings.Coordinator.GetEnumerable().OfType<T>().FirstOrDefault(d => d.SerialNumber == serialNumber), seconds);
         }
@@ -129,9 +132,10 @@ namespace Tests
         public void MicroAirSetupFormWritesTheLogger()
         {
             Host.Scan();
-            using (MicroAir air = new MicroAir("32000002", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
+            // A serial of its own: the sensor tests' MicroAir stays in the coordinator, offline, once its stand-in is gone.
+            using (MicroAir air = new MicroAir("32000003", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
             {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000002);
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003);
                 Form form = OpenSetup(device);
                 Assert.NotNull(form);
                 SetUp(form, TimeSpan.FromMinutes(2), "Office");

@@ -55,10 +55,15 @@ namespace Tests
 
         public T OnUI<T>(Func<T> f) { return (T)Main.Invoke(f); }
 
+        /// <summary>Closes the dialogs a failed test left open: they would keep the main window disabled for the classes after it.</summary>
+        internal void CloseDialogs()
+        {
+            if (Main != null) OnUI(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToList()) f.Close(); return 0; });
+        }
+
         public void Dispose()
         {
-            // A dialog left open by a failed test would keep the main window disabled for the classes after it.
-            if (Main != null) OnUI(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToList()) f.Close(); return 0; });
+            CloseDialogs();
             if (MadeFolder) try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
     }

@@ -27,7 +27,9 @@ namespace Tests
         {
             Smtp = SmtpServer.Server.Start(MailFolder, DataNetR3.Properties.Settings.Default.SMTPPort);
             // The receiver stand-in that MainWindowFixture starts, assigned in the CoolTrak devices form.
-            if (Device(20001234) == null || Device(20001234).DeviceIconBox == null) AssignReceiver();
+            // A fixture that throws is not disposed: its SMTP port is given back for the next one.
+            try { if (Device(20001234) == null || Device(20001234).DeviceIconBox == null) AssignReceiver(); }
+            catch (Exception) { Smtp.Stop(); throw; }
             Assert.True(DataNetReceiverFixture.WaitFor(() => new uint[] { 30000101, 30000102, 30000103 }.All(sn => Logger(sn) != null && Logger(sn).ReceivedStatus), 60), "the receiver's loggers were not detected");
         }
 

@@ -164,11 +164,11 @@ namespace Tests
         [Fact]
         public void PicoLiteCalibrationWritesSlot20WithGainAndOffsetInDegrees()
         {
-            using (DorbeRioLoggers.PicoLite pico = new DorbeRioLoggers.PicoLite("31000007"))
+            using (DorbeRioLoggers.PicoLite pico = new DorbeRioLoggers.PicoLite("31000009"))
             {
                 Environment.SetEnvironmentVariable("USBHID_STANDIN", pico.Endpoint);
                 Host.Scan();
-                DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000007);
+                DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000009);
                 ConnectedReceiverFixture.Menu(device, MenuCommandEnum.DEVICE_CALIBRATE);
                 ConnectedReceiverFixture.EnterCalibrationPassword();
                 // The logger is stopped for its calibration: the user agrees.

@@ -138,12 +138,16 @@ namespace DataNetR3
 
         private void DeviceIsConnectedEvent(object sender, DataNetDeviceEventArgs e)
         {
+            // Raised on the link's timer thread: the network lines are drawn on the form's thread.
+            if (InvokeRequired) { BeginInvoke(new DataNetAPI.GeneralDataNetDeviceEventHandler(DeviceIsConnectedEvent), sender, e); return; }
             UpdateToolTip(e.DataNetDeviceInfo);
             UpdateDrawnNetworkConnections(e.DataNetDeviceInfo);
         }
 
         private void DeviceIsDisconnectedEvent(object sender, DataNetDeviceEventArgs e)
         {
+            // Raised on the link's timer thread: the network lines are drawn on the form's thread.
+            if (InvokeRequired) { BeginInvoke(new DataNetAPI.GeneralDataNetDeviceEventHandler(DeviceIsDisconnectedEvent), sender, e); return; }
             UpdateToolTip(e.DataNetDeviceInfo);
             UpdateDrawnNetworkConnections(e.DataNetDeviceInfo);
         }
