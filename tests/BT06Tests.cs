@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using DorbeRio.Devices;
+using DorbeRioLoggers;
+using Xunit;
+using static DorbeRio.Settings.SettingsFile;
+
+namespace Tests
+{
+    [Collection("DorbeRio")]
+    public class BT06Tests
+    {
+        readonly DorbeRioHost Host;
+        public BT06Tests(DorbeRioHost host) { Host = host; }
+
+        readonly List<Form> Answered = new List<Form>();
+
+        /// <summary>Answers the next message box the main window opens with OK; returns its text.</summary>
+        string Answer()
+        {
+            Form Box = DorbeRioHost.Until(() => (Form)Host.Form.Invoke((Func<Form>)(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !Answered.Contains(f)))));
+            Assert.NotNull(Box);
+            Answered.Add(Box);
+            return (string)Host.Form.Invoke((Func<string>)(() => { Box.DialogResult = DialogResult.OK; return (string)Box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Box); }));
+        }
+
+        [Fact]
+        public void A_BT06_imported_from_the_phone_connects_over_Bluetooth_and_appears()
+        {
+            string Phone = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Samples = Path.Combine(Phone, "Phone", "Downloads", "melvetia_samples");
+            Directory.CreateDirectory(Samples);
+            // A phone file names its logger by serial number and logger type (records of an id, a length and the value).
+            using (BinaryWriter File = new BinaryWriter(System.IO.File.Create(Path.Combine(Samples, "bt06.ds3"))))
+                foreach (var Record in new[] { new { Id = 100, Value = Encoding.ASCII.GetBytes("41000007") }, new { Id = 101, Value = BitConverter.GetBytes((int)DeviceTypes.Enums.BT06) }, new { Id = 119, Value = Encoding.ASCII.GetBytes("Cold room") } })
+                { File.Write(Record.Id); File.Write(Record.Value.Length); File.Write(Record.Value); }
+            Environment.SetEnvironmentVariable("MEDIADEVICES_PHONE", Phone);
+            Environment.SetEnvironmentVariable("public", AuxiliaryLibrary.Utilities.AllUsersPath);
+            Environment.SetEnvironmentVariable("allusersprofile", AuxiliaryLibrary.Utilities.AllUsersPath);
+            using (BT06 Logger = new BT06("41000007", 0x41000007))
+                try
+                {
+                    Environment.SetEnvironmentVariable("WCL_BLE_STANDIN", Logger.Endpoint);
+                    MethodInfo Import = Host.Form.GetType().GetMethod("OnRibbonImportMobile", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Answered.AddRange((List<Form>)Host.Form.Invoke((Func<List<Form>>)(() => Application.OpenForms.Cast<Form>().ToList())));
+                    Host.Form.BeginInvoke((Action)(() => Import.Invoke(Host.Form, new object[] { Host.Form, EventArgs.Empty })));
+                    Answer();
+                    Assert.Equal("Data imported successfully.", Answer());
+                    BT06Device Device = Host.Added<BT06Device>(41000007);
+                    // The map's Connect item on the logger's icon.
+                    Assert.True(DorbeRioHost.Until(() => Device.DeviceIconBox != null));
+                    ToolStripItem Connect = (ToolStripItem)Host.Form.Invoke((Func<ToolStripItem>)(() =>
+                    {
+                        typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                        ContextMenuStrip Menu = Device.DeviceIconBox.ContextMenuStrip;
+                        Menu.Show(Device.DeviceIconBox, System.Drawing.Point.Empty);
+                        Menu.Close();
+                        return Menu.Items.Find("connectToolStripMenuItem", true)[0];
+                    }));
+                    Host.Form.BeginInvoke((MethodInvoker)Connect.PerformClick);
+                    Assert.True(DorbeRioHost.Until(() => Device.BluetoothConnected && !Device.Offline));
+                }
+                finally
+                {
+                    foreach (string Name in new[] { "MEDIADEVICES_PHONE", "public", "allusersprofile", "WCL_BLE_STANDIN" }) Environment.SetEnvironmentVariable(Name, null);
+                    Directory.Delete(Phone, true);
+                }
+        }
+    }
+}
