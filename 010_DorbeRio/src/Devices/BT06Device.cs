@@ -967,10 +967,10 @@ namespace DorbeRio.Devices
 		private void DoConnectionStage(ConnectClientStages stage)
 		{
 			Log("DoConnectionStage " + stage);
+			ConnectClientStage = stage;
 			if (ConnectStageTimer == null)
 				ConnectStageTimer = new System.Threading.Timer(OnConnectionStage, null, 0, CONNECTION_STAGE_INTERVAL); 			
  			ConnectStageTimer.Change(0, CONNECTION_STAGE_INTERVAL);
-			ConnectClientStage = stage;
          }
 
 		private void OnConnectionStage(object stateInfo)
