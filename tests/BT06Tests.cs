@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DorbeRio.Devices;
 using DorbeRioLoggers;
 using Xunit;
-using static DorbeRio.Settings.SettingsFile;
 
 namespace Tests
 {
