@@ -39,6 +39,7 @@ namespace Tests
         public void Dispose()
         {
             Closer.Dispose();
+            Shown.ForEach(f => f.Dispose());
             DB.Close();
             Directory.Delete(Dir, true);
         }
@@ -48,7 +49,8 @@ namespace Tests
             return new OdbcCommand(Sql, DB.DataBaseConnection).ExecuteScalar();
         }
 
-        static T Show<T>(T Form) where T : Form { Form.Show(); Application.DoEvents(); return Form; }
+        readonly List<Form> Shown = new List<Form>();
+        T Show<T>(T Form) where T : Form { Shown.Add(Form); Form.Show(); Application.DoEvents(); return Form; }
         static Control Find(Form Form, string Name) { return Form.Controls.Find(Name, true)[0]; }
         static void Click(Form Form, string Name) { ((Button)Find(Form, Name)).PerformClick(); }
 

@@ -148,9 +148,10 @@ namespace Tests
         [Fact]
         public void SettingsFileSavesAndLoadsBack()
         {
-            // The main window of an earlier class keeps running on the settings object it made: it gets it back.
+            // The load writes into the running program's settings: its open TCP/IP link and date format are given back.
             SettingsFile Settings = SettingsFile.BaseSettings;
             string DateFormat = Settings.DateFormat;
+            DataNetBase.Communication.TCPDeviceList Link = Settings.TCPToComDeviceList;
             Settings.DateFormat = "yyyy-MM-dd";
             Settings.CelsiusMode = false;
             Settings.ContactsInfoList.Clear();
@@ -165,7 +166,7 @@ namespace Tests
             Assert.False(SettingsFile.BaseSettings.CelsiusMode);
             Assert.Equal("ops@example.org", SettingsFile.BaseSettings.ContactsInfoList[0].Email);
             Assert.Equal(Run + 1, SettingsFile.BaseSettings.RunNumber);
-            SettingsFile.BaseSettings = Settings;
+            Settings.TCPToComDeviceList = Link;
             Settings.DateFormat = DateFormat;
         }
 

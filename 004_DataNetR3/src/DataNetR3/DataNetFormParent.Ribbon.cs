@@ -60,6 +60,9 @@ namespace DataNetR3
         private void OnRibbonUnitsF(object sender, EventArgs e) { if (SettingsFile.BaseSettings.CelsiusMode) MainToolStripFahrenheitButton_Click(sender, e); UpdateRibbonUnitCheck(); }
         private void OnMinimizedModeChanged(object sender, EventArgs e) { UpdateViews(); }
 
+        // The GSM button and the CoolTrak menu item open the CoolTrak (TCP/IP) devices.
+        private void GSMDeviceToolStripMenuItem_Click(object sender, EventArgs e) { using (CoolTrakDevicesForm Form = new CoolTrakDevicesForm()) Form.ShowDialog(this); }
+
         // Ribbon buttons whose job has no code anywhere in the tree: the handlers do nothing.
         private void OnRibbonBackup(object sender, EventArgs e) { }
         private void OnRibbonRestore(object sender, EventArgs e) { }
@@ -70,7 +73,6 @@ namespace DataNetR3
         private void BackupToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void RestoreToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void bluetoothDevicesStrip_ItemClicked(object sender, EventArgs e) { }
-        private void GSMDeviceToolStripMenuItem_Click(object sender, EventArgs e) { using (CoolTrakDevicesForm Form = new CoolTrakDevicesForm()) Form.ShowDialog(this); }
         private void resistorValueConverterToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void viewReportsToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void menuStrip_ItemClicked(object sender, ToolStripItemClickedEventArgs e) { }
