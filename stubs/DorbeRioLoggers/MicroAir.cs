@@ -19,7 +19,7 @@ namespace DorbeRioLoggers
         public const byte DeviceType = 12;
         readonly string Host;
         readonly int Port;
-        readonly object Lock = new object();
+        protected readonly object Lock = new object();
         TcpClient Client;
         bool Disposed;
 
@@ -32,6 +32,9 @@ namespace DorbeRioLoggers
         byte[] Alarms = new byte[24], Calibration = { 3, 0xE8, 0, 0, 3, 0xE8, 0, 0, 3, 0xE8, 0, 0 }, Password = new byte[0];
         DateTime? RunStart, RunEnd;
         int Packet;
+
+        /// <summary>A logger of the same protocol on another link, which that link's subclass serves.</summary>
+        protected MicroAir(string serialNumber) { SerialNumber = serialNumber; }
 
         public MicroAir(string serialNumber, string server)
         {
@@ -75,7 +78,7 @@ namespace DorbeRioLoggers
             }
         }
 
-        void Reply(params byte[] data)
+        protected virtual void Reply(params byte[] data)
         {
             if (Client == null) return;
             byte[] report = new byte[64];
@@ -83,7 +86,7 @@ namespace DorbeRioLoggers
             Client.GetStream().Write(report, 0, 64);
         }
 
-        void Answer(byte[] p)
+        protected void Answer(byte[] p)
         {
             byte op = p[0];
             if (op != 0x31 && op != 0x45) Reply(0x28, op);
@@ -152,7 +155,7 @@ namespace DorbeRioLoggers
             BitConverter.GetBytes(Interval).CopyTo(b, 9);
             Alarms.CopyTo(b, 11);
             b[35] = Utc; b[36] = (byte)(AlarmDelay >> 8); b[37] = (byte)AlarmDelay;
-            b[38] = DeviceType; b[39] = FirmwareMajor; b[40] = FirmwareMinor; b[41] = 1; b[42] = 100;
+            b[38] = Type; b[39] = FirmwareMajor; b[40] = FirmwareMinor; b[41] = 1; b[42] = 100;
             b[47] = Setup2b; b[48] = 1;
             return b;
         }
@@ -201,7 +204,9 @@ namespace DorbeRioLoggers
             return new[] { (byte)(year << 2 | t.Month >> 2), (byte)((t.Month & 3) << 6 | t.Day << 1 | t.Hour >> 4), (byte)((t.Hour & 15) << 4 | t.Minute >> 2), (byte)((t.Minute & 3) << 6 | t.Second) };
         }
 
-        public void Dispose()
+        protected virtual byte Type { get { return DeviceType; } }
+
+        public virtual void Dispose()
         {
             Disposed = true;
             lock (Lock) if (Client != null) Client.Close();

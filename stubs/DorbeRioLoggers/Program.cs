@@ -1,5 +1,6 @@
 // Starts stand-in loggers on their own, for running the program by hand:
 //   mono DorbeRioLoggers.exe picolite <serial> [port]      -> then USBHID_STANDIN=127.0.0.1:<port>
+//   mono DorbeRioLoggers.exe microlite <serial> [port]     -> the same
 //   mono DorbeRioLoggers.exe microair <serial> <host:port>  (the program's WiFiServer)
 //   mono DorbeRioLoggers.exe bt06 <serial> <address hex> [port] -> then WCL_BLE_STANDIN=127.0.0.1:<port>
 // Several loggers can be given one after another; each records from the moment it starts.
@@ -23,6 +24,12 @@ namespace DorbeRioLoggers
                         Console.WriteLine("PicoLite " + pico.SerialNumber + " at " + pico.Endpoint);
                         loggers.Add(pico);
                         break;
+                    case "microlite":
+                        MicroLite lite = new MicroLite(args[++i], i + 1 < args.Length && char.IsDigit(args[i + 1][0]) ? int.Parse(args[++i]) : 0);
+                        lite.RunSince(DateTime.Now);
+                        Console.WriteLine("MicroLite " + lite.SerialNumber + " at " + lite.Endpoint);
+                        loggers.Add(lite);
+                        break;
                     case "microair":
                         MicroAir air = new MicroAir(args[++i], args[++i]);
                         air.RunSince(DateTime.Now);
@@ -35,7 +42,7 @@ namespace DorbeRioLoggers
                         loggers.Add(bt);
                         break;
                 }
-            if (loggers.Count == 0) { Console.WriteLine("usage: picolite <sn> [port] | microair <sn> <host:port> | bt06 <sn> <address> [port]"); return; }
+            if (loggers.Count == 0) { Console.WriteLine("usage: picolite <sn> [port] | microlite <sn> [port] | microair <sn> <host:port> | bt06 <sn> <address> [port]"); return; }
             Thread.Sleep(Timeout.Infinite);
         }
     }

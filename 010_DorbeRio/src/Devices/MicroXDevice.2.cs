@@ -19,6 +19,9 @@ namespace DorbeRio.Devices {
         /// the unit and its path handed back.
         /// </summary>
         public virtual DialogResult StartInitialSetupWizard(ref string SetupFilePath) {
+            // The identification worker starts the wizard off the form's thread: it starts again on
+            // that thread, where each family picks its own wizard.
+            if (ParentForm != null && ParentForm.InvokeRequired) { ParentForm.Invoke(new MethodInvoker(StartInitialSetupWizard)); return DialogResult.None; }
             if (BaseSettings.AutosetupCheck.IsActive(this)) {
                 autosetupQueue.Enqueue(this);
                 return DialogResult.OK;

@@ -51,9 +51,10 @@ namespace DorbeRio.Testers.PicoLite
             AutoSetupAndTestDlg.AddRange(new TestItem[] { new TestItem(firmwareUpdateTest),new TestItem(setupTest), new TestItem(batteryTest), new TestItem(timeStampTest), new TestItem(alarmTest), new TestItem(hardwareTest), new TestItem(redLedOnResetTest) });
         }
 
+        /// <summary>Once closed, the dialog no longer answers the reference unit's state changes.</summary>
         public override void ShowDialog(IWin32Window parent)
         {
-            AutoSetupAndTestDlg.ShowDialog(parent);
+            using (AutoSetupAndTestDlg) AutoSetupAndTestDlg.ShowDialog(parent);
         }
 
         public override Generic.TestTemplate[] GetTesters()
