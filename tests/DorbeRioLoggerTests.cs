@@ -209,6 +209,7 @@ namespace Tests
         [Fact]
         public void DownloadBringsRecordedSamplesIntoTheDataFile()
         {
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
             DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
             try
             {
@@ -222,11 +223,13 @@ namespace Tests
                     Assert.NotNull(saved);
                     SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType);
                     Assert.Equal(101, temperature.SampleValueArray.Count);
+                    // The room's temperature, in the half degrees from -40 that the logger records.
+                    Assert.Equal(Enumerable.Range(0, 101).Select(i => Room.PicoLiteReading(start.AddMinutes(i)) * 0.5f - 40), temperature.SampleValueArray);
                     Assert.Equal(start.AddMinutes(100).ToString("g"), temperature.SampleTimeArray.Last().ToString("g"));
                     Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + pico.SerialNumber).Replace('\\', '/'), true);
                 }
             }
-            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = false; }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
         /// <summary>The operator at the test bench: presses both head buttons, confirms the prompts and the manual steps.</summary>
         static void Operate(params PicoLite[] heads)
@@ -281,10 +284,14 @@ namespace Tests
                     Tester saved = Tester.Load(report);
                     Assert.True(saved.AllPassed == DorbeRio.Definitions.General.ResultEnum.OK, string.Join(Environment.NewLine, saved.Details.Select(d => d.Key + ": " + d.Value)));
                     dialog.Invoke((MethodInvoker)dialog.Close);
+                    devices[0].ToggleReferenceDevice();
                 }
             }
             finally
             {
+                // The closed tester stays subscribed to the reference unit's events: the unit stops being the
+                // reference before its removal would raise them.
+                if (PicoLiteDevice.ReferenceDevice != null) PicoLiteDevice.ReferenceDevice.ToggleReferenceDevice();
                 DataNetBase.Settings.SettingsFile.BaseSettings.ProductionMode = false;
                 File.Delete(firmware);
                 Directory.Delete(folder, true);
