@@ -175,6 +175,64 @@ namespace Tests
             }
         }
 
+        MicroLiteIIDevice FindMicroLite(MicroLite lite)
+        {
+            Environment.SetEnvironmentVariable("USBHID_STANDIN", lite.Endpoint);
+            Host.Scan();
+            return Host.Added<MicroLiteIIDevice>(uint.Parse(lite.SerialNumber));
+        }
+
+        [Fact]
+        public void MicroLiteIsFoundAndDownloadsTheRoomInDegreesAndPercent()
+        {
+            using (MicroLite lite = new MicroLite("33000001"))
+            {
+                DateTime start = DateTime.Now.AddMinutes(-30);
+                lite.RunSince(start);
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Assert.NotNull(device);
+                MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start) : null);
+                Assert.NotNull(saved);
+                SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType), humidity = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[1].SensorType);
+                Assert.Equal(31, temperature.SampleValueArray.Count);
+                for (int i = 0; i < 31; i++)
+                {
+                    Assert.InRange(temperature.SampleValueArray[i] - Room.Temperature(temperature.SampleTimeArray[i]), -0.02, 0.02);
+                    Assert.InRange(humidity.SampleValueArray[i] - Room.Humidity(humidity.SampleTimeArray[i]), -0.4, 0.4);
+                }
+                Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + lite.SerialNumber).Replace('\\', '/'), true);
+            }
+        }
+
+        [Fact]
+        public void MicroLiteSetupFormWritesTheLogger()
+        {
+            using (MicroLite lite = new MicroLite("33000002"))
+            {
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Form form = OpenSetup(device);
+                Assert.NotNull(form);
+                SetUp(form, TimeSpan.FromMinutes(2), "Lab");
+                Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 120 && device.OpCodes.Status.Comment == "Lab"));
+                Assert.Equal("Lab", lite.Comment);
+            }
+        }
+
+        [Fact]
+        public void RunThenStopFromTheMapShowTheMicroLiteRunningThenStopped()
+        {
+            using (MicroLite lite = new MicroLite("33000003"))
+            {
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading));
+                ClickMapItem(device, "RunLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => { Operate(); return lite.Running && device.Running; }));
+                ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => !lite.Running, 10));
+                Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
+            }
+        }
+
         [Fact]
         public void MapItemMakesThePicoLiteTheReferenceDeviceAndBack()
         {

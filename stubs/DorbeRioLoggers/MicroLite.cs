@@ -3,7 +3,8 @@
 // (USBHID_STANDIN lists host:port), sends its VID and PID on connect, and answers the EC8xx opcodes
 // the program sends a MicroLite as the MicroAir stand-in answers them (status and status2, setup
 // written and read back, run/stop, serial number, calibration, downloads of the samples it records
-// from Room), carried in 65-byte HID reports: report id 0, then the 64 bytes.
+// from Room), without the MicroAir's Wi-Fi commands, carried in 65-byte HID reports: report id 0,
+// then the 64 bytes.
 using System;
 using System.Linq;
 using System.Net;
@@ -50,9 +51,10 @@ namespace DorbeRioLoggers
             }
         }
 
+        /// <summary>The Wi-Fi commands (0x45) are the MicroAir's own: a MicroLite sends none of them.</summary>
         protected override void Reply(params byte[] data)
         {
-            if (Client == null) return;
+            if (Client == null || data[0] == 0x45) return;
             byte[] report = new byte[65];
             Array.Copy(data, 0, report, 1, Math.Min(64, data.Length));
             NetworkStream s = Client.GetStream();
