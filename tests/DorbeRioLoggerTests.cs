@@ -185,7 +185,10 @@ namespace Tests
         [Fact]
         public void MicroLiteIsFoundAndDownloadsTheRoomInDegreesAndPercent()
         {
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
+            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
             using (MicroLite lite = new MicroLite("33000001"))
+            try
             {
                 DateTime start = DateTime.Now.AddMinutes(-30);
                 lite.RunSince(start);
@@ -202,6 +205,7 @@ namespace Tests
                 }
                 Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + lite.SerialNumber).Replace('\\', '/'), true);
             }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
 
         [Fact]
