@@ -13,16 +13,27 @@ namespace Tests
     // Each test runs on a CFR database made from the shipped schema in a temp folder (needs MONO_IOMAP=all, as
     // the code keeps folders with a trailing backslash, and the ODBC driver of .ci/run). Message boxes the
     // code shows are closed and counted; OnDialog handles the other dialogs it opens.
-    public class CFRTests : IDisposable
+    public class CFRTests : IClassFixture<MainWindowFixture>, IDisposable
     {
+        // The forms run on the program's UI thread (one UI thread a test process).
+        readonly MainWindowFixture W;
         readonly string Dir = Path.Combine(Path.GetTempPath(), "cfr" + Guid.NewGuid().ToString("N"));
-        readonly CFRDataBase DB;
-        readonly Timer Closer = new Timer { Interval = 100 };
+        CFRDataBase DB;
+        Timer Closer;
         int MessageBoxes;
         Action<Form> OnDialog = f => { };
 
-        public CFRTests()
+        public CFRTests(MainWindowFixture W)
         {
+            this.W = W;
+            Run(Start);
+        }
+
+        void Run(Action Body) { W.OnUI(() => { Body(); return 0; }); }
+
+        void Start()
+        {
+            Closer = new Timer { Interval = 100 };
             DB = new CFRDataBase(new Form(), DataBaseApplications.DataNet, CFRSettingsFile.SoftwareInfo, null);
             DB.CFRDBPath = Dir + @"\";
             Assert.True(DB.OpenDBConnection());
@@ -38,8 +49,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Closer.Dispose();
-            Shown.ForEach(f => f.Dispose());
+            Run(() => { Closer.Dispose(); Shown.ForEach(f => f.Dispose()); });
             DB.Close();
             Directory.Delete(Dir, true);
         }
@@ -57,84 +67,105 @@ namespace Tests
         [Fact]
         public void WrongUserIdIsRefusedAndLogged()
         {
-            Assert.False(DB.LoginUser("nobody", "secret"));
-            Assert.Equal(1, MessageBoxes);
-            Assert.Equal(DB.InvalidUserIndex, Convert.ToInt32(Scalar("SELECT [UserIndex] FROM [AuditTrail] WHERE [EventIndex]=" + (int)DataBaseActions.ActionLoginFailed)));
+            Run(() =>
+            {
+                Assert.False(DB.LoginUser("nobody", "secret"));
+                Assert.Equal(1, MessageBoxes);
+                Assert.Equal(DB.InvalidUserIndex, Convert.ToInt32(Scalar("SELECT [UserIndex] FROM [AuditTrail] WHERE [EventIndex]=" + (int)DataBaseActions.ActionLoginFailed)));
+            });
         }
 
         [Fact]
         public void LoginOfAKnownUserStopsAtTheHiddenColumnNames()
         {
-            // The user is found, then the column names of the minimum lengths come from StringDecoder, which
-            // decodes nothing: the login ends with an error box, no audit entry and no user.
-            Assert.False(DB.LoginUser("admin", ""));
-            Assert.Equal(1, MessageBoxes);
-            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [AuditTrail]")));
-            Assert.Equal("", DB.UsersName);
+            Run(() =>
+            {
+                // The user is found, then the column names of the minimum lengths come from StringDecoder, which
+                // decodes nothing: the login ends with an error box, no audit entry and no user.
+                Assert.False(DB.LoginUser("admin", ""));
+                Assert.Equal(1, MessageBoxes);
+                Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [AuditTrail]")));
+                Assert.Equal("", DB.UsersName);
+            });
         }
 
         [Fact]
         public void ReasonFormRefusesReasonUnderThreeCharacters()
         {
-            ReasonForm Form = Show(new ReasonForm());
-            Find(Form, "ReasonTextBox").Text = "ab";
-            Click(Form, "FormOKButton");
-            Assert.Equal(DialogResult.None, Form.DialogResult);
-            Assert.Equal(1, MessageBoxes);
-            Find(Form, "ReasonTextBox").Text = "abc";
-            Click(Form, "FormOKButton");
-            Assert.Equal(DialogResult.OK, Form.DialogResult);
+            Run(() =>
+            {
+                ReasonForm Form = Show(new ReasonForm());
+                Find(Form, "ReasonTextBox").Text = "ab";
+                Click(Form, "FormOKButton");
+                Assert.Equal(DialogResult.None, Form.DialogResult);
+                Assert.Equal(1, MessageBoxes);
+                Find(Form, "ReasonTextBox").Text = "abc";
+                Click(Form, "FormOKButton");
+                Assert.Equal(DialogResult.OK, Form.DialogResult);
+            });
         }
 
         [Fact]
         public void UserHasPrivilegeFollowsGroupPrivilegeString()
         {
-            DB.UserPrivilegesStr = "000010";
-            Assert.True(DB.GetUserHasPrivilegeDelegate()(DataBasePrivileges.PrivilegeUserAdmin));
-            Assert.False(DB.UserHasPrivilege(DataBasePrivileges.PrivilegeMaintainLogs));
-            Assert.False(DB.UserHasPrivilege(DataBasePrivileges.PrivilegeMoveDatabase));
+            Run(() =>
+            {
+                DB.UserPrivilegesStr = "000010";
+                Assert.True(DB.GetUserHasPrivilegeDelegate()(DataBasePrivileges.PrivilegeUserAdmin));
+                Assert.False(DB.UserHasPrivilege(DataBasePrivileges.PrivilegeMaintainLogs));
+                Assert.False(DB.UserHasPrivilege(DataBasePrivileges.PrivilegeMoveDatabase));
+            });
         }
 
         [Fact]
         public void AddActionToDataBaseWritesAuditRow()
         {
-            Assert.True(DB.GetAddActionToDataBaseDelegate()(DataBaseActions.Event10_RunLogger, "why", 1234, "run.dat", "logger 1"));
-            OdbcDataReader Row = new OdbcCommand("SELECT * FROM [AuditTrail]", DB.DataBaseConnection).ExecuteReader();
-            Assert.True(Row.Read());
-            Assert.Equal((int)DataBaseActions.ActionLoggerRun, Row["EventIndex"]);
-            Assert.Equal((int)DataBaseApplications.ApplicationDataNet, Row["EventLocation"]);
-            Assert.Equal(new object[] { "why", "1234", "run.dat", "logger 1" }, new[] { Row["EventReason"], Row["SerialNumber"], Row["FileName"], Row["Comment"] });
+            Run(() =>
+            {
+                Assert.True(DB.GetAddActionToDataBaseDelegate()(DataBaseActions.Event10_RunLogger, "why", 1234, "run.dat", "logger 1"));
+                OdbcDataReader Row = new OdbcCommand("SELECT * FROM [AuditTrail]", DB.DataBaseConnection).ExecuteReader();
+                Assert.True(Row.Read());
+                Assert.Equal((int)DataBaseActions.ActionLoggerRun, Row["EventIndex"]);
+                Assert.Equal((int)DataBaseApplications.ApplicationDataNet, Row["EventLocation"]);
+                Assert.Equal(new object[] { "why", "1234", "run.dat", "logger 1" }, new[] { Row["EventReason"], Row["SerialNumber"], Row["FileName"], Row["Comment"] });
+            });
         }
 
         [Fact]
         public void UserAdministrationAddsAndDeactivatesUser()
         {
-            Scalar("INSERT INTO [UserGroups] ([GroupName]) VALUES ('Operators')"); // administrators can't be deactivated
-            UserAdministrationForm Form = Show(new UserAdministrationForm());
-            OnDialog = f =>
+            Run(() =>
             {
-                Find(f, "UserNameTextBox").Text = "bob1";
-                ((ComboBox)Find(f, "GroupComboBox")).SelectedItem = "Operators";
-                Click(f, "OKFormButton");
-            };
-            Click(Form, "AddUserButton");
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [Users] WHERE [UserName]='#bob1' AND [IsActive]=1 AND [GroupName]='Operators'")));
+                Scalar("INSERT INTO [UserGroups] ([GroupName]) VALUES ('Operators')"); // administrators can't be deactivated
+                UserAdministrationForm Form = Show(new UserAdministrationForm());
+                OnDialog = f =>
+                {
+                    Find(f, "UserNameTextBox").Text = "bob1";
+                    ((ComboBox)Find(f, "GroupComboBox")).SelectedItem = "Operators";
+                    Click(f, "OKFormButton");
+                };
+                Click(Form, "AddUserButton");
+                Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [Users] WHERE [UserName]='#bob1' AND [IsActive]=1 AND [GroupName]='Operators'")));
 
-            ((ListView)Find(Form, "UsersListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "#bob1").Selected = true;
-            Click(Form, "DeactivateButton");
-            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT [IsActive] FROM [Users] WHERE [UserName]='#bob1'")));
-            Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [AuditTrail] WHERE [EventIndex] IN (" + (int)DataBaseActions.ActionAddUser + "," + (int)DataBaseActions.ActionDeactivateUser + ")")));
-            Assert.Equal(0, MessageBoxes);
+                ((ListView)Find(Form, "UsersListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "#bob1").Selected = true;
+                Click(Form, "DeactivateButton");
+                Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT [IsActive] FROM [Users] WHERE [UserName]='#bob1'")));
+                Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [AuditTrail] WHERE [EventIndex] IN (" + (int)DataBaseActions.ActionAddUser + "," + (int)DataBaseActions.ActionDeactivateUser + ")")));
+                Assert.Equal(0, MessageBoxes);
+            });
         }
 
         [Fact]
         public void GroupAdministrationRefusesToRemoveGroupInUse()
         {
-            GroupAdministrationForm Form = Show(new GroupAdministrationForm());
-            ((ListView)Find(Form, "GroupsListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Administrator").Selected = true;
-            Click(Form, "RemoveButton");
-            Assert.Equal(1, MessageBoxes);
-            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [UserGroups] WHERE [GroupName]='Administrator'")));
+            Run(() =>
+            {
+                GroupAdministrationForm Form = Show(new GroupAdministrationForm());
+                ((ListView)Find(Form, "GroupsListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Administrator").Selected = true;
+                Click(Form, "RemoveButton");
+                Assert.Equal(1, MessageBoxes);
+                Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [UserGroups] WHERE [GroupName]='Administrator'")));
+            });
         }
     }
 }

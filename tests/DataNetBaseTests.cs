@@ -175,6 +175,7 @@ namespace Tests
         {
             DateTime Day = new DateTime(2001, 3, 4, 10, 0, 0);
             BaseTestLogger Logger = NewLogger(900001, Day, 30);
+            bool PromptLocateFolder = SettingsFile.BaseSettings.PromptLocateFolder;
             SettingsFile.BaseSettings.PromptLocateFolder = true;
             try
             {
@@ -185,7 +186,7 @@ namespace Tests
                 Assert.Equal(Logger.SensorInfoList[0].SampleTimeArray, Sensor.SampleTimeArray);
                 Assert.Equal(Logger.SensorInfoList[0].SampleValueArray, Sensor.SampleValueArray);
             }
-            finally { SettingsFile.BaseSettings.PromptLocateFolder = false; }
+            finally { SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
 
         [Fact]

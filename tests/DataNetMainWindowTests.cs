@@ -67,7 +67,7 @@ namespace Tests
         internal void AssignReceiver()
         {
             ToolStripItem GSM = RibbonItem("GSM");
-            Assert.True(W.OnUI(() => GSM.Enabled), W.OnUI(() => "DIAG main " + W.Main.Enabled + " owner " + (GSM.Owner != null && GSM.Owner.Enabled) + " own " + GSM.GetType().GetField("enabled", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(GSM) + " open " + string.Join(",", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Modal ? "*" : "") + (f.Visible ? "v" : "")))));
+            Assert.True(W.OnUI(() => GSM.Enabled), "GSM is disabled; open: " + W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
             W.Main.BeginInvoke((MethodInvoker)GSM.PerformClick);
             DataNetR3.CoolTrakDevicesForm Form = Opened<DataNetR3.CoolTrakDevicesForm>();
             Assert.NotNull(Form);

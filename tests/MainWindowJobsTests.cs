@@ -131,6 +131,7 @@ namespace Tests
         {
             string Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Folder);
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
             DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
             try
             {
@@ -176,7 +177,7 @@ namespace Tests
             }
             finally
             {
-                DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = false;
+                DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder;
                 Directory.Delete(Folder, true);
             }
         }
