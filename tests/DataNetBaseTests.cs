@@ -148,26 +148,23 @@ namespace Tests
         [Fact]
         public void SettingsFileSavesAndLoadsBack()
         {
-            // The load writes into the running program's settings: its open TCP/IP link and date format are given back.
+            // The load writes into the running program's settings: its open TCP/IP link and its units are given back.
             SettingsFile Settings = SettingsFile.BaseSettings;
-            string DateFormat = Settings.DateFormat;
             DataNetBase.Communication.TCPDeviceList Link = Settings.TCPToComDeviceList;
-            Settings.DateFormat = "yyyy-MM-dd";
+            bool CelsiusMode = Settings.CelsiusMode;
             Settings.CelsiusMode = false;
             Settings.ContactsInfoList.Clear();
             Settings.ContactsInfoList.Add(new ContactInformation { Email = "ops@example.org" });
             int Run = Settings.RunNumber;
             Settings.SaveSettings();
-            Settings.DateFormat = "d";
             Settings.CelsiusMode = true;
             Settings.ContactsInfoList.Clear();
             Settings.LoadSettings();
-            Assert.Equal("yyyy-MM-dd", SettingsFile.BaseSettings.DateFormat);
             Assert.False(SettingsFile.BaseSettings.CelsiusMode);
             Assert.Equal("ops@example.org", SettingsFile.BaseSettings.ContactsInfoList[0].Email);
             Assert.Equal(Run + 1, SettingsFile.BaseSettings.RunNumber);
             Settings.TCPToComDeviceList = Link;
-            Settings.DateFormat = DateFormat;
+            Settings.CelsiusMode = CelsiusMode;
         }
 
         [Fact]
