@@ -45,9 +45,12 @@ namespace Tests
     public class HistoryTests : IClassFixture<DownloadedDataFixture>
     {
         readonly DownloadedDataFixture F;
-        public HistoryTests(DownloadedDataFixture F) { this.F = F; }
+        readonly int First;
+        // The period starts at one of the last samples: the earliest ones in memory may have come while another class
+        // pointed the data folder elsewhere.
+        public HistoryTests(DownloadedDataFixture F) { this.F = F; First = Math.Max(0, F.A.SensorInfoList[0].SampleTimeArray.Count - 5); }
 
-        DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[0]; } }
+        DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[First]; } }
 
         [Fact]
         public void Report_of_a_new_profile_holds_the_periods_samples_and_is_mailed_to_its_contacts()
@@ -75,7 +78,7 @@ namespace Tests
             Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.Exists(Folder) && (Report = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault()) != null, 60));
             // The data table holds logger A's first sample of the period: its time and its values.
             var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).ToList();
-            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.GetSampleString(s.SampleValueArray[0], true))));
+            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.GetSampleString(s.SampleValueArray[First], true))));
             Assert.Contains("(" + Row + ")", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)));
             Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
             Assert.Contains(Path.GetFileName(Report), Mail);
@@ -110,7 +113,7 @@ namespace Tests
             Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Csv), 20));
             string[] Lines = File.ReadAllLines(Csv);
             File.Delete(Csv);
-            Assert.True(Lines.Length > 60);
+            Assert.True(Lines.Length > 5);
             Assert.StartsWith("\"" + FirstSample.ToString("g") + "\"", Lines[1]);
         }
 

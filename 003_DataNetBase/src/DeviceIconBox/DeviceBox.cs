@@ -867,7 +867,9 @@ namespace DataNetBase.DeviceIconBox
                 // which makes the next update call redraw even if no state has changed.
                 if ((this.IconImageMustBeUpdated = NewImage == null) == false)
                 {
-                    this.Image = NewImage;
+                    // Devices update their icons from their own threads: the image is shown on the icon's thread.
+                    if (this.InvokeRequired) this.BeginInvoke(new MethodInvoker(() => this.Image = NewImage));
+                    else this.Image = NewImage;
                 }
                 return !this.IconImageMustBeUpdated;
             }
