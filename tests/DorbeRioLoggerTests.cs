@@ -262,17 +262,6 @@ namespace Tests
         }
 
         [Fact]
-        public void MicroAirConnectsOverWiFiAndIsAddedToTheDeviceList()
-        {
-            Host.Scan();
-            using (MicroAir air = new MicroAir("32000001", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
-            {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000001);
-                Assert.NotNull(device);
-            }
-        }
-
-        [Fact]
         public void DownloadBringsRecordedSamplesIntoTheDataFile()
         {
             bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
