@@ -132,10 +132,12 @@ namespace Tests
         public void MicroAirSetupFormWritesTheLogger()
         {
             Host.Scan();
-            // A serial of its own: the sensor tests' MicroAir stays in the coordinator, offline, once its stand-in is gone.
+            // A serial of its own: the sensor tests' MicroAir stays in the coordinator, offline, once its stand-in is gone,
+            // and the coordinator takes up to a minute and a half with it before it identifies a second one.
             using (MicroAir air = new MicroAir("32000003", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
             {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003);
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003, 150);
+                Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading, 150));
                 Form form = OpenSetup(device);
                 Assert.NotNull(form);
                 SetUp(form, TimeSpan.FromMinutes(2), "Office");
