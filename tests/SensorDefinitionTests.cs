@@ -84,7 +84,7 @@ namespace Tests
             ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
             // The download is queued and done (it refills the samples an earlier class brought in).
             DataNetReceiverFixture.WaitFor(() => A.CommandQueue != null && A.CommandQueue.GetCurrentCommand() != null, 10);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => A.CommandQueue.GetCurrentCommand() == null && A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => (A.CommandQueue == null || A.CommandQueue.GetCurrentCommand() == null) && A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
             {
