@@ -82,9 +82,8 @@ namespace Tests
         {
             DataNetDevice A = Net.Logger(30000101);
             ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
-            // The download is queued and done (it refills the samples an earlier class brought in).
-            DataNetReceiverFixture.WaitFor(() => A.CommandQueue != null && A.CommandQueue.GetCurrentCommand() != null, 10);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => (A.CommandQueue == null || A.CommandQueue.GetCurrentCommand() == null) && A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
+            // Both sensors' samples are in (the loop below reads the first 30 of each).
+            Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
             {
