@@ -43,7 +43,8 @@ namespace Tests
 
         public void Scan() { Form.Invoke((MethodInvoker)Manager.InvokeScanForDevice); }
 
-        public T Added<T>(uint serialNumber, int seconds = 60) where T : MicroXDevice
+        /// <summary>The logger once the coordinator lists it: that can take it a minute and a half at times (its Wi-Fi add waits on the coordinator).</summary>
+        public T Added<T>(uint serialNumber, int seconds = 150) where T : MicroXDevice
         {
             return Until(() => DorbeRioSettings.Coordinator.GetEnumerable().OfType<T>().FirstOrDefault(d => d.SerialNumber == serialNumber), seconds);
         }
@@ -136,7 +137,7 @@ namespace Tests
             // and the coordinator takes up to a minute and a half with it before it identifies a second one.
             using (MicroAir air = new MicroAir("32000003", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
             {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003, 150);
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003);
                 Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading, 150));
                 Form form = OpenSetup(device);
                 Assert.NotNull(form);
