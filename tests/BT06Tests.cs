@@ -51,16 +51,7 @@ namespace Tests
                     Assert.Equal("Data imported successfully.", Answer());
                     BT06Device Device = Host.Added<BT06Device>(41000007);
                     // The map's Connect item on the logger's icon.
-                    Assert.True(DorbeRioHost.Until(() => Device.DeviceIconBox != null));
-                    ToolStripItem Connect = (ToolStripItem)Host.Form.Invoke((Func<ToolStripItem>)(() =>
-                    {
-                        typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
-                        ContextMenuStrip Menu = Device.DeviceIconBox.ContextMenuStrip;
-                        Menu.Show(Device.DeviceIconBox, System.Drawing.Point.Empty);
-                        Menu.Close();
-                        return Menu.Items.Find("connectToolStripMenuItem", true)[0];
-                    }));
-                    Host.Form.BeginInvoke((MethodInvoker)Connect.PerformClick);
+                    Host.ClickMapItem(Device, "connectToolStripMenuItem");
                     Assert.True(DorbeRioHost.Until(() => Device.BluetoothConnected && !Device.Offline));
                 }
                 finally

@@ -41,6 +41,27 @@ namespace Tests
 
         public void Dispose() { W.CloseDialogs(); }
 
+        static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
+        }
+
+        /// <summary>Opens the map's menu on the logger's icon and clicks one of its items.</summary>
+        internal void ClickMapItem(GenericDevice device, string item)
+        {
+            Assert.True(DorbeRioHost.Until(() => device.DeviceIconBox != null));
+            ToolStripItem found = (ToolStripItem)Form.Invoke((Func<ToolStripItem>)(() =>
+            {
+                // A right-click: the mouse goes down on the icon, then its menu opens.
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                ContextMenuStrip menu = device.DeviceIconBox.ContextMenuStrip;
+                menu.Show(device.DeviceIconBox, System.Drawing.Point.Empty);
+                menu.Close();
+                return Items(menu.Items).First(i => i.Name == item);
+            }));
+            Form.BeginInvoke((MethodInvoker)found.PerformClick);
+        }
+
         public void Scan() { Form.Invoke((MethodInvoker)Manager.InvokeScanForDevice); }
 
         /// <summary>The logger once the coordinator lists it: that can take it a minute and a half at times (its Wi-Fi add waits on the coordinator).</summary>
@@ -147,27 +168,6 @@ namespace Tests
             }
         }
 
-        static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
-        {
-            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
-        }
-
-        /// <summary>Opens the map's menu on the logger's icon and clicks one of its items.</summary>
-        void ClickMapItem(GenericDevice device, string item)
-        {
-            Assert.True(DorbeRioHost.Until(() => device.DeviceIconBox != null));
-            ToolStripItem found = (ToolStripItem)Host.Form.Invoke((Func<ToolStripItem>)(() =>
-            {
-                // A right-click: the mouse goes down on the icon, then its menu opens.
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
-                ContextMenuStrip menu = device.DeviceIconBox.ContextMenuStrip;
-                menu.Show(device.DeviceIconBox, System.Drawing.Point.Empty);
-                menu.Close();
-                return Items(menu.Items).First(i => i.Name == item);
-            }));
-            Host.Form.BeginInvoke((MethodInvoker)found.PerformClick);
-        }
-
         [Fact]
         public void StopFromTheMapShowsTheLoggerStopped()
         {
@@ -176,7 +176,7 @@ namespace Tests
                 pico.RunSince(DateTime.Now);
                 PicoLiteDevice device = FindPicoLites(pico)[0];
                 Assert.True(DorbeRioHost.Until(() => device.Running && device.FinishedDownloading));
-                ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Host.ClickMapItem(device, "StopLoggerToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !pico.Running, 10));
                 Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
             }
@@ -236,9 +236,9 @@ namespace Tests
             {
                 MicroLiteIIDevice device = FindMicroLite(lite);
                 Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading));
-                ClickMapItem(device, "RunLoggerToolStripMenuItem");
+                Host.ClickMapItem(device, "RunLoggerToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => { Operate(); return lite.Running && device.Running; }));
-                ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Host.ClickMapItem(device, "StopLoggerToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !lite.Running, 10));
                 Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
             }
@@ -254,11 +254,11 @@ namespace Tests
                 PicoLiteDevice device = FindPicoLites(pico)[0];
                 using (IO io = new IO(setup, false)) io.EncryptAndSerialize((DorbeRio.OpCodes.EC8xx.OpCodeList)device.OpCodes);
                 PicoLiteDevice.ReferenceSetupFilePath = setup;
-                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                Host.ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
                 // Made the reference, the unit is set up from the reference file and run once the user agrees.
                 Assert.True(DorbeRioHost.Until(() => { Operate(); return pico.Running; }));
                 Assert.True(device.IsReferenceDevice);
-                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                Host.ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !device.IsReferenceDevice, 5));
             }
             finally { File.Delete(setup); }
