@@ -48,7 +48,7 @@ namespace Tests
         readonly int First;
         // The period starts at one of the last samples: the earliest ones in memory may have come while another class
         // pointed the data folder elsewhere.
-        public HistoryTests(DownloadedDataFixture F) { this.F = F; First = Math.Max(0, F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).Min(s => s.SampleValueArray.Count) - 5); }
+        public HistoryTests(DownloadedDataFixture F) { this.F = F; First = Math.Max(0, F.A.SensorInfoList[0].SampleTimeArray.Count - 5); }
 
         DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[First]; } }
 
