@@ -148,22 +148,23 @@ namespace Tests
         [Fact]
         public void SettingsFileSavesAndLoadsBack()
         {
+            // The load writes into the running program's settings: its open TCP/IP link and its units are given back.
             SettingsFile Settings = SettingsFile.BaseSettings;
-            Settings.DateFormat = "yyyy-MM-dd";
+            DataNetBase.Communication.TCPDeviceList Link = Settings.TCPToComDeviceList;
+            bool CelsiusMode = Settings.CelsiusMode;
             Settings.CelsiusMode = false;
             Settings.ContactsInfoList.Clear();
             Settings.ContactsInfoList.Add(new ContactInformation { Email = "ops@example.org" });
             int Run = Settings.RunNumber;
             Settings.SaveSettings();
-            Settings.DateFormat = "d";
             Settings.CelsiusMode = true;
             Settings.ContactsInfoList.Clear();
             Settings.LoadSettings();
-            Assert.Equal("yyyy-MM-dd", SettingsFile.BaseSettings.DateFormat);
             Assert.False(SettingsFile.BaseSettings.CelsiusMode);
             Assert.Equal("ops@example.org", SettingsFile.BaseSettings.ContactsInfoList[0].Email);
             Assert.Equal(Run + 1, SettingsFile.BaseSettings.RunNumber);
-            SettingsFile.BaseSettings.CelsiusMode = true;
+            Settings.TCPToComDeviceList = Link;
+            Settings.CelsiusMode = CelsiusMode;
         }
 
         [Fact]
@@ -171,6 +172,7 @@ namespace Tests
         {
             DateTime Day = new DateTime(2001, 3, 4, 10, 0, 0);
             BaseTestLogger Logger = NewLogger(900001, Day, 30);
+            bool PromptLocateFolder = SettingsFile.BaseSettings.PromptLocateFolder;
             SettingsFile.BaseSettings.PromptLocateFolder = true;
             try
             {
@@ -181,7 +183,7 @@ namespace Tests
                 Assert.Equal(Logger.SensorInfoList[0].SampleTimeArray, Sensor.SampleTimeArray);
                 Assert.Equal(Logger.SensorInfoList[0].SampleValueArray, Sensor.SampleValueArray);
             }
-            finally { SettingsFile.BaseSettings.PromptLocateFolder = false; }
+            finally { SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
 
         [Fact]

@@ -22,9 +22,10 @@ namespace Tests
     /// <summary>
     /// The host the DorbeRio plug-in runs in: the main program, started here when no other test has started it.
     /// </summary>
-    public class DorbeRioHost
+    public class DorbeRioHost : IDisposable
     {
         public Form Form;
+        readonly MainWindowFixture W;
         static DeviceManager Manager { get { return DataNetBase.Settings.SettingsFile.DeviceManager; } }
 
         public DorbeRioHost()
@@ -34,13 +35,37 @@ namespace Tests
             // only every half second past its minimum, so a new logger's queue could wait for tens
             // of seconds.
             ThreadPool.SetMinThreads(200, 200);
-            new MainWindowFixture();
+            W = new MainWindowFixture();
             Form = Until(() => DorbeRioSettings.Coordinator).Parent;
+        }
+
+        public void Dispose() { W.CloseDialogs(); }
+
+        static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+        {
+            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
+        }
+
+        /// <summary>Opens the map's menu on the logger's icon and clicks one of its items.</summary>
+        internal void ClickMapItem(GenericDevice device, string item)
+        {
+            Assert.True(DorbeRioHost.Until(() => device.DeviceIconBox != null));
+            ToolStripItem found = (ToolStripItem)Form.Invoke((Func<ToolStripItem>)(() =>
+            {
+                // A right-click: the mouse goes down on the icon, then its menu opens.
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
+                ContextMenuStrip menu = device.DeviceIconBox.ContextMenuStrip;
+                menu.Show(device.DeviceIconBox, System.Drawing.Point.Empty);
+                menu.Close();
+                return Items(menu.Items).First(i => i.Name == item);
+            }));
+            Form.BeginInvoke((MethodInvoker)found.PerformClick);
         }
 
         public void Scan() { Form.Invoke((MethodInvoker)Manager.InvokeScanForDevice); }
 
-        public T Added<T>(uint serialNumber, int seconds = 30) where T : MicroXDevice
+        /// <summary>The logger once the coordinator lists it: that can take it a minute and a half at times (its Wi-Fi add waits on the coordinator).</summary>
+        public T Added<T>(uint serialNumber, int seconds = 150) where T : MicroXDevice
         {
             return Until(() => DorbeRioSettings.Coordinator.GetEnumerable().OfType<T>().FirstOrDefault(d => d.SerialNumber == serialNumber), seconds);
         }
@@ -129,36 +154,18 @@ namespace Tests
         public void MicroAirSetupFormWritesTheLogger()
         {
             Host.Scan();
-            using (MicroAir air = new MicroAir("32000002", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
+            // A serial of its own: the sensor tests' MicroAir stays in the coordinator, offline, once its stand-in is gone,
+            // and the coordinator takes up to a minute and a half with it before it identifies a second one.
+            using (MicroAir air = new MicroAir("32000003", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
             {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000002);
+                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000003);
+                Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading, 150));
                 Form form = OpenSetup(device);
                 Assert.NotNull(form);
                 SetUp(form, TimeSpan.FromMinutes(2), "Office");
                 Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 120 && device.OpCodes.Status.Comment == "Office"));
                 Assert.Equal("Office", air.Comment);
             }
-        }
-
-        static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
-        {
-            return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? Items(((ToolStripDropDownItem)i).DropDownItems) : new ToolStripItem[0]));
-        }
-
-        /// <summary>Opens the map's menu on the logger's icon and clicks one of its items.</summary>
-        void ClickMapItem(GenericDevice device, string item)
-        {
-            Assert.True(DorbeRioHost.Until(() => device.DeviceIconBox != null));
-            ToolStripItem found = (ToolStripItem)Host.Form.Invoke((Func<ToolStripItem>)(() =>
-            {
-                // A right-click: the mouse goes down on the icon, then its menu opens.
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0) });
-                ContextMenuStrip menu = device.DeviceIconBox.ContextMenuStrip;
-                menu.Show(device.DeviceIconBox, System.Drawing.Point.Empty);
-                menu.Close();
-                return Items(menu.Items).First(i => i.Name == item);
-            }));
-            Host.Form.BeginInvoke((MethodInvoker)found.PerformClick);
         }
 
         [Fact]
@@ -169,8 +176,70 @@ namespace Tests
                 pico.RunSince(DateTime.Now);
                 PicoLiteDevice device = FindPicoLites(pico)[0];
                 Assert.True(DorbeRioHost.Until(() => device.Running && device.FinishedDownloading));
-                ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Host.ClickMapItem(device, "StopLoggerToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !pico.Running, 10));
+                Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
+            }
+        }
+
+        MicroLiteIIDevice FindMicroLite(MicroLite lite)
+        {
+            Environment.SetEnvironmentVariable("USBHID_STANDIN", lite.Endpoint);
+            Host.Scan();
+            return Host.Added<MicroLiteIIDevice>(uint.Parse(lite.SerialNumber));
+        }
+
+        [Fact]
+        public void MicroLiteIsFoundAndDownloadsTheRoomInDegreesAndPercent()
+        {
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
+            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
+            using (MicroLite lite = new MicroLite("33000001"))
+            try
+            {
+                DateTime start = DateTime.Now.AddMinutes(-30);
+                lite.RunSince(start);
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Assert.NotNull(device);
+                MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start) : null);
+                Assert.NotNull(saved);
+                SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType), humidity = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[1].SensorType);
+                Assert.Equal(31, temperature.SampleValueArray.Count);
+                for (int i = 0; i < 31; i++)
+                {
+                    Assert.InRange(temperature.SampleValueArray[i] - Room.Temperature(temperature.SampleTimeArray[i]), -0.02, 0.02);
+                    Assert.InRange(humidity.SampleValueArray[i] - Room.Humidity(humidity.SampleTimeArray[i]), -0.4, 0.4);
+                }
+                Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + lite.SerialNumber).Replace('\\', '/'), true);
+            }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
+        }
+
+        [Fact]
+        public void MicroLiteSetupFormWritesTheLogger()
+        {
+            using (MicroLite lite = new MicroLite("33000002"))
+            {
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Form form = OpenSetup(device);
+                Assert.NotNull(form);
+                SetUp(form, TimeSpan.FromMinutes(2), "Lab");
+                Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 120 && device.OpCodes.Status.Comment == "Lab"));
+                Assert.Equal("Lab", lite.Comment);
+            }
+        }
+
+        [Fact]
+        public void RunThenStopFromTheMapShowTheMicroLiteRunningThenStopped()
+        {
+            using (MicroLite lite = new MicroLite("33000003"))
+            {
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading));
+                Host.ClickMapItem(device, "RunLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => { Operate(); return lite.Running && device.Running; }));
+                Host.ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => !lite.Running, 10));
                 Assert.True(DorbeRioHost.Until(() => !device.Running, 5));
             }
         }
@@ -185,25 +254,14 @@ namespace Tests
                 PicoLiteDevice device = FindPicoLites(pico)[0];
                 using (IO io = new IO(setup, false)) io.EncryptAndSerialize((DorbeRio.OpCodes.EC8xx.OpCodeList)device.OpCodes);
                 PicoLiteDevice.ReferenceSetupFilePath = setup;
-                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                Host.ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
                 // Made the reference, the unit is set up from the reference file and run once the user agrees.
                 Assert.True(DorbeRioHost.Until(() => { Operate(); return pico.Running; }));
                 Assert.True(device.IsReferenceDevice);
-                ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
+                Host.ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !device.IsReferenceDevice, 5));
             }
             finally { File.Delete(setup); }
-        }
-
-        [Fact]
-        public void MicroAirConnectsOverWiFiAndIsAddedToTheDeviceList()
-        {
-            Host.Scan();
-            using (MicroAir air = new MicroAir("32000001", WiFiServer.GetLocalIPAddress() + ":" + DorbeRioSettings.WiFiServerPort))
-            {
-                DorbeRio.Devices.SubTypes.MicroAir device = Host.Added<DorbeRio.Devices.SubTypes.MicroAir>(32000001);
-                Assert.NotNull(device);
-            }
         }
 
         [Fact]

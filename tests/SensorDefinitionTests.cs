@@ -82,7 +82,8 @@ namespace Tests
         {
             DataNetDevice A = Net.Logger(30000101);
             ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList[1].SampleTimeArray.Count >= 30, 120));
+            // Both sensors' samples are in (the loop below reads the first 30 of each).
+            Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
             {
@@ -164,11 +165,11 @@ namespace Tests
         [Fact]
         public void PicoLiteCalibrationWritesSlot20WithGainAndOffsetInDegrees()
         {
-            using (DorbeRioLoggers.PicoLite pico = new DorbeRioLoggers.PicoLite("31000007"))
+            using (DorbeRioLoggers.PicoLite pico = new DorbeRioLoggers.PicoLite("31000009"))
             {
                 Environment.SetEnvironmentVariable("USBHID_STANDIN", pico.Endpoint);
                 Host.Scan();
-                DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000007);
+                DorbeRio.Devices.PicoLiteDevice device = Host.Added<DorbeRio.Devices.PicoLiteDevice>(31000009);
                 ConnectedReceiverFixture.Menu(device, MenuCommandEnum.DEVICE_CALIBRATE);
                 ConnectedReceiverFixture.EnterCalibrationPassword();
                 // The logger is stopped for its calibration: the user agrees.
