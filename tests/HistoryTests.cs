@@ -45,12 +45,10 @@ namespace Tests
     public class HistoryTests : IClassFixture<DownloadedDataFixture>
     {
         readonly DownloadedDataFixture F;
-        readonly int First;
-        // The period starts at one of the last samples: the earliest ones in memory may have come while another class
+        // The period starts at one of the last sample times: the earliest ones in memory may have come while another class
         // pointed the data folder elsewhere.
-        public HistoryTests(DownloadedDataFixture F) { this.F = F; First = Math.Max(0, F.A.SensorInfoList[0].SampleTimeArray.Count - 5); }
-
-        DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[First]; } }
+        readonly DateTime FirstSample;
+        public HistoryTests(DownloadedDataFixture F) { this.F = F; FirstSample = F.A.SensorInfoList[0].SampleTimeArray.Distinct().OrderByDescending(t => t).Take(5).Last(); }
 
         [Fact]
         public void Report_of_a_new_profile_holds_the_periods_samples_and_is_mailed_to_its_contacts()
@@ -76,10 +74,12 @@ namespace Tests
             F.W.Main.BeginInvoke((Action)(() => DownloadedDataFixture.Press(Manager, "Generate")));
             string Report = null, Mail = null;
             Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.Exists(Folder) && (Report = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault()) != null, 60));
-            // The data table holds logger A's first sample of the period: its time and its values.
-            var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).ToList();
-            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.GetSampleString(s.SampleValueArray[First], true))));
-            Assert.Contains("(" + Row + ")", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)));
+            // The data table holds logger A's first sample time of the period and each sensor's value at that time (a sensor
+            // set up again stays in the list as well, and is the same sensor in the day files).
+            var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).Distinct().ToList();
+            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.SampleTimeArray.IndexOf(FirstSample) < 0 ? "" : s.GetSampleString(s.SampleValueArray[s.SampleTimeArray.IndexOf(FirstSample)], true))));
+            var Lines = System.Text.RegularExpressions.Regex.Matches(Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)), @" \((.*?)\) '").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value);
+            Assert.Equal(Row, Lines.FirstOrDefault(l => l.StartsWith(Row.Substring(0, Row.IndexOf("    ")))));
             Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
             Assert.Contains(Path.GetFileName(Report), Mail);
         }
@@ -101,7 +101,7 @@ namespace Tests
 
         DataNetR3.DataViewForm View { get { return F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().FirstOrDefault(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))); } }
 
-        /// <summary>Logger A's data since its first sample in a history view, opened from the ribbon's Open Data.</summary>
+        /// <summary>Logger A's data since the period's start in a history view, opened from the ribbon's Open Data.</summary>
         DataNetR3.DataViewForm History()
         {
             if (View != null) return View;
@@ -138,17 +138,16 @@ namespace Tests
         [Fact]
         public void The_history_graph_prints_to_the_file_the_print_dialog_names()
         {
-            // A printer for the dialog to list: CUPS's scheduler with one queue.
-            string Cups = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Ps = Path.Combine(Cups, "graph.ps");
+            // The print server the program was started to ask (MainWindowFixture): CUPS's scheduler with one queue.
+            string Socket = Environment.GetEnvironmentVariable("CUPS_SERVER"), Cups = Path.GetDirectoryName(Socket), Ps = Path.Combine(Cups, "graph.ps");
             Directory.CreateDirectory(Cups);
-            File.WriteAllText(Path.Combine(Cups, "cupsd.conf"), "Listen " + Cups + "/cups.sock\nBrowsing No\n");
+            File.WriteAllText(Path.Combine(Cups, "cupsd.conf"), "Listen " + Socket + "\nBrowsing No\n");
             File.WriteAllText(Path.Combine(Cups, "cups-files.conf"), string.Format("FileDevice Yes\nServerRoot {0}\nRequestRoot {0}\nCacheDir {0}\nStateDir {0}\nTempDir {0}\nErrorLog {0}/log\n", Cups));
             File.WriteAllText(Path.Combine(Cups, "printers.conf"), "<DefaultPrinter Office>\nDeviceURI file:///dev/null\nState Idle\nAccepting Yes\n</DefaultPrinter>\n");
-            Environment.SetEnvironmentVariable("CUPS_SERVER", Cups + "/cups.sock");
             using (System.Diagnostics.Process Scheduler = System.Diagnostics.Process.Start("/usr/sbin/cupsd", "-f -c " + Cups + "/cupsd.conf -s " + Cups + "/cups-files.conf"))
                 try
                 {
-                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Cups + "/cups.sock"), 20));
+                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Socket), 20));
                     DataNetR3.DataViewForm Graph = History();
                     Form Print = F.Opens(() => ((ToolStripButton)typeof(DataNetR3.DataViewForm).GetField("GraphToolStripPrintButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Graph)).PerformClick());
                     // Print to file, named in the Save As dialog that printing opens.
@@ -161,14 +160,16 @@ namespace Tests
                     Assert.True(DataNetReceiverFixture.WaitFor(() => (Save = F.W.OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != Print && f.Visible && DialogForm.IsInstanceOfType(f)))) != null, 20));
                     SaveAs(Save, Ps);
                     string Page = null;
-                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Ps) && (Page = File.ReadAllText(Ps)).Contains("%%EOF"), 30), Ps + ": " + string.Join(", ", Directory.GetFiles(Cups)) + F.W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text))));
+                    Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Ps) && (Page = File.ReadAllText(Ps)).Contains("%%EOF"), 30));
+                    // One page, and the graph's picture on it.
                     Assert.Contains("%%Pages: 1", Page);
-                    Assert.Contains("image", Page);
+                    Assert.Contains("cairo_image", Page.Substring(Page.IndexOf("%%Page: 1")));
                 }
                 finally
                 {
                     Scheduler.Kill();
-                    Environment.SetEnvironmentVariable("CUPS_SERVER", null);
+                    Scheduler.WaitForExit();
+                    Directory.Delete(Cups, true);
                 }
         }
 

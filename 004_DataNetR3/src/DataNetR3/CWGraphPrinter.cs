@@ -61,7 +61,7 @@ namespace DataNetR3
             // ending at 700, with the legend at 750.
             Size t_size = new Size(e.MarginBounds.Width - 300, e.MarginBounds.Height - 20);
             this.PrintLegend(e);
-            e.Graphics.DrawImage(target.ToImage(t_size), e.MarginBounds.Left, e.MarginBounds.Top + 20);
+            using (Image Picture = target.ToImage(t_size)) e.Graphics.DrawImage(Picture, e.MarginBounds.Left, e.MarginBounds.Top + 20);
         }
 
         private void PrintHeader(PrintPageEventArgs e)
