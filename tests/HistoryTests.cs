@@ -45,12 +45,10 @@ namespace Tests
     public class HistoryTests : IClassFixture<DownloadedDataFixture>
     {
         readonly DownloadedDataFixture F;
-        readonly int First;
-        // The period starts at one of the last samples: the earliest ones in memory may have come while another class
+        // The period starts at one of the last sample times: the earliest ones in memory may have come while another class
         // pointed the data folder elsewhere.
-        public HistoryTests(DownloadedDataFixture F) { this.F = F; First = Math.Max(0, F.A.SensorInfoList[0].SampleTimeArray.Count - 5); }
-
-        DateTime FirstSample { get { return F.A.SensorInfoList[0].SampleTimeArray[First]; } }
+        readonly DateTime FirstSample;
+        public HistoryTests(DownloadedDataFixture F) { this.F = F; FirstSample = F.A.SensorInfoList[0].SampleTimeArray.Distinct().OrderByDescending(t => t).Take(5).Last(); }
 
         [Fact]
         public void Report_of_a_new_profile_holds_the_periods_samples_and_is_mailed_to_its_contacts()
@@ -76,9 +74,9 @@ namespace Tests
             F.W.Main.BeginInvoke((Action)(() => DownloadedDataFixture.Press(Manager, "Generate")));
             string Report = null, Mail = null;
             Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.Exists(Folder) && (Report = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault()) != null, 60));
-            // The data table holds logger A's first sample of the period: its time and its values.
+            // The data table holds logger A's first sample time of the period and each sensor's value at that time.
             var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).ToList();
-            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.GetSampleString(s.SampleValueArray[First], true))));
+            string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.SampleTimeArray.IndexOf(FirstSample) < 0 ? "" : s.GetSampleString(s.SampleValueArray[s.SampleTimeArray.IndexOf(FirstSample)], true))));
             Assert.Contains("(" + Row + ")", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)));
             Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
             Assert.Contains(Path.GetFileName(Report), Mail);
