@@ -74,10 +74,12 @@ namespace Tests
             F.W.Main.BeginInvoke((Action)(() => DownloadedDataFixture.Press(Manager, "Generate")));
             string Report = null, Mail = null;
             Assert.True(DataNetReceiverFixture.WaitFor(() => Directory.Exists(Folder) && (Report = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault()) != null, 60));
-            // The data table holds logger A's first sample time of the period and each sensor's value at that time.
-            var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).ToList();
+            // The data table holds logger A's first sample time of the period and each sensor's value at that time (a sensor
+            // set up again stays in the list as well, and is the same sensor in the day files).
+            var Sensors = F.A.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).Distinct().ToList();
             string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.SampleTimeArray.IndexOf(FirstSample) < 0 ? "" : s.GetSampleString(s.SampleValueArray[s.SampleTimeArray.IndexOf(FirstSample)], true))));
-            Assert.Contains("(" + Row + ")", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)));
+            var Lines = System.Text.RegularExpressions.Regex.Matches(Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)), @" \((.*?)\) '").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value);
+            Assert.Equal(Row, Lines.FirstOrDefault(l => l.StartsWith(Row.Substring(0, Row.IndexOf("    ")))));
             Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
             Assert.Contains(Path.GetFileName(Report), Mail);
         }
