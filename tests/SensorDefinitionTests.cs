@@ -80,17 +80,18 @@ namespace Tests
         [Fact]
         public void DownloadedValuesOfADnl920AreInDegreesAndPercent()
         {
-            DataNetDevice A = Net.Logger(30000101);
-            ConnectedReceiverFixture.Menu(A, MenuCommandEnum.DOWNLOAD);
+            // Logger C, the other DNL920: closing the calibration form (the test before) sets A up stopped, and a setup clears a logger's memory.
+            DataNetDevice C = Net.Logger(30000103);
+            ConnectedReceiverFixture.Menu(C, MenuCommandEnum.DOWNLOAD);
             // Both sensors' samples are in (the loop below reads the first 30 of each).
-            Assert.True(DataNetReceiverFixture.WaitFor(() => A.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => C.SensorInfoList.Take(2).All(s => s.SampleTimeArray.Count >= 30), 120));
             // The stand-in's room: 65.00 + 1.50 sin counts of 0.01 degree from -40, 45.00 + 1.50 sin counts of 0.01 %.
             for (int i = 0; i < 30; i++)
             {
-                DateTime t = A.SensorInfoList[0].SampleTimeArray[i];
+                DateTime t = C.SensorInfoList[0].SampleTimeArray[i];
                 double wave = 150 * Math.Sin(t.TimeOfDay.TotalHours * Math.PI / 12);
-                Assert.Equal(-40 + (ushort)(6500 + wave) * 0.01, A.SensorInfoList[0].SampleValueArray[i], 2);
-                Assert.Equal((ushort)(4500 + wave) * 0.01, A.SensorInfoList[1].SampleValueArray[i], 2);
+                Assert.Equal(-40 + (ushort)(6500 + wave) * 0.01, C.SensorInfoList[0].SampleValueArray[i], 2);
+                Assert.Equal((ushort)(4500 + wave) * 0.01, C.SensorInfoList[1].SampleValueArray[i], 2);
             }
         }
 
