@@ -90,6 +90,22 @@ namespace Tests
         readonly DorbeRioHost Host;
         public DorbeRioLoggerTests(DorbeRioHost host) { Host = host; }
 
+        // The logger's day files from start's day to today, each sensor's later samples added to the first day's: a run over midnight is in two files.
+        static MicroLogDevice Saved(GenericLogger device, DateTime start)
+        {
+            MicroLogDevice saved = GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start);
+            for (DateTime day = start.Date.AddDays(1); saved != null && day <= DateTime.Today; day = day.AddDays(1))
+            {
+                MicroLogDevice next = GenericLogger.Load<MicroLogDevice>(device.SerialNumber, day);
+                foreach (SensorInformation s in next == null ? new SensorInformation[0] : saved.SensorInfoList.Where(s => s != null).ToArray())
+                {
+                    SensorInformation n = next.SensorInfoList.Find(x => x != null && x.SensorType == s.SensorType);
+                    if (n != null) { s.SampleTimeArray.AddRange(n.SampleTimeArray); s.SampleValueArray.AddRange(n.SampleValueArray); }
+                }
+            }
+            return saved;
+        }
+
         PicoLiteDevice[] FindPicoLites(params PicoLite[] picos)
         {
             Environment.SetEnvironmentVariable("USBHID_STANDIN", string.Join(";", picos.Select(p => p.Endpoint)));
@@ -201,7 +217,7 @@ namespace Tests
                 lite.RunSince(start);
                 MicroLiteIIDevice device = FindMicroLite(lite);
                 Assert.NotNull(device);
-                MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start) : null);
+                MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? Saved(device, start) : null);
                 Assert.NotNull(saved);
                 SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType), humidity = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[1].SensorType);
                 Assert.Equal(31, temperature.SampleValueArray.Count);
@@ -277,7 +293,7 @@ namespace Tests
                     pico.RunSince(start);
                     PicoLiteDevice device = FindPicoLites(pico)[0];
                     Assert.NotNull(device);
-                    MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? GenericLogger.Load<MicroLogDevice>(device.SerialNumber, start) : null);
+                    MicroLogDevice saved = DorbeRioHost.Until(() => device.FinishedDownloading ? Saved(device, start) : null);
                     Assert.NotNull(saved);
                     SensorInformation temperature = saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType);
                     Assert.Equal(101, temperature.SampleValueArray.Count);
