@@ -65,7 +65,8 @@ namespace DorbeRio.Communication
                             byte[] bytes = new byte[bytesRead];
                             Array.Copy(dataRecvd, bytes, bytesRead);
                             AddDataToBuffer(bytes);
-                        }
+                        } else if (theTcpClient.Client.Poll(-1, SelectMode.SelectRead) && theTcpClient.Available == 0)
+                            break; // Waits for data; readable with nothing to read means the logger closed the connection.
                     }
                 }
             } catch (Exception ex) {
