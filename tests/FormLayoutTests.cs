@@ -51,16 +51,19 @@ namespace Tests
 
         List<string> Opened(Func<object> Make)
         {
-            // A form that throws outside the call can leave the UI thread in a modal box: fail, don't wait for it.
+            // A form that leaves the UI thread in a modal box fails, without waiting for it; so does a Load that throws,
+            // which runs from the window's show message: its exception goes to the thread-exception handler, not out of Show.
+            Exception Thrown = null;
+            System.Threading.ThreadExceptionEventHandler Caught = (s, e) => Thrown = e.Exception;
+            Application.ThreadException += Caught;
             var Run = System.Threading.Tasks.Task.Run(() => W.OnUI(() =>
             {
                 object Made = Make();
                 Form Shown = Made as Form ?? new Form { ClientSize = ((Control)Made).Size, Controls = { (Control)Made } };
-                // A Load that fails on data (not on layout) leaves the form shown with its controls.
-                try { Shown.Show(W.Main); } catch (Exception) { }
-                try { return Faults(Shown); } finally { Shown.Close(); }
+                try { Shown.Show(W.Main); return Faults(Shown); } finally { Shown.Close(); }
             }));
-            Assert.True(Run.Wait(20000), "A form left the UI thread stuck");
+            try { Assert.True(Run.Wait(20000), "A form left the UI thread stuck"); } finally { Application.ThreadException -= Caught; }
+            Assert.True(Thrown == null, "Showing the form threw: " + Thrown);
             return Run.Result;
         }
 

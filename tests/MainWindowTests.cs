@@ -42,7 +42,7 @@ namespace Tests
                     // The print server the program asks, named before it starts as on a desk (libcups reads it once a
                     // thread); the print test runs it.
                     Environment.SetEnvironmentVariable("CUPS_SERVER", Path.Combine(Path.GetTempPath(), "cups-" + Process.GetCurrentProcess().Id, "cups.sock"));
-                    // Started as an executable, so it reads its own DataSuite.exe.config.
+                    // Started as an executable: Mono reads its settings from DataSuite.exe.config, .NET from Tests.dll.config (tests/App.config).
                     UIThread = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(DataNetR3.DataNetFormParent).Assembly.Location)) { IsBackground = true };
                     UIThread.SetApartmentState(ApartmentState.STA);
                     UIThread.Start();
