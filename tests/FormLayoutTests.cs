@@ -84,6 +84,8 @@ namespace Tests
             Faults.AddRange(Opened(() => New("DataNetR3.FunctionsParametersForm@DataSuite")));
             Faults.AddRange(Opened(() => New("DataNetR3.SignReportForm@DataSuite")));
             Faults.AddRange(Opened(() => New("DataNetR3.DebugButtonInfoForm@DataSuite", new DataNetR3.DebugButtonInformation())));
+            foreach (DataNetR3.FormModeEnum Mode in new[] { DataNetR3.FormModeEnum.EMail, DataNetR3.FormModeEnum.SMS, DataNetR3.FormModeEnum.Contacts })
+                Faults.AddRange(Opened(() => new DataNetR3.NotificationsSetupForm(Mode)));
             Faults.AddRange(Opened(() => New("DataNetAPI.SetupForm@DataNetAPI", new DataNetAPI.DataNetDevice(), null)));
             Faults.AddRange(Opened(() => New("DorbeRio.Forms.ML2.Setup.Display@DorbeRio")));
             Faults.AddRange(Opened(() => New("DorbeRio.Forms.Common.Setup.OptionControls.PushToRunDelayOption@DorbeRio")));
