@@ -261,6 +261,64 @@ namespace Tests
         }
 
         [Fact]
+        public void CalibrationFormShowsThePicoLitesReading()
+        {
+            using (PicoLite pico = new PicoLite("31000010"))
+            {
+                pico.RunSince(DateTime.Now);
+                PicoLiteDevice device = FindPicoLites(pico)[0];
+                Assert.True(DorbeRioHost.Until(() => device.IdentificationStage == DorbeRio.IdentificationStages.Identified && !device.Downloading));
+                Host.ClickMapItem(device, "CalibrateLoggerToolStripMenuItem");
+                ConnectedReceiverFixture.EnterCalibrationPassword();
+                // The user answers Yes to the prompt before the calibration.
+                Form form = DorbeRioHost.Until(() => { Operate(); return Application.OpenForms.OfType<DorbeRio.Forms.Common.Calibration.CalibrationForm>().FirstOrDefault(); });
+                Assert.NotNull(form);
+                Control box = form.Controls.Find("LoggerDataRichTextBox", true)[0];
+                SensorInformation t = device.SensorInfoList[0];
+                // The head button sends the reading at once (half degrees from -40).
+                Assert.True(DorbeRioHost.Until(() => { pico.PressButton(); string text = (string)form.Invoke((Func<string>)(() => box.Text));
+                    return text.Contains(pico.SerialNumber) && text.Contains(t.SensorName + ": " + (Room.PicoLiteReading(DateTime.Now) * 0.5f - 40).ToString(t.FormatString)); }));
+                form.Invoke((MethodInvoker)form.Close);
+            }
+        }
+
+        [Fact]
+        public void UpdateCenterListsTheLoggersAndUpdatesThePicoLiteFromTheWrapper()
+        {
+            string wrapper = DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath;
+            using (PicoLite pico = new PicoLite("31000011"))
+            using (MicroLite lite = new MicroLite("33000004"))
+            try
+            {
+                Environment.SetEnvironmentVariable("USBHID_STANDIN", pico.Endpoint + ";" + lite.Endpoint);
+                Host.Scan();
+                PicoLiteDevice device = Host.Added<PicoLiteDevice>(31000011);
+                MicroLiteIIDevice other = Host.Added<MicroLiteIIDevice>(33000004);
+                // Found with no wrapper beside the program; then a wrapper with an image for the PicoLite's family only.
+                FirmwareWrapperFile package = new FirmwareWrapperFile();
+                package.DeviceFirmwareList[PicoLiteDevice.staticFirmwareDeviceName] = new DeviceFirmwareInformation { FirmwareVersion = 1.1f, FirmwareByteArray = new byte[] { 1, 10 }.Concat(new byte[62]).ToArray() };
+                using (IO io = new IO(wrapper, false)) io.EncryptAndSerialize(package);
+                Host.Form.BeginInvoke((MethodInvoker)(() => Host.Form.GetType().GetMethod("OnRibbonFirmwareUpdate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Host.Form, new object[] { null, EventArgs.Empty })));
+                ConnectedReceiverFixture.EnterCalibrationPassword();
+                DataNetR3.UpdateCenterForm center = ConnectedReceiverFixture.Opened<DataNetR3.UpdateCenterForm>();
+                Assert.NotNull(center);
+                Thread.Sleep(1000); // its refresh timer ticks
+                ListView list = DataNetMainWindowFixture.Field<ListView>(center, "Devices");
+                Func<GenericDevice, ListViewItem> row = d => (ListViewItem)center.Invoke((Func<ListViewItem>)(() => list.Items.Cast<ListViewItem>().First(i => i.Tag == d)));
+                // Device, its firmware, the wrapper's version for it.
+                Assert.Equal(new[] { 1f.ToString("0.00"), 1.1f.ToString("0.00") }, new[] { row(device).SubItems[1].Text, row(device).SubItems[2].Text });
+                Assert.Equal("", row(other).SubItems[2].Text);
+                center.Invoke((MethodInvoker)(() => { row(device).Selected = true; DataNetMainWindowFixture.Button(center, "Update").PerformClick(); }));
+                // The PicoLite restarts on the image (its first two bytes its version); the next scan finds it again.
+                Assert.True(DorbeRioHost.Until(() => pico.FirmwareMinor == 10, 90));
+                Host.Scan();
+                Assert.True(DorbeRioHost.Until(() => Math.Abs(device.FirmwareVersion - 1.1f) < 0.001, 90));
+                center.Invoke((MethodInvoker)center.Close);
+            }
+            finally { File.Delete(wrapper.Replace('\\', '/')); }
+        }
+
+        [Fact]
         public void MapItemMakesThePicoLiteTheReferenceDeviceAndBack()
         {
             string setup = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + SetupFileExtension);

@@ -3,7 +3,8 @@
 // host:port), sends its VID and PID on connect and then answers every 65-byte report as the logger:
 // status, setup written and read back, run/stop, serial number, downloads of the samples it records
 // (one byte per sample, taken from Room) and of its head-button time stamps, debug mode, hardware
-// test, firmware packets and reset. Every command is acknowledged with 0x28 <opcode>.
+// test, firmware packets (an image's first two bytes taken as its version) and reset. Every command
+// is acknowledged with 0x28 <opcode>.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace DorbeRioLoggers
         DateTime? RunStart, RunEnd;
         readonly List<KeyValuePair<DateTime, byte>> Stamps = new List<KeyValuePair<DateTime, byte>>();
         byte FirmwareChecksum;
+        readonly byte[] FirmwareFlash = new byte[0x10000 + 32];
 
         public string Endpoint { get { return "127.0.0.1:" + ((IPEndPoint)Listener.LocalEndpoint).Port; } }
         public bool Running { get { lock (Lock) return RunStart != null && RunEnd == null && Now >= RunStart; } }
@@ -122,8 +124,10 @@ namespace DorbeRioLoggers
                 case 0x91: Reply(0x91, Debug); break;
                 case 0x50: PressButton(); break;
                 case 0xEE: RunStart = RunEnd = null; Stamps.Clear(); break;
-                case 0x31: FirmwareChecksum ^= r[64]; Reply(0x32, r.Skip(2).Take(34).ToArray()); break;
-                case 0x33: if (r[3] == 2 && r[2] == FirmwareChecksum) Reset(); FirmwareChecksum = 0; break;
+                // A firmware segment (its address, then 32 bytes) is written at its address and echoed; a finish with the
+                // segments' checksum restarts the logger on the image, whose first two bytes (at address 0) are its version.
+                case 0x31: FirmwareChecksum ^= r[64]; Array.Copy(r, 4, FirmwareFlash, r[2] << 8 | r[3], 32); Reply(0x32, r.Skip(2).Take(34).ToArray()); break;
+                case 0x33: if (r[3] == 2 && r[2] == FirmwareChecksum) { FirmwareMajor = FirmwareFlash[0]; FirmwareMinor = FirmwareFlash[1]; Reset(); } FirmwareChecksum = 0; break;
             }
         }
 

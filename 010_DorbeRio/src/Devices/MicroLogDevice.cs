@@ -383,6 +383,8 @@ namespace DorbeRio.Devices
         {
             if (FirmwareUpdatePendingCancellation) { UpdatingFirmware = false; return; }
             if (!OpCodes.FirmwareSegmentUploaded.VerifyContents(OpCodes.FirmwareUpload)) { Log("Firmware segment " + Address + " came back different"); UpdatingFirmware = false; return; }
+            // The echoed segment is done: the next one goes to the address after it.
+            OpCodes.FirmwareUpload.ShiftIndex();
             QueueProgress = (byte)OpCodes.FirmwareUpload.ProgressPercent;
             if (OpCodes.FirmwareUpload.FinishedUploading) FinishFirmwareUpload();
             else FirmwareUpload();

@@ -401,6 +401,7 @@ namespace DorbeRio.Devices {
                     ConstructSetup<Setup>(ref opCodeBackup);
                     CalibrationMode = true;
                     CalibrationDialog = new CalibrationForm(this);
+                    UpdateCalibrationDialog();
                     CalibrationDialog.ShowDialog();
                 } catch (Exception e) {
                     WriteToLog("ERROR OpenCalibrationDialog - " + e.Message);
@@ -1588,6 +1589,14 @@ namespace DorbeRio.Devices {
         /// </summary>
         protected CalibrationForm CalibrationDialog;
         /// <summary>
+        /// An open calibration dialog shows the logger's data as it comes: on opening, on each
+        /// status and on each live sample.
+        /// </summary>
+        protected void UpdateCalibrationDialog() {
+            CalibrationForm dialog = CalibrationDialog;
+            if (dialog != null) dialog.UpdateOnlineData(CreateStringInfoWithData(true));
+        }
+        /// <summary>
         /// The delegate which invokes the set device method on the device manager which resides on another thread
         /// </summary>
         public SetDeviceDelegate SetDevice;
@@ -1747,9 +1756,10 @@ namespace DorbeRio.Devices {
             try {
                 // In calibration mode readings go to a separate calibration store and never mark
                 // data unsaved or trigger alarms.
-                if (CalibrationMode)
+                if (CalibrationMode) {
                     SensorInfoList[(int)SensorIndex].AddInCalibrationMode(TimeStamp, Reading);
-                else {
+                    UpdateCalibrationDialog();
+                } else {
                     NewDataWasAddedSinceLastSave = true;
                     SensorInfoList[(int)SensorIndex].Add(TimeStamp, Reading);
                     // Alarm checks are skipped while downloading, so replaying stored history does
@@ -1956,6 +1966,7 @@ namespace DorbeRio.Devices {
                 CheckFirmwareVersionCompatibility();
 
             if (StatusReceivedEvent != null) StatusReceivedEvent();
+            UpdateCalibrationDialog();
 
             // The flag is set by autosetup once setup finishes. The next status confirms that the
             // setup reached the device, so success is reported then, only once.

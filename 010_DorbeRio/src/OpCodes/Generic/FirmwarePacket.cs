@@ -35,7 +35,8 @@ namespace DorbeRio.OpCodes.Generic
         private long TotalSize;
         private DeviceFirmwareInformation DeviceFirmwareInfo;
          
-        public float FirmwareVersion { get { return this.DeviceFirmwareInfo.FirmwareVersion; } }
+        // No image for this device's name (no wrapper, or none for its family) reads as version 0.
+        public float FirmwareVersion { get { return this.FirmwareWrapperInitialized ? this.DeviceFirmwareInfo.FirmwareVersion : 0; } }
         public bool FinishedUploading { get { return this.ByteIndex >= TotalSize; } }
         public bool FirmwareWrapperInitialized 
         { 
@@ -71,11 +72,13 @@ namespace DorbeRio.OpCodes.Generic
 
         public bool Initialize()
         {
-            if (SettingsFile.BaseSettings.FirmwareWrapper == null)
+            FirmwareWrapperFile Wrapper = SettingsFile.BaseSettings.FirmwareWrapper;
+            if (Wrapper == null)
                 return false;
 
-            // The image is looked up by the device name given at construction.
-            this.DeviceFirmwareInfo = SettingsFile.BaseSettings.FirmwareWrapper.DeviceFirmwareList[this.FirmwareDeviceName];
+            // The image is looked up by the device name given at construction; a wrapper without
+            // one for it leaves the packet without an image.
+            Wrapper.DeviceFirmwareList.TryGetValue(this.FirmwareDeviceName, out this.DeviceFirmwareInfo);
 
             this.Reset();
             return true;
