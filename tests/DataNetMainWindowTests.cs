@@ -45,15 +45,23 @@ namespace Tests
             });
         }
 
+        /// <summary>Opens a device icon's menu as a right click on the icon does; returns the menu's item of that name.</summary>
+        internal ToolStripItem Menu(DataNetDevice Device, string Item)
+        {
+            Form Map = MapView;
+            return W.OnUI(() =>
+            {
+                typeof(Control).GetMethod("OnMouseDown", Private).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+                Device.DeviceIconBox.ContextMenuStrip.Show(Device.DeviceIconBox, System.Drawing.Point.Empty);
+                Device.DeviceIconBox.ContextMenuStrip.Close();
+                return (ToolStripItem)Map.GetType().GetField(Item, Private).GetValue(Map);
+            });
+        }
+
         /// <summary>Clicks a device icon's menu item, as a right click on the icon and a click on the item do.</summary>
         internal void MenuClick(DataNetDevice Device, string Item)
         {
-            Form Map = MapView;
-            Map.BeginInvoke((MethodInvoker)(() =>
-            {
-                typeof(Control).GetMethod("OnMouseDown", Private).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
-                ((ToolStripItem)Map.GetType().GetField(Item, Private).GetValue(Map)).PerformClick();
-            }));
+            MapView.BeginInvoke((MethodInvoker)Menu(Device, Item).PerformClick);
         }
 
         internal T Opened<T>() where T : Form
@@ -124,6 +132,25 @@ namespace Tests
             Assert.Equal("CoordinatorContextMenuStrip", F.W.OnUI(() => F.Device(20001234).DeviceIconBox.ContextMenuStrip.Name));
             Assert.Equal("RouterContextMenuStrip", F.W.OnUI(() => F.Device(40000201).DeviceIconBox.ContextMenuStrip.Name));
             Assert.Equal(Network.Length, F.W.OnUI(() => Network.Select(sn => F.Device(sn).DeviceIconBox.Location).Distinct().Count()));
+        }
+
+        [Fact]
+        public void Logger_menu_offers_what_the_logger_can_take_no_Run_before_its_setup()
+        {
+            DataNetDevice A = F.Device(30000101);
+            Assert.True(A.UnknownDevice);
+            Assert.False(F.W.OnUI(() => F.Menu(A, "RunLoggerToolStripMenuItem").Enabled));
+            Assert.True(F.W.OnUI(() => F.Menu(A, "SetupLoggerToolStripMenuItem").Enabled));
+        }
+
+        [Fact]
+        public void DNL910_logs_on_its_external_inputs_as_it_has_no_internal_temperature()
+        {
+            DataNetDevice B = F.Device(30000102);
+            Assert.False(B.DigitalInternalTemperatureExists);
+            int[] Active = Enumerable.Range(0, 6).Where(i => B.SensorInfoList[i].ActiveSensor).ToArray();
+            Assert.NotEmpty(Active);
+            Assert.All(Active, i => Assert.True(B.IsExternalSensor(i)));
         }
 
         [Fact]

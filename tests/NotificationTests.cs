@@ -156,5 +156,35 @@ namespace Tests
             Assert.True(B.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
             Assert.False(A.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
         }
+
+        [Fact]
+        public void Restarted_program_knows_its_loggers_again_with_their_ticks_recipients_and_places()
+        {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            Form Setup = N.EmailNotifications();
+            N.W.OnUI(() => { NotificationFixture.Select(Setup, 30000103); NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureLowAlarmCheckBox").Checked = true; NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; });
+            DataNetAPI.DataNetDevice C = N.Logger(30000103);
+            Func<DataNetAPI.DataNetDevice, string> Kept = d => N.W.OnUI(() => string.Join(" ", d.SensorSettingsList[0].EMailNotificationInfo.LowAlarm, string.Join(",", (d.SensorSettingsList[0].EMailNotificationInfo.ContactList ?? new SList<DataNetBase.BaseContactInformation>()).Select(c => c.Name)), d.DeviceIconBox.RelativeX, d.DeviceIconBox.RelativeY));
+            string Before = Kept(C);
+            // A sample since (the close saves the loggers with new data), the program's save at close, and a start that
+            // knows no logger: the map without their icons, the link closed.
+            int Samples = C.SensorInfoList[0].SampleTimeArray.Count;
+            N.Tell("alarm 30000103");
+            Assert.True(DataNetReceiverFixture.WaitFor(() => C.SensorInfoList[0].SampleTimeArray.Count > Samples, 90));
+            N.W.OnUI(() =>
+            {
+                N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", Private).Invoke(N.W.Main, null);
+                BaseSettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]);
+                foreach (DataNetAPI.DataNetDevice d in DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList) ((DataNetR3.MapView)N.MapView).RemoveDevice(d);
+                DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
+                // The start's load, then the receiver connects as at start and discovery runs.
+                N.W.Main.GetType().GetMethod("LoadKnownDevices", Private).Invoke(N.W.Main, null);
+                return 0;
+            });
+            N.AssignReceiver();
+            Assert.NotSame(C, N.Logger(30000103));
+            Assert.Contains("True", Before);
+            Assert.Equal(Before, Kept(N.Logger(30000103)));
+        }
     }
 }

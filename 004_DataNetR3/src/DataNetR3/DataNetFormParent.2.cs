@@ -318,8 +318,7 @@ namespace DataNetR3
                 SettingsFile.BaseSettings.TCPToComDeviceList.InfoMessageEvent += new InfoMessageEventHandler(WriteToLogInfoMessage);
                 
 
-                //Add device icons to MapView's panel
-                MapViewChildForm.LoadAllDeviceIconBoxes();
+                LoadKnownDevices();
 
                 //Scan for device and add every device it finds
                 this.DetectDevice(false);
@@ -404,6 +403,17 @@ namespace DataNetR3
         private void API_CheckingForUpdatesEvent(bool Success, string ErrorSuccess)
         {
 
+        }
+
+        /// <summary>
+        /// At start: the loggers known from their data files, so that discovery finds them again with
+        /// their notification settings and map places, then the icons of the devices known.
+        /// </summary>
+        private void LoadKnownDevices()
+        {
+            SettingsFile.DataNetSettings.AddUnknownDevices();
+            //Add device icons to MapView's panel
+            MapViewChildForm.LoadAllDeviceIconBoxes();
         }
 
         private void onValidataModuleRegistered(string snPrefix, string name, string sn)

@@ -302,6 +302,19 @@ namespace DataNetR3
                 Item.Visible = IsDataNet;
             ShowPathLoggerToolStripMenuItem.Checked = IsDataNet && ((DataNetDevice)ContextDevice).ShowPath;
             connectToolStripMenuItem.Visible = ContextDevice is DorbeRio.Devices.BluetoothLogger;
+            EnableAsDeviceSays(LoggerContextMenuStrip.Items, ContextDevice.WhatCanDeviceDo());
+        }
+
+        // An item whose tag names a command the device lists is enabled as the device says; the others stay enabled.
+        private static void EnableAsDeviceSays(ToolStripItemCollection Items, DeviceCapabilityList Can)
+        {
+            foreach (ToolStripItem Item in Items)
+            {
+                DeviceCapabilitiesEnum Capability;
+                DeviceCapability Said = Item.Tag is string && Enum.TryParse((string)Item.Tag, out Capability) ? Can.Find(c => c.Capability == Capability) : null;
+                Item.Enabled = Said == null || Said.Enabled;
+                if (Item is ToolStripDropDownItem) EnableAsDeviceSays(((ToolStripDropDownItem)Item).DropDownItems, Can);
+            }
         }
 
         internal void RouterContextMenuStrip_Opening(object sender, CancelEventArgs e)

@@ -981,9 +981,9 @@ namespace DataNetR3
                     // A null first element means no DataNetDevice with this serial is known.
                     if (collection[0] == null)
                     {
-                        // Files are tried in order, each as the three device types in turn. The
+                        // Files are tried newest first, each as the three device types in turn. The
                         // first file that loads as any of them supplies the device.
-                        foreach (FileInfo file in directory.GetFiles())
+                        foreach (FileInfo file in directory.GetFiles().OrderByDescending(f => f.LastWriteTimeUtc))
                         {
                             DataNetSettings.WriteToLog("File: " + file.FullName + "\r\n");
                             SampleDataNetDevice = DataNetBase.Devices.GenericLogger.Load<DataNetAPI.DataNetDevice>(file.FullName);
