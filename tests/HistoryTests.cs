@@ -101,38 +101,106 @@ namespace Tests
 
         DataNetR3.DataViewForm View { get { return F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().FirstOrDefault(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))); } }
 
-        /// <summary>Logger A's data since the period's start in a history view, opened from the ribbon's Open Data.</summary>
-        DataNetR3.DataViewForm History()
+        /// <summary>The data of logger A (or of the loggers named) since the period's start in a history view, opened from the
+        /// ribbon's Open Data. The period ends at the last sample all of them have, so their day files hold it whole.</summary>
+        DataNetR3.DataViewForm History(params uint[] Serials)
         {
-            if (View != null) return View;
+            Serials = Serials.Length > 0 ? Serials : new uint[] { 30000101 };
+            Func<bool> Shown = () => View != null && F.W.OnUI(() => Serials.All(sn => View.DataDeviceList.Any(d => d.SerialNumber == sn)));
+            if (Shown()) return View;
             Form Open = F.Opens(F.Ribbon("OnRibbonOpenData"));
+            // Data in the view: the program first asks whether to save it.
+            if (!(Open is DataNetR3.OpenDataFileForm)) Open = F.Opens(() => Open.DialogResult = DialogResult.No);
             Form Sync = F.Opens(() =>
             {
                 CheckedListBox Loggers = DownloadedDataFixture.All(Open).OfType<CheckedListBox>().First();
-                for (int i = 0; i < Loggers.Items.Count; i++) Loggers.SetItemChecked(i, Loggers.Items[i].ToString().Contains("30000101"));
-                DownloadedDataFixture.All(Open).OfType<DateTimePicker>().First().Value = FirstSample;
+                for (int i = 0; i < Loggers.Items.Count; i++) Loggers.SetItemChecked(i, Serials.Any(sn => Loggers.Items[i].ToString().Contains(sn.ToString())));
+                DateTimePicker[] Period = DownloadedDataFixture.All(Open).OfType<DateTimePicker>().ToArray();
+                Period[0].Value = FirstSample;
+                Period[1].Value = Serials.Min(sn => F.Logger(sn).SensorInfoList.Max(s => s.LastSampleTime));
                 DownloadedDataFixture.Press(Open, "OK");
             });
             F.W.OnUI(() => { DownloadedDataFixture.Press(Sync, "OK"); return 0; });
-            Assert.True(DataNetReceiverFixture.WaitFor(() => View != null, 20));
+            Assert.True(DataNetReceiverFixture.WaitFor(Shown, 20));
             return View;
         }
+
+        /// <summary>A logger's samples in the history view's period, as its day files hold them.</summary>
+        DataNetBase.Devices.GenericLogger DayFiles(DataNetDevice Logger)
+        {
+            return F.W.OnUI(() => Logger.LoadDataFromTo(DataNetR3.SettingsFile.DataNetSettings.LastOpenFileFromDateTime, DataNetR3.SettingsFile.DataNetSettings.LastOpenFileToDateTime));
+        }
+
+        /// <summary>MKT, dew point range and F0 (Tref 25 °C, z 10 set in the function parameters form) of logger A in the view's
+        /// unit, as its day files' samples give them.</summary>
+        void Analyses_of_A(bool Celsius)
+        {
+            History();
+            Form Parameters = F.Opens(F.Ribbon("OnRibbonFunctionParams"));
+            F.W.OnUI(() =>
+            {
+                NotificationFixture.Find<TextBox>(Parameters, "ReferenceTemperatureTextBox").Text = "25";
+                NotificationFixture.Find<TextBox>(Parameters, "TemperatureOfBacteriumDeathTextBox").Text = "10";
+                NotificationFixture.Find<Button>(Parameters, "FormOKButton").PerformClick();
+                return 0;
+            });
+            var A = DayFiles(F.A);
+            var T = A.SensorInfoList.First(s => s.IsTemperatureSensor() && s.SampleValueArray.Count > 0);
+            double[] t = T.SampleValueArray.Select(v => (double)v).ToArray();
+            double[] h = A.SensorInfoList.First(s => s.SensorType == DataNetBase.Sensors.SensorTypeEnum.HUMIDITY && s.SampleValueArray.Count > 0).SampleValueArray.Select(v => (double)v).ToArray();
+            double E = 60000 / 8.314472;  // ΔH/R of the options' activation energy, 60 kJ/mol
+            double Mkt = E / -Math.Log(t.Average(c => Math.Exp(-E / (c + 273.15)))) - 273.15;
+            double[] Dew = t.Zip(h, (c, rh) => { double g = Math.Log(rh / 100) + 17.62 * c / (243.12 + c); return 243.12 * g / (17.62 - g); }).ToArray();
+            double F0 = Enumerable.Range(1, t.Length - 1).Sum(i => (T.SampleTimeArray[i] - T.SampleTimeArray[i - 1]).TotalMinutes * Math.Pow(10, (t[i] - 25) / 10));
+            Func<double, string, string> Unit = (c, Format) => (Celsius ? c : c * 1.8 + 32).ToString(Format);
+            string Degree = Celsius ? " °C" : " °F";
+            if (!Celsius) F.W.OnUI(() => { F.Ribbon("OnRibbonUnitsF")(); return 0; });
+            try
+            {
+                Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": MKT = " + Unit(Mkt, "0.00") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
+                Assert.Contains(A.GetCommentSerialNumberString() + ": " + Unit(Dew.Min(), "0.0") + " - " + Unit(Dew.Max(), "0.0") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
+                Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": F0 = " + F0.ToString("0.00"), F.Answer(F.Opens(F.Ribbon("OnRibbonCalculateFO"))));
+            }
+            finally { F.W.OnUI(() => { F.Ribbon("OnRibbonUnitsC")(); return 0; }); }
+        }
+
+        [Fact]
+        public void Dew_point_F0_and_MKT_in_Fahrenheit_are_computed_in_Celsius_and_shown_in_Fahrenheit() { Analyses_of_A(false); }
 
         [Fact]
         public void Dew_point_F0_and_CSV_export_are_computed_from_the_downloaded_samples()
         {
-            History();
-            Assert.Contains(F.A.GetCommentSerialNumberString() + ": ", F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
-            Assert.Contains(F.A.SensorInfoList[0].SensorName + ": F0 = ", F.Answer(F.Opens(F.Ribbon("OnRibbonCalculateFO"))));
+            // Logger B set up in its setup form (the map's Setup item) to sample every 2 minutes; its first two samples and
+            // logger A's up to then downloaded.
+            DataNetDevice B = F.Logger(30000102);
+            Form Setup = F.Opens<DataNetAPI.SetupForm>(() => F.MenuClick(B, "SetupLoggerToolStripMenuItem"));
+            Form Confirm = F.Opens(() =>
+            {
+                NotificationFixture.Find<DateTimePicker>(Setup, "TimeBetweenSamplesDateTimePicker").Value = new DateTime(2007, 1, 1, 0, 2, 0);
+                NotificationFixture.Find<Button>(Setup, "SendSetupAndRunButton").PerformClick();
+            });
+            F.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.TimeBetweenSamples == 120, 60));
+            DateTime Start = DateTime.Now;
+            System.Threading.Thread.Sleep(185000);
+            foreach (DataNetDevice Logger in new[] { F.A, B })
+                F.W.OnUI(() => F.W.Main.GetType().GetMethod("DownloadDeviceData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(F.W.Main, new object[] { Logger }));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => new[] { F.A, B }.All(d => d.SensorInfoList.Any(s => s.LastSampleTime > Start.AddSeconds(60)) && (d.CommandQueue == null || d.CommandQueue.GetCurrentCommand() == null)), 120));
 
+            History(30000101, 30000102);
+            Analyses_of_A(true);
             string Csv = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
             Form Save = F.Opens(F.Ribbon("OnRibbonExportCSV"));
             SaveAs(Save, Csv);
             Assert.True(DataNetReceiverFixture.WaitFor(() => File.Exists(Csv), 20));
             string[] Lines = File.ReadAllLines(Csv);
             File.Delete(Csv);
-            Assert.True(Lines.Length > 5);
-            Assert.StartsWith("\"" + FirstSample.ToString("g") + "\"", Lines[1]);
+            // A row for each time either logger sampled, each sensor's value on its own time's row.
+            var Columns = new[] { F.A, B }.Select(DayFiles).SelectMany(d => d.SensorInfoList.Where(s => s.SampleValueArray.Count > 0).Select(s => new { d, s })).ToList();
+            Func<IEnumerable<string>, string> Line = Cells => string.Join(",", Cells.Select(c => "\"" + c + "\""));
+            var Rows = Columns.SelectMany(c => c.s.SampleTimeArray).Distinct().OrderBy(t => t).Select(t => Line(new[] { t.ToString("g") }.Concat(Columns.Select(c =>
+                c.s.SampleTimeArray.IndexOf(t) < 0 ? "" : ((double)c.s.SampleValueArray[c.s.SampleTimeArray.IndexOf(t)]).ToString(c.s.FormatString)))));
+            Assert.Equal(new[] { Line(new[] { "Time" }.Concat(Columns.Select(c => c.d.Comment + " " + c.s.SensorName))) }.Concat(Rows), Lines);
         }
 
         [Fact]

@@ -141,7 +141,7 @@ namespace DataNetR3
                 FillTable();
                 StringBuilder Csv = new StringBuilder();
                 Csv.AppendLine(string.Join(",", MyEnhancedTable.Columns.Cast<DataGridViewColumn>().Select(c => "\"" + c.HeaderText + "\"")));
-                foreach (DataGridViewRow Row in MyEnhancedTable.Rows)
+                foreach (DataGridViewRow Row in MyEnhancedTable.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow))
                     Csv.AppendLine(string.Join(",", Row.Cells.Cast<DataGridViewCell>().Select(c => "\"" + c.Value + "\"")));
                 File.WriteAllText(Dialog.FileName, Csv.ToString());
             }
@@ -151,7 +151,11 @@ namespace DataNetR3
 
         private static bool IsTemperature(PlotInformation Plot) { return Plot.SensorInfo.IsTemperatureSensor(); }
 
-        private static IEnumerable<double> Celsius(PlotInformation Plot) { return Plot.YDataArray; }
+        /// <summary>A plot's values in °C: a temperature plot holds the view's unit, its sensor the °C samples it was drawn from.</summary>
+        private static IEnumerable<double> Celsius(PlotInformation Plot) { return IsTemperature(Plot) ? Plot.SensorInfo.SampleValueArray.Take(Plot.YDataArray.Length).Select(v => (double)v) : Plot.YDataArray; }
+
+        /// <summary>A °C result in the view's unit.</summary>
+        private double ViewUnit(double Value) { return CelsiusMode ? Value : TemperatureConverter.CelsiusToFahrenheit(Value); }
 
         /// <summary>The time of a graph X value (DataConverter's seconds, as the plots are filled).</summary>
         private static DateTime Time(double X) { return (DateTime)DataConverter.Convert(X, typeof(DateTime)); }
@@ -165,8 +169,8 @@ namespace DataNetR3
                 PlotInformation T = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && IsTemperature(p));
                 PlotInformation H = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && p.SensorInfo.SensorType == SensorTypeEnum.HUMIDITY);
                 if (T == null || H == null) continue;
-                List<double> DewPoints = T.YDataArray.Zip(H.YDataArray, (t, h) => { double g = Math.Log(Math.Max(h, 0.1) / 100) + 17.62 * t / (243.12 + t); return 243.12 * g / (17.62 - g); }).ToList();
-                Result.AppendLine(Logger.GetCommentSerialNumberString() + ": " + DewPoints.Min().ToString("0.0") + " - " + DewPoints.Max().ToString("0.0") + " °C");
+                List<double> DewPoints = Celsius(T).Zip(H.YDataArray, (t, h) => { double g = Math.Log(Math.Max(h, 0.1) / 100) + 17.62 * t / (243.12 + t); return 243.12 * g / (17.62 - g); }).ToList();
+                Result.AppendLine(Logger.GetCommentSerialNumberString() + ": " + ViewUnit(DewPoints.Min()).ToString("0.0") + " - " + ViewUnit(DewPoints.Max()).ToString("0.0") + " " + T.SensorInfo.SensorUnitString(CelsiusMode));
             }
             MessageBox.Show(this, Result.ToString(), SettingsFile.BaseSettings.ProductName);
         }
@@ -179,8 +183,9 @@ namespace DataNetR3
             foreach (PlotInformation Plot in DataPlots.Where(IsTemperature))
             {
                 double F0 = 0;
-                for (int i = 1; i < Plot.YDataArray.Length; i++)
-                    F0 += (Time(Plot.XDataArray[i]) - Time(Plot.XDataArray[i - 1])).TotalMinutes * Math.Pow(10, (Plot.YDataArray[i] - Tref) / z);
+                double[] T = Celsius(Plot).ToArray();
+                for (int i = 1; i < T.Length; i++)
+                    F0 += (Time(Plot.XDataArray[i]) - Time(Plot.XDataArray[i - 1])).TotalMinutes * Math.Pow(10, (T[i] - Tref) / z);
                 Result.AppendLine(Plot.LoggerInfo.GetCommentSerialNumberString() + " " + Plot.SensorInfo.SensorName + ": F0 = " + F0.ToString("0.00"));
             }
             MessageBox.Show(this, Result.ToString(), SettingsFile.BaseSettings.ProductName);
@@ -193,9 +198,9 @@ namespace DataNetR3
             StringBuilder Result = new StringBuilder();
             foreach (PlotInformation Plot in DataPlots.Where(p => IsTemperature(p) && p.YDataArray.Length > 0))
             {
-                double Sum = Plot.YDataArray.Sum(t => Math.Exp(-DeltaHOverR / (t + 273.15)));
+                double Sum = Celsius(Plot).Sum(t => Math.Exp(-DeltaHOverR / (t + 273.15)));
                 double MKT = DeltaHOverR / -Math.Log(Sum / Plot.YDataArray.Length) - 273.15;
-                Result.AppendLine(Plot.LoggerInfo.GetCommentSerialNumberString() + " " + Plot.SensorInfo.SensorName + ": MKT = " + MKT.ToString("0.00") + " °C");
+                Result.AppendLine(Plot.LoggerInfo.GetCommentSerialNumberString() + " " + Plot.SensorInfo.SensorName + ": MKT = " + ViewUnit(MKT).ToString("0.00") + " " + Plot.SensorInfo.SensorUnitString(CelsiusMode));
             }
             MessageBox.Show(this, Result.ToString(), SettingsFile.BaseSettings.ProductName);
         }
@@ -304,7 +309,7 @@ namespace DataNetR3
             return Displayed ? 1 : 0;
         }
 
-        /// <summary>One row per sample time of the first plot, one column per plot.</summary>
+        /// <summary>One row per sample time of any plot, in time order; one column per plot, with its value at that time.</summary>
         private void FillTable()
         {
             MyEnhancedTable.Rows.Clear();
@@ -314,8 +319,9 @@ namespace DataNetR3
             MyEnhancedTable.Columns.Add("Time", "Time");
             foreach (PlotInformation Plot in Plots)
                 MyEnhancedTable.Columns.Add("", Plot.LoggerInfo.Comment + " " + Plot.SensorInfo.SensorName);
-            for (int i = 0; i < Plots[0].XDataArray.Length; i++)
-                MyEnhancedTable.Rows.Add(new object[] { Time(Plots[0].XDataArray[i]).ToString("g") }.Concat(Plots.Select(p => (object)(i < p.YDataArray.Length ? p.YDataArray[i].ToString(p.SensorInfo.FormatString) : ""))).ToArray());
+            List<Dictionary<double, double>> Values = Plots.Select(p => p.XDataArray.Zip(p.YDataArray, (x, y) => new { x, y }).GroupBy(v => v.x).ToDictionary(g => g.Key, g => g.First().y)).ToList();
+            foreach (double X in Values.SelectMany(v => v.Keys).Distinct().OrderBy(x => x))
+                MyEnhancedTable.Rows.Add(new object[] { Time(X).ToString("g") }.Concat(Plots.Select((p, k) => (object)(Values[k].ContainsKey(X) ? Values[k][X].ToString(p.SensorInfo.FormatString) : ""))).ToArray());
         }
 
         private void FillStatisticsTable()
