@@ -134,6 +134,25 @@ namespace Tests
             Assert.Equal(Network.Length, F.W.OnUI(() => Network.Select(sn => F.Device(sn).DeviceIconBox.Location).Distinct().Count()));
         }
 
+        // Unticking the ribbon's Lock Map View lets an icon be pressed and dragged; the map takes its new place.
+        [Fact]
+        public void Unlocked_map_lets_an_icon_be_dragged_to_a_new_place()
+        {
+            object Button = F.W.OnUI(() => DataNetMainWindowFixture.Field<object>(F.W.Main, "RibbonLockMapView"));
+            ToolStripItem Lock = F.RibbonItem(F.W.OnUI(() => (string)Button.GetType().GetProperty("TextLine1").GetValue(Button)));
+            DataNetBase.DeviceIconBox.DeviceBox Box = F.Device(30000103).DeviceIconBox;
+            float X = Box.RelativeX;
+            F.W.OnUI(() =>
+            {
+                Lock.PerformClick();
+                foreach (var Step in new[] { Tuple.Create("OnMouseDown", 5), Tuple.Create("OnMouseMove", 45), Tuple.Create("OnMouseUp", 45) })
+                    typeof(Control).GetMethod(Step.Item1, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Box, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Step.Item2, 5, 0) });
+                Lock.PerformClick();
+                return 0;
+            });
+            Assert.NotEqual(X, Box.RelativeX);
+        }
+
         [Fact]
         public void Logger_menu_offers_what_the_logger_can_take_no_Run_before_its_setup()
         {

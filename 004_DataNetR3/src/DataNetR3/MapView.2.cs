@@ -77,6 +77,8 @@ namespace DataNetR3
                 Box.BringControlToTop = c => c.BringToFront();
                 Box.ContextMenuStrip = ContextMenuFor(DeviceInfo);
                 Box.MouseDown += DeviceBox_MouseDown;
+                // A drag needs nothing at its start (the box follows the mouse itself); the map places it at its end.
+                Box.DeviceBoxStartMovingEvent += (s, e) => { };
                 Box.DeviceBoxFinishMovingEvent += (s, e) => { Box.CalculateRelativePosition(BackgroundpictureBox.ClientSize); RedrawLines(); };
                 BackgroundpictureBox.Controls.Add(Box);
                 BackgroundpictureBox.Controls.Add(Box.DeviceLabel);
