@@ -166,11 +166,8 @@ namespace Tests
             DataNetAPI.DataNetDevice C = N.Logger(30000103);
             Func<DataNetAPI.DataNetDevice, string> Kept = d => N.W.OnUI(() => string.Join(" ", d.SensorSettingsList[0].EMailNotificationInfo.LowAlarm, string.Join(",", (d.SensorSettingsList[0].EMailNotificationInfo.ContactList ?? new SList<DataNetBase.BaseContactInformation>()).Select(c => c.Name)), d.DeviceIconBox.RelativeX, d.DeviceIconBox.RelativeY));
             string Before = Kept(C);
-            // A sample since (the close saves the loggers with new data), the program's save at close, and a start that
-            // knows no logger: the map without their icons, the link closed.
-            int Samples = C.SensorInfoList[0].SampleTimeArray.Count;
-            N.Tell("alarm 30000103");
-            Assert.True(DataNetReceiverFixture.WaitFor(() => C.SensorInfoList[0].SampleTimeArray.Count > Samples, 90));
+            // The program's save at close (no sample since the ticks changed), and a start that knows no logger: the map
+            // without their icons, the link closed.
             N.W.OnUI(() =>
             {
                 N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", Private).Invoke(N.W.Main, null);

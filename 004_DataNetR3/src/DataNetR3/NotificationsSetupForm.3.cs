@@ -104,6 +104,8 @@ namespace DataNetR3
             bool Connectivity = Find<CheckBox>((SMS ? "SMSTab" : "EMailTab") + "ConnectivityAlarmCheckBox").Checked;
             if (SMS) { Logger.SMSBatteryAlarm = Battery; Logger.SMSConnectivityAlarm = Connectivity; }
             else { Logger.EMailBatteryAlarm = Battery; Logger.EMailConnectivityAlarm = Connectivity; }
+            // The ticks live in the logger's day file: the next save (at the latest at close) writes them.
+            Logger.NewDataWasAddedSinceLastSave = true;
         }
 
         private void SMSTabSaveDeviceSMSInfo() { SaveDeviceInfo(true); }
