@@ -136,11 +136,13 @@ namespace Tests
         void Analyses_of_A(bool Celsius)
         {
             History();
+            // In °F the form takes them in °F.
+            if (!Celsius) F.W.OnUI(() => { F.Ribbon("OnRibbonUnitsF")(); return 0; });
             Form Parameters = F.Opens(F.Ribbon("OnRibbonFunctionParams"));
             F.W.OnUI(() =>
             {
-                NotificationFixture.Find<TextBox>(Parameters, "ReferenceTemperatureTextBox").Text = "25";
-                NotificationFixture.Find<TextBox>(Parameters, "TemperatureOfBacteriumDeathTextBox").Text = "10";
+                NotificationFixture.Find<TextBox>(Parameters, "ReferenceTemperatureTextBox").Text = Celsius ? "25" : "77";
+                NotificationFixture.Find<TextBox>(Parameters, "TemperatureOfBacteriumDeathTextBox").Text = Celsius ? "10" : "50";
                 NotificationFixture.Find<Button>(Parameters, "FormOKButton").PerformClick();
                 return 0;
             });
@@ -154,7 +156,6 @@ namespace Tests
             double F0 = Enumerable.Range(1, t.Length - 1).Sum(i => (T.SampleTimeArray[i] - T.SampleTimeArray[i - 1]).TotalMinutes * Math.Pow(10, (t[i] - 25) / 10));
             Func<double, string, string> Unit = (c, Format) => (Celsius ? c : c * 1.8 + 32).ToString(Format);
             string Degree = Celsius ? " °C" : " °F";
-            if (!Celsius) F.W.OnUI(() => { F.Ribbon("OnRibbonUnitsF")(); return 0; });
             try
             {
                 Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": MKT = " + Unit(Mkt, "0.00") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));

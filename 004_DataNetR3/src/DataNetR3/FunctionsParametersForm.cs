@@ -117,8 +117,10 @@ namespace DataNetR3
             // Pressing Enter triggers the AcceptButton without leaving the box, so both boxes are
             // parsed again here. The button's DialogResult is OK, so the dialog closes after this
             // handler whatever was typed.
-            SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = UpdateTextBoxValue(ReferenceTemperatureTextBox);
-            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox);
+            // Typed in the shown unit, kept in Celsius as the settings hold them.
+            Func<float, float> Celsius = v => SettingsFile.BaseSettings.CelsiusMode ? v : DataNetBase.TemperatureConverter.FahrenheitToCelsius(v);
+            SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = Celsius(UpdateTextBoxValue(ReferenceTemperatureTextBox));
+            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = Celsius(UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox));
         }
 
         #endregion MANEJO DE EVENTOS
