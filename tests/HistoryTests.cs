@@ -62,6 +62,10 @@ namespace Tests
                 Manager.ManualReportRadioButton.Checked = true;
                 Manager.ManualReportFromDateTimePicker.Value = FirstSample;
                 Manager.ManualReportToDateTimePicker.Value = DateTime.Now;
+                // Logger A alone, chosen in the list of loggers.
+                Manager.AllUnitsCheckBox.Checked = false;
+                CheckedListBox Units = DownloadedDataFixture.All(Manager).OfType<CheckedListBox>().First();
+                Units.SetItemChecked(Units.Items.Cast<object>().ToList().FindIndex(u => u.ToString().EndsWith("30000101")), true);
                 DownloadedDataFixture.Press(Manager, "Contacts...");
             });
             string Folder = F.W.OnUI(() =>
@@ -80,6 +84,7 @@ namespace Tests
             string Row = string.Join("    ", new[] { FirstSample.ToString(DataNetBase.Settings.SettingsFile.BaseSettings.DateTimeFormat) }.Concat(Sensors.Select(s => s.SampleTimeArray.IndexOf(FirstSample) < 0 ? "" : s.GetSampleString(s.SampleValueArray[s.SampleTimeArray.IndexOf(FirstSample)], true))));
             var Lines = System.Text.RegularExpressions.Regex.Matches(Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Report)), @" \((.*?)\) '").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value);
             Assert.Equal(Row, Lines.FirstOrDefault(l => l.StartsWith(Row.Substring(0, Row.IndexOf("    ")))));
+            Assert.DoesNotContain(Lines, l => l.Contains("30000102"));
             Assert.True(DataNetReceiverFixture.WaitFor(() => (Mail = Directory.GetFiles(F.MailFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(m => m.Contains("X-Rcpt-To: rita@lab.example"))) != null, 60));
             Assert.Contains(Path.GetFileName(Report), Mail);
         }
@@ -99,23 +104,25 @@ namespace Tests
         static readonly Type DialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
         static CommonDialog Owner(Form Dialog) { return (CommonDialog)DialogForm.GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog); }
 
-        DataNetR3.DataViewForm View { get { return F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().FirstOrDefault(v => v.DataDeviceList.Any(d => d.SerialNumber == 30000101))); } }
+        DataNetR3.DataViewForm View(uint Serial) { return F.W.OnUI(() => Application.OpenForms.OfType<DataNetR3.DataViewForm>().FirstOrDefault(v => v.DataDeviceList.Any(d => d.SerialNumber == Serial))); }
 
-        /// <summary>Logger A's data since the period's start in a history view, opened from the ribbon's Open Data.</summary>
-        DataNetR3.DataViewForm History()
+        /// <summary>A logger's data (logger A's since the period's start) in a history view, opened from the ribbon's Open Data.</summary>
+        DataNetR3.DataViewForm History(uint Serial = 30000101, DateTime? From = null)
         {
-            if (View != null) return View;
+            if (View(Serial) != null) return View(Serial);
             Form Open = F.Opens(F.Ribbon("OnRibbonOpenData"));
+            // Data already in the view: its project is not saved.
+            if (!(Open is DataNetR3.OpenDataFileForm)) Open = F.Opens(() => Open.DialogResult = DialogResult.No);
             Form Sync = F.Opens(() =>
             {
                 CheckedListBox Loggers = DownloadedDataFixture.All(Open).OfType<CheckedListBox>().First();
-                for (int i = 0; i < Loggers.Items.Count; i++) Loggers.SetItemChecked(i, Loggers.Items[i].ToString().Contains("30000101"));
-                DownloadedDataFixture.All(Open).OfType<DateTimePicker>().First().Value = FirstSample;
+                for (int i = 0; i < Loggers.Items.Count; i++) Loggers.SetItemChecked(i, Loggers.Items[i].ToString().Contains(Serial.ToString()));
+                DownloadedDataFixture.All(Open).OfType<DateTimePicker>().First().Value = From ?? FirstSample;
                 DownloadedDataFixture.Press(Open, "OK");
             });
             F.W.OnUI(() => { DownloadedDataFixture.Press(Sync, "OK"); return 0; });
-            Assert.True(DataNetReceiverFixture.WaitFor(() => View != null, 20));
-            return View;
+            Assert.True(DataNetReceiverFixture.WaitFor(() => View(Serial) != null, 20));
+            return View(Serial);
         }
 
         [Fact]
@@ -211,8 +218,12 @@ namespace Tests
                 foreach (var File in new[] { new { Serial = 41000001u, Samples = 5 }, new { Serial = 41000002u, Samples = 7 } })
                 {
                     var Logger = DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<DataNetBase.Devices.GenericLogger>().Single(d => d.SerialNumber == File.Serial);
-                    Assert.Equal(File.Samples, Logger.LoadDataFromTo(Start, Start.AddHours(1)).SensorInfoList[0].SampleValueArray.Count);
+                    Assert.Equal(File.Samples, Logger.LoadDataFromTo(Start, Start.AddHours(1)).SensorInfoList.First(s => s.IsTemperatureSensor()).SampleValueArray.Count);
                 }
+                // The imported Temp-RH logger has its sensors: its temperature's MKT (samples 20..24 °C) in its history.
+                History(41000001, Start);
+                var Imported = DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<DataNetBase.Devices.GenericLogger>().Single(d => d.SerialNumber == 41000001);
+                Assert.Contains(Imported.GetCommentSerialNumberString() + " " + Imported.SensorInfoList[0].SensorName + ": MKT = 22.", F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
             }
             finally
             {

@@ -316,6 +316,9 @@ namespace DataNetBase.Sensors
                 case SensorTypeEnum.PicoLite2Temperature:
                 case SensorTypeEnum.InternalNTC_P3190:
                 case SensorTypeEnum.DewPoint:
+                case SensorTypeEnum.INTERNAL_TC:
+                case SensorTypeEnum.NTC103AT:
+                case SensorTypeEnum.THERMO_COUPLE:
                     return !UserDefinedSensor;
                 default:
                     return false;

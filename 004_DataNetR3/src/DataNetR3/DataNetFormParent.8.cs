@@ -181,6 +181,8 @@ namespace DataNetR3
                                     NewMicroLogDevice.Comment = MobileDataFileObj.Comment;
                                     NewMicroLogDevice.DeviceType = DeviceType;
                                     NewMicroLogDevice.IsDeviceIconBoxLoadable = true;
+                                    // Its sensors, as a found logger gets them, before the samples go into them.
+                                    NewMicroLogDevice.SetDeviceSensors();
                                     NewMicroLogDevice.SaveMobileToDataFile(MobileDataFileObj);
                                     NewMicroLogDevice.ParentForm = this;
                                     NewMicroLogDevice.Offline = true;

@@ -83,10 +83,10 @@ namespace DataNetR3
                 NextTimeToGenerateReport = ReportType == ReportTypeEnum.Monthly ? NextTimeToGenerateReport.AddMonths(1) : NextTimeToGenerateReport + Period;
         }
 
-        /// <summary>Adds the loggers not yet in the profile's unit list (not selected) and drops the removed ones.</summary>
+        /// <summary>Adds the loggers that show on reports not yet in the profile's unit list (not selected) and drops the others.</summary>
         public void UpdateDeviceLists()
         {
-            List<uint> Serials = SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().Select(d => d.SerialNumber).ToList();
+            List<uint> Serials = SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().Where(d => d.ShowOnReports()).Select(d => d.SerialNumber).ToList();
             AllUnitsList.RemoveAll(u => !Serials.Contains(u.SerialNumber));
             foreach (uint Serial in Serials)
                 if (!AllUnitsList.Any(u => u.SerialNumber == Serial)) AllUnitsList.Add(new ReportUnitStruct(Serial, false));
@@ -94,7 +94,7 @@ namespace DataNetR3
 
         public List<GenericLogger> Loggers()
         {
-            return SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().Where(d => AllLoggers || AllUnitsList.Any(u => u.Selected && u.SerialNumber == d.SerialNumber)).ToList();
+            return SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().Where(d => d.ShowOnReports() && (AllLoggers || AllUnitsList.Any(u => u.Selected && u.SerialNumber == d.SerialNumber))).ToList();
         }
 
         public override string ToString() { return Name; }
@@ -360,6 +360,7 @@ namespace DataNetR3
         internal readonly DateTimePicker ManualReportFromDateTimePicker = new DateTimePicker { Value = DateTime.Today.AddDays(-1) };
         internal readonly DateTimePicker ManualReportToDateTimePicker = new DateTimePicker();
         internal readonly CheckBox AllUnitsCheckBox = new CheckBox { Text = "All loggers", Checked = true, AutoSize = true };
+        private readonly CheckedListBox UnitsListBox = new CheckedListBox { Width = 200, Height = 80, CheckOnClick = true, Enabled = false };
         private readonly ListBox ProfilesListBox = new ListBox { Dock = DockStyle.Left, Width = 180 };
         private readonly TextBox NameTextBox = new TextBox { Width = 200 };
         private readonly ComboBox TypeComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
@@ -383,12 +384,13 @@ namespace DataNetR3
             ContactsButton.Click += (s, e) => SelectContacts();
             RemoveButton.Click += (s, e) => { ReportProfileInformation p = Selected; if (p != null && !p.ReadOnly) { Reports.ReportProfileList.Remove(p); Fill(null); } };
             Editor.Controls.AddRange(new Control[] { NameTextBox, TypeComboBox, EnableCheckBox, PDFCheckBox, ExcelCheckBox, StatisticsCheckBox, MKTCheckBox, AlarmsCheckBox,
-                HistogramCheckBox, DataTableCheckBox, GraphCheckBox, EMailCheckBox, ContactsButton, ContactsLabel, AllUnitsCheckBox,
+                HistogramCheckBox, DataTableCheckBox, GraphCheckBox, EMailCheckBox, ContactsButton, ContactsLabel, AllUnitsCheckBox, UnitsListBox,
                 ManualReportRadioButton, ManualReportFromDateTimePicker, ManualReportToDateTimePicker, NewButton, RemoveButton, GenerateButton });
             Controls.Add(Editor);
             Controls.Add(ProfilesListBox);
             ProfilesListBox.SelectedIndexChanged += (s, e) => ShowProfile();
-            foreach (Control c in new Control[] { NameTextBox, TypeComboBox, EnableCheckBox, PDFCheckBox, ExcelCheckBox, EMailCheckBox, StatisticsCheckBox, MKTCheckBox, AlarmsCheckBox, HistogramCheckBox, DataTableCheckBox, GraphCheckBox })
+            AllUnitsCheckBox.CheckedChanged += (s, e) => UnitsListBox.Enabled = !AllUnitsCheckBox.Checked;
+            foreach (Control c in new Control[] { AllUnitsCheckBox, UnitsListBox, NameTextBox, TypeComboBox, EnableCheckBox, PDFCheckBox, ExcelCheckBox, EMailCheckBox, StatisticsCheckBox, MKTCheckBox, AlarmsCheckBox, HistogramCheckBox, DataTableCheckBox, GraphCheckBox })
                 c.Leave += (s, e) => StoreProfile();
             FormClosing += (s, e) => StoreProfile();
             Fill(null);
@@ -421,6 +423,10 @@ namespace DataNetR3
             GraphCheckBox.Checked = p.GenerateSensorsGraph;
             ContactsLabel.Text = string.Join(", ", p.ContactList.Select(c => c.GetName));
             AllUnitsCheckBox.Checked = p.AllLoggers;
+            p.UpdateDeviceLists();
+            UnitsListBox.Items.Clear();
+            foreach (ReportUnitStruct u in p.AllUnitsList)
+                UnitsListBox.Items.Add(SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().First(d => d.SerialNumber == u.SerialNumber).GetCommentSerialNumberString(), u.Selected);
         }
 
         private void StoreProfile()
@@ -439,6 +445,8 @@ namespace DataNetR3
             p.GenerateSensorHistogram = HistogramCheckBox.Checked;
             p.GenerateDataTable = DataTableCheckBox.Checked;
             p.GenerateSensorsGraph = GraphCheckBox.Checked;
+            p.AllLoggers = AllUnitsCheckBox.Checked;
+            for (int i = 0; i < UnitsListBox.Items.Count && i < p.AllUnitsList.Count; i++) p.AllUnitsList[i].Selected = UnitsListBox.GetItemChecked(i);
         }
 
         /// <summary>The contacts and groups the profile's reports are e-mailed to.</summary>
