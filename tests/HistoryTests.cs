@@ -65,7 +65,7 @@ namespace Tests
                 // Logger A alone, chosen in the list of loggers.
                 Manager.AllUnitsCheckBox.Checked = false;
                 CheckedListBox Units = DownloadedDataFixture.All(Manager).OfType<CheckedListBox>().First();
-                Units.SetItemChecked(Units.Items.Cast<object>().ToList().FindIndex(u => u.ToString().EndsWith("30000101")), true);
+                Units.SetItemChecked(Units.Items.Cast<object>().ToList().FindIndex(u => u.ToString().Contains("30000101")), true);
                 DownloadedDataFixture.Press(Manager, "Contacts...");
             });
             string Folder = F.W.OnUI(() =>

@@ -1607,7 +1607,7 @@ namespace DataNetAPI {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal override bool ShowOnReports()
 		{
-			return (DeviceType != DeviceTypeEnum.ZigBeeCoordinator);
+			return !IsRepeaterOrCoordinator();
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

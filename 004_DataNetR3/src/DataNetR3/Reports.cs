@@ -426,7 +426,7 @@ namespace DataNetR3
             p.UpdateDeviceLists();
             UnitsListBox.Items.Clear();
             foreach (ReportUnitStruct u in p.AllUnitsList)
-                UnitsListBox.Items.Add(SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().First(d => d.SerialNumber == u.SerialNumber).GetCommentSerialNumberString(), u.Selected);
+                UnitsListBox.Items.Add(SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>().First(d => d.SerialNumber == u.SerialNumber).Comment + " (" + u.SerialNumber + ")", u.Selected);
         }
 
         private void StoreProfile()
