@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public void A_BT06_imported_from_the_phone_connects_over_Bluetooth_and_appears()
+        public void A_BT06_imported_from_the_phone_connects_over_Bluetooth_and_the_map_deactivates_and_activates_it()
         {
             string Phone = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Samples = Path.Combine(Phone, "Phone", "Downloads", "melvetia_samples");
             Directory.CreateDirectory(Samples);
@@ -52,7 +52,12 @@ namespace Tests
                     BT06Device Device = Host.Added<BT06Device>(41000007);
                     // The map's Connect item on the logger's icon.
                     Host.ClickMapItem(Device, "connectToolStripMenuItem");
-                    Assert.True(DorbeRioHost.Until(() => Device.BluetoothConnected && !Device.Offline));
+                    Assert.True(DorbeRioHost.Until(() => Device.BluetoothConnected && !Device.Offline && Logger.Connected));
+                    // Deactivate frees its slot: the link to the logger closes; Activate connects it again.
+                    Host.ClickMapItem(Device, "deactivateToolStripMenuItem");
+                    Assert.True(DorbeRioHost.Until(() => !Logger.Connected && !Device.ActiveDevice && Device.Offline, 10));
+                    Host.ClickMapItem(Device, "activateToolStripMenuItem");
+                    Assert.True(DorbeRioHost.Until(() => Logger.Connected && Device.BluetoothConnected && !Device.Offline));
                 }
                 finally
                 {

@@ -232,6 +232,28 @@ namespace Tests
         }
 
         [Fact]
+        public void SecondDownloadFromTheMapAddsTheMicroLitesNewSamples()
+        {
+            bool PromptLocateFolder = DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder;
+            DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = true;
+            using (MicroLite lite = new MicroLite("33000004") { Interval = 3 })
+            try
+            {
+                DateTime start = DateTime.Now;
+                lite.RunSince(start);
+                MicroLiteIIDevice device = FindMicroLite(lite);
+                Func<int> samples = () => { MicroLogDevice saved = Saved(device, start); return saved == null ? 0 : saved.SensorInfoList.Find(s => s != null && s.SensorType == device.SensorInfoList[0].SensorType).SampleValueArray.Count; };
+                Assert.True(DorbeRioHost.Until(() => device.FinishedDownloading && samples() > 0));
+                int first = samples();
+                Thread.Sleep(3500); // a new sample, in the packet the first download ended in
+                Host.ClickMapItem(device, "DownloadDataLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => samples() > first, 10));
+                Directory.Delete((DataNetBase.Settings.SettingsFile.BaseSettings.DataFilesFolderPath + lite.SerialNumber).Replace('\\', '/'), true);
+            }
+            finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
+        }
+
+        [Fact]
         public void MicroLiteSetupFormWritesTheLogger()
         {
             using (MicroLite lite = new MicroLite("33000002"))

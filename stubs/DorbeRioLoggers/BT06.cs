@@ -36,6 +36,9 @@ namespace DorbeRioLoggers
 
         public string Endpoint { get { return "127.0.0.1:" + ((IPEndPoint)Listener.LocalEndpoint).Port; } }
         public bool Running { get { lock (Lock) return RunStart != null && RunEnd == null; } }
+        int Links;
+        /// <summary>Whether a central holds a GATT connection (CONNECT answered, its link not yet closed).</summary>
+        public bool Connected { get { return Links > 0; } }
 
         public BT06(string serialNumber, long address, int port = 0)
         {
@@ -53,6 +56,7 @@ namespace DorbeRioLoggers
         {
             StreamWriter w = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
             Action<string> send = line => { lock (w) w.WriteLine(line); };
+            bool gatt = false;
             try
             {
                 StreamReader r = new StreamReader(client.GetStream());
@@ -66,7 +70,11 @@ namespace DorbeRioLoggers
                             send("OK");
                             new Thread(() => { try { while (!Disposed && client.Connected) { send("ADV " + Address.ToString("X12") + " 0059 " + Hex(Advertisement())); Thread.Sleep(1000); } } catch (Exception) { } }) { IsBackground = true }.Start();
                             break;
-                        case "CONNECT": send(Convert.ToInt64(words[1], 16) == Address ? "OK" : "ERR 5105C"); break;
+                        case "CONNECT":
+                            bool mine = Convert.ToInt64(words[1], 16) == Address;
+                            if (mine && !gatt) { gatt = true; Interlocked.Increment(ref Links); }
+                            send(mine ? "OK" : "ERR 5105C");
+                            break;
                         case "SERVICES": send("OK " + Service); break;
                         case "CHARS": send("OK " + Write + " " + Notify); break;
                         case "SUB": send("OK"); break;
@@ -80,6 +88,7 @@ namespace DorbeRioLoggers
                 }
             }
             catch (Exception) { }
+            if (gatt) Interlocked.Decrement(ref Links);
             client.Close();
         }
 

@@ -28,7 +28,9 @@ namespace DorbeRioLoggers
         public byte FirmwareMajor = 1, FirmwareMinor = 20;
         public bool Connected { get { return Client != null; } }
         byte Setup1, Setup2 = 0x0B, External, Lcd, Utc, Setup2b;
-        ushort Interval = 60, AlarmDelay;
+        /// <summary>Seconds between samples (a setup sets it; the logger takes 1 and up).</summary>
+        public ushort Interval = 60;
+        ushort AlarmDelay;
         byte[] Alarms = new byte[24], Calibration = { 3, 0xE8, 0, 0, 3, 0xE8, 0, 0, 3, 0xE8, 0, 0 }, Password = new byte[0];
         DateTime? RunStart, RunEnd;
         int Packet;

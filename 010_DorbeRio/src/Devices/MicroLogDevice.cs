@@ -173,6 +173,13 @@ namespace DorbeRio.Devices
             UpdateToolTip();
         }
 
+        /// <summary>After a finished download the opcode still holds Next: a download anew sets Anew before it goes out.</summary>
+        public override APIResult DownloadAnew()
+        {
+            OpCodes.Download.Command = DorbeRio.OpCodes.Generic.Download.DownloadCommandEnum.Anew;
+            return base.DownloadAnew();
+        }
+
         public override void OpCodeAckArrivedFor(byte[] data, params byte[] OpCodeAcknowledged)
         {
             if (OpCodeAcknowledged[0] == (byte)DorbeRio.OpCodes.EC8xx.OpCodeSendEnum.Download && OpCodes.Download.Command == DorbeRio.OpCodes.Generic.Download.DownloadCommandEnum.Next)
