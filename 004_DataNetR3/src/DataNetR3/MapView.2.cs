@@ -77,6 +77,8 @@ namespace DataNetR3
                 Box.BringControlToTop = c => c.BringToFront();
                 Box.ContextMenuStrip = ContextMenuFor(DeviceInfo);
                 Box.MouseDown += DeviceBox_MouseDown;
+                // A drag needs nothing at its start (the box follows the mouse itself); the map places it at its end.
+                Box.DeviceBoxStartMovingEvent += (s, e) => { };
                 Box.DeviceBoxFinishMovingEvent += (s, e) => { Box.CalculateRelativePosition(BackgroundpictureBox.ClientSize); RedrawLines(); };
                 BackgroundpictureBox.Controls.Add(Box);
                 BackgroundpictureBox.Controls.Add(Box.DeviceLabel);
@@ -302,6 +304,19 @@ namespace DataNetR3
                 Item.Visible = IsDataNet;
             ShowPathLoggerToolStripMenuItem.Checked = IsDataNet && ((DataNetDevice)ContextDevice).ShowPath;
             connectToolStripMenuItem.Visible = ContextDevice is DorbeRio.Devices.BluetoothLogger;
+            EnableAsDeviceSays(LoggerContextMenuStrip.Items, ContextDevice.WhatCanDeviceDo());
+        }
+
+        // An item whose tag names a command the device lists is enabled as the device says; the others stay enabled.
+        private static void EnableAsDeviceSays(ToolStripItemCollection Items, DeviceCapabilityList Can)
+        {
+            foreach (ToolStripItem Item in Items)
+            {
+                DeviceCapabilitiesEnum Capability;
+                DeviceCapability Said = Item.Tag is string && Enum.TryParse((string)Item.Tag, out Capability) ? Can.Find(c => c.Capability == Capability) : null;
+                Item.Enabled = Said == null || Said.Enabled;
+                if (Item is ToolStripDropDownItem) EnableAsDeviceSays(((ToolStripDropDownItem)Item).DropDownItems, Can);
+            }
         }
 
         internal void RouterContextMenuStrip_Opening(object sender, CancelEventArgs e)
