@@ -57,7 +57,7 @@ namespace Tests
                     Host.ClickMapItem(Device, "deactivateToolStripMenuItem");
                     Assert.True(DorbeRioHost.Until(() => !Logger.Connected && !Device.ActiveDevice && Device.Offline, 10));
                     Host.ClickMapItem(Device, "activateToolStripMenuItem");
-                    Assert.True(DorbeRioHost.Until(() => Logger.Connected && Device.BluetoothConnected && !Device.Offline));
+                    Assert.True(DorbeRioHost.Until(() => Logger.Connected && Device.BluetoothConnected && Device.ActiveDevice));
                 }
                 finally
                 {

@@ -110,7 +110,8 @@ namespace Tests
             // The stand-in's logger has run an hour at 60 s: about 60 samples, 60 s apart.
             // A DNL910 logs on its external input 1.
             Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList[2].SampleTimeArray.Count >= 60 && (B.CommandQueue == null || B.CommandQueue.GetCurrentCommand() == null), 120));
-            List<DateTime> Times = B.SensorInfoList[2].SampleTimeArray;
+            // The samples downloaded (a later live sample is saved with the next save).
+            List<DateTime> Times = B.SensorInfoList[2].SampleTimeArray.ToList();
             Assert.True(Times.Zip(Times.Skip(1), (a, b) => (b - a).TotalSeconds).All(s => s == 60));
             // The main window's save timer may be writing the same day file at that moment.
             Assert.True(DataNetReceiverFixture.WaitFor(() => B.LoadDataFromTo<DataNetDevice>(Times[0], Times[Times.Count - 1]).SensorInfoList[2].SampleTimeArray.SequenceEqual(Times), 10));

@@ -215,10 +215,10 @@ namespace DorbeRio.Devices
                     SortOutNewDevice(this);
                 UpdateImage();
                 UpdateToolTip();
-                // The status itself answers the status request (a PicoLite's plain acknowledgement of it is ignored):
-                // the queue goes on instead of waiting for the request's retries to run out.
-                EndInvokeOpCode(GenericOpCodeEnum.Status);
             }
+            // The status itself answers the status request (a PicoLite's plain acknowledgement of it is ignored):
+            // the queue goes on instead of waiting for the request's retries to run out.
+            EndInvokeOpCode(GenericOpCodeEnum.Status);
         }
 
         internal override void PopulateSensorInfo()
