@@ -182,9 +182,8 @@ namespace Tests
                 })));
                 Assert.NotNull(Calibration);
                 Button Send = ConnectedReceiverFixture.Find<Button>(Calibration, "SendButton");
-                // The form's own setup of the logger is done (its status has come back) before the points are entered; the
-                // status the program keeps asking for (each followed by a debug-mode query) may be on its way.
-                Assert.True(DorbeRioHost.Until(() => (bool)Calibration.Invoke((Func<bool>)(() => Send.CanSelect)) && device.OpCodes.OpCodeQueue.Cast<DorbeRio.OpCodes.GenericOpCodeEnum>().All(o => o == DorbeRio.OpCodes.GenericOpCodeEnum.Status || o == DorbeRio.OpCodes.GenericOpCodeEnum.GetDebugMode)));
+                // The form's own setup of the logger is done (its status has come back) before the points are entered.
+                Assert.True(DorbeRioHost.Until(() => (bool)Calibration.Invoke((Func<bool>)(() => Send.CanSelect)) && device.OpCodes.OpCodeQueue.Count == 0));
                 Thread.Sleep(2000);
                 // The logger reads 19 and 29 where the references read 20 and 30.
                 Calibration.Invoke((MethodInvoker)(() =>
