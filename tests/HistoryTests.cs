@@ -131,10 +131,20 @@ namespace Tests
         }
 
         /// <summary>A logger's samples in the history view's period, as its day files hold them.</summary>
-        DataNetBase.Devices.GenericLogger DayFiles(DataNetDevice Logger)
+        DataNetBase.Devices.GenericLogger DayFiles(DataNetBase.Devices.GenericLogger Logger)
         {
             return F.W.OnUI(() => Logger.LoadDataFromTo(DataNetR3.SettingsFile.DataNetSettings.LastOpenFileFromDateTime, DataNetR3.SettingsFile.DataNetSettings.LastOpenFileToDateTime));
         }
+
+        /// <summary>The MKT (°C) of °C samples, with the options' activation energy, 60 kJ/mol.</summary>
+        static double Mkt(double[] t)
+        {
+            double E = 60000 / 8.314472;  // ΔH/R
+            return E / -Math.Log(t.Average(c => Math.Exp(-E / (c + 273.15)))) - 273.15;
+        }
+
+        /// <summary>The dew points (°C, Magnus formula) of °C and %RH samples.</summary>
+        static double[] Dew(double[] t, double[] h) { return t.Zip(h, (c, rh) => { double g = Math.Log(rh / 100) + 17.62 * c / (243.12 + c); return 243.12 * g / (17.62 - g); }).ToArray(); }
 
         /// <summary>MKT, dew point range and F0 (Tref 25 °C, z 10 set in the function parameters form) of logger A in the view's
         /// unit, as its day files' samples give them.</summary>
@@ -147,7 +157,8 @@ namespace Tests
             F.W.OnUI(() =>
             {
                 NotificationFixture.Find<TextBox>(Parameters, "ReferenceTemperatureTextBox").Text = Celsius ? "25" : "77";
-                NotificationFixture.Find<TextBox>(Parameters, "TemperatureOfBacteriumDeathTextBox").Text = Celsius ? "10" : "50";
+                // z is a temperature difference: 10 °C is 18 °F.
+                NotificationFixture.Find<TextBox>(Parameters, "TemperatureOfBacteriumDeathTextBox").Text = Celsius ? "10" : "18";
                 NotificationFixture.Find<Button>(Parameters, "FormOKButton").PerformClick();
                 return 0;
             });
@@ -155,16 +166,14 @@ namespace Tests
             var T = A.SensorInfoList.First(s => s.IsTemperatureSensor() && s.SampleValueArray.Count > 0);
             double[] t = T.SampleValueArray.Select(v => (double)v).ToArray();
             double[] h = A.SensorInfoList.First(s => s.SensorType == DataNetBase.Sensors.SensorTypeEnum.HUMIDITY && s.SampleValueArray.Count > 0).SampleValueArray.Select(v => (double)v).ToArray();
-            double E = 60000 / 8.314472;  // ΔH/R of the options' activation energy, 60 kJ/mol
-            double Mkt = E / -Math.Log(t.Average(c => Math.Exp(-E / (c + 273.15)))) - 273.15;
-            double[] Dew = t.Zip(h, (c, rh) => { double g = Math.Log(rh / 100) + 17.62 * c / (243.12 + c); return 243.12 * g / (17.62 - g); }).ToArray();
+            double[] DewPoints = Dew(t, h);
             double F0 = Enumerable.Range(1, t.Length - 1).Sum(i => (T.SampleTimeArray[i] - T.SampleTimeArray[i - 1]).TotalMinutes * Math.Pow(10, (t[i] - 25) / 10));
             Func<double, string, string> Unit = (c, Format) => (Celsius ? c : c * 1.8 + 32).ToString(Format);
             string Degree = Celsius ? " °C" : " °F";
             try
             {
-                Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": MKT = " + Unit(Mkt, "0.00") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
-                Assert.Contains(A.GetCommentSerialNumberString() + ": " + Unit(Dew.Min(), "0.0") + " - " + Unit(Dew.Max(), "0.0") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
+                Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": MKT = " + Unit(Mkt(t), "0.00") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
+                Assert.Contains(A.GetCommentSerialNumberString() + ": " + Unit(DewPoints.Min(), "0.0") + " - " + Unit(DewPoints.Max(), "0.0") + Degree, F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
                 Assert.Contains(A.GetCommentSerialNumberString() + " " + T.SensorName + ": F0 = " + F0.ToString("0.00"), F.Answer(F.Opens(F.Ribbon("OnRibbonCalculateFO"))));
             }
             finally { F.W.OnUI(() => { F.Ribbon("OnRibbonUnitsC")(); return 0; }); }
@@ -287,10 +296,15 @@ namespace Tests
                     var Logger = DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<DataNetBase.Devices.GenericLogger>().Single(d => d.SerialNumber == File.Serial);
                     Assert.Equal(File.Samples, Logger.LoadDataFromTo(Start, Start.AddHours(1)).SensorInfoList.First(s => s.IsTemperatureSensor()).SampleValueArray.Count);
                 }
-                // The imported Temp-RH logger has its sensors: its temperature's MKT (samples 20..24 °C) in its history.
+                // The imported Temp-RH logger has its sensors: its temperature's MKT and its dew point range (its humidity is a
+                // MicroLite II's internal RH) in its history, as its day files' samples give them.
                 History(Start, 41000001);
                 var Imported = DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<DataNetBase.Devices.GenericLogger>().Single(d => d.SerialNumber == 41000001);
-                Assert.Contains(Imported.GetCommentSerialNumberString() + " " + Imported.SensorInfoList[0].SensorName + ": MKT = 22.", F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
+                var Days = DayFiles(Imported);
+                double[] t = Days.SensorInfoList.First(s => s.IsTemperatureSensor()).SampleValueArray.Select(v => (double)v).ToArray();
+                double[] DewPoints = Dew(t, Days.SensorInfoList.First(s => s.SensorType == DataNetBase.Sensors.SensorTypeEnum.INTERNAL_RH).SampleValueArray.Select(v => (double)v).ToArray());
+                Assert.Contains(Imported.GetCommentSerialNumberString() + " " + Imported.SensorInfoList[0].SensorName + ": MKT = " + Mkt(t).ToString("0.00"), F.Answer(F.Opens(F.Ribbon("OnRibbonMKT"))));
+                Assert.Contains(Imported.GetCommentSerialNumberString() + ": " + DewPoints.Min().ToString("0.0") + " - " + DewPoints.Max().ToString("0.0"), F.Answer(F.Opens(F.Ribbon("OnRibbonDewPoint"))));
             }
             finally
             {

@@ -1607,7 +1607,7 @@ namespace DataNetAPI {
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal override bool ShowOnReports()
 		{
-			return !IsRepeaterOrCoordinator();
+			return (DeviceType != DeviceTypeEnum.ZigBeeCoordinator);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

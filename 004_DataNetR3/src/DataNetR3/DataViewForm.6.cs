@@ -167,7 +167,7 @@ namespace DataNetR3
             foreach (GenericLogger Logger in DataPlots.Select(p => p.LoggerInfo).Distinct())
             {
                 PlotInformation T = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && IsTemperature(p));
-                PlotInformation H = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && p.SensorInfo.SensorType == SensorTypeEnum.HUMIDITY);
+                PlotInformation H = DataPlots.FirstOrDefault(p => p.LoggerInfo == Logger && (p.SensorInfo.SensorType == SensorTypeEnum.HUMIDITY || p.SensorInfo.SensorType == SensorTypeEnum.INTERNAL_RH));
                 if (T == null || H == null) continue;
                 List<double> DewPoints = Celsius(T).Zip(H.YDataArray, (t, h) => { double g = Math.Log(Math.Max(h, 0.1) / 100) + 17.62 * t / (243.12 + t); return 243.12 * g / (17.62 - g); }).ToList();
                 Result.AppendLine(Logger.GetCommentSerialNumberString() + ": " + ViewUnit(DewPoints.Min()).ToString("0.0") + " - " + ViewUnit(DewPoints.Max()).ToString("0.0") + " " + T.SensorInfo.SensorUnitString(CelsiusMode));

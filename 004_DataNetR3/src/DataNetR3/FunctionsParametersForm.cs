@@ -39,7 +39,8 @@ namespace DataNetR3
         private void FunctionsParametersForm_Load(object sender, EventArgs e)
         {
             // Settings hold both values in Celsius; in Fahrenheit mode they are converted only for
-            // display, e.g. 72.00 °C shows as 161.60.
+            // display: Tref as a temperature (72.00 °C shows as 161.60), z as a temperature
+            // difference (10.00 °C shows as 18.00).
             if (SettingsFile.BaseSettings.CelsiusMode)
             {
                 ReferenceTemperatureTextBox.Text = SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature.ToString("f2");
@@ -48,7 +49,7 @@ namespace DataNetR3
             else
             {
                 ReferenceTemperatureTextBox.Text = DataNetBase.TemperatureConverter.CelsiusToFahrenheit(SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature).ToString("f2");
-                TemperatureOfBacteriumDeathTextBox.Text = DataNetBase.TemperatureConverter.CelsiusToFahrenheit(SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath).ToString("f2");
+                TemperatureOfBacteriumDeathTextBox.Text = (SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath * 1.8f).ToString("f2");
             }
         }
 
@@ -120,7 +121,7 @@ namespace DataNetR3
             // Typed in the shown unit, kept in Celsius as the settings hold them.
             Func<float, float> Celsius = v => SettingsFile.BaseSettings.CelsiusMode ? v : DataNetBase.TemperatureConverter.FahrenheitToCelsius(v);
             SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = Celsius(UpdateTextBoxValue(ReferenceTemperatureTextBox));
-            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = Celsius(UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox));
+            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox) / (SettingsFile.BaseSettings.CelsiusMode ? 1 : 1.8f);
         }
 
         #endregion MANEJO DE EVENTOS

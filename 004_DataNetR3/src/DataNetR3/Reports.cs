@@ -446,7 +446,7 @@ namespace DataNetR3
             p.GenerateDataTable = DataTableCheckBox.Checked;
             p.GenerateSensorsGraph = GraphCheckBox.Checked;
             p.AllLoggers = AllUnitsCheckBox.Checked;
-            for (int i = 0; i < UnitsListBox.Items.Count && i < p.AllUnitsList.Count; i++) p.AllUnitsList[i].Selected = UnitsListBox.GetItemChecked(i);
+            for (int i = 0; i < UnitsListBox.Items.Count; i++) p.AllUnitsList[i].Selected = UnitsListBox.GetItemChecked(i);
         }
 
         /// <summary>The contacts and groups the profile's reports are e-mailed to.</summary>
