@@ -341,7 +341,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MapItemMakesThePicoLiteTheReferenceDeviceAndBack()
+        public void MapItemsMakeThePicoLiteTheReferenceDeviceMarkATimeStampAndSetItsDebugMode()
         {
             string setup = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + SetupFileExtension);
             using (PicoLite pico = new PicoLite("31000008"))
@@ -354,8 +354,18 @@ namespace Tests
                 // Made the reference, the unit is set up from the reference file and run once the user agrees.
                 Assert.True(DorbeRioHost.Until(() => { Operate(); return pico.Running; }));
                 Assert.True(device.IsReferenceDevice);
+                // Set up from the file, the unit's PicoLite items still reach it: a running unit records a stamp
+                // (the head button's) and sends its reading; a stopped one goes into debug mode (one-second units).
+                Assert.True(DorbeRioHost.Until(() => device.Running));
+                int samples = device.SensorInfoList[0].SampleValueArray.Count;
+                Host.ClickMapItem(device, "MarkTimeStampToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => device.SensorInfoList[0].SampleValueArray.Count == samples + 1, 10));
                 Host.ClickMapItem(device, "setReferenceDeviceToolStripMenuItem");
                 Assert.True(DorbeRioHost.Until(() => !device.IsReferenceDevice, 5));
+                Host.ClickMapItem(device, "StopLoggerToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => !device.Running, 10));
+                Host.ClickMapItem(device, "debugModeToolStripMenuItem");
+                Assert.True(DorbeRioHost.Until(() => pico.SampleInterval == TimeSpan.FromSeconds(1), 10));
             }
             finally { File.Delete(setup); }
         }

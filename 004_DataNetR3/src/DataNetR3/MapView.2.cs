@@ -418,12 +418,12 @@ namespace DataNetR3
         private void activateToolStripMenuItem_Click(object sender, EventArgs e) { (ContextDevice as DorbeRio.Devices.MicroLogDevice)?.ActivateDevice(); }
         private void deactivateToolStripMenuItem_Click(object sender, EventArgs e) { (ContextDevice as DorbeRio.Devices.MicroLogDevice)?.DeactivateDevice(); }
 
-        // Items whose job has no code anywhere in the tree, except: Mark Time Stamp and Debug Mode, which only the
-        // PicoLite does (PicoLiteDevice.MarkTimeStamp, SetDebugMode; other devices throw NotSupportedException) and
-        // no device offers among its menu capabilities; and the receiver's Log File, whose window (LogFileForm)
+        // Mark Time Stamp and Debug Mode are the PicoLite's only (other devices throw NotSupportedException).
+        private void MarkTimeStampToolStripMenuItem_Click(object sender, EventArgs e) { (ContextDevice as DorbeRio.Devices.PicoLiteDevice)?.MarkTimeStamp(); }
+        private void debugModeToolStripMenuItem_Click(object sender, EventArgs e) { (ContextDevice as DorbeRio.Devices.PicoLiteDevice)?.SetDebugMode(); }
+
+        // Items whose job has no code anywhere in the tree, except the receiver's Log File, whose window (LogFileForm)
         // DataNetAPI's Coordinator makes only while debug messages are on, and nothing shows.
-        private void MarkTimeStampToolStripMenuItem_Click(object sender, EventArgs e) { }
-        private void debugModeToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void powerSavingToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void LogFileCoordinatorToolStripMenuItem_Click(object sender, EventArgs e) { }
         private void DebugModeMapViewToolStripMenuItem_CheckStateChanged(object sender, EventArgs e) { }

@@ -148,6 +148,9 @@ namespace DorbeRio.OpCodes.PicoLite
             Test.Initialize(deviceInfo);
             SetBoomerang.Initialize(deviceInfo);
             GetBoomerang.Initialize(deviceInfo);
+            SetDebugMode.Initialize(deviceInfo);
+            GetDebugMode.Initialize(deviceInfo);
+            MarkTimeStamp.Initialize(deviceInfo);
             base.Initialize(deviceInfo, Method, AddSensorReading, AddTimeStamp);
         }
     }
