@@ -3474,14 +3474,14 @@ namespace DorbeRio.Devices
 			{
 				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Connect,true, true);
 				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.CalibrationEnabled);
-				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Deactivate, true, ActiveDevice);
-				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Activate, true, !ActiveDevice);
+				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Deactivate, true, !ActiveDevice);
+				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Activate, true, ActiveDevice);
 			}
 			else
 			{
 				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Connect, true, Offline);
-				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Deactivate, true, ActiveDevice);
-				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Activate, true, !ActiveDevice);
+				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Deactivate, true, !ActiveDevice);
+				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.Activate, true, ActiveDevice);
 				// Selected-sample download stays disabled until the first full download after
 				// connecting has finished.
 				devCap.Add(DataNetBase.Devices.DeviceCapabilitiesEnum.DownloadSelectedSamples, true, !Downloading && !DeviceIsBusy && !firstDownloadAfterConnect);

@@ -72,13 +72,12 @@ namespace DorbeRio.OpCodes.Generic
 
         public bool Initialize()
         {
-            FirmwareWrapperFile Wrapper = SettingsFile.BaseSettings.FirmwareWrapper;
-            if (Wrapper == null)
+            if (SettingsFile.BaseSettings.FirmwareWrapper == null)
                 return false;
 
             // The image is looked up by the device name given at construction; a wrapper without
             // one for it leaves the packet without an image.
-            Wrapper.DeviceFirmwareList.TryGetValue(this.FirmwareDeviceName, out this.DeviceFirmwareInfo);
+            SettingsFile.BaseSettings.FirmwareWrapper.DeviceFirmwareList.TryGetValue(this.FirmwareDeviceName, out this.DeviceFirmwareInfo);
 
             this.Reset();
             return true;
