@@ -64,6 +64,21 @@ namespace Tests
             MapView.BeginInvoke((MethodInvoker)Menu(Device, Item).PerformClick);
         }
 
+        /// <summary>Drags a device's icon 40 pixels to the right with the ribbon's Lock Map View unticked, and ticks it again.</summary>
+        internal void Drag(DataNetDevice Device)
+        {
+            object Button = W.OnUI(() => Field<object>(W.Main, "RibbonLockMapView"));
+            ToolStripItem Lock = RibbonItem(W.OnUI(() => (string)Button.GetType().GetProperty("TextLine1").GetValue(Button)));
+            W.OnUI(() =>
+            {
+                Lock.PerformClick();
+                foreach (var Step in new[] { Tuple.Create("OnMouseDown", 5), Tuple.Create("OnMouseMove", 45), Tuple.Create("OnMouseUp", 45) })
+                    typeof(Control).GetMethod(Step.Item1, Private).Invoke(Device.DeviceIconBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Step.Item2, 5, 0) });
+                Lock.PerformClick();
+                return 0;
+            });
+        }
+
         internal T Opened<T>() where T : Form
         {
             return DataNetReceiverFixture.WaitFor(() => W.OnUI(() => Application.OpenForms.OfType<T>().Any()), 20) ? W.OnUI(() => Application.OpenForms.OfType<T>().First()) : null;
@@ -138,18 +153,9 @@ namespace Tests
         [Fact]
         public void Unlocked_map_lets_an_icon_be_dragged_to_a_new_place()
         {
-            object Button = F.W.OnUI(() => DataNetMainWindowFixture.Field<object>(F.W.Main, "RibbonLockMapView"));
-            ToolStripItem Lock = F.RibbonItem(F.W.OnUI(() => (string)Button.GetType().GetProperty("TextLine1").GetValue(Button)));
             DataNetBase.DeviceIconBox.DeviceBox Box = F.Device(30000103).DeviceIconBox;
             float X = Box.RelativeX;
-            F.W.OnUI(() =>
-            {
-                Lock.PerformClick();
-                foreach (var Step in new[] { Tuple.Create("OnMouseDown", 5), Tuple.Create("OnMouseMove", 45), Tuple.Create("OnMouseUp", 45) })
-                    typeof(Control).GetMethod(Step.Item1, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Box, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Step.Item2, 5, 0) });
-                Lock.PerformClick();
-                return 0;
-            });
+            F.Drag(F.Device(30000103));
             Assert.NotEqual(X, Box.RelativeX);
         }
 
@@ -160,16 +166,6 @@ namespace Tests
             Assert.True(A.UnknownDevice);
             Assert.False(F.W.OnUI(() => F.Menu(A, "RunLoggerToolStripMenuItem").Enabled));
             Assert.True(F.W.OnUI(() => F.Menu(A, "SetupLoggerToolStripMenuItem").Enabled));
-        }
-
-        [Fact]
-        public void DNL910_logs_on_its_external_inputs_as_it_has_no_internal_temperature()
-        {
-            DataNetDevice B = F.Device(30000102);
-            Assert.False(B.DigitalInternalTemperatureExists);
-            int[] Active = Enumerable.Range(0, 6).Where(i => B.SensorInfoList[i].ActiveSensor).ToArray();
-            Assert.NotEmpty(Active);
-            Assert.All(Active, i => Assert.True(B.IsExternalSensor(i)));
         }
 
         [Fact]

@@ -60,6 +60,38 @@ namespace Tests
             return Opens<DataNetR3.NotificationsSetupForm>(() => Handler.Invoke(W.Main, new object[] { null, EventArgs.Empty }));
         }
 
+        /// <summary>Makes a contact on the form's Contacts page, named Name, mailed at name@lab.example.</summary>
+        internal void AddContact(Form Setup, string Name)
+        {
+            Form Contact = Opens<DataNetR3.ContactForm>(() => Click(Setup, "ContactsPage", "AddContactButton"));
+            W.OnUI(() => { Find<TextBox>(Contact, "NameTextBox").Text = Name; Find<TextBox>(Contact, "EMailTextBox").Text = Name.ToLower() + "@lab.example"; Find<Button>(Contact, "FormOKButton").PerformClick(); return 0; });
+            DataNetReceiverFixture.WaitFor(() => W.OnUI(() => BaseSettingsFile.BaseSettings.ContactsInfoList.Exists(c => c.Name == Name)), 10);
+        }
+
+        /// <summary>
+        /// Ticks a temperature alarm (High, Low ...) of a logger on the form's setup page and chooses, in the contacts
+        /// form that the temperature's contacts button opens, the entries that Recipient takes; returns the logger.
+        /// </summary>
+        internal GenericLogger Notify(Form Setup, uint SerialNumber, string Alarm, Func<string, bool> Recipient)
+        {
+            GenericLogger Logger = null;
+            Form Choose = Opens<DataNetAPI.SelectContactsForm>(() =>
+            {
+                Find<TabControl>(Setup, "NotificationsTabControl").SelectedTab = Find<TabPage>(Setup, "NotificationsSetupPage");
+                Logger = Select(Setup, SerialNumber);
+                Find<CheckBox>(Setup, "EMailTabTemperature" + Alarm + "AlarmCheckBox").Checked = true;
+                Find<Button>(Setup, "EMailTabInternalTempContactsButton").PerformClick();
+            });
+            W.OnUI(() =>
+            {
+                CheckedListBox Choices = Choose.Controls.OfType<CheckedListBox>().First();
+                for (int i = 0; i < Choices.Items.Count; i++) Choices.SetItemChecked(i, Recipient(Choices.Items[i].ToString()));
+                Choose.Controls.OfType<Button>().First().PerformClick();
+                return 0;
+            });
+            return Logger;
+        }
+
         internal static T Find<T>(Form Form, string Name) where T : Control { return (T)Form.Controls.Find(Name, true).First(); }
 
         /// <summary>Clicks a button on a page of the notification form, as the user does after choosing the page.</summary>
@@ -96,12 +128,7 @@ namespace Tests
             Form Setup = N.EmailNotifications();
             // Contacts Ann, Bob and Cy, and the group Night of Bob and Cy, made on the Contacts and Groups pages. Each
             // step waits for the list that the dialog's caller fills once the dialog has closed.
-            foreach (string Name in new[] { "Ann", "Bob", "Cy" })
-            {
-                Form Contact = N.Opens<DataNetR3.ContactForm>(() => NotificationFixture.Click(Setup, "ContactsPage", "AddContactButton"));
-                N.W.OnUI(() => { NotificationFixture.Find<TextBox>(Contact, "NameTextBox").Text = Name; NotificationFixture.Find<TextBox>(Contact, "EMailTextBox").Text = Name.ToLower() + "@lab.example"; NotificationFixture.Find<Button>(Contact, "FormOKButton").PerformClick(); return 0; });
-                DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => BaseSettingsFile.BaseSettings.ContactsInfoList.Exists(c => c.Name == Name)), 10);
-            }
+            foreach (string Name in new[] { "Ann", "Bob", "Cy" }) N.AddContact(Setup, Name);
             Form Group = N.Opens<DataNetR3.GroupForm>(() => NotificationFixture.Click(Setup, "GroupPage", "AddGroupButton"));
             N.W.OnUI(() =>
             {
@@ -113,21 +140,7 @@ namespace Tests
             });
             DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => BaseSettingsFile.BaseSettings.GroupContactsInfoList.Count) == 1, 10);
             // Logger C: its temperature's High alarm mails Ann and the group.
-            GenericLogger C = null;
-            Form Select = N.Opens<DataNetAPI.SelectContactsForm>(() =>
-            {
-                NotificationFixture.Find<TabControl>(Setup, "NotificationsTabControl").SelectedTab = NotificationFixture.Find<TabPage>(Setup, "NotificationsSetupPage");
-                C = NotificationFixture.Select(Setup, 30000103);
-                NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureHighAlarmCheckBox").Checked = true;
-                NotificationFixture.Find<Button>(Setup, "EMailTabInternalTempContactsButton").PerformClick();
-            });
-            N.W.OnUI(() =>
-            {
-                CheckedListBox Choices = Select.Controls.OfType<CheckedListBox>().First();
-                for (int i = 0; i < Choices.Items.Count; i++) Choices.SetItemChecked(i, Choices.Items[i].ToString().StartsWith("Ann") || Choices.Items[i].ToString().EndsWith("Night"));
-                Select.Controls.OfType<Button>().First().PerformClick();
-                return 0;
-            });
+            GenericLogger C = N.Notify(Setup, 30000103, "High", Name => Name.StartsWith("Ann") || Name.EndsWith("Night"));
             DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => C.SensorSettingsList[0].EMailNotificationInfo.ContactList.Count) == 2, 10);
             N.W.OnUI(() => { NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; });
 
@@ -161,27 +174,40 @@ namespace Tests
         public void Restarted_program_knows_its_loggers_again_with_their_ticks_recipients_and_places()
         {
             const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-            Form Setup = N.EmailNotifications();
-            N.W.OnUI(() => { NotificationFixture.Select(Setup, 30000103); NotificationFixture.Find<CheckBox>(Setup, "EMailTabTemperatureLowAlarmCheckBox").Checked = true; NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; });
-            DataNetAPI.DataNetDevice C = N.Logger(30000103);
+            MethodInfo Save = N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", Private);
             Func<DataNetAPI.DataNetDevice, string> Kept = d => N.W.OnUI(() => string.Join(" ", d.SensorSettingsList[0].EMailNotificationInfo.LowAlarm, string.Join(",", (d.SensorSettingsList[0].EMailNotificationInfo.ContactList ?? new SList<DataNetBase.BaseContactInformation>()).Select(c => c.Name)), d.DeviceIconBox.RelativeX, d.DeviceIconBox.RelativeY));
-            string Before = Kept(C);
-            // The program's save at close (no sample since the ticks changed), and a start that knows no logger: the map
-            // without their icons, the link closed.
+            // Logger C: its temperature's Low alarm mails Dee.
+            Form Setup = N.EmailNotifications();
+            N.AddContact(Setup, "Dee");
+            DataNetAPI.DataNetDevice C = (DataNetAPI.DataNetDevice)N.Notify(Setup, 30000103, "Low", Name => Name.StartsWith("Dee")), B = N.Logger(30000102);
+            N.W.OnUI(() => { NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; });
+            Assert.True(DataNetReceiverFixture.WaitFor(() => Kept(C).StartsWith("True Dee "), 10), Kept(C));
+            // Logger B set up stopped in its setup form (the map's Setup item, Send Setup), the program's saves since then
+            // (a device's first two passes save it whatever it has), then B dragged on the map.
+            DateTime SetUp = B.LastSetupTime;
+            Form BSetup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
+            Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(BSetup, "SendSetupButton").PerformClick());
+            N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LastSetupTime != SetUp && !B.StatusRun, 60));
+            for (int i = 0; i < 3; i++) N.W.OnUI(() => Save.Invoke(N.W.Main, null));
+            string Placed = Kept(B);
+            N.Drag(B);
+            string[] Before = { Kept(C), Kept(B) };
+            Assert.NotEqual(Placed, Before[1]);
+            // The program's save at close, and a start that knows no logger: the map without their icons, the link closed.
             N.W.OnUI(() =>
             {
-                N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", Private).Invoke(N.W.Main, null);
+                Save.Invoke(N.W.Main, null);
                 BaseSettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]);
                 foreach (DataNetAPI.DataNetDevice d in DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList) ((DataNetR3.MapView)N.MapView).RemoveDevice(d);
                 DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
-                // The start's load, then the receiver connects as at start and discovery runs.
+                // The start's load, then the receiver connects and discovery runs.
                 N.W.Main.GetType().GetMethod("LoadKnownDevices", Private).Invoke(N.W.Main, null);
                 return 0;
             });
             N.AssignReceiver();
             Assert.NotSame(C, N.Logger(30000103));
-            Assert.Contains("True", Before);
-            Assert.Equal(Before, Kept(N.Logger(30000103)));
+            Assert.Equal(Before, new[] { Kept(N.Logger(30000103)), Kept(N.Logger(30000102)) });
         }
     }
 }

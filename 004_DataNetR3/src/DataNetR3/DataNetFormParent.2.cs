@@ -296,6 +296,8 @@ namespace DataNetR3
                 Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(this.SystemEvents_DisplaySettingsChanged);
 
                 i = 10;
+
+                LoadKnownDevices();
  
                 // A saved TCP-to-COM list is reused and its connect and disconnect handlers are
                 // attached again. Otherwise a new list is created with the default port and host.
@@ -317,8 +319,6 @@ namespace DataNetR3
 
                 SettingsFile.BaseSettings.TCPToComDeviceList.InfoMessageEvent += new InfoMessageEventHandler(WriteToLogInfoMessage);
                 
-
-                LoadKnownDevices();
 
                 //Scan for device and add every device it finds
                 this.DetectDevice(false);

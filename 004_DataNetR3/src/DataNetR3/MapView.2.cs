@@ -77,9 +77,10 @@ namespace DataNetR3
                 Box.BringControlToTop = c => c.BringToFront();
                 Box.ContextMenuStrip = ContextMenuFor(DeviceInfo);
                 Box.MouseDown += DeviceBox_MouseDown;
-                // A drag needs nothing at its start (the box follows the mouse itself); the map places it at its end.
+                // A drag needs nothing at its start (the box follows the mouse itself); the map places it at its end and marks
+                // the device for the next save, which writes the place (a stopped logger brings no sample that would).
                 Box.DeviceBoxStartMovingEvent += (s, e) => { };
-                Box.DeviceBoxFinishMovingEvent += (s, e) => { Box.CalculateRelativePosition(BackgroundpictureBox.ClientSize); RedrawLines(); };
+                Box.DeviceBoxFinishMovingEvent += (s, e) => { Box.CalculateRelativePosition(BackgroundpictureBox.ClientSize); DeviceInfo.NewDataWasAddedSinceLastSave = true; RedrawLines(); };
                 BackgroundpictureBox.Controls.Add(Box);
                 BackgroundpictureBox.Controls.Add(Box.DeviceLabel);
                 Box.RePosition(BackgroundpictureBox.ClientSize);
