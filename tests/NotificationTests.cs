@@ -62,6 +62,23 @@ namespace Tests
 
         internal static T Find<T>(Form Form, string Name) where T : Control { return (T)Form.Controls.Find(Name, true).First(); }
 
+        /// <summary>The program's save at close, and a start that knows no logger (the map without their icons, the link
+        /// closed): the start's load of the loggers known from their day files, then the receiver connects and discovery runs.</summary>
+        internal void Restart()
+        {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            W.OnUI(() =>
+            {
+                W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", Private).Invoke(W.Main, null);
+                BaseSettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]);
+                foreach (DataNetAPI.DataNetDevice d in DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList) ((DataNetR3.MapView)MapView).RemoveDevice(d);
+                DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
+                W.Main.GetType().GetMethod("LoadKnownDevices", Private).Invoke(W.Main, null);
+                return 0;
+            });
+            AssignReceiver();
+        }
+
         /// <summary>Clicks a button on a page of the notification form, as the user does after choosing the page.</summary>
         internal static void Click(Form Form, string Page, string Button)
         {
@@ -155,6 +172,25 @@ namespace Tests
             });
             Assert.True(B.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
             Assert.False(A.SensorSettingsList[0].EMailNotificationInfo.HighAlarm);
+        }
+
+        [Fact]
+        public void Restarted_program_keeps_a_set_up_DNL910s_Input_1_samples_on_Input_1()
+        {
+            // Logger B's samples on Input 1, downloaded and written by the save timer; a setup that leaves B stopped archives them.
+            DataNetAPI.DataNetDevice B = N.Logger(30000102);
+            N.W.OnUI(() => N.W.Main.GetType().GetMethod("DownloadDeviceData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(N.W.Main, new object[] { B }));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList[2].SampleTimeArray.Count > 0 && (B.CommandQueue == null || B.CommandQueue.GetCurrentCommand() == null), 120));
+            N.W.OnUI(() => N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(N.W.Main, null));
+            int Sensors = B.SensorInfoList.Count;
+            Form Setup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
+            Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(Setup, "SendSetupButton").PerformClick());
+            N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList.Count > Sensors, 60));
+            List<DateTime> Times = B.SensorInfoList.Last().SampleTimeArray.ToList();
+            N.Restart();
+            // The start loads the newest day file, which may hold earlier samples of Input 1 too.
+            Assert.Empty(Times.Where(t => t.Date == DateTime.Today).Except(N.Logger(30000102).SensorInfoList[2].SampleTimeArray));
         }
 
         [Fact]
