@@ -230,18 +230,7 @@ namespace Tests
             N.Drag(B);
             string[] Before = { Kept(C), Kept(B) };
             Assert.NotEqual(Placed, Before[1]);
-            // The program's save at close, and a start that knows no logger: the map without their icons, the link closed.
-            N.W.OnUI(() =>
-            {
-                Save.Invoke(N.W.Main, null);
-                BaseSettingsFile.BaseSettings.TCPToComDeviceList.Sync(new string[0]);
-                foreach (DataNetAPI.DataNetDevice d in DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList) ((DataNetR3.MapView)N.MapView).RemoveDevice(d);
-                DataNetAPI.SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Clear();
-                // The start's load, then the receiver connects and discovery runs.
-                N.W.Main.GetType().GetMethod("LoadKnownDevices", Private).Invoke(N.W.Main, null);
-                return 0;
-            });
-            N.AssignReceiver();
+            N.Restart();
             Assert.NotSame(C, N.Logger(30000103));
             Assert.Equal(Before, new[] { Kept(N.Logger(30000103)), Kept(N.Logger(30000102)) });
         }

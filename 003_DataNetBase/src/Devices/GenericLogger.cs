@@ -1756,7 +1756,7 @@ namespace DataNetBase.Devices
                             if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count)
                         {
                             SerializableDataItem<SensorInformation> FormerItem = SerializedSensorInfoList[SensorInfo.SensorInput];
-                            if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.GetRange(0, 6).Contains(FormerItem.Instance))
+                            if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance))
                                 SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
                             else
                             {
