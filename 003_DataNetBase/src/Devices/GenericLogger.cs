@@ -1747,13 +1747,13 @@ namespace DataNetBase.Devices
 
                         // A sensor with no data on this day still gets an empty item. It is placed
                         // at its SensorInput position where that index is in range, so the file
-                        // keeps one entry per sensor slot; an archived one goes past the slots. An item of the same input found there that
+                        // keeps one entry per sensor slot. An item of the same input found there that
                         // no live slot has any more is that input as it was set up before: it gives up
                         // the slot, and is kept past the slots only when it holds samples.
                         if (SerializedSensorInfoList.Count == 0)
                             SerializedSensorInfoList.Add(SensorItem);
                         else
-                            if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count && SensorInfoList.IndexOf(SensorInfo) < 6)
+                            if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count)
                         {
                             SerializableDataItem<SensorInformation> FormerItem = SerializedSensorInfoList[SensorInfo.SensorInput];
                             if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance))
