@@ -1747,24 +1747,12 @@ namespace DataNetBase.Devices
 
                         // A sensor with no data on this day still gets an empty item. It is placed
                         // at its SensorInput position where that index is in range, so the file
-                        // keeps one entry per sensor slot. An item of the same input found there that
-                        // no live slot has any more is that input as it was set up before: it gives up
-                        // the slot, and is kept past the slots only when it holds samples.
+                        // keeps one entry per sensor slot.
                         if (SerializedSensorInfoList.Count == 0)
                             SerializedSensorInfoList.Add(SensorItem);
                         else
                             if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count)
-                        {
-                            SerializableDataItem<SensorInformation> FormerItem = SerializedSensorInfoList[SensorInfo.SensorInput];
-                            if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance))
-                                SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
-                            else
-                            {
-                                SerializedSensorInfoList[SensorInfo.SensorInput] = SensorItem;
-                                if (FormerItem.SerializedTimeArray.Count > 0)
-                                    SerializedSensorInfoList.Add(FormerItem);
-                            }
-                        }
+                            SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
                         else
                             SerializedSensorInfoList.Add(SensorItem);
                     }
