@@ -121,7 +121,7 @@ namespace DataNetR3
             // Typed in the shown unit, kept in Celsius as the settings hold them.
             Func<float, float> Celsius = v => SettingsFile.BaseSettings.CelsiusMode ? v : DataNetBase.TemperatureConverter.FahrenheitToCelsius(v);
             SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = Celsius(UpdateTextBoxValue(ReferenceTemperatureTextBox));
-            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox) / (SettingsFile.BaseSettings.CelsiusMode ? 1 : 1.8f);
+            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = SettingsFile.BaseSettings.CelsiusMode ? UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox) : (float)DataNetBase.TemperatureConverter.FahrenheitToCelsiusAbs(UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox));
         }
 
         #endregion MANEJO DE EVENTOS
