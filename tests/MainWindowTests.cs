@@ -46,6 +46,17 @@ namespace Tests
                     UIThread = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(DataNetR3.DataNetFormParent).Assembly.Location)) { IsBackground = true };
                     UIThread.SetApartmentState(ApartmentState.STA);
                     UIThread.Start();
+                    // The program's message loop ends before the test domain unloads (or the process exits): ExitThread
+                    // disposes its forms without their closing questions. The unload aborts the UI thread, and an abort in
+                    // the middle of painting left the test process spinning.
+                    EventHandler EndUI = (s, e) =>
+                    {
+                        var F = DataNetR3.DataNetFormParent.hInst;
+                        if (F != null && F.IsHandleCreated) F.BeginInvoke((MethodInvoker)Application.ExitThread);
+                        UIThread.Join(5000);
+                    };
+                    AppDomain.CurrentDomain.DomainUnload += EndUI;
+                    AppDomain.CurrentDomain.ProcessExit += EndUI;
                 }
             // Waits for the form's own mark of a finished Load.
             var FormLoaded = typeof(DataNetR3.DataNetFormParent).GetField("FormLoaded", BindingFlags.Instance | BindingFlags.NonPublic);
