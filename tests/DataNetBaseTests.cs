@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization;
@@ -182,6 +183,19 @@ namespace Tests
                 SensorInformation Sensor = Loaded.SensorInfoList.Find(s => s.SensorType == SensorTypeEnum.InternalDigitalTemperature);
                 Assert.Equal(Logger.SensorInfoList[0].SampleTimeArray, Sensor.SampleTimeArray);
                 Assert.Equal(Logger.SensorInfoList[0].SampleValueArray, Sensor.SampleValueArray);
+
+                // Slots 0 and 1 named anew with no data (as before the logger's status names them), slot 1's former sensor
+                // past the slots (as the start's load leaves it): the saves after that keep the file's first six entries in
+                // slot order, slot 0's samples in slot 0.
+                List<DateTime> Times = Logger.SensorInfoList[0].SampleTimeArray;
+                Logger.SensorInfoList.Add(Logger.SensorInfoList[1]);
+                Logger.SensorInfoList[1] = new SensorInformation(1) { SensorType = SensorTypeEnum.InternalHumidity };
+                Logger.SensorInfoList[0] = new SensorInformation(0);
+                Assert.True(Logger.Save<BaseTestLogger>(Day, "", true));
+                Assert.True(Logger.Save<BaseTestLogger>(Day, "", true));
+                Loaded = GenericLogger.Load<BaseTestLogger>(900001, Day);
+                Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Loaded.SensorInfoList.Take(6).Select(s => (int)s.SensorInput));
+                Assert.Equal(Times, Loaded.SensorInfoList[0].SampleTimeArray);
             }
             finally { SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }

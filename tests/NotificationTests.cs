@@ -188,6 +188,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Restarted_program_keeps_a_set_up_DNL910s_Input_1_samples_on_Input_1()
+        {
+            // Logger B's samples on Input 1, downloaded and written by the save timer; a setup that leaves B stopped archives them.
+            DataNetAPI.DataNetDevice B = N.Logger(30000102);
+            N.W.OnUI(() => N.W.Main.GetType().GetMethod("DownloadDeviceData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(N.W.Main, new object[] { B }));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList[2].SampleTimeArray.Count > 0 && (B.CommandQueue == null || B.CommandQueue.GetCurrentCommand() == null), 120));
+            N.W.OnUI(() => N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(N.W.Main, null));
+            int Sensors = B.SensorInfoList.Count;
+            Form Setup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
+            Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(Setup, "SendSetupButton").PerformClick());
+            N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList.Count > Sensors, 60));
+            List<DateTime> Times = B.SensorInfoList.Last().SampleTimeArray.ToList();
+            N.Restart();
+            // The start loads the newest day file, which may hold earlier samples of Input 1 too.
+            Assert.Empty(Times.Where(t => t.Date == DateTime.Today).Except(N.Logger(30000102).SensorInfoList[2].SampleTimeArray));
+        }
+
+        [Fact]
         public void Restarted_program_knows_its_loggers_again_with_their_ticks_recipients_and_places()
         {
             const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;

@@ -1745,14 +1745,25 @@ namespace DataNetBase.Devices
                         SensorItem = new SerializableDataItem<SensorInformation>();
                         SensorItem.Instance = SensorInfo;
 
-                        // A sensor with no data on this day still gets an empty item. It is placed
-                        // at its SensorInput position where that index is in range, so the file
-                        // keeps one entry per sensor slot.
+                        // A sensor with no data on this day still gets an empty item. A live slot's
+                        // item is placed at its SensorInput position where that index is in range, so
+                        // the file keeps one entry per sensor slot; an archived sensor that no live slot
+                        // matches goes past the slots. An item of the same input found at that position
+                        // that no live slot matches (the input as named before a setup or status) is
+                        // replaced when it is empty, and keeps the slot when it holds samples.
                         if (SerializedSensorInfoList.Count == 0)
                             SerializedSensorInfoList.Add(SensorItem);
                         else
-                            if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count)
-                            SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
+                            if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count && SensorInfoList.IndexOf(SensorInfo) < 6)
+                        {
+                            SerializableDataItem<SensorInformation> FormerItem = SerializedSensorInfoList[SensorInfo.SensorInput];
+                            if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance))
+                                SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
+                            else if (FormerItem.SerializedTimeArray.Count == 0)
+                                SerializedSensorInfoList[SensorInfo.SensorInput] = SensorItem;
+                            else
+                                SerializedSensorInfoList.Add(SensorItem);
+                        }
                         else
                             SerializedSensorInfoList.Add(SensorItem);
                     }
