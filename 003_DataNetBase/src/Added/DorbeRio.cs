@@ -102,6 +102,8 @@ namespace DataNetBase.Devices
             base.Add(item);
             if (OnItemAddedToListEvent != null) OnItemAddedToListEvent(item);
         }
+        /// <summary>Hands this list's listeners on to the list that takes its place.</summary>
+        public void HandOnListeners(SList<T> next) { if (next != this) { next.OnItemAddedToListEvent += OnItemAddedToListEvent; OnItemAddedToListEvent = null; } }
     }
 }
 

@@ -43,6 +43,8 @@ namespace DorbeRio.Communication
             ipAddressStr = remoteIpEndPoint.Address.ToString();
 
             DataBuffer = new CyclicBuffer();
+            // Listed before its timer runs: the greeting's handling looks this handler up in the server's list.
+            WiFiServer.gWiFiServer.RegisterWifiClient(this);
             StartHandleDataTimer();
 
             ProcessThread = new Thread(new ThreadStart(this.Process));

@@ -1849,7 +1849,11 @@ namespace DorbeRio.Devices {
         /// Initializes the device sensors data
         /// </summary>
         public virtual void InitializeData() {
+            // Archiving puts fresh copies in the live slots: whoever waits for a slot's time stamps
+            // (the tester's Time Stamp step, which runs the unit) goes on listening to the copy.
+            SList<AnnotatedTimeStamp>[] stamps = SensorInfoList.Take(6).Select(s => s.TimeStampArray).ToArray();
             ArchiveOnlineData(AlarmDelayWorker_DoWork);
+            for (int i = 0; i < stamps.Length; i++) stamps[i].HandOnListeners(SensorInfoList[i].TimeStampArray);
             StartLookingForHolesInData = false;
             DownloadStartTime = DateTime.MinValue;
             if (OpCodes != null) OpCodes.DataPacket.InitializeData();
