@@ -89,16 +89,19 @@ namespace DorbeRio.Testers.PicoLite
         }
 
         /// <summary>
-        /// Runs once per setup: the handler removes itself on the first status received.
+        /// Runs once per setup: the handler removes itself on the status that reads the requested
+        /// serial back.
         /// </summary>
         private void deviceInfo_StatusReceivedEvent()
         {
-            deviceInfo.StatusReceivedEvent -= statusReceivedHandler;
-
-            // The wait is released only when the serial read back matches the one requested; any
-            // other status leaves the step to time out.
+            // The wait is released only when the serial read back matches the one requested; a
+            // status asked for before the serial was written (the setup's acknowledgement can come
+            // before the serial number is queued) is passed over.
             if (deviceInfo.SerialNumber.ToString() == parentTester.AutoSetupAndTestDlg.SerialNumber)
+            {
+                deviceInfo.StatusReceivedEvent -= statusReceivedHandler;
                 mre.Set();
+            }
             else
                 mre.Reset();
         }
