@@ -196,10 +196,12 @@ namespace Tests
             Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList[2].SampleTimeArray.Count > 0 && (B.CommandQueue == null || B.CommandQueue.GetCurrentCommand() == null), 120));
             N.W.OnUI(() => N.W.Main.GetType().GetMethod("SaveAllDevicesDataFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(N.W.Main, null));
             int Sensors = B.SensorInfoList.Count;
+            DateTime SetUp = B.LastSetupTime;
             Form Setup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
             Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(Setup, "SendSetupButton").PerformClick());
             N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList.Count > Sensors, 60));
+            // The setup is through (as the user waits for it before closing the program).
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.SensorInfoList.Count > Sensors && B.LastSetupTime != SetUp && !B.StatusRun, 60));
             List<DateTime> Times = B.SensorInfoList.Last().SampleTimeArray.ToList();
             N.Restart();
             // The start loads the newest day file, which may hold earlier samples of Input 1 too.
@@ -224,7 +226,7 @@ namespace Tests
             Form BSetup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
             Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(BSetup, "SendSetupButton").PerformClick());
             N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LastSetupTime != SetUp && !B.StatusRun, 60));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LastSetupTime != SetUp && !B.StatusRun, 60), "B " + (B.StatusRun ? "runs" : "stopped") + ", set up at " + B.LastSetupTime + "; open: " + N.W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
             for (int i = 0; i < 3; i++) N.W.OnUI(() => Save.Invoke(N.W.Main, null));
             string Placed = Kept(B);
             N.Drag(B);
