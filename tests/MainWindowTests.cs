@@ -46,19 +46,13 @@ namespace Tests
                     UIThread = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(DataNetR3.DataNetFormParent).Assembly.Location)) { IsBackground = true };
                     UIThread.SetApartmentState(ApartmentState.STA);
                     UIThread.Start();
-                    // The program shuts down before the test domain unloads (or the process exits): its own final shutdown
-                    // (CloseDataNet, as a close ends) stops the networks' port polling, then ExitThread disposes its forms
-                    // without their closing questions. The unload aborts the threads still running: an abort in the middle
-                    // of painting left the test process spinning, and one in the polling loop (whose kernel32 calls throw
-                    // on Mono) crashed the runtime.
+                    // The program's message loop ends before the test domain unloads (or the process exits): ExitThread
+                    // disposes its forms without their closing questions. The unload aborts the UI thread, and an abort in
+                    // the middle of painting left the test process spinning.
                     EventHandler EndUI = (s, e) =>
                     {
                         var F = DataNetR3.DataNetFormParent.hInst;
-                        if (F != null && F.IsHandleCreated) F.BeginInvoke((MethodInvoker)(() =>
-                        {
-                            try { F.GetType().GetMethod("CloseDataNet", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(F, null); }
-                            finally { Application.ExitThread(); }
-                        }));
+                        if (F != null && F.IsHandleCreated) F.BeginInvoke((MethodInvoker)Application.ExitThread);
                         UIThread.Join(5000);
                     };
                     AppDomain.CurrentDomain.DomainUnload += EndUI;

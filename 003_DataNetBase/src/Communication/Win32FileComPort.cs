@@ -304,14 +304,15 @@ namespace DataNetBase.Communication
         }
 
         /// <summary>
-        /// Returns how many received bytes are queued in the driver, or 0 when the port is closed.
+        /// Returns how many received bytes are queued in the driver, or 0 when the port is closed or
+        /// was never opened (no driver call then: on Mono it throws, every poll).
         /// </summary>
         public UInt32 GetInBufferCount()
         {
             UInt32 temp;
             COMMSTAT ct = new COMMSTAT();
 
-            if (handle == new IntPtr(INVALID_HANDLE_VALUE))
+            if (handle == new IntPtr(INVALID_HANDLE_VALUE) || handle == IntPtr.Zero)
                 return 0;
             ClearCommError(handle, out temp, out ct);
             return (UInt32)ct.cbInQue;
