@@ -33,11 +33,17 @@ namespace DataNetBase.Sensors
             if (!ActiveSensor && !Other.ActiveSensor) return true;
             if (TimeStamp)
             {
-                if (LastTimeStamp == null || Other.LastTimeStamp == null) return false;
-                return Math.Abs((LastTimeStamp.Time - Other.LastTimeStamp.Time).TotalSeconds) <= 1 && Math.Abs(LastTimeStamp.Value - Other.LastTimeStamp.Value) <= Resolution;
+                return CompareTimeStamps(LastTimeStamp, Other.LastTimeStamp, Resolution);
             }
             if (!ContainsSamples || !Other.ContainsSamples) return false;
             return Math.Abs((LastSampleTime - Other.LastSampleTime).TotalSeconds) <= 1 && Math.Abs(LastSampleValue - Other.LastSampleValue) <= Resolution;
+        }
+
+        /// <summary>True when both time stamps were taken within a second of each other and differ by no more than Resolution.</summary>
+        public static bool CompareTimeStamps(Defintions.AnnotatedTimeStamp A, Defintions.AnnotatedTimeStamp B, float Resolution)
+        {
+            if (A == null || B == null) return false;
+            return Math.Abs((A.Time - B.Time).TotalSeconds) <= 1 && Math.Abs(A.Value - B.Value) <= Resolution;
         }
 
         /// <summary>A value of the logger's input on the user-defined scale (SystemGain, SystemOffset).</summary>
