@@ -623,7 +623,10 @@ namespace DataNetBase.Devices
 
                 NewDataWasAddedSinceLastSave = false;
 
-                Application.DoEvents();
+                // Saves run on the save timer's and the devices' threads too: only a thread with a message loop
+                // pumps it (on Mono, DoEvents on another thread reads the UI thread's X connection).
+                if (Application.MessageLoop)
+                    Application.DoEvents();
 
                 // In this mode memory is trimmed to the last 24 hours only after everything has
                 // been saved to disk.
