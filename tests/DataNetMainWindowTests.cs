@@ -90,7 +90,7 @@ namespace Tests
         internal void AssignReceiver()
         {
             ToolStripItem GSM = RibbonItem("GSM");
-            Assert.True(W.OnUI(() => GSM.Enabled), "GSM is disabled; open: " + W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
+            Assert.True(W.OnUI(() => GSM.Enabled), "GSM is disabled; open: " + W.OpenForms());
             W.Main.BeginInvoke((MethodInvoker)GSM.PerformClick);
             DataNetR3.CoolTrakDevicesForm Form = Opened<DataNetR3.CoolTrakDevicesForm>();
             Assert.NotNull(Form);

@@ -69,6 +69,14 @@ namespace Tests
 
         public T OnUI<T>(Func<T> f) { return (T)Main.Invoke(f); }
 
+        /// <summary>The program's open forms, for a failure's message: a hidden one (Mono keeps its Printing status dialog
+        /// hidden after a print) marked so, a message box with its text.</summary>
+        internal string OpenForms()
+        {
+            return OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : " (hidden)")
+                + (f.GetType().Name == "MessageBoxForm" ? " \"" + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) + "\"" : ""))));
+        }
+
         /// <summary>Closes the dialogs a failed test left open: they would keep the main window disabled for the classes after it.</summary>
         internal void CloseDialogs()
         {

@@ -47,7 +47,7 @@ namespace Tests
             W.Main.BeginInvoke(Step);
             T Form = null;
             DataNetReceiverFixture.WaitFor(() => (Form = W.OnUI(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => !Before.Contains(f) && f.Visible))) != null, 20);
-            Assert.True(Form != null, typeof(T).Name + " did not open; open: " + W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
+            Assert.True(Form != null, typeof(T).Name + " did not open; open: " + W.OpenForms());
             return Form;
         }
 
@@ -226,7 +226,7 @@ namespace Tests
             Form BSetup = N.Opens<DataNetAPI.SetupForm>(() => N.MenuClick(B, "SetupLoggerToolStripMenuItem"));
             Form Confirm = N.Opens(() => NotificationFixture.Find<Button>(BSetup, "SendSetupButton").PerformClick());
             N.W.OnUI(() => Confirm.DialogResult = DialogResult.Yes);
-            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LastSetupTime != SetUp && !B.StatusRun, 60), "B " + (B.StatusRun ? "runs" : "stopped") + ", set up at " + B.LastSetupTime + "; open: " + N.W.OnUI(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name))));
+            Assert.True(DataNetReceiverFixture.WaitFor(() => B.LastSetupTime != SetUp && !B.StatusRun, 60), "B " + (B.StatusRun ? "runs" : "stopped") + ", set up at " + B.LastSetupTime + "; open: " + N.W.OpenForms());
             for (int i = 0; i < 3; i++) N.W.OnUI(() => Save.Invoke(N.W.Main, null));
             string Placed = Kept(B);
             N.Drag(B);
