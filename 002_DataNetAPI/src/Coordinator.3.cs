@@ -107,7 +107,9 @@ namespace DataNetAPI
         [System.ComponentModel.Browsable(false)]
         internal void TurnAllDevicesOff(bool TurnOffUSBConnectedDeviceToo)
         {
-            foreach (DataNetDevice device in SettingsFile.DataNetAPISettings.DataNetDeviceInfoList)
+            // Looping over a copy: a link's disconnection runs on a pool thread while the list may change (devices
+            // found, the map cleared), and a broken enumeration left this coordinator holding its gone receiver.
+            foreach (DataNetDevice device in SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.ToArray())
             {
                 if (device.MyCoordinator == this)
                 {
