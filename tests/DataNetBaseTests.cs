@@ -196,6 +196,13 @@ namespace Tests
                 Loaded = GenericLogger.Load<BaseTestLogger>(900001, Day);
                 Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, Loaded.SensorInfoList.Take(6).Select(s => (int)s.SensorInput));
                 Assert.Equal(Times, Loaded.SensorInfoList[0].SampleTimeArray);
+
+                // Slot 2, saved empty, named anew in place with samples (as a download names a DNL910's Input 1): the next
+                // save keeps its samples in slot 2.
+                Logger.SensorInfoList[2].SensorType = SensorTypeEnum.Current4_20mA;
+                foreach (DateTime t in Times) Logger.SensorInfoList[2].Add(t, 4);
+                Assert.True(Logger.Save<BaseTestLogger>(Day, "", true));
+                Assert.Equal(Times, GenericLogger.Load<BaseTestLogger>(900001, Day).SensorInfoList[2].SampleTimeArray);
             }
             finally { SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }

@@ -1682,7 +1682,15 @@ namespace DataNetBase.Devices
                         SensorItem.SerializedTimeArray.Add(SensorInfo.SampleTimeArray[n]);
                         SensorItem.SerializedValueArray.Add(SensorInfo.SampleValueArray[n]);
                     }
-                    SerializedSensorInfoList.Add(SensorItem);
+                    // A live slot whose input was named anew (a status or download set its type after a
+                    // save) takes the same input's empty item that no live slot matches, as an empty
+                    // item does below, so its samples stay on that slot after a load.
+                    int Slot = SensorInfoList.IndexOf(SensorInfo) < 6 ? SensorInfo.SensorInput : SerializedSensorInfoList.Count;
+                    if (Slot < SerializedSensorInfoList.Count && SerializedSensorInfoList[Slot].SerializedTimeArray.Count == 0 && SerializedSensorInfoList[Slot].Instance.SensorInput == SensorInfo.SensorInput
+                        && !SensorInfoList.Take(6).Contains(SerializedSensorInfoList[Slot].Instance))
+                        SerializedSensorInfoList[Slot] = SensorItem;
+                    else
+                        SerializedSensorInfoList.Add(SensorItem);
                 }
                 else //if (SensorItem == null)
                     if (SensorItem.SerializedTimeArray.Count == 0)
