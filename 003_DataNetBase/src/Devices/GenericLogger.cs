@@ -1682,15 +1682,7 @@ namespace DataNetBase.Devices
                         SensorItem.SerializedTimeArray.Add(SensorInfo.SampleTimeArray[n]);
                         SensorItem.SerializedValueArray.Add(SensorInfo.SampleValueArray[n]);
                     }
-                    // A live slot whose input was named anew (a status or download set its type after a
-                    // save) takes the same input's empty item that no live slot matches, as an empty
-                    // item does below, so its samples stay on that slot after a load.
-                    int Slot = SensorInfoList.IndexOf(SensorInfo) < 6 ? SensorInfo.SensorInput : SerializedSensorInfoList.Count;
-                    if (Slot < SerializedSensorInfoList.Count && SerializedSensorInfoList[Slot].SerializedTimeArray.Count == 0 && SerializedSensorInfoList[Slot].Instance.SensorInput == SensorInfo.SensorInput
-                        && !SensorInfoList.Take(6).Contains(SerializedSensorInfoList[Slot].Instance))
-                        SerializedSensorInfoList[Slot] = SensorItem;
-                    else
-                        SerializedSensorInfoList.Add(SensorItem);
+                    AddSerializedItem(SensorItem);
                 }
                 else //if (SensorItem == null)
                     if (SensorItem.SerializedTimeArray.Count == 0)
@@ -1756,27 +1748,8 @@ namespace DataNetBase.Devices
                         SensorItem = new SerializableDataItem<SensorInformation>();
                         SensorItem.Instance = SensorInfo;
 
-                        // A sensor with no data on this day still gets an empty item. A live slot's
-                        // item is placed at its SensorInput position where that index is in range, so
-                        // the file keeps one entry per sensor slot; an archived sensor that no live slot
-                        // matches goes past the slots. An item of the same input found at that position
-                        // that no live slot matches (the input as named before a setup or status) is
-                        // replaced when it is empty, and keeps the slot when it holds samples.
-                        if (SerializedSensorInfoList.Count == 0)
-                            SerializedSensorInfoList.Add(SensorItem);
-                        else
-                            if (SensorInfo.SensorInput >= 0 && SensorInfo.SensorInput < SerializedSensorInfoList.Count && SensorInfoList.IndexOf(SensorInfo) < 6)
-                        {
-                            SerializableDataItem<SensorInformation> FormerItem = SerializedSensorInfoList[SensorInfo.SensorInput];
-                            if (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance))
-                                SerializedSensorInfoList.Insert((int)SensorInfo.SensorInput, SensorItem);
-                            else if (FormerItem.SerializedTimeArray.Count == 0)
-                                SerializedSensorInfoList[SensorInfo.SensorInput] = SensorItem;
-                            else
-                                SerializedSensorInfoList.Add(SensorItem);
-                        }
-                        else
-                            SerializedSensorInfoList.Add(SensorItem);
+                        // A sensor with no data on this day still gets an empty item.
+                        AddSerializedItem(SensorItem);
                     }
                 }//if no other sensors, insert specific sensor
                 catch (Exception) { }
@@ -1828,6 +1801,31 @@ namespace DataNetBase.Devices
                     }
                 }//if SerializedTimeStampArray.Count == 0
             }
+        }
+
+        /// <summary>
+        /// Places a sensor's new item in the day file's list. A live slot's item goes to its SensorInput position
+        /// where that index is in range, so the file keeps one entry per sensor slot: it takes the place of an item
+        /// of the same input that no live slot matches (the input as named before a setup, status or download) when
+        /// that item is empty; an empty item is inserted before another slot's item found there. Any other item, an
+        /// archived sensor's among them, goes past the slots.
+        /// </summary>
+        private void AddSerializedItem(SerializableDataItem<SensorInformation> SensorItem)
+        {
+            SensorInformation SensorInfo = SensorItem.Instance;
+            bool Slot = SensorInfo.SensorInput < SerializedSensorInfoList.Count && SensorInfoList.IndexOf(SensorInfo) < 6;
+            SerializableDataItem<SensorInformation> FormerItem = Slot ? SerializedSensorInfoList[SensorInfo.SensorInput] : null;
+            if (Slot && (FormerItem.Instance.SensorInput != SensorInfo.SensorInput || SensorInfoList.Take(6).Contains(FormerItem.Instance)))
+            {
+                if (SensorItem.SerializedTimeArray.Count == 0)
+                    SerializedSensorInfoList.Insert(SensorInfo.SensorInput, SensorItem);
+                else
+                    SerializedSensorInfoList.Add(SensorItem);
+            }
+            else if (Slot && FormerItem.SerializedTimeArray.Count == 0)
+                SerializedSensorInfoList[SensorInfo.SensorInput] = SensorItem;
+            else
+                SerializedSensorInfoList.Add(SensorItem);
         }
 
         protected string CreateDeviceDataFolder(bool DataNetDataFilesFolder, bool TryAlternative)
