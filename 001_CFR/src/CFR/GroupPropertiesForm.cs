@@ -95,7 +95,7 @@ namespace CFR
         /// <summary>
         /// On a reload, the existing adapter refills the same table. Otherwise the adapter and
         /// table are created once from the common groups query and kept for saving. Errors are
-        /// swallowed, so GroupTable can stay null.
+        /// reported, and GroupTable can stay null.
         /// </summary>
         private void LoadGroupTable()
         {
@@ -119,8 +119,9 @@ namespace CFR
                     int iNbr = GroupTableDataAdapter.Fill(GroupTable);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, CFRSettingsFile.ProductName);
             }
         }
 
@@ -497,7 +498,7 @@ namespace CFR
 
         /// <summary>
         /// The name is validated first, then the privilege string is built and saved. On success
-        /// the dialog closes with DialogResult.OK. Any exception is swallowed and the dialog stays
+        /// the dialog closes with DialogResult.OK. Any exception is reported and the dialog stays
         /// open.
         /// </summary>
         private void OKFormButton_Click(object sender, EventArgs e)
@@ -574,8 +575,11 @@ namespace CFR
                 DialogResult = DialogResult.OK;
                 Close();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                if (GroupTable != null)
+                    GroupTable.RejectChanges();
+                MessageBox.Show(ex.Message, CFRSettingsFile.ProductName);
             }
         }
 
