@@ -159,7 +159,7 @@ namespace DatPass
                 // Single quotes are doubled so a name like O'Neil stays inside the filter literal
                 // as O''Neil. Only the first matching row is kept; if nothing matches or Select
                 // throws, GroupDataRow stays null and removal does nothing.
-                DataRow[] DataRows = GroupTable.Select(AuxiliaryLibrary.DatPassDBStructure.GROUP + " LIKE '" + EscapedGroupName + "'");
+                DataRow[] DataRows = GroupTable.Select(AuxiliaryLibrary.DatPassDBStructure.GROUP + " = '" + EscapedGroupName + "'");
 
                 if (DataRows != null && DataRows.Length > 0) GroupDataRow = DataRows[0];
             }
