@@ -194,6 +194,8 @@ namespace DatPass
         {
             // FindUser sets UserDataRow. If the user is missing from UsersTable, no change is made
             // and no audit entry is written.
+            if (UsersListView.SelectedItems.Count == 0)
+                return;
             FindUser(UsersListView.SelectedItems[0].SubItems[1].Text);
             if (UserDataRow != null)
             {
