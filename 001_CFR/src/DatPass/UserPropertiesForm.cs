@@ -393,7 +393,12 @@ namespace DatPass
             }
 
             // GetGroupIndex returns -1 when the name is not found, and -1 would then be written as
-            // the group; SelectedItem being null would throw here.
+            // the group; with no group selected the user is asked to pick one first.
+            if (GroupComboBox.SelectedItem == null)
+            {
+                DialogResult MyMessageBoxResult = MessageBox.Show(CFR.CFRSettingsFile.DatPassSettings.GetString("Please select a group."), CFR.CFRSettingsFile.ProductName);
+                return;
+            }
             int GroupID = GetGroupIndex(GroupComboBox.SelectedItem.ToString());
 
             if (AddNewUser)
