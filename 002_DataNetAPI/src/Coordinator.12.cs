@@ -702,7 +702,7 @@ namespace DataNetAPI
         private void AddCommentToList(List<byte> CommandByteList, string Comment)
         {
 
-            byte TotalCommentBytes = 0;
+            int TotalCommentBytes = 0;
             if (Comment != null)
             {
                 // Each character becomes one byte. Characters above 255 cannot fit, so each is
@@ -786,8 +786,8 @@ namespace DataNetAPI
             }
 
             // Always writes exactly two contact slots. A slot with a number is a length byte and
-            // then the characters. A missing list or a missing entry is written as a single 0
-            // byte.
+            // then the characters. A missing list, a missing entry or an empty number is written
+            // as a single 0 byte.
             for (int i = 0; i < 2; i++)
             {
                 if (MyCommandP.ContactInfoList != null)
@@ -811,6 +811,10 @@ namespace DataNetAPI
                             {
                                 CommandByteList.Add((byte)MyCommandP.ContactInfoList[i].PhoneNumber[j]);
                             }
+                        }
+                        else
+                        {
+                            CommandByteList.Add((byte)(0x00));
                         }
                         // Skips the 0 byte below, which only fills slots that have no entry.
                         continue;
