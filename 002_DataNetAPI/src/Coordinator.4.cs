@@ -11,6 +11,8 @@ namespace DataNetAPI
 {
 	public partial class Coordinator
 	{
+		private readonly object sendCommandsTimerLock = new object();
+
 		/// <summary>
 		/// Called on each timer tick, this dispatches at most one queued command to its device,
 		/// picking the sender by opcode.
@@ -22,18 +24,23 @@ namespace DataNetAPI
 		   // methodId records the last step reached, and the catch block reports it so a logged
 		   // exception can be traced to a point in this method.
 		   var methodId = 0;
+		   var ownsFlag = false;
 
 			try
 			{
 				methodId = 1;
                 
 				// The tick is skipped when the flag is already set. The finally block clears the
-				// flag on every exit path, including the early returns below.
-				if (InSendCommandsTimer )
+				// flag on every exit path of the tick that set it, including the early returns below.
+				lock (sendCommandsTimerLock)
 				{
-					return;
+					if (InSendCommandsTimer )
+					{
+						return;
+					}
+					InSendCommandsTimer = true;
+					ownsFlag = true;
 				}
-				InSendCommandsTimer = true;
                                 
 				methodId = 2;
 
@@ -378,7 +385,8 @@ namespace DataNetAPI
 			}
 			finally
 			{
-				InSendCommandsTimer = false;	  
+				if (ownsFlag)
+					InSendCommandsTimer = false;	  
 			}
         }
 
