@@ -669,7 +669,7 @@ namespace DataNetAPI
         {
             // XRFS logger mode2 information
             CurrentDataNetDeviceInfo.CyclicMode = !(((byte)(CurrentDataNetDeviceInfo.LoggerMode2 & ((byte)LoggerMode2Enum.CYCLIC_MODE))) == 0x00);
-            CurrentDataNetDeviceInfo.AntiTamperMode = ((byte)(CurrentDataNetDeviceInfo.LoggerMode2 & ((byte)LoggerMode2Enum.ANTI_TAMPER_MODE))) == 0x00;
+            CurrentDataNetDeviceInfo.AntiTamperMode = !(((byte)(CurrentDataNetDeviceInfo.LoggerMode2 & ((byte)LoggerMode2Enum.ANTI_TAMPER_MODE))) == 0x00);
         }
 
     }
