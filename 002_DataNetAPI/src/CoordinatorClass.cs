@@ -80,6 +80,7 @@ namespace DataNetAPI
                     // that changed in this message. An unchanged sensor that is still in alarm
                     // keeps the flag set.
                     blnAlarmSet |= (CurrentSensorInfo.AlarmStatus != AlarmStatusEnum.None);
+                    ByteIndex++;
                 }
                 else
                 {
