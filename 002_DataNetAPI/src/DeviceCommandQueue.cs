@@ -1610,7 +1610,8 @@ namespace DataNetAPI
         }
 
         /// <summary>
-        /// Skips pending downloads by advancing CurrentCommandIndex rather than removing entries. A
+        /// Skips a download at the current position by advancing CurrentCommandIndex and removes a
+        /// later pending download from the list. A
         /// download at the current position that is already in flight (status other than
         /// WaitingToBeSent) is left alone. Bit 0x80 of LoggerMode is cleared whenever a current
         /// command exists.
@@ -1632,7 +1633,10 @@ namespace DataNetAPI
             if (SettingsFile.BaseSettings.PrintDEBUGMessages)
                 InfoMessageEvent(this, new InfoMessageEventArgs(SettingsFile.BaseSettings.GetString("Download Removed (DEBUG info)"), false));
 
-            CurrentCommandIndex++;
+            if (Index == CurrentCommandIndex)
+                CurrentCommandIndex++;
+            else
+                CommandList.RemoveAt(Index);
 
             if (CurrentCommandIndex >= CommandList.Count)
                 return;
@@ -1647,7 +1651,10 @@ namespace DataNetAPI
             if (SettingsFile.BaseSettings.PrintDEBUGMessages)
                 InfoMessageEvent(this, new InfoMessageEventArgs(SettingsFile.BaseSettings.GetString("Download Removed (DEBUG info)"), false));
 
-            CurrentCommandIndex++;
+            if (Index == CurrentCommandIndex)
+                CurrentCommandIndex++;
+            else
+                CommandList.RemoveAt(Index);
         }
 
         /// <summary>
