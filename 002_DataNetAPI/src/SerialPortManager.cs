@@ -263,6 +263,8 @@ namespace DataNetAPI
                 return;
             }
 
+            if (this.TCPIPDevice != null)
+                this.TCPIPDevice.OnDataReceived -= new PortReadWriteDelegate(OnDataReceived);
             this.TCPIPDevice = TCPIPDevice;
         }
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
@@ -956,7 +958,7 @@ namespace DataNetAPI
 
                                                     // A low nibble of 0x07 in byte 11 overrides byte 10
                                                     // and marks the device as CoolTrak.
-                                                    if ((DataReceived[11] & 0x0F) == 0x07)
+                                                    if ((Length > 11) && ((DataReceived[11] & 0x0F) == 0x07))
                                                         DetectedDeviceType = DeviceTypeEnum.CoolTrak;
                                                     else
                                                         DetectedDeviceType = (DeviceTypeEnum)DataReceived[10];
