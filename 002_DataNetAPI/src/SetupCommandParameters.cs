@@ -271,8 +271,9 @@ namespace DataNetAPI
             // Sensor setup: external sensors are off
             for (byte i = 0; i < 4; i++)
             {
-                // Requires all four slots to be non-null. Only the active flags are cleared, so
+                // Null slots are skipped. Only the active flags are cleared, so
                 // sensor type, name, unit and threshold values are kept.
+                if (SensorInfoArray[i] == null) continue;
                 SensorInfoArray[i].ActiveHighAlarm = false;
                 SensorInfoArray[i].ActiveHighWarning = false;
                 SensorInfoArray[i].ActiveLowAlarm = false;
