@@ -134,7 +134,7 @@ namespace DataNetAPI
                             SensorHighWarningTextBox.Visible = true;
                             SensorHighWarningCheckBox.Visible = SensorHighWarningCheckBox.Enabled = true;
                             SensorLowWarningTextBox.Visible = SensorLowWarningTextBox.Enabled = true;
-                            SensorLowWarningCheckBox.Visible = true;
+                            SensorLowWarningCheckBox.Visible = SensorLowWarningCheckBox.Enabled = true;
                             SensorLowAlarmTextBox.ReadOnly = false;
 
                             SensorHighAlarmTextBox.Enabled = SensorHighAlarmCheckBox.Checked = SensorInfo.ActiveHighAlarm;
