@@ -198,7 +198,7 @@ namespace DataNetBase
         {
             try
             {
-                info.AddValue("FactorArray", this.FactorArray, typeof(List<Int16>));
+                info.AddValue("FactorArray", this.FactorArray, typeof(List<UInt16>));
                 info.AddValue("ZeroArray", this.ZeroArray, typeof(List<Int16>));
             }
             catch (Exception ex)
