@@ -448,6 +448,11 @@ namespace DataNetBase.Communication
             catch (Exception ex)
             {
                 SendingEMails = false;
+                if (CurrentEMailMessageInfo != null)
+                {
+                    this.RemoveEMailMessageInfo(CurrentEMailMessageInfo);
+                    CurrentEMailMessageInfo = null;
+                }
                 if (SettingsFile.BaseSettings.PrintDEBUGMessages)
                 {
                     InfoMessageEvent(this, new InfoMessageEventArgs(SettingsFile.BaseSettings.GetString("Sending Failed...") + ex.Message + " - " + ex.GetType().ToString() + System.Environment.NewLine, false));
