@@ -173,6 +173,7 @@ namespace DataNetBase.Communication
         /// <param name="VPDisconnected">Delegate that is triggered in case of a virtual port disconnection</param>
         public TCPDeviceList(VirtualPortConnectionDelegate VPConnected, VirtualPortConnectionDelegate VPDisconnected)
         {
+            InitializeVerificationWorker();
             Initialize(VPConnected, VPDisconnected);
         }
 
@@ -529,6 +530,8 @@ namespace DataNetBase.Communication
    
         }
 
+        private static readonly Random ComPortRandom = new Random();
+
         /// <summary>
         /// Returns the next free com port available, in case none are free an exception is thrown.
         /// </summary>
@@ -537,7 +540,7 @@ namespace DataNetBase.Communication
         internal static int GetNextAvailableComPort(int AllocatedComPort)
         {
             List<COMPortInfo> comportlist = COMPortInfo.GetCOMPortsInfo();
-            Random r = new Random();
+            Random r = ComPortRandom;
 
             // The counter only limits the number of attempts; for example, a start of 4 gives 251
             // tries. Each candidate is drawn at random from 0 to 254, independent of c, and is
@@ -682,12 +685,12 @@ namespace DataNetBase.Communication
 
         void VerificationWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A cancelled run that failed clears Address. The setter skips verification for
+            // A cancelled run that failed clears Address only when no newer address is queued. The setter skips verification for
             // String.Empty, so this starts no new check. A cancelled run that succeeded keeps its
             // address and Verified result until the queued check replaces them.
             if (e.Cancelled)
             {
-                if (!Verified)
+                if (!Verified && AddressesToVerify.Count == 0)
                     Address = String.Empty;
             }
 
