@@ -496,6 +496,7 @@ namespace DataNetBase.Communication
                     {
                         case ServerResponseEnum.Error:
                             WriteToLog("La conexión tiene un error provisto por el servidor.");
+                            e.Result = ServerResponseEnum.Error;
                             break;
                         case ServerResponseEnum.Connected:
                             e.Result = ServerResponseEnum.Connected;       
@@ -618,11 +619,11 @@ namespace DataNetBase.Communication
                         Int32 BytesReceived = server.Receive(Bytes);
 
 
-                        // A zero-byte receive normally means the peer closed; the loop keeps
-                        // polling instead of stopping.
+                        // A zero-byte receive means the peer closed; the loop stops and the
+                        // drop is reported.
                         if (BytesReceived == 0)
                         {
-                            continue;
+                            return;
                         }
 
                         // Copied to an exact-length array so handlers see only the bytes received,
@@ -690,6 +691,7 @@ namespace DataNetBase.Communication
                     {
                         if (ConnectionWorker.CancellationPending == true)
                         {
+                            this.Connecting = false;
                             return;
                         }
                         WriteToLog("Error al conectarse al servidor: \n" + er.Message);
@@ -707,6 +709,7 @@ namespace DataNetBase.Communication
                     {
                         if (ConnectionWorker.CancellationPending == true)
                         {
+                            this.Connecting = false;
                             return;
                         }
                         WriteToLog("Error conectando con el servidor, se procede a reintentar en 5 segundos...");
