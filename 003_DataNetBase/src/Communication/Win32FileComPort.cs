@@ -62,8 +62,8 @@ namespace DataNetBase.Communication
             internal Int32 dcbLength;
             internal Int32 baudRate;
             /// <summary>
-            /// Holds the packed DCB flag bits. The code never sets them, so the port state written
-            /// to the device keeps every flag cleared.
+            /// Holds the packed DCB flag bits. Only fBinary (bit 0) is set, so the port state
+            /// written to the device has every other flag cleared.
             /// </summary>
             internal Int32 bitfield;
             internal Int16 wReserved;
@@ -199,9 +199,11 @@ namespace DataNetBase.Communication
                 }
 
                 BaudRate = baud;
-                // The DCB is built fresh, so every field other than baud, parity, byte size and
-                // stop bits is zero. That includes dcbLength and the flag bits.
+                // The DCB is built fresh, so every field other than dcbLength, the binary flag,
+                // baud, parity, byte size and stop bits is zero: no flow control, DTR and RTS off.
                 dcbPortState = new DCB();
+                dcbPortState.dcbLength = Marshal.SizeOf(typeof(DCB));
+                dcbPortState.bitfield = 1; // fBinary
                 dcbPortState.baudRate = BaudRate;
                 dcbPortState.prtyByte = 0;
                 dcbPortState.byteSize = 8;
@@ -255,9 +257,13 @@ namespace DataNetBase.Communication
             if (GetCommState(handle, ref dcbMasterInitState) == false)
             {
                 SetFault("GetCommState");
+                CloseHandle(handle);
+                handle = new IntPtr(INVALID_HANDLE_VALUE);
                 return false;
             }
             dcbPortState = new DCB();
+            dcbPortState.dcbLength = Marshal.SizeOf(typeof(DCB));
+            dcbPortState.bitfield = 1; // fBinary
             dcbPortState.baudRate = BaudRate;
             dcbPortState.prtyByte = 0;
             dcbPortState.byteSize = 8;
@@ -265,6 +271,8 @@ namespace DataNetBase.Communication
             if (SetCommState(handle, ref dcbPortState) == false)
             {
                 SetFault("SetCommState");
+                CloseHandle(handle);
+                handle = new IntPtr(INVALID_HANDLE_VALUE);
                 return false;
             }
 
@@ -330,6 +338,7 @@ namespace DataNetBase.Communication
             OVERLAPPED osReader = new OVERLAPPED();
 
             osReader.hEvent = CreateEvent(IntPtr.Zero, false, false, null);
+            GCHandle pin = GCHandle.Alloc(buf, GCHandleType.Pinned);
 
             if (ReadFile(handle, buf, nToRead, out nRead, ref osReader) == false)
             {
@@ -339,6 +348,11 @@ namespace DataNetBase.Communication
                     if (WaitForSingleObject(osReader.hEvent, 5 * 1000) == WAIT_OBJECT_0)
                     {
                         readOK = true;
+                    }
+                    else
+                    {
+                        CancelIo(handle);
+                        GetOverlappedResult(handle, ref osReader, out nRead, true);
                     }
                 }
                 // Runs on the pending path whether or not the wait succeeded, so nRead reflects
@@ -351,6 +365,7 @@ namespace DataNetBase.Communication
             }
 
             CloseHandle(osReader.hEvent);
+            pin.Free();
 
             return readOK;
         }
@@ -376,6 +391,11 @@ namespace DataNetBase.Communication
                         {
                             WriteComOk = true;
                         }
+                    }
+                    else
+                    {
+                        CancelIo(handle);
+                        GetOverlappedResult(handle, ref osWriter, out nSent, true);
                     }
                 }
             }
@@ -486,6 +506,7 @@ namespace DataNetBase.Communication
             bool rez;
 
             rez = Close();
+            if (rez == false) handle = new IntPtr(INVALID_HANDLE_VALUE);
             while (IsOpen()) Thread.Sleep(100);
             Open(PortName);
             return IsOpen();
@@ -519,8 +540,9 @@ namespace DataNetBase.Communication
                             RegistryKey rk5 = rk4.OpenSubKey(s2);
                             RegistryKey rk6 = rk5.OpenSubKey("Device Parameters");
                             // A matching instance with no Device Parameters key leaves rk6 null,
-                            // and the call here throws.
-                            comports.Add((string)rk6.GetValue("PortName"));
+                            // and is skipped.
+                            if (rk6 != null)
+                                comports.Add((string)rk6.GetValue("PortName"));
                         }
                     }
                 }
