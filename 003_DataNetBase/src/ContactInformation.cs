@@ -64,7 +64,7 @@ namespace DataNetBase
         {
             get
             {
-                if (this.Email != string.Empty)
+                if (!string.IsNullOrEmpty(this.Email))
                     if (this.Email.Contains('@'))
                         if (this.Email.Contains('.'))
                             return true;
@@ -172,7 +172,7 @@ namespace DataNetBase
         /// </summary>
         public bool SamePhoneNumber(string PhoneNum)
         {
-            if (this.PhoneNumber.Length < 7 || PhoneNum.Length < 7)
+            if (this.PhoneNumber == null || this.PhoneNumber.Length < 7 || PhoneNum.Length < 7)
                 return false;
             if (this.PhoneNumber[0] == '+' && PhoneNum[0] == '+' || this.PhoneNumber[0] == '0' && PhoneNum[0] == '0')
                 return this.PhoneNumber == PhoneNum;
