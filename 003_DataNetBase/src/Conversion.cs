@@ -263,12 +263,15 @@ namespace DataNetBase
             // pieces divided by the total piece count.
             int NumOfMatches = 0;
 
-            // Spaces are removed only from the target name, and accents are stripped only from the
-            // source name.
+            // Spaces are removed only from the target name, and accents are stripped from both
+            // names.
             TargetStr = TargetStr.Replace(" ", ""); //Removes any spaces
             //Remove accents etc
             foreach (KeyValuePair<String, String> KeyValue in Translations)
+            {
                 SourceStr = SourceStr.Replace(KeyValue.Key, KeyValue.Value);
+                TargetStr = TargetStr.Replace(KeyValue.Key, KeyValue.Value);
+            }
 
             //Split at uppercases
             foreach (char caractere in Separators)
@@ -467,7 +470,6 @@ namespace DataNetBase
                     Type SourceListType = gen1;
                     object ObjectList = Activator.CreateInstance(SourceListType);
                     MethodInfo AddMethod = theListType.GetMethod("Add");
-                    MethodInfo EnumeratorMethod = SourceListType.GetMethod("GetEnumerator");
                     MethodInfo ReturnMethod = null;
 
                 
@@ -476,8 +478,7 @@ namespace DataNetBase
                     if (DestinationType.IsSubclassOf(typeof(GenericDevice)))
                         ReturnMethod = theListType.GetMethod("ToList").MakeGenericMethod(new Type[] {DestinationType});
                 
-                    object SourceEnumerator = EnumeratorMethod.Invoke(Source, new object[] { });
-                    foreach (object obj in ((Array)SourceEnumerator))
+                    foreach (object obj in ((System.Collections.IEnumerable)Source))
                         try
                         {
                             // Each element is converted with Convert.ChangeType; the first element
