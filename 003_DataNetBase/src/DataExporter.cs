@@ -411,7 +411,7 @@ namespace DataNetBase
 
                         // A plot whose samples are used up gets an empty cell for the rest of the
                         // table.
-                        if (curIndex[Plot] < tmpSensorInformation.ProcessedSampleTimeArray.Count)
+                        if (tmpSensorInformation.ProcessedSampleTimeArray != null && curIndex[Plot] < tmpSensorInformation.ProcessedSampleTimeArray.Count)
                         {
                             // Exact time match only; a plot with no sample at this row time leaves
                             // an empty value cell and keeps its position.
@@ -569,7 +569,7 @@ namespace DataNetBase
                             // Each cell, the last included, is followed by the separator, so every
                             // line ends with a trailing separator, and null cells become empty
                             // fields.
-                            stringBuild = stringBuild + this.ExporterDataArrays[Part][Row, Column] + dataSeperator;
+                            stringBuild = stringBuild + QuoteCsvField(this.ExporterDataArrays[Part][Row, Column], dataSeperator) + dataSeperator;
                         }
                         ExportFile.WriteLine(stringBuild);
                     }
@@ -590,5 +590,16 @@ namespace DataNetBase
                 }
             }
         }//ExportDataArraysToFile
+
+        private static string QuoteCsvField(object cell, string separator)
+        {
+            string text = (cell == null) ? "" : cell.ToString();
+            if ((separator.Length > 0 && text.IndexOf(separator, StringComparison.Ordinal) >= 0) ||
+                text.IndexOf('"') >= 0 || text.IndexOf('\n') >= 0 || text.IndexOf('\r') >= 0)
+            {
+                return "\"" + text.Replace("\"", "\"\"") + "\"";
+            }
+            return text;
+        }
     }//end class
 }//end namespace
