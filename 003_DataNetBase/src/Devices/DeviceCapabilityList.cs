@@ -77,9 +77,9 @@ namespace DataNetBase.Devices
                     //Also do for all dropdown items!
                     if (MenuItem.HasDropDownItems)
                     {
-                        // The cast throws if a dropdown holds anything but ToolStripMenuItem, such
-                        // as a separator.
-                        foreach (ToolStripMenuItem submenuitem in MenuItem.DropDownItems)
+                        // Only ToolStripMenuItem entries are visited; separators and other items
+                        // are skipped.
+                        foreach (ToolStripMenuItem submenuitem in MenuItem.DropDownItems.OfType<ToolStripMenuItem>())
                         {
                             SetCapabilities(submenuitem);
                         }
