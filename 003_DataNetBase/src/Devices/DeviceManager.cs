@@ -156,7 +156,7 @@ namespace DataNetBase.Devices
 
         public int DeviceCount
         {
-            get { return GetDeviceList().Count; }
+            get { return GetDeviceListEvent == null ? 0 : GetDeviceListEvent.GetInvocationList().Sum(EventContainer => ((GetDeviceListDelegate)EventContainer)().Count); }
         }
 
         public int OnlineDeviceCount
@@ -624,7 +624,7 @@ namespace DataNetBase.Devices
                             GenericDevice.WriteToLog("Error accessing device type, Exception: " + ex.Message);
                         }
                         return Found;
-                    }).OfType<TType>().ToArray();
+                    });
             }
             catch (Exception ex)
             {
