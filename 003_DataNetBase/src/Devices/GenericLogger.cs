@@ -1730,10 +1730,10 @@ namespace DataNetBase.Devices
                                 else
                                 {
                                     // A saved time earlier than the current sample is skipped
-                                    // without consuming that sample. The sample is not compared
-                                    // again, so the merge assumes both arrays have no gaps out of
-                                    // order.
+                                    // without consuming that sample, which is compared again
+                                    // against the next saved time.
                                     StartIndex++;
+                                    n--;
                                 }
                             }//for
                         }
