@@ -35,10 +35,30 @@ namespace DataNetBase.Forms
         }
 
         /// <summary>
-        /// Single shared instance created on first use of the type, on whatever thread touches it
-        /// first; calls from other threads are marshalled to it.
+        /// Single shared instance created on first use of the type, on its own thread with a
+        /// message loop; calls from other threads are marshalled to it.
         /// </summary>
-        static FloatingMessageForm MessageForm = new FloatingMessageForm();
+        static FloatingMessageForm MessageForm = CreateMessageForm();
+
+        private static FloatingMessageForm CreateMessageForm()
+        {
+            FloatingMessageForm form = null;
+            using (System.Threading.ManualResetEvent ready = new System.Threading.ManualResetEvent(false))
+            {
+                System.Threading.Thread thread = new System.Threading.Thread(() =>
+                {
+                    form = new FloatingMessageForm();
+                    IntPtr handle = form.Handle;
+                    ready.Set();
+                    Application.Run();
+                });
+                thread.SetApartmentState(System.Threading.ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                ready.WaitOne();
+            }
+            return form;
+        }
 
         static void ShowMessage(string MessageText)
         {
