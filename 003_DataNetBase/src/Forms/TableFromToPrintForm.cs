@@ -141,7 +141,7 @@ public class TableFromToPrintForm : System.Windows.Forms.Form
     //
     // FormOKButton
     //
-    FormOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+    FormOKButton.DialogResult = System.Windows.Forms.DialogResult.None;
     resources.ApplyResources(FormOKButton, "FormOKButton");
     FormOKButton.Name = "FormOKButton";
     FormOKButton.UseVisualStyleBackColor = true;
