@@ -433,9 +433,9 @@ namespace DataNetBase
 
         private void LogFileForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Only flags the close; the buffer is not flushed here, so unsaved entries in LogArray
-            // are lost unless saved earlier.
+            // Flags the close and flushes any entries still held in LogArray to the file.
             ClosingForm = true;
+            SaveLogArray(true);
         }
 
         private void CloseButton_Click(object sender, EventArgs e)
