@@ -140,7 +140,7 @@ namespace DataNetBase
 				 
 				// The reader owns the file stream and closes it on leaving this block, including
 				// when a read throws.
-				using( BinaryReader dataBinaryReader = new BinaryReader( File.Open( filePath, FileMode.Open)))
+				using( BinaryReader dataBinaryReader = new BinaryReader( File.Open( filePath, FileMode.Open, FileAccess.Read, FileShare.Read)))
 				{
 				// Each record is an int32 id, an int32 payload length, then the payload; the loop
 				// ends only when the position reaches the stream length exactly.
