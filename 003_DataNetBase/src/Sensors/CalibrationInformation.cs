@@ -152,7 +152,7 @@ namespace DataNetBase.Sensors
             }   
             else
             {
-                return SensorValue;
+                return (SensorValue - Offset) / Gain;
             }
         }
 
