@@ -1128,8 +1128,8 @@ namespace DataNetBase.Settings
             }
             // Contacts loaded from older files can have an ID below 1. This step gives them IDs
             // before any lookup by ContactID.
-            InitializeContactsInfoList();
-            InitializeGroupContactsInfoList();
+            BaseSettings.InitializeContactsInfoList();
+            BaseSettings.InitializeGroupContactsInfoList();
         }
         #endregion
         /// <summary>
