@@ -59,7 +59,7 @@ namespace DataNetBase
                 UserName = (string)info.GetValue("UserName", typeof(string));
                 UserEmail = (string)info.GetValue("UserEmail", typeof(string));
                 // UserPassword is not in the stream, so after loading, only VerifyPassword can
-                // check a password; saving again would hash a null UserPassword.
+                // check a password; saving again keeps the loaded HashedPassword.
                 HashedPassword = (string)info.GetValue("HashedPassword", typeof(string));
             }
             catch (Exception) {
@@ -82,16 +82,16 @@ namespace DataNetBase
         /// <param name="ctxt">StreamingContext object that contains the source and destination of the serialized stream associated with the object</param>
         public virtual void GetObjectData(SerializationInfo info, StreamingContext ctxt)
         {
-            // A failure here, such as hashing a null password, is swallowed, so the stream may
-            // hold only some entries.
+            // A failure here is passed on to the caller.
             try {
                 info.AddValue("UserName", UserName, typeof(string));
                 info.AddValue("UserEmail", UserEmail, typeof(string));
-                // The plain password is never written; a fresh hash is made on every save, with a
+                // The plain password is never written; when it is set, a fresh hash is made on save, with a
                 // new random salt, so the stored string differs each time for the same password.
-                info.AddValue("HashedPassword", HashPassword(UserPassword), typeof(string));
+                info.AddValue("HashedPassword", UserPassword != null ? HashPassword(UserPassword) : HashedPassword, typeof(string));
             }
             catch (Exception) {
+                throw;
             }
         }
 
