@@ -122,6 +122,11 @@ namespace DataNetR3
             {
                 return;
             }
+            else if (this.VacationCheckBox.Checked && this.VacationFromDateTimePicker.Value > this.VacationToDateTimePicker.Value)
+            {
+                MessageBox.Show(SettingsFile.BaseSettings.GetString("MSG698"), SettingsFile.BaseSettings.ProductName);
+                return;
+            }
 
             ContactInfo.Name = this.NameTextBox.Text;
             ContactInfo.Title = this.TitleTextBox.Text;
@@ -131,12 +136,6 @@ namespace DataNetR3
             ContactInfo.StopWorkingTime = this.StopWorkingDateTimePicker.Value;
             if (this.VacationCheckBox.Checked)
             {
-                if (this.VacationFromDateTimePicker.Value > this.VacationToDateTimePicker.Value)
-                {
-                    MessageBox.Show(SettingsFile.BaseSettings.GetString("MSG698"), SettingsFile.BaseSettings.ProductName);
-                    return;
-                }
-
                 ContactInfo.VacationFromDate = this.VacationFromDateTimePicker.Value;
                 ContactInfo.VacationToDate = this.VacationToDateTimePicker.Value;
             }
