@@ -550,17 +550,10 @@ namespace DataNetR3
                             NewReportsFolderDirInfo.Create();
                         }
 
-                        // Only files inside first-level subdirectories are copied, and existing
-                        // files are overwritten. The recursive delete below removes the old folder
-                        // with everything in it.
-                        foreach (DirectoryInfo SubDirectoryInfo in OldReportsFolderDirInfo.GetDirectories())
-                        {
-                            DirectoryInfo NewSubDirectoryInfo = NewReportsFolderDirInfo.CreateSubdirectory(SubDirectoryInfo.Name);
-                            foreach (FileInfo TempFileInfo in SubDirectoryInfo.GetFiles())
-                            {
-                                TempFileInfo.CopyTo(NewSubDirectoryInfo.FullName + @"\" + TempFileInfo.Name, true);
-                            }
-                        }
+                        // All files and subdirectories are copied, and existing files are
+                        // overwritten. The recursive delete below removes the old folder with
+                        // everything in it.
+                        CopyReportsFolderContents(OldReportsFolderDirInfo, NewReportsFolderDirInfo);
 
                         // The path is switched before the old folder is deleted. If the delete
                         // fails, the catch finds the two paths equal and reports the move as done,
@@ -590,6 +583,18 @@ namespace DataNetR3
 
                 }
 
+            }
+        }
+
+        private static void CopyReportsFolderContents(DirectoryInfo SourceDirInfo, DirectoryInfo TargetDirInfo)
+        {
+            foreach (FileInfo TempFileInfo in SourceDirInfo.GetFiles())
+            {
+                TempFileInfo.CopyTo(TargetDirInfo.FullName + @"\" + TempFileInfo.Name, true);
+            }
+            foreach (DirectoryInfo SubDirectoryInfo in SourceDirInfo.GetDirectories())
+            {
+                CopyReportsFolderContents(SubDirectoryInfo, TargetDirInfo.CreateSubdirectory(SubDirectoryInfo.Name));
             }
         }
 
