@@ -424,7 +424,7 @@ namespace DataNetR3
                 ShowAlarmColorLegend(true);
                 UpdateTransmissionStrengthLegend();
 
-                foreach (GenericLogger DeviceInfo in DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList)
+                foreach (GenericLogger DeviceInfo in DataNetBase.Settings.SettingsFile.BaseSettings.DeviceInfoList.Get<GenericLogger>())
                 {
                     if (DeviceInfo.StatusRun)
                     {
