@@ -425,8 +425,11 @@ namespace DataNetR3
             }
         }
 
+        private bool LastProjectSaveSucceeded;
+
         private void SaveProjectFile(bool ForceSaveAs)
         {
+            LastProjectSaveSucceeded = false;
             try
             {
                 // With no device list there is nothing to save. The user is told, and the file
@@ -451,6 +454,7 @@ namespace DataNetR3
                             SettingsFile.CFRDB.AddActionToDataBase(CFR.DataBaseActions.SaveProject, "", -1, mySaveFileDialog.FileName, "");
                         CurrentProjectFileName = mySaveFileDialog.FileName;
                         OfflineViewChildForm.SaveProject(CurrentProjectFileName);
+                        LastProjectSaveSucceeded = true;
                     }
                 }
                 else
@@ -458,6 +462,7 @@ namespace DataNetR3
                     if (SettingsFile.BaseSettings.CFRMode)
                         SettingsFile.CFRDB.AddActionToDataBase(CFR.DataBaseActions.SaveOpenedProject, "", -1, CurrentProjectFileName, "");
                     OfflineViewChildForm.SaveProject(CurrentProjectFileName);
+                    LastProjectSaveSucceeded = true;
                 }
 
                 UpdateSoftwareTitle();
@@ -475,7 +480,7 @@ namespace DataNetR3
 
         /// <summary>
         /// Returns true when the caller may go on and replace the current project. It returns false
-        /// only on Cancel, a No to the privilege prompt, or an exception.
+        /// only on Cancel, a No to the privilege prompt, a save that did not complete, or an exception.
         /// </summary>
         private bool SaveCurrentlyOpenOfflineProject()
         {
@@ -496,10 +501,14 @@ namespace DataNetR3
                     DialogResult Result = MessageBox.Show(this, SettingsFile.BaseSettings.GetString("MSG596"), SettingsFile.BaseSettings.ProductName, MessageBoxButtons.YesNoCancel);
                     if (Result == DialogResult.Cancel)
                         return false;
-                    // If the user answers Yes but then cancels the save dialog, this still returns
-                    // true and the unsaved data is dropped.
+                    // If the user answers Yes but the save does not complete, this returns false
+                    // and the unsaved data is kept.
                     if (Result == DialogResult.Yes)
+                    {
                         SaveProjectFile(false);
+                        if (!LastProjectSaveSucceeded)
+                            return false;
+                    }
                 }
                 return true;
             }
