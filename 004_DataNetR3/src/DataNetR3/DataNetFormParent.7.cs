@@ -54,9 +54,8 @@ namespace DataNetR3
         {
             try
             {
-                // Both unit buttons invert CelsiusMode rather than setting a fixed unit. Each
-                // click switches to the other unit, whichever button was pressed.
-                SettingsFile.BaseSettings.CelsiusMode = !SettingsFile.BaseSettings.CelsiusMode;
+                // The Celsius button always selects Celsius, whatever the current unit is.
+                SettingsFile.BaseSettings.CelsiusMode = true;
                 UpdateTempUnitsButton();
                 SensorViewChildForm.UpdateButtonsMode();
 
