@@ -292,10 +292,8 @@ namespace DataNetR3
             try
             {
                 menuStrip.ResetText();
-                MessageBox.Show("");
                 menuStrip.Refresh();
 
-                MessageBox.Show("");
                 menuStrip.Refresh();
             }
             catch (Exception ex)
