@@ -726,7 +726,7 @@ namespace DataNetR3
             float tempAverage = (from p in PlotInfo.SensorInfo.SampleValueArray select p).Average();
             // Example: readings 1, 1, 1 and 9 average 3, so every reading of 6 or more, here the
             // 9, is dropped.
-            if (tempMaximum >= tempAverage * 2)
+            if (tempAverage > 0 && tempMaximum >= tempAverage * 2)
             { 
                 List<int> tempRemoveIndexArray = new List<int>();
                 //find all the indexes that need to be removed
