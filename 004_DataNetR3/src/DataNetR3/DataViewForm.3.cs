@@ -444,9 +444,9 @@ namespace DataNetR3
 						return;
 					}
 
-					// The count comes from the sample times even for histogram sensors, so the
-					// histogram arrays must be at least that long.
-					int NumberSamples = PlotInfo.SensorInfo.ProcessedSampleTimeArray.Count;
+					// Histogram sensors take the count from the histogram arrays. All other
+					// sensors take it from the sample times.
+					int NumberSamples = ((PlotInfo.SensorInfo.SensorInput == 102) && (PlotInfo.SensorInfo.HistogramInfo != null)) ? PlotInfo.SensorInfo.HistogramInfo.SampleXArray.Count : PlotInfo.SensorInfo.ProcessedSampleTimeArray.Count;
 					if (NumberSamples > 0)
 					{
 						PlotInfo.ResizeArrays(NumberSamples);
