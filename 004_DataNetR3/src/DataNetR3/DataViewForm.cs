@@ -124,10 +124,10 @@ namespace DataNetR3
                     if (PlotInfoArray[PlotIndex].MinimumRangeToDisplay > ScaleDelta)
                     {
                         // When the span is narrower than MinimumRangeToDisplay, half the shortfall
-                        // is added on each side of the sample minimum and maximum. For example,
+                        // is added on each side of the scale minimum and maximum. For example,
                         // samples 20..21 with a minimum range of 5 give an axis of 18..23.
                         double MarginDelta = (PlotInfoArray[PlotIndex].MinimumRangeToDisplay - ScaleDelta) / 2;
-                        scatterGraph1.YAxes[YAxisIndex].Range = new NationalInstruments.UI.Range(PlotInfoArray[PlotIndex].MinimumSample - MarginDelta, PlotInfoArray[PlotIndex].MaximumSample + MarginDelta);
+                        scatterGraph1.YAxes[YAxisIndex].Range = new NationalInstruments.UI.Range(ScaleMin - MarginDelta, ScaleMax + MarginDelta);
                     }
                     else
                     {
