@@ -23,7 +23,7 @@ namespace DataNetR3
             this.DebugButtonInfo = DebugButtonInfo;
             NameTextBox.Text = DebugButtonInfo.Name;
             // The opcode is shown as bare hex with no prefix or padding, e.g. 10 as "A", the same
-            // form byte.Parse reads back on OK.
+            // form byte.TryParse reads back on OK.
             OpCodeTextBox.Text = DebugButtonInfo.OPCode.ToString("X");
             ParametersTextBox.Text = DebugButtonInfo.ParametersString;
         }
@@ -48,8 +48,15 @@ namespace DataNetR3
                 return;
             }
 
+            byte opCode;
+            if (!byte.TryParse(OpCodeTextBox.Text, NumberStyles.HexNumber, CultureInfo.CurrentCulture, out opCode))
+            {
+                MessageBox.Show(SettingsFile.BaseSettings.GetString("MSG623"), SettingsFile.BaseSettings.ProductName);
+                return;
+            }
+
             DebugButtonInfo.Name = NameTextBox.Text;
-            DebugButtonInfo.OPCode = byte.Parse(OpCodeTextBox.Text, NumberStyles.HexNumber);
+            DebugButtonInfo.OPCode = opCode;
             DebugButtonInfo.ParametersString = ParametersTextBox.Text;
 
             DialogResult = DialogResult.OK;
