@@ -195,6 +195,8 @@ namespace DataNetR3
         int SavedIndex = DefinedSensorListBox.SelectedIndex;
         // Captured before a possible save, because saving re-sorts the list and moves entries.
         string SelectedSensorName = DefinedSensorList[DefinedSensorListBox.SelectedIndex].SensorName;
+        // The sensor being edited stays selected while its changes are saved.
+        DefinedSensorListBox.SelectedIndex = CurrentSelectedSensorIndex;
 
         if (!CheckIfChangesWereSaved())
           return;
@@ -271,7 +273,7 @@ namespace DataNetR3
       }
       catch (Exception ex)
       {
-        Control Control = Controls.Find(ex.Source, true)[0];
+        Control Control = DefineValuesGroupBox;
         toolTip.Show(SettingsFile.BaseSettings.GetString("MSG1826"), Control, 3000);
         return false;
       }
@@ -321,7 +323,7 @@ namespace DataNetR3
       {
         if (MessageBox.Show(SettingsFile.BaseSettings.GetString("MSG1106"), SettingsFile.BaseSettings.ProductName, MessageBoxButtons.YesNo) == DialogResult.Yes)
         {
-          if (!SaveChanges())
+          if (!ValidateFields() || !SaveChanges())
             return false;
         }
         else
@@ -349,7 +351,7 @@ namespace DataNetR3
       // the new sensor.
       if (CurrentSelectedSensorIndex < 0)
         CurrentSelectedSensorIndex = 0;
-      else
+      else if (!SaveButton.Enabled)
         CalculateSensorStartStep(CurrentSelectedSensorIndex);
 
       NewSensorInfo = new SystemSensorInformation();
