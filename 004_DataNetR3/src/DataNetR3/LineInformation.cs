@@ -50,7 +50,13 @@ namespace DataNetR3
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = p1.GetHashCode();
+                hash = hash * 31 + p2.GetHashCode();
+                hash = hash * 31 + RuntimeHelpers.GetHashCode(pen);
+                return hash;
+            }
         }
     }
 }
