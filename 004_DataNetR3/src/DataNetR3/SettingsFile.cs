@@ -1278,8 +1278,8 @@ namespace DataNetR3
         }
 
         /// <summary>
-        /// Loads into the shared DataNetSettings. A missing settings file means defaults are built
-        /// and saved first.
+        /// Loads into the shared DataNetSettings. A missing settings file means the old settings
+        /// file is converted, or, when that is missing too, defaults are built and saved first.
         /// </summary>
         public void LoadSettings() //try helps catch run time errors
         {
@@ -1300,7 +1300,7 @@ namespace DataNetR3
                 }
                 // A first start saves the defaults and then goes on as any start, so the data
                 // folders and the import folder are set in it too.
-                if (!File.Exists(SettingsFileName))
+                if (!File.Exists(SettingsFileName) && !File.Exists(OldSettingsFileName))
                 {
                     RestoreDefault();
                     SaveSettings();
@@ -1322,15 +1322,15 @@ namespace DataNetR3
 
                         // When this flag is still true from the last run, every known device is
                         // told to handle a software crash. It is set again right after, on the
-                        // instance this method runs on.
-                        if(DataWasNotSavedBeforeExit)
+                        // shared instance.
+                        if(DataNetSettings.DataWasNotSavedBeforeExit)
                         {
                             foreach (DataNetBase.Devices.GenericDevice device in BaseSettings.DeviceInfoList)
                             {
                                 device.HandleSoftwareCrash();
                             }
                         }
-                        DataWasNotSavedBeforeExit = true;
+                        DataNetSettings.DataWasNotSavedBeforeExit = true;
                         ReportsInfoFile.LoadDataNetReportsInfoFile(BaseSettings.ContactsInfoList, BaseSettings.GroupContactsInfoList);
                     }
                     catch (Exception ex)
