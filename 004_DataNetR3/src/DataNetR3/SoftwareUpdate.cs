@@ -145,7 +145,12 @@ namespace DataNetR3
                         }
                         else
                         {
-                            Process.Start(updateInfo.url);
+                            Uri launchUri;
+                            if (Uri.TryCreate(updateInfo.url, UriKind.Absolute, out launchUri) &&
+                                (launchUri.Scheme == Uri.UriSchemeHttps || launchUri.Scheme == Uri.UriSchemeHttp))
+                            {
+                                Process.Start(launchUri.AbsoluteUri);
+                            }
                             InUpdateCheck = false;
                         }
 
