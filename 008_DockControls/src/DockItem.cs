@@ -163,6 +163,7 @@ namespace DockControls
                 MouseTimer.Enabled = false;
 
             }
+            base.Dispose();
         }
 
         /// <summary>
