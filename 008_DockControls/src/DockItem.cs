@@ -15,8 +15,7 @@ namespace DockControls
         private Image ImageInstance = null;
         private Timer MouseTimer = null;
         /// <summary>
-        /// Icon size. The control itself is 9 pixels larger each way, and MacDockFlowLayout uses
-        /// this width per item.
+        /// Icon size. The control itself is 9 pixels larger each way.
         /// </summary>
         internal static readonly Size OriginalSize = new Size(64, 64);
         /// <summary>

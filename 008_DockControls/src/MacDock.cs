@@ -98,9 +98,9 @@ namespace DockControls {
     }
     
     /// <summary>
-    /// Lays children out in one row at the top. If every child fits at icon width plus margin, the
-    /// row is centred. For example, 5 children with a margin of 3 in a width of 500 take 335 and
-    /// start at 250 - 167 = 83. Otherwise the row starts at the left edge.
+    /// Lays children out in one row at the top. If every child fits at its width plus both side
+    /// margins, the row is centred. For example, 5 children 64 wide with a margin of 3 in a width
+    /// of 500 take 350 and start at 250 - 175 = 75. Otherwise the row starts at the left edge.
     /// </summary>
     public class MacDockFlowLayout : LayoutEngine
     {   public override bool Layout(object container, LayoutEventArgs layoutEventArgs)
@@ -115,8 +115,9 @@ namespace DockControls {
             // differ. With no children, the fit test passes for any positive width, so the
             // division is not reached.
             Padding PaddingObj = (c.Controls.Count > 0) ? c.Controls[0].Margin : new Padding();
+            int rowWidth = c.Controls.Cast<Control>().Sum(x => x.Width + x.Margin.Horizontal);
             bool FitsCompletely =
-                ((DefaultSize.Width + PaddingObj.All) * controlCount < displayRectangle.Width);
+                (rowWidth < displayRectangle.Width);
 
             if (!FitsCompletely)
             {
@@ -128,13 +129,13 @@ namespace DockControls {
             {
                 nextControlLocation = new Point(
                     (displayRectangle.Location.X + (displayRectangle.Width / 2)
-                        - (((DefaultSize.Width + PaddingObj.All) * controlCount) / 2)),
+                        - (rowWidth / 2)),
                     displayRectangle.Location.Y);
             }
             foreach (Control ctrl in c.Controls)
             {
-                // Hidden children take no place here but are still counted in controlCount, so
-                // they still shift the centring.
+                // Hidden children take no place here but are still counted in rowWidth, so they
+                // still shift the centring.
                 if (ctrl.Visible == false)
                     continue;
 
