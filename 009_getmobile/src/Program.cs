@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MediaDevices;
@@ -44,23 +45,22 @@ namespace getmobile
 	                MediaDirectoryInfo mediaDirectoryInfo = device.GetDirectoryInfo(dirToSearch);
 	                var FileList = mediaDirectoryInfo.EnumerateFiles("*.ds3", SearchOption.AllDirectories);
 	                int res = 0;
+	                var usedPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 	                foreach (MediaFileInfo item in FileList)
 	                {
 	                    var path = destFolder + "\\" + item.Name;
+	                    for (int k = 1; !usedPaths.Add(path); k++)
+	                        path = destFolder + "\\" + Path.GetFileNameWithoutExtension(item.Name) + "_" + k + Path.GetExtension(item.Name);
 	                    if (File.Exists(path))
 	                        File.Delete(path);
 	                    using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
 	                    {
 	                        device.DownloadFile(item.FullName, stream);
-	                        // The local file exists as soon as the stream is created, so this
-	                        // check passes even when nothing was written, and the phone copy is
-	                        // then deleted.
-	                        if (File.Exists(path))
-	                        {
-	                            res++;
-	                            device.DeleteFile(item.FullName);
-	                        }
 	                    }
+	                    // The phone copy is deleted only once the local file is closed; a failed
+	                    // download or write throws before this point.
+	                    res++;
+	                    device.DeleteFile(item.FullName);
 	                }
 	                device.Disconnect();
 	                // Only the first device ever reaches this point, so the exit code counts files
