@@ -218,13 +218,15 @@ namespace DorbeRio.Communication
                 // waits for the next tick.
                 if(success)
                 {
+                    SendCommandAction sendCommand = null;
                     if (sendCommandsQueue.Count > 0)
-                    {
-                        SendCommandAction sendCommand = sendCommandsQueue.Dequeue();
-                        // Sending happens while the lock is held, so a slow send also holds back
-                        // new enqueues.
+                        sendCommand = sendCommandsQueue.Dequeue();
+                    // Sending happens after the lock is released, so a slow send does not hold
+                    // back new enqueues.
+                    System.Threading.Monitor.Exit(CommandQueueLock);
+                    success = false;
+                    if (sendCommand != null)
                         sendCommand.bt06Device.SendToLoggerFromQueue(sendCommand.data);
-                    }
                 }
             }
             catch (Exception e)
