@@ -59,6 +59,7 @@ namespace DorbeRio.Communication
                         i++;
                     } while (i < Length);
                 }
+                else return new byte[0];
             }
 
             byte[] buf = new Byte[Length];
