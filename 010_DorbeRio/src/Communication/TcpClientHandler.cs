@@ -39,6 +39,7 @@ namespace DorbeRio.Communication
         public int HandlerID;
         private readonly byte[] _chunkBuf = new byte[64];
         private readonly byte[] _frameBuf = new byte[64];
+        private int _chunkLen = 0;
 
         protected object HandleDataLock = new object();
         private bool InHandlingData = false;
@@ -128,11 +129,17 @@ namespace DorbeRio.Communication
                 return;
             }
 
-            for (int i = 0; i < count; i += 64)
+            for (int i = 0; i < count; )
             {
-                int n = Math.Min(64, count - i);
-                Array.Clear(_chunkBuf, 0, 64);
-                Array.Copy(data, offset + i, _chunkBuf, 0, n);
+                int n = Math.Min(64 - _chunkLen, count - i);
+                Array.Copy(data, offset + i, _chunkBuf, _chunkLen, n);
+                _chunkLen += n;
+                i += n;
+                if (_chunkLen < 64)
+                {
+                    continue;
+                }
+                _chunkLen = 0;
                 if (_chunkBuf[0] != 0 || _chunkBuf[1] != 0 || _chunkBuf[2] != 0)
                 {
                     DataBuffer.writeCycliceBuffer(64, _chunkBuf);
@@ -242,14 +249,17 @@ namespace DorbeRio.Communication
                 // New connection might be alredy registered as reconnect string, need to detect that
                 var existingHandler = WiFiServer.gWiFiServer.FindClientHandler(SerialNumber);
                
-                if (existingHandler != this)
+                if (existingHandler != null && existingHandler != this)
                 { // IS reconect, this is a new connection the existing one (that is now owned by the MicroAir device) should be deleted
                     Log("INIT connection existingHandler:" + existingHandler.HandlerID);
                     Log("Device: " + serialNumStr + " got reconnection.");
                     
-                    existingMicroAir.TcpHandler = this;
-                    existingMicroAir.ResetMonitorConnectionTime();
-                    ParentDevice = existingMicroAir;
+                    if (existingMicroAir != null)
+                    {
+                        existingMicroAir.TcpHandler = this;
+                        existingMicroAir.ResetMonitorConnectionTime();
+                        ParentDevice = existingMicroAir;
+                    }
 
                     WiFiServer.gWiFiServer.UnRegisterWifiClient(existingHandler); //  This operation will also close the socket connection
 
