@@ -29,7 +29,7 @@ namespace DorbeRio.Communication
 
         public AddDeviceToListDelegate AddDevice;
         public static WiFiServer gWiFiServer;
-        protected object WifiServerLock = new object();
+        private readonly SemaphoreSlim WifiServerSemaphore = new SemaphoreSlim(1, 1);
 
 
 
@@ -66,6 +66,7 @@ namespace DorbeRio.Communication
 
             }
             catch (Exception ex) {
+                ServerRunning = false;
                 Log("Error starting WiFi server:"+ex.Message);
             }
 
@@ -86,7 +87,7 @@ namespace DorbeRio.Communication
             TimeSpan timeout = TimeSpan.FromMilliseconds(2000);
             bool lockTaken = false;
             try {
-                Monitor.TryEnter(WifiServerLock, timeout, ref lockTaken);
+                lockTaken = WifiServerSemaphore.Wait(timeout);
                 if (lockTaken) {
                     while (ServerRunning) {
                         var client = await ServerListener.AcceptTcpClientAsync();
@@ -100,8 +101,8 @@ namespace DorbeRio.Communication
             }
             catch (Exception) { }
             finally {
-                if (lockTaken && ServerRunning) {
-                    Monitor.Exit(WifiServerLock);
+                if (lockTaken) {
+                    WifiServerSemaphore.Release();
                 }
             }
         }
