@@ -701,6 +701,8 @@ namespace DorbeRio.Devices
 					if (error == CONNECT_RETRY_ERROR && ConnectionAttempts > 0)
 					{
 						ConnectionAttempts--;
+						if (!reconnect)
+							actionStage = ActionStages.None;
 						StartConnectEvent(false, ConnectClientStages.Connect);
 					}
 					else
@@ -1187,6 +1189,8 @@ namespace DorbeRio.Devices
 
 						Log("BT06 InternalTemperature high alarm:" + TemperatureCelsiusToDisplayUnit(in_AdvertisedTemperature));
 					}
+					else
+						SensorInfoList[0].AlarmStatus = AlarmStatusEnum.Normal;
 
 					if (in_AdvertisedTemperature_Alarm != prevTemperatureAlarm) // alarm value was changed
 					{
@@ -2874,10 +2878,9 @@ namespace DorbeRio.Devices
 				return;
 
 			// The delay field is big-endian, unlike the other fields. The running state is updated
-			// only when the delay field is non-zero. Recording status 16 is the only value that
+			// whatever the delay field holds. Recording status 16 is the only value that
 			// sets Running.
 			int delayTimeleft = data[0] * 256 + data[1];
-			if (delayTimeleft > 0)
 			{
 				int bluetoothConnection = (int)data[2];
 				int recordingStatus = (int)data[3];
