@@ -127,17 +127,17 @@ namespace DorbeRio.Devices
             btAddress = UID;
             // Handlers are created only when none is attached, so existing subscribers are kept.
             if (SensorAlarmStatusChanged == null)
-                SensorAlarmStatusChanged = new SensorAlarmStatusChangedEventHandler(SensorAlarmStatusChanged);
+                SensorAlarmStatusChanged = new SensorAlarmStatusChangedEventHandler(delegate { });
             if (DeviceAlarmStatusChanged == null)
-                DeviceAlarmStatusChanged = new DeviceAlarmStatusChangedEventHandler(DeviceAlarmStatusChanged);
+                DeviceAlarmStatusChanged = new DeviceAlarmStatusChangedEventHandler(delegate { });
         }
 
         protected override void Initialize(string UID, SetDeviceDelegate SetDeviceMethod, Coordinator ParentCoordinator)
         {
             if (SensorAlarmStatusChanged == null)
-                SensorAlarmStatusChanged = new SensorAlarmStatusChangedEventHandler(SensorAlarmStatusChanged);
+                SensorAlarmStatusChanged = new SensorAlarmStatusChangedEventHandler(delegate { });
             if (DeviceAlarmStatusChanged == null)
-                DeviceAlarmStatusChanged = new DeviceAlarmStatusChangedEventHandler(DeviceAlarmStatusChanged);
+                DeviceAlarmStatusChanged = new DeviceAlarmStatusChangedEventHandler(delegate { });
 
             this.UID = UID;
             btAddress = UID;
