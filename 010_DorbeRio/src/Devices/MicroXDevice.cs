@@ -1133,7 +1133,7 @@ namespace DorbeRio.Devices {
                 dcl.Add(DeviceCapabilitiesEnum.Reset, true, !Running && !UpdatingFirmware);
                 dcl.Add(DeviceCapabilitiesEnum.Set_Debug_Mode, BaseSettings.ProductionMode, !Running && !UpdatingFirmware);
                 dcl.Add(DeviceCapabilitiesEnum.Save_Configuration, true, !Downloading && !Running && !UpdatingFirmware);
-                dcl.Add(DeviceCapabilitiesEnum.Load_Configuration, true, UpdatingFirmware);
+                dcl.Add(DeviceCapabilitiesEnum.Load_Configuration, true, !Downloading && !Running && !UpdatingFirmware);
             }
             return dcl;
         }
@@ -1780,10 +1780,8 @@ namespace DorbeRio.Devices {
         /// Checks whether the downloaded data has crossed minimum or maximum threshold and raises an AlarmTriggered event
         /// </summary>
         protected virtual void CheckForDownloadAlarm() {
-            // The loop bound is ActiveSensorCount, which subtracts 1 when the dew-point sensor
-            // (index 3) is active. So it counts active sensors, while the loop walks list
-            // positions from 0, and sensors past that count are not checked.
-            for (int sensorIndex = 0; sensorIndex < ActiveSensorCount; sensorIndex++)
+            // The loop walks every basic sensor position from 0 and checks each active sensor.
+            for (int sensorIndex = 0; sensorIndex < NumberOfBasicSensors; sensorIndex++)
                 if (SensorInfoList[sensorIndex].ActiveSensor)
                     try {
                         CheckForAlarm((SensorIndexEnum)(byte)sensorIndex, SensorInfoList[sensorIndex].LastSampleValue);
@@ -2633,7 +2631,7 @@ namespace DorbeRio.Devices {
                 else Args = "-d 0483:df11 -a 0 -s 0x08000000:leave -D \"" + firmware + "\"";
             } else {
                 if (method == 2)
-                    Args = "-d 0483:df11 -a \"@Internal Flash  /0x08018000/1536*128g\" -s 0x08000000 -D \"" + firmware + "\"";
+                    Args = "-d 0483:df11 -a \"@Internal Flash  /0x08018000/1536*128g\" -s 0x08018000 -D \"" + firmware + "\"";
                 else Args = "-d 0483:df11 -a 0 -s 0x08018000 -D \"" + firmware + "\"";
             }
             WriteToLog(command + " " + Args);
@@ -2875,7 +2873,7 @@ namespace DorbeRio.Devices {
                 case GenericOpCodeEnum.EraseEprom:
                     return OpCodes.InvokeOpCode(GenericOpCode, new APICommandDelegate(EraseEprom), new APICommandDelegate(EraseEpromAcked), DefaultOnFailedMethodArray);
                 case GenericOpCodeEnum.MicroAirCommands:
-                    return OpCodes.InvokeOpCode(GenericOpCode, new APICommandDelegate(MicroAirCommands), new APICommandDelegate(MicroAirCommands), DefaultOnFailedMethodArray);
+                    return OpCodes.InvokeOpCode(GenericOpCode, new APICommandDelegate(MicroAirCommands), new APICommandDelegate(MicroAirCommandsAcked), DefaultOnFailedMethodArray);
                 case GenericOpCodeEnum.DownloadAll:
                 case GenericOpCodeEnum.DownloadTimeStamp:
                 case GenericOpCodeEnum.DownloadTimeStampNext:
@@ -2952,9 +2950,9 @@ namespace DorbeRio.Devices {
         /// </summary>
         public bool Setup(string serialNumber, string setupPath, bool runAfterSetup) {
             OpCodeList newOpCodes = (OpCodeList)Activator.CreateInstance(GetOpCodeListClass, new object[] { this });
-            // On Corrupt or Missing status newOpCodes is null, so the next line throws
-            // NullReferenceException instead of returning false.
+            // On Corrupt or Missing status newOpCodes is null, and false is returned.
             SetupStatusEnum status = LoadSetup(setupPath, this, out newOpCodes);
+            if (newOpCodes == null) return false;
             newOpCodes.SetSN.SerialNumber = serialNumber;
             // Devices whose type name contains "65535K" keep the memory size stored in the file.
             // All others get their current memory size.
