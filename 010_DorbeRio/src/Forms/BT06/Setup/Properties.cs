@@ -37,6 +37,7 @@ namespace DorbeRio.Forms.BT06.Setup
             {
                 this.SNTextBox.Enabled = this.CommentTextBox.Enabled = false;
             }
+            FahrenheitRadioButton.CheckedChanged += new EventHandler(FahrenheitRadioButton_CheckedChanged);
 		}
 
         public override void Initialize(MicroXDevice deviceInfo)
@@ -146,9 +147,10 @@ namespace DorbeRio.Forms.BT06.Setup
 
         override protected bool ValidateInterval()
         {
-            // Text that is not a number, or is outside 0 to 65535, throws here instead of failing
-            // validation.
-            if (Convert.ToUInt16(Interval) < this.deviceInfo.MinimumInterval)
+            // Text that is not a number, or is outside 0 to 65535, fails validation like an
+            // interval below the minimum.
+            ushort interval;
+            if (!UInt16.TryParse(Interval, out interval) || interval < this.deviceInfo.MinimumInterval)
             {
                 SetupView.Show(this);
                 ToolTipInfo.Show(DataNetBase.Settings.SettingsFile.BaseSettings.GetString("MSG1350"), this.IntervalTimeBox, 2000);
