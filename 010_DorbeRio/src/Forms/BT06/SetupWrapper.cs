@@ -93,6 +93,8 @@ namespace DorbeRio.Forms.BT06
 		protected override void PopulateBoomerang()
 		{
 			this.OpCodex.SetBoomerang.Reset();
+			if (this.BoomerangTabPage == null)
+				return;
 			if (DorbeRio.Settings.SettingsFile.BaseSettings.CFRMode && this.BoomerangTabPage.CFRActionInfo.Active)
 				DataNetBase.Settings.SettingsFile.CFRDB.AddActionToDataBase(DataBaseActions.Boomerang, this.BoomerangTabPage.CFRActionInfo.CFRReason, this.deviceInfo.SerialNumber, string.Empty, this.deviceInfo.DeviceNameInformationStringForDB);
 			this.OpCodex.Setup.BoomerangActive = this.BoomerangTabPage.BoomerangActive;
@@ -125,7 +127,7 @@ namespace DorbeRio.Forms.BT06
 			internalHumiditySensorTabPage = this.SensorsTabPage.GetSensor(SensorIndexEnum.InternalHumidity.ToString());
 			this.OpCodex.Setup.InternalHumiditySensorActive = (bool)internalHumiditySensorTabPage.Checked;
 			this.OpCodex.Setup.InternalHumidityAlarm.Active = (bool)internalHumiditySensorTabPage.AlarmActivated;
-			this.OpCodex.Setup.InternalHumidityAlarm.TemperatureSensor = true;
+			this.OpCodex.Setup.InternalHumidityAlarm.TemperatureSensor = false;
 			this.OpCodex.Setup.InternalHumidityAlarm.Fahrenheit = (bool)(this.isMultiSetup ? this.MultiPropertiesTabPage.Fahrenheit : this.PropertiesTabPage.Fahrenheit);
 			this.OpCodex.Setup.InternalHumidityAlarm.Low = (IntegerFraction)internalHumiditySensorTabPage.LowAlarm;
 			this.OpCodex.Setup.InternalHumidityAlarm.High = (IntegerFraction)internalHumiditySensorTabPage.HighAlarm;
