@@ -88,7 +88,8 @@ namespace DorbeRio.Forms.Common
         /// </summary>
         private void TextBox_Leave(object sender, EventArgs e)
         {
-            ListViewSubItemClicked.Text = textBox.Text;
+            if (ListViewSubItemClicked != null)
+                ListViewSubItemClicked.Text = textBox.Text;
             textBox.Text = string.Empty;
             textBox.Hide();
         }
@@ -140,7 +141,7 @@ namespace DorbeRio.Forms.Common
         private void textBox_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Tab)
-                textBox.Text = string.Empty;
+                textBox.Text = textBox.Text.Replace("\t", string.Empty);
         }
 
         #endregion
