@@ -80,6 +80,7 @@ namespace DorbeRio.Forms.Common.Firmware
 
         private Panels CurrentPanel;
         private object ProcessingLock = new object();
+        private volatile bool uploadInProgress;
         /// <summary>
         /// Reads the device's result for the upload-done command, so it is only meaningful after
         /// that command has been answered.
@@ -215,6 +216,7 @@ namespace DorbeRio.Forms.Common.Firmware
                 catch (Exception e)
                 {
                     // A failed send is only shown to the user; the upload is not retried here.
+                    uploadInProgress = false;
                     MessageBox.Show(e.Message);
                 }
             }
@@ -246,11 +248,13 @@ namespace DorbeRio.Forms.Common.Firmware
                     }
                     else
                     {
+                        uploadInProgress = false;
                         SetStatus(SettingsFile.BaseSettings.GetString("MSG1424"), false, 0);
                     }
                 }
                 catch (Exception e)
                 {
+                    uploadInProgress = false;
                     MessageBox.Show(e.Message);
                 }
             }
@@ -258,6 +262,7 @@ namespace DorbeRio.Forms.Common.Firmware
 
         public void FirmwareUploadComplete(bool Successful)
         {
+            uploadInProgress = false;
 
             // An unsuccessful result leaves the wizard on its current pane without any message.
             if (Successful)
@@ -294,7 +299,7 @@ namespace DorbeRio.Forms.Common.Firmware
             try
             {
                 if (statusText.InvokeRequired)
-                    this.Invoke(new SetStatusDeleg(SetStatus), new object[] { status, progressBarActive, Progress });
+                    this.BeginInvoke(new SetStatusDeleg(SetStatus), new object[] { status, progressBarActive, Progress });
                 else
                 {
                     statusText.Text = status;
@@ -418,8 +423,10 @@ namespace DorbeRio.Forms.Common.Firmware
             // finished upload is not started again.
             if (CurrentPanel == Panels.Third) return;
             ShowPane(Panels.Second);
-            // Every click on step two that is not ignored starts a send, so clicking again while
-            // an upload runs sends another segment.
+            // A send is started only when no upload is already running; an upload that failed or
+            // ended can be started again from step two.
+            if (uploadInProgress) return;
+            uploadInProgress = true;
             ProcessBootFile();
         }
 
