@@ -38,8 +38,8 @@ namespace DorbeRio.Forms.Common.Setup
             {
                 MicroAir airInfo = (MicroAir)deviceInfo;
 
-                // This runs before the radio buttons are hidden, so WIFIGroup stays disabled when
-                // the device's saved type is not WiFi.
+                // This runs before the radio buttons are hidden; WIFIGroup is enabled again once
+                // they are hidden, whatever the device's saved type.
                 SetConnectionType(airInfo.SettingsConnectionType);
 
                 // The device's stored port and IP are replaced with this computer's values before
@@ -50,6 +50,7 @@ namespace DorbeRio.Forms.Common.Setup
                 airInfo.ComParams.WifiIPAdrress = GetLocalIPAddress().ToString();
                 WIFIRadioButton.Visible = false;
                 BluetoothRadioButton.Visible = false;
+                WIFIGroup.Enabled = true;
                 commSelectLabel.Text = "Set WiFi Connection";
                 SetWifiParams(airInfo.ComParams.WifiNetworkName, airInfo.ComParams.WifiPassword,
 					airInfo.ComParams.WifiIPAdrress, airInfo.ComParams.WifiPort);
@@ -81,7 +82,7 @@ namespace DorbeRio.Forms.Common.Setup
             if (!ret)
             {
                 PortTextBox.Focus();
-                e.Cancel = false;
+                e.Cancel = true;
             }
         }
 
