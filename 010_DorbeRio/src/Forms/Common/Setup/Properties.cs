@@ -768,7 +768,8 @@ namespace DorbeRio.Forms.Common.Setup
         /// </summary>
         public override void RefreshControls()
         {
-            EnableSetupAndRun(!TimerRun && !PushToRun && !PushToRunDelay);
+            if (EnableSetupAndRun != null)
+                EnableSetupAndRun(!TimerRun && !PushToRun && !PushToRunDelay);
             EnablePushToRun(!TimerRun);
             EnableTimerPanel(!PushToRun && !PushToRunDelay);
         }
