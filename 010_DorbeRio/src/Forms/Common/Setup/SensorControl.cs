@@ -138,6 +138,8 @@ namespace DorbeRio.Forms.Common.Setup
 
         protected MicroXDevice deviceInfo;
 
+        private bool _ComboBoxSelectable;
+
         internal ExternalSensorTypeEnum SelectedSensorType
         {
             get
@@ -246,6 +248,7 @@ namespace DorbeRio.Forms.Common.Setup
             this.deviceInfo = deviceInfo;
             this.Fahrenheit = Fahrenheit;
             this.ShowSensorComboBox = ShowSensorComboBox;
+            this._ComboBoxSelectable = ComboBoxSelectable;
             this.SensorInfo = SensorInfo;
             this.OriginalSensorInfo = SensorInfo;
             if (ShowSensorComboBox)
@@ -270,7 +273,7 @@ namespace DorbeRio.Forms.Common.Setup
             // they wait for the Load event.
             if (DataNetBase.Settings.SettingsFile.BaseSettings.JalneriaVersion)
             {
-                if (ShowSensorComboBox) this.SensorTypeComboBox_SelectedIndexChanged(null, null);
+                if (ShowSensorComboBox && this.SensorTypeComboBox.SelectedItem != null) this.SensorTypeComboBox_SelectedIndexChanged(null, null);
                 this.AlarmCheckBox_CheckedChanged(null, null);
                 this.ComboBoxSelectable = ComboBoxSelectable;
             }
@@ -282,7 +285,7 @@ namespace DorbeRio.Forms.Common.Setup
             {
                 if (ShowSensorComboBox) this.SensorTypeComboBox_SelectedIndexChanged(null, null);
                 this.AlarmCheckBox_CheckedChanged(null, null);
-                this.ComboBoxSelectable = ComboBoxSelectable;
+                this.ComboBoxSelectable = this._ComboBoxSelectable;
             }
         }
 
