@@ -172,6 +172,7 @@ namespace DorbeRio.Forms.Common.Test
 				testItems[Index].Start();
 				showInstructions(blankInstructions);
 			}
+			if (CancelationPending) return;
 			Running = false;
 			CancelationPending = false;
 			tester.Ended();
