@@ -23,6 +23,11 @@ namespace DorbeRio.Forms.Common.Test
             }
             set
             {
+                if (statusImage.InvokeRequired)
+                {
+                    statusImage.Invoke(new Action(() => this.testStatus = value));
+                    return;
+                }
                 _testStatus = value;
                 try
                 {
@@ -131,6 +136,7 @@ namespace DorbeRio.Forms.Common.Test
             this.testStatus = ResultEnum.ERROR;
             // NO counts as a failure and goes through the timed-out callback.
             userValidationTimedOut();
+            mre.Set();
             showProgressBar(false);
             EnableManualOKButton(false);
         }
