@@ -14,6 +14,8 @@ namespace DorbeRio.Forms.EC8xx
 
         private Common.GenericSetup[] multiSetupWrappers = null;
 
+        private bool populatePropertiesFailed = false;
+
         /// <summary>
         /// Boomerang needs support from both the device hardware and its firmware; either one
         /// missing hides the whole feature.
@@ -36,6 +38,7 @@ namespace DorbeRio.Forms.EC8xx
             // is cleared to null and then refilled by PopulateProperties.
             if(!isMultiSetup) PopulateDetails(PropertiesTabPage.SN, null);
             PopulateProperties(isMultiSetup ? MultiPropertiesTabPage : PropertiesTabPage);
+            if (populatePropertiesFailed) return;
 
             PopulateSensors();
 
@@ -70,6 +73,7 @@ namespace DorbeRio.Forms.EC8xx
         /// </summary>
         protected override void PopulateProperties(Common.Setup.Properties PropertiesTabPage)
         {
+            populatePropertiesFailed = false;
             try
             {
                 OpCodex.Setup.CyclicMode = PropertiesTabPage.CyclicRun;
@@ -115,6 +119,7 @@ namespace DorbeRio.Forms.EC8xx
             }
             catch (Exception e)
             {
+                populatePropertiesFailed = true;
                 // Only the interval conversion gets its own localized message; every other
                 // exception shows its raw message.
                 if (e.TargetSite.Name == "Interval") System.Windows.Forms.MessageBox.Show(Settings.SettingsFile.BaseSettings.GetString("MSG1302") + PropertiesTabPage.Interval);
