@@ -21,6 +21,7 @@ namespace DorbeRio.Forms.ML1
 	public class SetupWrapper : GenericSetup
 	{
 		private System.Windows.Forms.Button RestoreDefaultsButton;
+		private bool propertiesFailed;
 		protected override bool supportsDisplay { get { return false; } }
 
 		public SetupWrapper(string UID, MicroXDevice deviceInfo)
@@ -33,9 +34,15 @@ namespace DorbeRio.Forms.ML1
 			// SetupInProcess is raised before the tab pages are read and cleared only after
 			// deviceInfo.Setup() returns; if any step throws, it stays true.
 			deviceInfo.SetupInProcess = true;
+			propertiesFailed = false;
 			// In multi-setup the shared properties page supplies the values, so every device gets
 			// the same settings.
 			PopulateProperties((isMultiSetup?MultiPropertiesTabPage:PropertiesTabPage));
+			if (propertiesFailed)
+			{
+				deviceInfo.SetupInProcess = false;
+				return;
+			}
 			PopulateSensors();
 			// Properties and sensors must be copied into OpCodex.Setup before this call, because
 			// it sends what OpCodex.Setup holds at that moment.
@@ -81,6 +88,7 @@ namespace DorbeRio.Forms.ML1
             }
 			catch (Exception e)
 			{
+				propertiesFailed = true;
 				// An error raised inside the Interval conversion gets the localized interval
 				// message plus the entered text; any other error shows its own message.
 				if(e.TargetSite.Name == "Interval")
