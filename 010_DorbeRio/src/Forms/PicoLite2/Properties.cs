@@ -139,16 +139,16 @@ namespace DorbeRio.Forms.PicoLite2
 
 		public override void HandleControlChange(int option)
 		{
-			// Option 1 and option 2 are kept exclusive: switching one sets the other to the
-			// opposite state.
+			// Option 1 and option 2 are kept exclusive: switching one on switches the other
+			// off.
 			if(option == 1)
 			{
-				TimerRun = !PushToRunDelay;
+				TimerRun = TimerRun && !PushToRunDelay;
 			}
 			
 			if(option == 2)
 			{
-				PushToRunDelay = !TimerRun;
+				PushToRunDelay = PushToRunDelay && !TimerRun;
 			}
 		}
 
