@@ -22,6 +22,7 @@ namespace DorbeRio.OpCodes
             this.OpCode = OpCode;
             PendingData.AddRange(data);
             this.ReportSize = ReportSize;
+            if (PendingData.Count > 0 && !IsPending) ShelvePendingCommand();
         }
         private void Initialize()
         {
