@@ -95,12 +95,11 @@ namespace DorbeRio.OpCodes.EC8xx
         protected override void CheckVersionIntegrity()
         {
             base.CheckVersionIntegrity();
-            // On versions below 1.1 these three objects are rebuilt; SetBoomerang is assigned a
-            // GetBoomerang instance here.
+            // On versions below 1.1 these three objects are rebuilt.
             if (Version < new Version("1.1"))
             {
                 GetBoomerang = new GetBoomerang(deviceInfo);
-                SetBoomerang = new GetBoomerang(deviceInfo);
+                SetBoomerang = new SetBoomerang(deviceInfo);
                 DefaultCalibration = new DefaultCalibration(deviceInfo);
             }
         }
