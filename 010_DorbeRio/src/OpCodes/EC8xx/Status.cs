@@ -158,7 +158,12 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             PopulateAlarmsAux(ref Index, ref this.InternalTemperatureAlarm, 0, true);
             PopulateAlarmsAux(ref Index, ref this.InternalHumidityAlarm, 1);
+            var temperatureHighAlarm = this.deviceInfo.SensorInfoList[0].HighAlarmValue;
+            var temperatureLowAlarm = this.deviceInfo.SensorInfoList[0].LowAlarmValue;
             PopulateAlarmsAux(ref Index, ref this.DewPointAlarm, 0, true);
+            // The dew point shares the temperature sensor's range but keeps its stored limits.
+            this.deviceInfo.SensorInfoList[0].HighAlarmValue = temperatureHighAlarm;
+            this.deviceInfo.SensorInfoList[0].LowAlarmValue = temperatureLowAlarm;
             // The external sensor's alarm counts as temperature only when the sensor measures
             // temperature.
             PopulateAlarmsAux(ref Index, ref this.ExternalSensorAlarm, 2, this.IsExternalSensorTemperature);
