@@ -229,7 +229,7 @@ namespace DorbeRio.OpCodes.ML1
                     byte MaskMSB = Convert.ToByte(Math.Pow(2, 7 - i * 2) + Math.Pow(2, 6 - i * 2));
                     sd.CustomRealValue = Definitions.ML1.Conversions.ConvertMicroLiteSampleToTrueValue(
                         deviceInfo.OpCodes.Status as Status,
-                        (InReport[Index] & MaskMSB) * (int)Math.Pow(4, i + 1) + InReport[Index + i + 1]);
+                        (InReport[Index - i] & MaskMSB) * (int)Math.Pow(4, i + 1) + InReport[Index + 1]);
 
                     AddSensorReading(SensorIndexEnum.Temperature, sd.CustomRealValue, StampTime.ToDateTime());
 
@@ -244,7 +244,7 @@ namespace DorbeRio.OpCodes.ML1
                 {
                     sd.CustomRealValue = Definitions.ML1.Conversions.ConvertMicroLiteSampleToTrueValue(
                         deviceInfo.OpCodes.Status as Status,
-                        InReport[Index + i * 2] * 256 + InReport[Index + i * 2 + 1]);
+                        InReport[Index] * 256 + InReport[Index + 1]);
 
                     AddSensorReading(SensorIndexEnum.Temperature, sd.CustomRealValue, StampTime.ToDateTime());
 
