@@ -112,8 +112,9 @@ namespace DorbeRio.OpCodes.ML1
                 // and length below counts characters.
                 string hexData = Transformation.ByteArrayToHexString(data);
 
-                // The first ack in enum order that occurs anywhere in the buffer is used, not the
-                // first ack by position; bytes before it are parsed again recursively.
+                // The ack that occurs first by position in the buffer is used; bytes before it are
+                // parsed again recursively.
+                int firstAckIndex = FindFirstAckIndex(hexData);
                 foreach (OpCodeAckEnum opAck in Enum.GetValues(typeof(OpCodeAckEnum)))
                 {
                     if (opAck == OpCodeAckEnum.OpCodeNotFound)
@@ -125,9 +126,9 @@ namespace DorbeRio.OpCodes.ML1
                     if (ackString.Length < 1) continue;
 
                     // A hex match can start in the middle of a byte when a pattern spans a byte
-                    // boundary, which would give an odd index and a split byte.
-                    int opAckIndex = hexData.IndexOf(ackString);
-                    if (opAckIndex == -1)
+                    // boundary, so only matches at an even index are taken.
+                    int opAckIndex = FindAckIndex(hexData, ackString);
+                    if (opAckIndex == -1 || opAckIndex != firstAckIndex)
                         continue;
 
                     
@@ -194,10 +195,12 @@ namespace DorbeRio.OpCodes.ML1
                 // get the incoming data and pass it to the data queue manager
                 // go through the queue manager and handle accordingly
                 SortOutIncomingDataStream(data);
-                // Only the result of the last frame is returned, so a finished-download result
-                // from an earlier frame in the same batch is lost.
+                // A result other than None from any frame in the batch is kept and returned.
                 while (DataQueue.Count > 0)
-                    ret = Analyze();
+                {
+                    AnalysisResultEnum result = Analyze();
+                    if (result != AnalysisResultEnum.None) ret = result;
+                }
                 return ret;
             }
         }
@@ -315,6 +318,28 @@ namespace DorbeRio.OpCodes.ML1
             }
 
             return AnalysisResultEnum.None;
+        }
+
+        private static int FindAckIndex(string hexData, string ackString)
+        {
+            int index = hexData.IndexOf(ackString);
+            while (index != -1 && index % 2 != 0)
+                index = hexData.IndexOf(ackString, index + 1);
+            return index;
+        }
+
+        private int FindFirstAckIndex(string hexData)
+        {
+            int first = -1;
+            foreach (OpCodeAckEnum opAck in Enum.GetValues(typeof(OpCodeAckEnum)))
+            {
+                if (opAck == OpCodeAckEnum.OpCodeNotFound) continue;
+                string ackString = Transformation.ByteArrayToHexString(OpCodes.Ack.GetOpCodeByteArray(opAck));
+                if (ackString.Length < 1) continue;
+                int index = FindAckIndex(hexData, ackString);
+                if (index != -1 && (first == -1 || index < first)) first = index;
+            }
+            return first;
         }
 
         protected override void SortOutIncomingDataStream(byte[] data)
