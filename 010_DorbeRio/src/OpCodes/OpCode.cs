@@ -88,7 +88,7 @@ namespace DorbeRio.OpCodes
 
         public void Initialize(OpCode opCode)
         {
-            if (this.Send == null) throw new Exception("Source opcode class not initialized");
+            if (opCode.Send == null) throw new Exception("Source opcode class not initialized");
             this.Send = opCode.Send;
         }
 
@@ -420,7 +420,8 @@ namespace DorbeRio.OpCodes
                     {
                         lock (InvokeOpCodeLock)
                         {
-                            GenericOpCodeEnum DeQueuedOpCode = OpCodeQueue.Dequeue();
+                            GenericOpCodeEnum DeQueuedOpCode;
+                            lock (OpCodeQueue) DeQueuedOpCode = OpCodeQueue.Dequeue();
                             if (DeQueuedOpCode != GenericOpCodeEnum.DownloadNext)
                             {
                                 deviceInfo.Log("Proceeding with next opcode in queue(" + OpCodeQueue.Count.ToString() + "): " + DeQueuedOpCode.ToString());
@@ -490,12 +491,15 @@ namespace DorbeRio.OpCodes
             // Download is deduplicated: a second request while one is still queued is dropped but
             // still reports Success. Every other opcode, including DownloadNext, is queued as many
             // times as it is requested.
-            if (genericOpCode == GenericOpCodeEnum.Download && OpCodeQueue.Contains(genericOpCode))
-                return APIResult.Success;
-            else
+            lock (OpCodeQueue)
             {
-                OpCodeQueue.Enqueue(genericOpCode);
-                return APIResult.Success;
+                if (genericOpCode == GenericOpCodeEnum.Download && OpCodeQueue.Contains(genericOpCode))
+                    return APIResult.Success;
+                else
+                {
+                    OpCodeQueue.Enqueue(genericOpCode);
+                    return APIResult.Success;
+                }
             }
         }
 
@@ -725,6 +729,7 @@ namespace DorbeRio.OpCodes
                     }
                 }
             }
+            e.Cancel = OpCodeWorker.CancellationPending;
         }
 
         /// <summary>
@@ -852,11 +857,11 @@ namespace DorbeRio.OpCodes
         int Fraction { get { if (RefFraction < 0) return 0; else return RefFraction; } }
 
         /// <summary>
-        /// The fraction digits are scaled down by tens until the value is no more than 1. For
+        /// The fraction digits are scaled down by tens until the value is below 1. For
         /// example, integer 3 with fraction 25 gives 0.25, so the result is 3.25. A negative
         /// fraction counts as 0.
         /// </summary>
-        public float RealValue { get { float result = Fraction; while (result > 1) result /= 10; return Integer + result; } }
+        public float RealValue { get { float result = Fraction; while (result >= 1) result /= 10; return Integer + result; } }
 
         DataNetBase.Sensors.SensorTypeEnum _SensorType;
         ushort _SensorValue;
