@@ -142,7 +142,17 @@ namespace DorbeRio.OpCodes.PicoLite
                         {
                             InReport[Index] = (byte)OpCodes.Readings.Minimum;
                         }
-                        else if (InReport[Index] > MAXIMUM_DIGITAL_VALUE) continue;
+                        else if (InReport[Index] > MAXIMUM_DIGITAL_VALUE)
+                        {
+                            Index++;
+                            if (CurrentAddress + 1 == deviceInfo.OpCodes.Download.EndAddress &&
+                                deviceInfo.OpCodes.Status.MemoryFull)
+                            {
+                                DecreaseCurrentTimeByCycleStartTime();
+                            }
+                            CurrentAddress++;
+                            continue;
+                        }
 
                         // Example: start 0, max 1000, address 250 gives 25%.
                         deviceInfo.QueueProgress = Convert.ToByte(
