@@ -126,8 +126,8 @@ namespace DorbeRio.OpCodes.PicoLite
 
 			RedLEDConfiguration = ((RedLEDConfigurationEnum)(InReport[Index] & 7));
 			RedLEDBlinkOnNormalized = Convert.ToBoolean((InReport[Index] & 8) >> shiftingBits);
-			// Only bit 4 is kept unshifted, so the green value is 0 or 16, unlike Setup's shift.
-			GreenLEDConfiguration = ((GreenLEDConfigurationEnum)(InReport[Index] & 16));
+			// Bit 4 is shifted back down, matching Setup's shift.
+			GreenLEDConfiguration = ((GreenLEDConfigurationEnum)((InReport[Index] & 16) >> 4));
 
 			Index++;
 		}
