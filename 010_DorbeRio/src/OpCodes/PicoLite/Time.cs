@@ -112,7 +112,7 @@ namespace DorbeRio.OpCodes.PicoLite
 			int FirstPacketTimeYearBaseZeroLastDigit = StartingTime.Year % 10;
 
 			if (FirstPacketTimeYearBaseZeroLastDigit > Year)
-				Year = Convert.ToByte(StartingTime.Year - 1);
+				Year = Convert.ToByte(StartingTime.Year + 1);
 			else if (FirstPacketTimeYearBaseZeroLastDigit < Year)
 				Year = Convert.ToByte(StartingTime.Year + 1);
 			else //equal
