@@ -130,10 +130,10 @@ namespace DorbeRio.Testers.Generic
         {
             Passed = (Definitions.General.ResultEnum)GetSerializationValue(ref info, "Passed", typeof(Definitions.General.ResultEnum));
             setupFilePath = (string)GetSerializationValue(ref info, "setupFilePath", typeof(string));
-            // The keys read here are "resolution" and "minBatteryVoltage", while GetObjectData
-            // writes "savedResolution" and "savedMinBatteryVoltage".
-            savedResolution= (float)GetSerializationValue(ref info, "resolution", typeof(float));
-            savedMinBatteryVoltage= (float)GetSerializationValue(ref info, "minBatteryVoltage", typeof(float));
+            // The keys read here are "savedResolution" and "savedMinBatteryVoltage", as
+            // GetObjectData writes them.
+            savedResolution= (float)GetSerializationValue(ref info, "savedResolution", typeof(float));
+            savedMinBatteryVoltage= (float)GetSerializationValue(ref info, "savedMinBatteryVoltage", typeof(float));
             details = (string)GetSerializationValue(ref info, "details", typeof(string));
         }
         protected object GetSerializationValue(ref SerializationInfo info, String Name, Type type)
