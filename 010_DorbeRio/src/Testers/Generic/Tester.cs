@@ -95,11 +95,11 @@ namespace DorbeRio.Testers.Generic
             }
             catch (Exception e)
             {
-                // Save failures are only written to the console, and the caller is not told that
-                // the save failed.
+                // Save failures are written to the console and then passed on to the caller.
                 Console.Write(e.Message);
                 if (str != null)
                     str.Close();
+                throw;
             }
         }
 

@@ -176,7 +176,9 @@ namespace DorbeRio.Forms.Common.Test
 			Running = false;
 			CancelationPending = false;
 			tester.Ended();
-			SaveLogFile();
+			// A failed save is shown to the operator; the report can still be viewed.
+			try { SaveLogFile(); }
+			catch (Exception e) { MessageBox.Show(e.Message); }
 			viewReportButton.Invoke((MethodInvoker)(() => { viewReportButton.Enabled = true; }));
 			CloseButton.Invoke((MethodInvoker)(() => { CloseButton.Focus(); }));
 		}
