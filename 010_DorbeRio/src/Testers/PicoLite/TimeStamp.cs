@@ -130,6 +130,7 @@ namespace DorbeRio.Testers.PicoLite
         public TimeStamp(SerializationInfo info, StreamingContext ctxt)
             : base(info, ctxt)
         {
+            timeStampReceivedHandler = new DataNetBase.Devices.OnItemAddedToListDelegate(deviceInfo_TimeStampReceivedEvent);
         }
 
         // Populate the SerializationInfo with data in a base class
