@@ -45,7 +45,7 @@ namespace SysInfo.Dialogs
         {
             try
             {
-                DirectoryInfo directoryInfo = new DirectoryInfo(DBPathTextBox.Text);
+                DirectoryInfo directoryInfo = new DirectoryInfo(Directory.Exists(DBPathTextBox.Text) ? DBPathTextBox.Text : Path.GetDirectoryName(DBPathTextBox.Text));
                 FileInfo[] fileInfo = directoryInfo.GetFiles();
 
                 // Names are upper-cased before the suffix test, so a file only matches if MDB is
