@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using SoftwareSpace;
 using SysInfo.Properties;
 using System.Windows.Forms;
@@ -502,7 +503,9 @@ namespace SysInfo
                 // inside longer words.
                 if (rawString.Contains(pair.Key))
                 {
-                    rawString = rawString.Replace(pair.Key, pair.Value);
+                    // A code that also has a "-C" variant is only replaced where no suffix follows it.
+                    String pattern = Regex.Escape(pair.Key) + (SUBSTITUTE_STRINGS.ContainsKey(pair.Key + "-C") ? "(?!-)" : "");
+                    rawString = Regex.Replace(rawString, pattern, pair.Value.Replace("$", "$$"));
                 }
             }
         }
