@@ -128,8 +128,7 @@ namespace CFR
         /// <summary>
         /// Leaves GroupDataRow null when there is no match or on any error, and callers read null
         /// as "group not found". Single quotes are doubled so the name stays inside the filter
-        /// literal. Because LIKE is used, a name containing * or % can match other groups. Only the
-        /// first match is kept.
+        /// literal. Only the first match is kept.
         /// </summary>
         private void FindGroup(string SearchedGroupName)
         {
@@ -137,7 +136,7 @@ namespace CFR
             {
                 GroupDataRow = null;
                 //find the record in the table
-                DataRow[] GroupDataRowArray = GroupTable.Select(DataBaseTable.GroupGroupName + " LIKE '" + SearchedGroupName.Replace("'", "''") + "'");
+                DataRow[] GroupDataRowArray = GroupTable.Select(DataBaseTable.GroupGroupName + " = '" + SearchedGroupName.Replace("'", "''") + "'");
 
                 //if found
                 if (GroupDataRowArray != null)
