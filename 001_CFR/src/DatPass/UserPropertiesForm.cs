@@ -170,11 +170,9 @@ namespace DatPass
                 // filter; a null name becomes an empty pattern, which finds no user.
                 string EscapedUserName = (SearchedUserName ?? "").Replace("'", "''");
                 DataRow[] FilteredRows;
-                // LIKE without wildcards acts as an exact match here; a name holding * or % would
-                // still be read as a wildcard by the DataTable expression parser.
-                FilteredRows = UsersTable.Select("UserID like '" + EscapedUserName + "'");
+                FilteredRows = UsersTable.Select("UserID = '" + EscapedUserName + "'");
                 if ((FilteredRows == null) || (FilteredRows.Length < 1))
-                    FilteredRows = UsersTable.Select("UserID like '" + "#" + EscapedUserName + "'");
+                    FilteredRows = UsersTable.Select("UserID = '" + "#" + EscapedUserName + "'");
 
                 if ((FilteredRows != null) && (FilteredRows.Length > 0))
                 {
