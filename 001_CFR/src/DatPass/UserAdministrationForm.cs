@@ -173,6 +173,8 @@ namespace DatPass
         {
             // Just as an efficiency measure pass in the username so that another CFRDB query doesn't have to take place
             // to get the same information on the next form in.
+            if (UsersListView.SelectedItems.Count == 0)
+                return;
             UserPropertiesForm AdministratePropertiesDialog = new UserPropertiesForm(UsersListView.SelectedItems[0].SubItems[1].Text);
 
             if (AdministratePropertiesDialog.ShowDialog() == DialogResult.OK)
@@ -232,6 +234,8 @@ namespace DatPass
         {
             // A reset writes an empty password to the database before the message is shown. The
             // shown value is read back from the row.
+            if (UsersListView.SelectedItems.Count == 0)
+                return;
             FindUser(UsersListView.SelectedItems[0].SubItems[1].Text);
             if (UserDataRow != null)
             {
