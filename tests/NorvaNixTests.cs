@@ -100,6 +100,12 @@ namespace Tests
             var import = Path.Combine(pub, "melvetia", "DataSuite", "tempimport");
             Assert.Equal(new[] { "a.ds3", "b.ds3" }, Directory.GetFiles(import).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal(new[] { "c.txt" }, Directory.GetFiles(samples).Select(Path.GetFileName));
+            // Files of one name in two folders of the phone both come over: neither overwrites the other.
+            Directory.CreateDirectory(Path.Combine(samples, "x"));
+            File.WriteAllText(Path.Combine(samples, "d.ds3"), "4");
+            File.WriteAllText(Path.Combine(samples, "x", "d.ds3"), "5");
+            Assert.Equal(2, Run(exe, "", "public", pub, "MEDIADEVICES_PHONE", phone));
+            Assert.Equal(new[] { "4", "5" }, Directory.GetFiles(import, "d*.ds3").Select(File.ReadAllText).OrderBy(t => t));
 
             Assert.Equal(-2 & 0xFF, Run(exe, "", "public", pub, "MEDIADEVICES_PHONE", null));
             Directory.Move(Path.Combine(phone, "Phone", "Downloads"), Path.Combine(phone, "Phone", "Download"));
