@@ -21,6 +21,7 @@ namespace Tests
         CFRDataBase DB;
         Timer Closer;
         int MessageBoxes;
+        DialogResult Answer = DialogResult.None; // the button pressed on message boxes; None closes them
         Action<Form> OnDialog = f => { };
 
         public CFRTests(MainWindowFixture W)
@@ -42,7 +43,7 @@ namespace Tests
             Closer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Earlier.Contains(f)).ToList())
-                    if (f.GetType().Name == "MessageBoxForm") { MessageBoxes++; f.Close(); } else OnDialog(f);
+                    if (f.GetType().Name == "MessageBoxForm") { MessageBoxes++; if (Answer == DialogResult.None) f.Close(); else f.DialogResult = Answer; } else OnDialog(f);
             };
             Closer.Start();
         }
@@ -165,6 +166,18 @@ namespace Tests
                 Click(Form, "RemoveButton");
                 Assert.Equal(1, MessageBoxes);
                 Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [UserGroups] WHERE [GroupName]='Administrator'")));
+
+                // A name holding a wildcard finds its own group: Operators*, in use, is refused even when Yes is pressed,
+                // and Operators stays.
+                Scalar("INSERT INTO [UserGroups] ([GroupName]) VALUES ('Operators')");
+                Scalar("INSERT INTO [UserGroups] ([GroupName]) VALUES ('Operators*')");
+                Scalar("INSERT INTO [Users] ([UserName], [GroupIndex]) SELECT 'op1', [GroupIndex] FROM [UserGroups] WHERE [GroupName]='Operators*'");
+                Answer = DialogResult.Yes;
+                Form = Show(new GroupAdministrationForm());
+                ((ListView)Find(Form, "GroupsListView")).Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Operators*").Selected = true;
+                Click(Form, "RemoveButton");
+                Assert.Equal(2, MessageBoxes);
+                Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [UserGroups] WHERE [GroupName] IN ('Operators', 'Operators*')")));
             });
         }
     }
