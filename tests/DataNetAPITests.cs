@@ -146,5 +146,30 @@ namespace Tests
             Assert.Equal(new byte[] { 0x12, 0x34, 0 }, F.Skip(6).Take(3));
             Assert.Equal(new byte[] { 0x02, 0x58 }, F.Skip(15).Take(2));
         }
+
+        [Fact]
+        public void GSMContactsGoOutAsALengthAndNumberPerSlotEvenWhenTheFirstHasNoNumber()
+        {
+            // A GSM logger (assembly 7) whose first contact has no phone number.
+            DataNetDevice Logger = new DataNetDevice(DeviceTypeEnum.DNL910, Receiver.Coordinator) { NetworkID = 0x1235, Offline = false, AssemblyVersion = 7 };
+            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(Logger);
+            Logger.SetGSMContactInformation(new List<DataNetBase.ContactInformation> { new DataNetBase.ContactInformation { PhoneNumber = "" }, new DataNetBase.ContactInformation { PhoneNumber = "+4412345" } });
+            byte[] F = Receiver.Expect((byte)OpCodeEnum.SetGSMContactInformation);
+            // After opcode, network ID, no hops and sequence: length 0 for the empty slot, then 8 and "+4412345".
+            Assert.Equal(new byte[] { 0, 8 }.Concat(Encoding.ASCII.GetBytes("+4412345")), F.Skip(10).Take(F.Length - 11));
+        }
+
+        [Fact]
+        public void CancellingADownloadKeepsTheCommandQueuedBeforeIt()
+        {
+            DataNetDevice Logger = new DataNetDevice(DeviceTypeEnum.DNL910, Receiver.Coordinator) { NetworkID = 0x1236, Offline = false, FirmwareVersion = 1.30f };
+            SettingsFile.DataNetAPISettings.DataNetDeviceInfoList.Add(Logger);
+            Assert.Equal(DataNetBase.Devices.APIResult.ADDED_COMMAND_TO_QUEUE, Logger.RequestStatus());
+            Assert.Equal(DataNetBase.Devices.APIResult.OK, Logger.DownloadAll());
+            Assert.Equal(DataNetBase.Devices.APIResult.OK, Logger.CancelDownload());
+            // The downloads leave the queue; the status request stays the command in hand, and the cancel follows it.
+            Assert.Equal(new List<OpCodeEnum> { OpCodeEnum.RequestZigBeeStatus, OpCodeEnum.CancelDownload },
+                Logger.CommandQueue.CommandList.Skip(Logger.CommandQueue.CurrentCommandIndex).Select(c => c.CommandOpCode).ToList());
+        }
     }
 }
