@@ -380,6 +380,7 @@ namespace DataNetBase.Communication
             OVERLAPPED osWriter = new OVERLAPPED();
 
             osWriter.hEvent = CreateEvent(IntPtr.Zero, false, false, null);
+            GCHandle pin = GCHandle.Alloc(buf, GCHandleType.Pinned);
             if (WriteFile(handle, buf, nToSend, out nSent, ref osWriter) == false)
             {
                 int error = Marshal.GetLastWin32Error();
@@ -411,6 +412,7 @@ namespace DataNetBase.Communication
                 WriteComOk = false;
             }
             CloseHandle(osWriter.hEvent);
+            pin.Free();
             return WriteComOk;
         }
 
