@@ -1796,7 +1796,13 @@ namespace DataNetBase.Devices
                                 StartIndex++;
                             }
                             else
+                            {
+                                // A saved time stamp earlier than the current one is skipped and
+                                // the current one is compared again against the next saved one.
+                                if (SensorItem.SerializedTimeStampArray[StartIndex].Time < SensorInfo.TimeStampArray[n].Time)
+                                    n--;
                                 StartIndex++;
+                            }
                         }
                     }
                 }//if SerializedTimeStampArray.Count == 0
