@@ -203,6 +203,15 @@ namespace Tests
                 foreach (DateTime t in Times) Logger.SensorInfoList[2].Add(t, 4);
                 Assert.True(Logger.Save<BaseTestLogger>(Day, "", true));
                 Assert.Equal(Times, GenericLogger.Load<BaseTestLogger>(900001, Day).SensorInfoList[2].SampleTimeArray);
+
+                // Slot 2 held in memory with every other minute and five later samples (the odd minutes only in the file):
+                // the next save keeps the file's samples and adds the later ones.
+                SensorInformation Input = Logger.SensorInfoList[2];
+                Input.SampleTimeArray.Clear();
+                Input.SampleValueArray.Clear();
+                for (int i = 0; i < 40; i += 2) Input.Add(Day.AddMinutes(i), 4);
+                Assert.True(Logger.Save<BaseTestLogger>(Day, "", true));
+                Assert.Equal(Times.Concat(new[] { 30, 32, 34, 36, 38 }.Select(m => Day.AddMinutes(m))), GenericLogger.Load<BaseTestLogger>(900001, Day).SensorInfoList[2].SampleTimeArray);
             }
             finally { SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
