@@ -220,6 +220,8 @@ namespace Tests
         public void CsvExportSplitsAt65535Rows()
         {
             BaseTestLogger Logger = NewLogger(900002, new DateTime(2001, 1, 1), 70000);
+            string Sep = SettingsFile.BaseSettings.IgnoreRegionalSettingsWhenExportingToCSV ? "," : Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
+            Logger.SensorInfoList[0].SensorName = "Room" + Sep + " north";
             Logger.BeginSerialization();
             DataExporter Exporter = new DataExporter(Logger, Logger.SerializedSensorInfoList);
             Assert.Equal(1, Exporter.NumberOfParts);
@@ -230,6 +232,8 @@ namespace Tests
             // 70,000 samples and 9 header rows, the headers repeated at the top of the second part.
             Assert.Equal(70000 + 2 * 9, Lines.Length);
             Assert.Equal(Lines[0], Lines[65535]);
+            // The sensor's name holds the list separator: it stays one quoted field.
+            Assert.Contains(Lines.Take(9), Line => Line.Contains("\"Room" + Sep + " north\"" + Sep));
         }
 
         [Fact]
