@@ -75,7 +75,7 @@ namespace DataNetR3
         {
             try
             {
-                SettingsFile.BaseSettings.CelsiusMode = !SettingsFile.BaseSettings.CelsiusMode;
+                SettingsFile.BaseSettings.CelsiusMode = false;
                 UpdateTempUnitsButton();
                 SensorViewChildForm.UpdateButtonsMode();
 
