@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -56,6 +57,18 @@ namespace Tests
     {
         readonly ConnectedReceiverFixture Net;
         public SensorDefinitionTests(ConnectedReceiverFixture Net) { this.Net = Net; }
+
+        readonly List<Form> Answered = new List<Form>();
+
+        /// <summary>Clicks a button of the form and gives the question it asks the answer.</summary>
+        void Answer(Form Form, string Button, DialogResult Reply)
+        {
+            Form.BeginInvoke((MethodInvoker)ConnectedReceiverFixture.Find<Button>(Form, Button).PerformClick);
+            Form Box = DorbeRioHost.Until(() => (Form)Form.Invoke((Func<Form>)(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !Answered.Contains(f)))));
+            Assert.NotNull(Box);
+            Answered.Add(Box);
+            Form.Invoke((MethodInvoker)(() => Box.DialogResult = Reply));
+        }
 
         string[] Offered(Form Setup, string Combo) { return Net.W.OnUI(() => ConnectedReceiverFixture.Find<ComboBox>(Setup, Combo).Items.Cast<object>().Select(i => ((DataNetBase.Sensors.SensorInformation)i).Name).ToArray()); }
 
@@ -139,9 +152,18 @@ namespace Tests
                     ConnectedReceiverFixture.Find<TextBox>(Define, "NewDefinedSensor2TextBox").Text = Sensor[3];
                     ConnectedReceiverFixture.Find<Button>(Define, "SaveButton").PerformClick();
                 }
-                ConnectedReceiverFixture.Find<Button>(Define, "CancelBtn").PerformClick();
+                // Flow edited to read 150 at the top of its range; the user then asks for a new sensor and does not save the edit.
+                ListBox Sensors = ConnectedReceiverFixture.Find<ListBox>(Define, "DefinedSensorListBox");
+                Sensors.SelectedIndex = Sensors.Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith("Flow"));
+                ConnectedReceiverFixture.Find<Button>(Define, "EditSensorButton").PerformClick();
+                ConnectedReceiverFixture.Find<TextBox>(Define, "NewDefinedSensor2TextBox").Text = "150";
             }));
+            Answer(Define, "NewSensorButton", DialogResult.No);
+            // The new sensor is given up too.
+            Answer(Define, "CancelBtn", DialogResult.Yes);
+            Assert.True(DorbeRioHost.Until(() => Net.W.OnUI(() => !Application.OpenForms.Cast<Form>().Contains(Define))));
             Assert.Equal(new[] { "Flow", "Level" }, DataNetBase.Settings.SettingsFile.BaseSettings.DefinedSensorList.Select(s => s.SensorName).OrderBy(n => n));
+            Assert.Equal(120f, DataNetBase.Settings.SettingsFile.BaseSettings.DefinedSensorList.First(s => s.SensorName == "Flow").DisplayedUserDefinedSecondValue);
 
             ConnectedReceiverFixture.Menu(Net.Logger(30000101), MenuCommandEnum.CONFIGURE);
             Form Setup = ConnectedReceiverFixture.Opened<Form>("SetupForm");
