@@ -171,6 +171,40 @@ namespace Tests
         }
 
         [Fact]
+        public void Contact_cancelled_after_its_vacation_was_refused_stays_as_it_was()
+        {
+            Form Setup = N.EmailNotifications();
+            string Name;
+            try
+            {
+                N.AddContact(Setup, "Eve");
+                DataNetBase.ContactInformation Eve = N.W.OnUI(() => BaseSettingsFile.BaseSettings.ContactsInfoList.First(c => c.Name == "Eve"));
+                Form Contact = N.Opens<DataNetR3.ContactForm>(() =>
+                {
+                    DataGridView Contacts = NotificationFixture.Find<DataGridView>(Setup, "ContactsDataGridView");
+                    Contacts.CurrentCell = Contacts.Rows[BaseSettingsFile.BaseSettings.ContactsInfoList.IndexOf(Eve)].Cells[0];
+                    NotificationFixture.Click(Setup, "ContactsPage", "EditContactButton");
+                });
+                // A new name and a vacation that ends before it starts: OK refuses the vacation, and the user cancels.
+                Form Refusal = N.Opens(() =>
+                {
+                    NotificationFixture.Find<TextBox>(Contact, "NameTextBox").Text = "Eva";
+                    NotificationFixture.Find<CheckBox>(Contact, "VacationCheckBox").Checked = true;
+                    NotificationFixture.Find<DateTimePicker>(Contact, "VacationFromDateTimePicker").Value = DateTime.Today.AddDays(2);
+                    NotificationFixture.Find<DateTimePicker>(Contact, "VacationToDateTimePicker").Value = DateTime.Today.AddDays(1);
+                    NotificationFixture.Find<Button>(Contact, "FormOKButton").PerformClick();
+                });
+                N.W.OnUI(() => Refusal.DialogResult = DialogResult.OK);
+                N.W.OnUI(() => { NotificationFixture.Find<Button>(Contact, "FormCancelButton").PerformClick(); return 0; });
+                Assert.True(DataNetReceiverFixture.WaitFor(() => N.W.OnUI(() => !Application.OpenForms.Cast<Form>().Contains(Contact)), 10));
+                Name = Eve.Name;
+                N.W.OnUI(() => { NotificationFixture.Click(Setup, "ContactsPage", "RemoveContactButton"); return 0; });
+            }
+            finally { N.W.OnUI(() => { NotificationFixture.Find<Button>(Setup, "CloseButton").PerformClick(); return 0; }); }
+            Assert.Equal("Eve", Name);
+        }
+
+        [Fact]
         public void Notification_form_keeps_each_loggers_ticks()
         {
             Form Setup = N.EmailNotifications();
