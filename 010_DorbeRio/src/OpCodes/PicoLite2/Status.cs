@@ -108,7 +108,7 @@ namespace DorbeRio.OpCodes.PicoLite2
             byte Bits = 3;
             RedLEDConfiguration = (Generic.Setup.RedLEDConfigurationEnum)(InReport[Index] & 0x7);
             RedLEDBlinkOnNormalized = Convert.ToBoolean((Byte)((InReport[Index] & 0x8) >> Bits));
-            GreenLEDConfiguration = (Generic.Setup.GreenLEDConfigurationEnum)(InReport[Index] & 0x10);
+            GreenLEDConfiguration = (Generic.Setup.GreenLEDConfigurationEnum)((InReport[Index] & 0x10) >> 4);
             Index++;
         }
         protected override void PopulateExternalSensorStatus(ref int Index)
