@@ -123,10 +123,13 @@ namespace Tests
                 Assert.Equal(60, device.OpCodes.Status.Interval);
                 device.OpCodes.Setup.Interval = 180;
                 device.OpCodes.Setup.Comment = "Freezer";
+                device.OpCodes.Setup.GreenLEDConfiguration = DorbeRio.OpCodes.Generic.Setup.GreenLEDConfigurationEnum.BlinkOnReading;
                 device.Setup();
                 Assert.True(DorbeRioHost.Until(() => device.OpCodes.Status.Interval == 180));
                 Assert.Equal(TimeSpan.FromMinutes(3), pico.SampleInterval);
                 Assert.Equal("Freezer", device.OpCodes.Status.Comment);
+                // The green LED setting reads back as written.
+                Assert.Equal(DorbeRio.OpCodes.Generic.Setup.GreenLEDConfigurationEnum.BlinkOnReading, device.OpCodes.Status.GreenLEDConfiguration);
             }
         }
 
