@@ -85,6 +85,8 @@ namespace Tests
             Assert.Equal(120, loaded.Setup.Interval);
             Assert.Equal("Freezer 2", loaded.Setup.Comment);
             Assert.Equal(MicroXDevice.SetupStatusEnum.Missing, MicroXDevice.LoadSetup(path + ".none", device, out loaded));
+            // Setting a unit up from a missing file is refused.
+            Assert.False(device.Setup(path + ".none", false));
         }
     }
 }
