@@ -283,7 +283,7 @@ namespace DorbeRio.Forms.Common.Setup
         {
             if (!DataNetBase.Settings.SettingsFile.BaseSettings.JalneriaVersion)
             {
-                if (ShowSensorComboBox) this.SensorTypeComboBox_SelectedIndexChanged(null, null);
+                if (ShowSensorComboBox && this.SensorTypeComboBox.SelectedItem != null) this.SensorTypeComboBox_SelectedIndexChanged(null, null);
                 this.AlarmCheckBox_CheckedChanged(null, null);
                 this.ComboBoxSelectable = this._ComboBoxSelectable;
             }
