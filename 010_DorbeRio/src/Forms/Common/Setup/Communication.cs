@@ -101,7 +101,7 @@ namespace DorbeRio.Forms.Common.Setup
             if (!ret)
             {
                 IPTextBox.Focus();
-                e.Cancel = false;
+                e.Cancel = true;
             }
         }
         #endregion
