@@ -399,27 +399,35 @@ namespace Tests
             finally { DataNetBase.Settings.SettingsFile.BaseSettings.PromptLocateFolder = PromptLocateFolder; }
         }
         /// <summary>The operator at the test bench: presses both head buttons, confirms the prompts and the manual steps.</summary>
-        static void Operate(params PicoLite[] heads)
+        static void Operate(params PicoLite[] heads) { Operate("ManualOKButton", heads); }
+
+        /// <summary>As above, answering the manual steps with the named button (NOButton: the operator did not see it).</summary>
+        static void Operate(string answer, params PicoLite[] heads)
         {
             foreach (PicoLite head in heads) head.PressButton();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                foreach (Button button in Controls(form).OfType<Button>().Where(b => b.Enabled && b.Visible && (b.Name == "ManualOKButton" || b.Text.Replace("&", "") == "Yes")))
+                foreach (Button button in Controls(form).OfType<Button>().Where(b => b.Enabled && b.Visible && (b.Name == answer || b.Text.Replace("&", "") == "Yes")))
                     form.BeginInvoke((MethodInvoker)button.PerformClick);
         }
 
         static IEnumerable<Control> Controls(Control parent) { return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c))); }
 
-        [Fact]
-        public void PicoLiteProductionTesterPassesAgainstAReferenceUnitAndWritesItsReport()
+        [Theory]
+        [InlineData("ManualOKButton", 31000003)]
+        // The operator answers NO at the reset step: the step fails and the bench still writes the report.
+        [InlineData("NOButton", 31000013)]
+        public void PicoLiteProductionTesterPassesAgainstAReferenceUnitAndWritesItsReport(string answer, int serial)
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), firmware = DataNetBase.Settings.SettingsFile.BaseSettings.FirmwareFilePath;
             Directory.CreateDirectory(folder);
             FirmwareWrapperFile package = new FirmwareWrapperFile();
             package.DeviceFirmwareList[PicoLiteDevice.staticFirmwareDeviceName] = new DeviceFirmwareInformation { FirmwareVersion = 1f, FirmwareByteArray = new byte[64] };
             using (IO io = new IO(firmware, false)) io.EncryptAndSerialize(package);
+            // The bench saves its reports beside the setup file, not in an earlier case's (deleted) folder.
+            AutoSetupAndTest.saveLocation = null;
             try
             {
-                using (PicoLite reference = new PicoLite("31000003"), unit = new PicoLite("31000004"))
+                using (PicoLite reference = new PicoLite(serial.ToString()), unit = new PicoLite((serial + 1).ToString()))
                 {
                     PicoLiteDevice[] devices = FindPicoLites(reference, unit);
                     string setup = Path.Combine(folder, "Reference" + SetupFileExtension);
@@ -441,15 +449,18 @@ namespace Tests
                         // Under Mono a hidden control gets its window on the thread that first shows it;
                         // made here, every one of them belongs to the dialog's thread as on Windows.
                         foreach (Control control in Controls(dialog)) control.Handle.ToString();
-                        dialog.Controls.Find("SNTextBox", true)[0].Text = "31000005";
+                        dialog.Controls.Find("SNTextBox", true)[0].Text = (serial + 2).ToString();
                         dialog.Controls.Find("minimumBatteryVolTextBox", true)[0].Text = "2.9";
                         ((Button)dialog.Controls.Find("setupButton", true)[0]).PerformClick();
                     }));
-                    string report = DorbeRioHost.Until(() => { Operate(reference, unit); return Directory.GetFiles(folder, "*" + Tester.TEST_FILE_EXTENSION).FirstOrDefault(); }, 240);
+                    string report = DorbeRioHost.Until(() => { Operate(answer, reference, unit); return Directory.GetFiles(folder, "*" + Tester.TEST_FILE_EXTENSION).FirstOrDefault(); }, 240);
                     Assert.NotNull(report);
-                    Assert.Equal("31000005", unit.SerialNumber);
+                    Assert.Equal((serial + 2).ToString(), unit.SerialNumber);
                     Tester saved = Tester.Load(report);
-                    Assert.True(saved.AllPassed == DorbeRio.Definitions.General.ResultEnum.OK, string.Join(Environment.NewLine, saved.Details.Select(d => d.Key + ": " + d.Value)));
+                    if (answer == "NOButton")
+                        Assert.Equal(DorbeRio.Definitions.General.ResultEnum.TIMED_OUT, saved.GetTesters().Single(t => t.Text == "Reset").Passed);
+                    else
+                        Assert.True(saved.AllPassed == DorbeRio.Definitions.General.ResultEnum.OK, string.Join(Environment.NewLine, saved.Details.Select(d => d.Key + ": " + d.Value)));
                     dialog.Invoke((MethodInvoker)dialog.Close);
                     devices[0].ToggleReferenceDevice();
                 }
