@@ -181,7 +181,7 @@ namespace DataNetAPI
             }
             DeviceCommandQueue DeviceCommandQueue = (DeviceCommandQueue)sender;
             DeviceCommandQueue.DeleteQueue();
-            bool flag = this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
+            this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
         }
 
         private void NewDeviceCommandQueue_DeviceOfflineEvent(object sender, DataNetDeviceEventArgs e)
@@ -224,8 +224,7 @@ namespace DataNetAPI
                 step = 1;
                 if (CommandP.DataNetDeviceInfo == null)
                 {
-                    bool Result = false;
-                    return Result;
+                    return false;
                 }
                 step = 2;
                 DeviceCommandQueue DeviceCommandQueue = this.DeviceCommandQueueList.Find((DeviceCommandQueue CurrentCommandQueue) => CurrentCommandQueue.DataNetDeviceInfo == CommandP.DataNetDeviceInfo);
@@ -240,7 +239,7 @@ namespace DataNetAPI
                     // An existing queue marked high priority is moved to the front, behind the
                     // coordinator if the coordinator is at index 0. It is removed first so it is
                     // not listed twice.
-                    bool flag = this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
+                    this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
                     if (this.DeviceCommandQueueList.Count > 0)
                     {
                         if (this.DeviceCommandQueueList[0].DataNetDeviceInfo.DeviceType == DeviceTypeEnum.ZigBeeCoordinator)
@@ -258,12 +257,11 @@ namespace DataNetAPI
                     }
                 }
                 step = 6;
-                bool flag2 = DeviceCommandQueue.AddCommand(CommandP);
+                DeviceCommandQueue.AddCommand(CommandP);
                 step = 7;
                 if (this.DeviceCommandQueueList.Count == 1 && DeviceCommandQueue.GetCommandCount() == 1)
                 {
-                    bool Result = true;
-                    return Result;
+                    return true;
                 }
             }
             catch (Exception Ex)
@@ -504,8 +502,8 @@ namespace DataNetAPI
                 {
                     j = 0;
                 }
-                int num = 0;
-                int i = 0;
+                int HighSpeedQueueCount = 0;
+                int HeavyDutyQueueCount = 0;
                 CommandP = null;
                 bool OnlySendHighSpeedCommands = true;
                 for (int LoopIndex = 0; LoopIndex < 2; LoopIndex++)
@@ -539,7 +537,7 @@ namespace DataNetAPI
                         {
                             // The limit is checked before the queue is counted. A queue skipped
                             // for a pending route table still uses up one place.
-                            if (num >= SettingsFile.DataNetAPISettings.MaximumCommandsToHandle)
+                            if (HighSpeedQueueCount >= SettingsFile.DataNetAPISettings.MaximumCommandsToHandle)
                             {
                                 this.infunc = false;
                                 return;
@@ -559,18 +557,18 @@ namespace DataNetAPI
                                     this.InfoMessageEvent(this, new InfoMessageEventArgs("OnlySendHighSpeedCommands and DeviceCommandQueue.WaitForRouteTable... skipping " + DeviceCommandQueue.DataNetDeviceInfo.GetLogInfoStampStr() + ".\r\n", false));
                                 }
                                 j++;
-                                num++;
+                                HighSpeedQueueCount++;
                                 continue;
                             }
                             // The switch below acts on this later read of the status.
                             CommandQueueStatus = DeviceCommandQueue.GetCommandQueueStatus();
-                            num++;
+                            HighSpeedQueueCount++;
                         }
                         else
                         {
                             // Reaching either limit in the heavy pass ends the whole call, not
                             // just this queue.
-                            if (num >= SettingsFile.DataNetAPISettings.MaximumCommandsToHandle || i >= SettingsFile.DataNetAPISettings.MaximumDownloadFirmwareCommandsToHandle)
+                            if (HighSpeedQueueCount >= SettingsFile.DataNetAPISettings.MaximumCommandsToHandle || HeavyDutyQueueCount >= SettingsFile.DataNetAPISettings.MaximumDownloadFirmwareCommandsToHandle)
                             {
                                 this.infunc = false;
                                 return;
@@ -598,11 +596,11 @@ namespace DataNetAPI
                                     this.InfoMessageEvent(this, new InfoMessageEventArgs("OnlySendHighSpeedCommands and DeviceCommandQueue.WaitForRouteTable... skipping " + DeviceCommandQueue.DataNetDeviceInfo.GetLogInfoStampStr() + ".\r\n", false));
                                 }
                                 j++;
-                                i++;
+                                HeavyDutyQueueCount++;
                                 continue;
                             }
                             CommandQueueStatus = DeviceCommandQueue.GetCommandQueueStatus();
-                            i++;
+                            HeavyDutyQueueCount++;
                         }
                         CommandP = DeviceCommandQueue.GetCurrentCommand();
                         switch (CommandQueueStatus)
@@ -656,7 +654,7 @@ namespace DataNetAPI
                                     DeviceCommandQueue.Reset();
                                 }
                                 DeviceCommandQueue.DeleteQueue();
-                                bool flag = this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
+                                this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
                                 // Removing an entry shifts the indices, so the scan starts again
                                 // from the top.
                                 j = 0;
@@ -841,7 +839,7 @@ namespace DataNetAPI
                                 step = 13;
                                 DeviceCommandQueue.DeleteQueue();
                                 step = 14;
-                                bool flag2 = this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
+                                this.DeviceCommandQueueList.Remove(DeviceCommandQueue);
                                 step = 15;
                                 j = 0;
                                 step = 16;
@@ -906,7 +904,7 @@ namespace DataNetAPI
                 CurrentDeviceCommandQueue.Reset();
             }
             CurrentDeviceCommandQueue.DeleteQueue();
-            bool flag = this.DeviceCommandQueueList.Remove(CurrentDeviceCommandQueue);
+            this.DeviceCommandQueueList.Remove(CurrentDeviceCommandQueue);
             DeviceCommandQueueIndex = 0;
             // Devices in state None or Disconnected keep that state. Any other state becomes
             // Offline.
