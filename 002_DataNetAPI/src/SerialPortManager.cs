@@ -920,7 +920,7 @@ namespace DataNetAPI
                                                         // branch always ends in continue or return, so only
                                                         // GSM falls through to the block below.
                                                         if ((DataReceived[1] != 0x21) && ((DataReceived[1] != 0x2b) ||
-                                                               ((DataReceived[10] != CP210x_DEVICE_NOT_FOUND) && (DataReceived[10] != 0xF0))))
+                                                               ((DataReceived[10] != (byte)DeviceTypeEnum.ZigBeeCoordinator) && (DataReceived[10] != (byte)DeviceTypeEnum.SubstituteReceiver))))
                                                             continue;
                                                         // we got identify message
                                                         DetectedDeviceType = (DeviceTypeEnum)DataReceived[10];
