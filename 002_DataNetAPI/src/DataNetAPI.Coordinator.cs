@@ -195,7 +195,7 @@ namespace DataNetAPI
 						// serial block, so its offset depends on the firmware version parsed
 						// above. Zero bytes are skipped rather than ending the name, and the
 						// result is trimmed.
-						for (byte i = 0; i < 22; i = (byte)(i + 1))
+						for (byte i = 0; i < 22; i++)
 						{
 							if (DataMessage[ByteIndex2] != 0)
 							{
@@ -328,7 +328,7 @@ namespace DataNetAPI
 			// example, 0x23 gives PCB 2 and assembly 3.
 			USBConnectedDeviceInfo.PCBVersion = (byte)((DataMessage[ByteIndex] & 0xF0) / 16);
 			USBConnectedDeviceInfo.AssemblyVersion = (byte)(DataMessage[ByteIndex] & 0xF);
-			ByteIndex = (byte)(ByteIndex + 1);
+			ByteIndex++;
 			// The firmware version is a major byte plus a minor byte / 100. For example, 2 and 15
 			// give 2.15.
 			USBConnectedDeviceInfo.FirmwareVersion = DataMessage[ByteIndex++] + DataMessage[ByteIndex++] / 100f;
@@ -422,11 +422,10 @@ namespace DataNetAPI
 			{
 				CurrentDataNetDeviceInfo.PCBVersion = (byte)((DataMessage[ByteIndex] & 0xF0) / 16);
 				CurrentDataNetDeviceInfo.AssemblyVersion = (byte)(DataMessage[ByteIndex] & 0xF);
-				ByteIndex = (byte)(ByteIndex + 1);
+				ByteIndex++;
 				double version = DataMessage[ByteIndex++];
 				double subVersion = DataMessage[ByteIndex++] / 100.0;
-				double num = version + subVersion;
-				CurrentDataNetDeviceInfo.FirmwareVersion = (float)num;
+				CurrentDataNetDeviceInfo.FirmwareVersion = (float)(version + subVersion);
 				CurrentDataNetDeviceInfo.SerialNumber = DecodeSerialNumber(DataMessage, ref ByteIndex);
 				// The stack version bytes are present only when the firmware is above 1.32.
 				// ByteIndex is left just past them, so a caller that keeps reading from it starts
@@ -436,7 +435,7 @@ namespace DataNetAPI
 					// The stack version packs major and minor into nibbles. For example, 0x34
 					// gives 3 + 4/100 = 3.04.
 					CurrentDataNetDeviceInfo.StackVersion = DataMessage[ByteIndex] / 16 + (DataMessage[ByteIndex] & 0xF) / 100f;
-					ByteIndex = (byte)(ByteIndex + 1);
+					ByteIndex++;
 					CurrentDataNetDeviceInfo.StackVersionBuild = DataMessage[ByteIndex++];
 				}
 			}
