@@ -179,7 +179,7 @@ namespace DataNetAPI
                     string comment = "";
                     // The comment is a fixed 22-byte field. Zero bytes are skipped rather than
                     // ending the text, so all 22 bytes are always consumed.
-                    for (byte i = 0; i < 22; i++)
+                    for (byte i = 0; i < DataNetDevice.COMMENT_SIZE; i++)
                     {
                         if (DataMessage[CurrentIndex] != 0)
                             comment += Convert.ToChar(DataMessage[CurrentIndex]);

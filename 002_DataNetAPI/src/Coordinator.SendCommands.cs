@@ -725,7 +725,7 @@ namespace DataNetAPI
             if (SettingsFile.DataNetAPISettings.ProtocolVersion >= 1.38)
             {
                 //-Pad to 22 bytes for latest versions
-                for (; TotalCommentBytes < 22; TotalCommentBytes++)
+                for (; TotalCommentBytes < DataNetDevice.COMMENT_SIZE; TotalCommentBytes++)
                 {
                     CommandByteList.Add((byte)32);
                 }

@@ -154,7 +154,7 @@ namespace DataNetAPI
                     // From protocol 1.38 the comment field is 22 bytes, before that 25, padded
                     // with spaces. A longer comment is sent whole and moves LoggerMode2 and the
                     // signature later.
-                    for (; DebugCnt < 22; DebugCnt++)
+                    for (; DebugCnt < DataNetDevice.COMMENT_SIZE; DebugCnt++)
                         LogList.Add(32);
                 }
                 else
@@ -345,7 +345,7 @@ namespace DataNetAPI
                 //fill comment with empty strings until byte 25 then configure Logger Modes
                 if (SettingsFile.DataNetAPISettings.ProtocolVersion >= 1.38)
                 {
-                    for (; DebugCnt < 22; DebugCnt++)
+                    for (; DebugCnt < DataNetDevice.COMMENT_SIZE; DebugCnt++)
                         LogList.Add(32);
                 }
                 else
