@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Net.Sockets;
-using nsKryptonForm = Krypton.Toolkit.KryptonForm;
 using AuxiliaryLibrary;
 using CFR;
 using DataNetAPI;
@@ -27,7 +26,7 @@ using Debugging = System.Diagnostics.Debug;
 
 namespace DataNetR3
 {
-    public partial class DataNetFormParent : nsKryptonForm
+    public partial class DataNetFormParent : Krypton.Toolkit.KryptonForm
     {
         private void PublishAlarm(GenericLogger DeviceInfo, AlarmInformation AlarmInfo, SensorInformation SensorInfo, int SensorIndex, DateTime AlarmTime, string SampleString)
         {
