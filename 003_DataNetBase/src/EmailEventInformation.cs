@@ -33,10 +33,10 @@ namespace DataNetBase
         {
             try
             {
-                SuccessRecipientsString = (string)info.GetValue(s.Success, typeof(string));
-                FailRecipientsString = (string)info.GetValue(s.Failure, typeof(string));
+                SuccessRecipientsString = (string)info.GetValue(StringConstants.Success, typeof(string));
+                FailRecipientsString = (string)info.GetValue(StringConstants.Failure, typeof(string));
             }
-            catch (Exception e) { GenericDevice.WriteToLog(s.EmailEventInformationV284B + e.Message); }
+            catch (Exception e) { GenericDevice.WriteToLog(StringConstants.EmailEventInformationDeserializer + e.Message); }
         }
 
         /// <summary>
@@ -63,10 +63,10 @@ namespace DataNetBase
             try
             {
                 base.GetObjectData(info, ctxt);
-                info.AddValue(s.Success, SuccessRecipientsString, typeof(string));
-                info.AddValue(s.Failure, FailRecipientsString, typeof(string));
+                info.AddValue(StringConstants.Success, SuccessRecipientsString, typeof(string));
+                info.AddValue(StringConstants.Failure, FailRecipientsString, typeof(string));
             }
-            catch (Exception e) { GenericDevice.WriteToLog(s.EmailEventInformationV284 + e.Message); }
+            catch (Exception e) { GenericDevice.WriteToLog(StringConstants.EmailEventInformationSerializer + e.Message); }
         }
     }
 }

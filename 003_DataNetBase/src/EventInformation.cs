@@ -56,13 +56,13 @@ namespace DataNetBase
         {
             try
             {
-                EventTime = (DateTime)info.GetValue(s.EventTime, typeof(DateTime));
-                EventType = (EventTypeEnum)info.GetValue(s.EventType, typeof(EventTypeEnum));
-                EventDescription = (string)info.GetValue(s.EventDescription, typeof(string));
+                EventTime = (DateTime)info.GetValue(StringConstants.EventTime, typeof(DateTime));
+                EventType = (EventTypeEnum)info.GetValue(StringConstants.EventType, typeof(EventTypeEnum));
+                EventDescription = (string)info.GetValue(StringConstants.EventDescription, typeof(string));
             }
             catch (Exception e)
             {
-                GenericDevice.WriteToLog(s.EventInformationV284 + e.Message);
+                GenericDevice.WriteToLog(StringConstants.EventInformationDeserializer + e.Message);
             }
         }
 
@@ -87,35 +87,35 @@ namespace DataNetBase
             switch (EventType)
             {
                 case EventTypeEnum.Run:
-                    return SettingsFile.BaseSettings.GetString(s.Run);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Run);
                 case EventTypeEnum.Stop:
-                    return SettingsFile.BaseSettings.GetString(s.Stopped);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Stopped);
                 case EventTypeEnum.SetupOnly:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV272);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Setup);
                 case EventTypeEnum.SetupRun:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV273);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.SetupAndRun);
                 case EventTypeEnum.Online:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV042);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Online);
                 case EventTypeEnum.Offline:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV043);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Offline);
                 case EventTypeEnum.FirmwareUpdate:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV274);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.FirmwareUpdate);
                 case EventTypeEnum.EmailSent:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV275);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.EmailSent);
                 case EventTypeEnum.SMSSent:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV276);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.SMSSent);
                 case EventTypeEnum.SMSReceived:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV277);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.SMSReceived);
                 case EventTypeEnum.StackUpdate:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV278);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.StackUpdate);
                 case EventTypeEnum.LeaveNetwork:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV279);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.LeaveNetwork);
                 case EventTypeEnum.BatteryAlarm:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV280);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.BatteryAlarm);
                 case EventTypeEnum.Pause:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV281);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.Pause);
                 case EventTypeEnum.UnPause:
-                    return SettingsFile.BaseSettings.GetString(s.EventInformationStringsV282);
+                    return SettingsFile.BaseSettings.GetString(StringConstants.UnPause);
                 default:
                     return "";
             }
@@ -131,13 +131,13 @@ namespace DataNetBase
         {
             try
             {
-                info.AddValue(s.EventTime, EventTime, typeof(DateTime));
-                info.AddValue(s.EventType, EventType, typeof(EventTypeEnum));
-                info.AddValue(s.EventDescription, EventDescription, typeof(string));
+                info.AddValue(StringConstants.EventTime, EventTime, typeof(DateTime));
+                info.AddValue(StringConstants.EventType, EventType, typeof(EventTypeEnum));
+                info.AddValue(StringConstants.EventDescription, EventDescription, typeof(string));
             }
             catch (Exception e)
             {
-                GenericDevice.WriteToLog(s.EventInformationV283 + e.Message);
+                GenericDevice.WriteToLog(StringConstants.EventInformationSerializer + e.Message);
             }
         }
 

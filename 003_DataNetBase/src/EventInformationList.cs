@@ -78,14 +78,14 @@ namespace DataNetBase
         /// </summary>
         public static string GetFileName(DateTime EventsDateTime)
         {
-            return s.EventsV278 + EventsDateTime.Year.ToString() + s.hypen + EventsDateTime.Month.ToString();
+            return StringConstants.EventsFilePrefix + EventsDateTime.Year.ToString() + StringConstants.hypen + EventsDateTime.Month.ToString();
         }
 
         public static string GetFilePath()
         {
             try
             {
-                string Out = SettingsFile.AllUsersPath + s.EventsV279;
+                string Out = SettingsFile.AllUsersPath + StringConstants.EventsFolder;
                 DirectoryInfo dInfo = new DirectoryInfo(Out);
                 if (!dInfo.Exists) dInfo.Create();
                 return Out;

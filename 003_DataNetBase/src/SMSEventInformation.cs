@@ -30,9 +30,9 @@ namespace DataNetBase
         {
             try
             {
-                RecipientsString = (string)info.GetValue(s.Recipients, typeof(string));
+                RecipientsString = (string)info.GetValue(StringConstants.Recipients, typeof(string));
             }
-            catch (Exception e) { GenericDevice.WriteToLog(s.SMSEventInformationV637B + e.Message); }
+            catch (Exception e) { GenericDevice.WriteToLog(StringConstants.SMSEventInformationDeserializer + e.Message); }
         }
 
         /// <summary>
@@ -55,9 +55,9 @@ namespace DataNetBase
             try
             {
                 base.GetObjectData(info, ctxt);
-                info.AddValue(s.Recipients, RecipientsString, typeof(string));
+                info.AddValue(StringConstants.Recipients, RecipientsString, typeof(string));
             }
-            catch (Exception e) { GenericDevice.WriteToLog(s.SMSEventInformationV637 + e.Message); }
+            catch (Exception e) { GenericDevice.WriteToLog(StringConstants.SMSEventInformationSerializer + e.Message); }
         }
     }
 }

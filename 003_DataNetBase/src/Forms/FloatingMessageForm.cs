@@ -62,9 +62,9 @@ namespace DataNetBase.Forms
 
         static void ShowMessage(string MessageText)
         {
-            MessageForm.OKButton.Text = SettingsFile.BaseSettings.GetString(s.OK); 
+            MessageForm.OKButton.Text = SettingsFile.BaseSettings.GetString(StringConstants.OK); 
             // New messages are appended on a new line until the user dismisses the window.
-            if (MessageForm.MessageTextBox.Text != "") MessageForm.MessageTextBox.Text += s.CRLF;
+            if (MessageForm.MessageTextBox.Text != "") MessageForm.MessageTextBox.Text += StringConstants.CRLF;
             MessageForm.MessageTextBox.Text += MessageText;  
             MessageForm.Show();
             MessageForm.BringToFront();
@@ -98,7 +98,7 @@ namespace DataNetBase.Forms
             {
                 if (SettingsFile.BaseSettings.PrintDEBUGMessages)
                 {
-                    DialogResult Out = MessageBox.Show(s.ExceptionV201 + e.Message, SettingsFile.BaseSettings.ProductName);
+                    DialogResult Out = MessageBox.Show(StringConstants.ExceptionPrefix + e.Message, SettingsFile.BaseSettings.ProductName);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace DataNetBase.Forms
             AutoCloseFormTimerCounter++;
             // Shows the remaining seconds on the button, for example timeout 5 after two ticks
             // shows OK 3.
-            OKButton.Text = SettingsFile.BaseSettings.GetString(s.OK) + s.space + (AutoCloseFormTimeout - AutoCloseFormTimerCounter).ToString();
+            OKButton.Text = SettingsFile.BaseSettings.GetString(StringConstants.OK) + StringConstants.space + (AutoCloseFormTimeout - AutoCloseFormTimerCounter).ToString();
             if (AutoCloseFormTimerCounter >= AutoCloseFormTimeout)
             {
                 AutoCloseFormTimer.Stop();
@@ -126,7 +126,7 @@ namespace DataNetBase.Forms
             AutoCloseFormTimer.Stop();
             Hide();
             MessageTextBox.Text = "";
-            OKButton.Text = SettingsFile.BaseSettings.GetString(s.OK);
+            OKButton.Text = SettingsFile.BaseSettings.GetString(StringConstants.OK);
         }
 
         /// <summary>
