@@ -1035,7 +1035,7 @@ namespace DorbeRio.Devices
                 // OFFSET_FACTOR. For example, with Gain 1010, GainFactor 1000 and Offset 3, a
                 // reading of 20.0 becomes 20.0 * 1.01 + 1.5 = 21.7. The reading is left untouched
                 // when the calibration is not Valid.
-                reading = (reading * ((float)(float)calib.Gain / calib.GainFactor)) + (((float)(float)calib.Offset / OFFSET_FACTOR));
+                reading = (reading * ((float)calib.Gain / calib.GainFactor)) + (((float)calib.Offset / OFFSET_FACTOR));
             }
         }
 
