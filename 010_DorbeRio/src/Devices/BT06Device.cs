@@ -402,9 +402,9 @@ namespace DorbeRio.Devices
                 if (Offline)
                     return null;
 
-                if (BatteryLevel <= 25)
+                if (BatteryLevel <= LOW_BATTERY_LEVEL)
                     return DorbeRio.Properties.Resources.status_battery_1_map;
-                if (BatteryLevel <= 50)
+                if (BatteryLevel <= MED_BATTERY_LEVEL)
                     return DorbeRio.Properties.Resources.status_battery_2_map;
 
                 return null;

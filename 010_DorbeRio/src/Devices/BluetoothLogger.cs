@@ -836,9 +836,9 @@ namespace DorbeRio.Devices
                 // percent; 25 or less and 26 to 50 each get their own image.
                 if (Offline)
                     return null;
-                else if (BatteryLevel <= 25)
+                else if (BatteryLevel <= LOW_BATTERY_LEVEL)
                     return Properties.Resources.status_battery_1_map;
-                else if (BatteryLevel <= 50)
+                else if (BatteryLevel <= MED_BATTERY_LEVEL)
                     return Properties.Resources.status_battery_2_map;
                 else return null;
             }

@@ -55,7 +55,7 @@ namespace DorbeRio.Devices
         internal override string[] FirmwareUpdateCenterStringCollection { get { return new[] { FirmwareDeviceName }; } }
         internal override int TreeViewImageIndex { get { return TreeViewImageKey.Key; } }
         public override string SerialNumberString { get { return SerialNumber.ToString(); } }
-        public override Image BatteryImage { get { return Offline || BatteryLevel > 50 ? null : BatteryLevel > 25 ? Properties.Resources.status_battery_2_map : Properties.Resources.status_battery_1_map; } }
+        public override Image BatteryImage { get { return Offline || BatteryLevel > MED_BATTERY_LEVEL ? null : BatteryLevel > LOW_BATTERY_LEVEL ? Properties.Resources.status_battery_2_map : Properties.Resources.status_battery_1_map; } }
         public override Image DeviceOfflineImage { get { return Properties.Resources.Microlog_map_new_dis; } }
         public override Image DeviceOnlineImage { get { return Properties.Resources.Microlog_map_new; } }
         public override MemorySizeInfo[] AvailableMemorySizes { get { return new[] { new MemorySizeInfo(MemorySizeEnum.K16), new MemorySizeInfo(MemorySizeEnum.K52) }; } }
