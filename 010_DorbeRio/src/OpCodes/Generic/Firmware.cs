@@ -13,7 +13,7 @@ namespace DorbeRio.OpCodes.Generic
     {
         protected FirmwarePacket FWPacket;
         
-        public byte[] data = new byte[32];
+        public byte[] data = new byte[DataLength];
         public const byte DataLength = 32;
         
         public abstract bool VerifyContents(Firmware FWPacket);

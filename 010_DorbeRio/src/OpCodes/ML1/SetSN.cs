@@ -68,7 +68,7 @@ namespace DorbeRio.OpCodes.ML1
             byte[] arrSN = BitConverter.GetBytes(intSN).Reverse().ToArray(); 
             Array.Copy(arrSN, 0, OutReport, Index, arrSN.Length);
 
-            Index += 4;
+            Index += PacketSNLength;
         }
 
         protected virtual void PopulateSampleSize(ref int Index)
