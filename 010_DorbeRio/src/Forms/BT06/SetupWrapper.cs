@@ -117,18 +117,18 @@ namespace DorbeRio.Forms.BT06
 			SensorControl internalHumiditySensorTabPage = null;
 
 			internalTemperatureSensorTabPage = this.SensorsTabPage.GetSensor(SensorIndexEnum.InternalTemperature.ToString());
-			this.OpCodex.Setup.InternalTemperatureSensorActive = (bool)internalTemperatureSensorTabPage.Checked;
-			this.OpCodex.Setup.InternalTemperatureAlarm.Active = (bool)internalTemperatureSensorTabPage.AlarmActivated;
+			this.OpCodex.Setup.InternalTemperatureSensorActive = internalTemperatureSensorTabPage.Checked;
+			this.OpCodex.Setup.InternalTemperatureAlarm.Active = internalTemperatureSensorTabPage.AlarmActivated;
 			this.OpCodex.Setup.InternalTemperatureAlarm.TemperatureSensor = true;
-			this.OpCodex.Setup.InternalTemperatureAlarm.Fahrenheit = (bool)(this.isMultiSetup ? this.MultiPropertiesTabPage.Fahrenheit : this.PropertiesTabPage.Fahrenheit);
+			this.OpCodex.Setup.InternalTemperatureAlarm.Fahrenheit = this.isMultiSetup ? this.MultiPropertiesTabPage.Fahrenheit : this.PropertiesTabPage.Fahrenheit;
 			this.OpCodex.Setup.InternalTemperatureAlarm.Low = (IntegerFraction)internalTemperatureSensorTabPage.LowAlarm;
 			this.OpCodex.Setup.InternalTemperatureAlarm.High = (IntegerFraction)internalTemperatureSensorTabPage.HighAlarm;
 
 			internalHumiditySensorTabPage = this.SensorsTabPage.GetSensor(SensorIndexEnum.InternalHumidity.ToString());
-			this.OpCodex.Setup.InternalHumiditySensorActive = (bool)internalHumiditySensorTabPage.Checked;
-			this.OpCodex.Setup.InternalHumidityAlarm.Active = (bool)internalHumiditySensorTabPage.AlarmActivated;
+			this.OpCodex.Setup.InternalHumiditySensorActive = internalHumiditySensorTabPage.Checked;
+			this.OpCodex.Setup.InternalHumidityAlarm.Active = internalHumiditySensorTabPage.AlarmActivated;
 			this.OpCodex.Setup.InternalHumidityAlarm.TemperatureSensor = false;
-			this.OpCodex.Setup.InternalHumidityAlarm.Fahrenheit = (bool)(this.isMultiSetup ? this.MultiPropertiesTabPage.Fahrenheit : this.PropertiesTabPage.Fahrenheit);
+			this.OpCodex.Setup.InternalHumidityAlarm.Fahrenheit = this.isMultiSetup ? this.MultiPropertiesTabPage.Fahrenheit : this.PropertiesTabPage.Fahrenheit;
 			this.OpCodex.Setup.InternalHumidityAlarm.Low = (IntegerFraction)internalHumiditySensorTabPage.LowAlarm;
 			this.OpCodex.Setup.InternalHumidityAlarm.High = (IntegerFraction)internalHumiditySensorTabPage.HighAlarm;
 		}

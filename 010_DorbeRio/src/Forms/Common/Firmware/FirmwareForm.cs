@@ -175,7 +175,7 @@ namespace DorbeRio.Forms.Common.Firmware
             // Both versions are floats compared directly. Exactly one of the three branches below
             // applies, giving an upgrade, downgrade or same-version message.
             float inputFirmware = deviceInfo.OpCodes.FirmwareUpload.FirmwareVersion;
-            float deviceFirmware = ((DataNetBase.Devices.GenericDevice)deviceInfo).FirmwareVersion;
+            float deviceFirmware = deviceInfo.FirmwareVersion;
 
             if (inputFirmware > deviceFirmware)
             {

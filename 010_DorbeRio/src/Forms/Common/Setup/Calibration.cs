@@ -42,8 +42,8 @@ namespace DorbeRio.Forms.Common.Setup {
         
         public override void Initialize(MicroXDevice DeviceInfo) {
             base.DeviceInfo = DeviceInfo;
-            Gain = (ushort)DeviceInfo.OpCodes.GetCalibration.InternalTemperatureGain;
-            Offset = (short)DeviceInfo.OpCodes.GetCalibration.InternalTemperatureOffset;
+            Gain = DeviceInfo.OpCodes.GetCalibration.InternalTemperatureGain;
+            Offset = DeviceInfo.OpCodes.GetCalibration.InternalTemperatureOffset;
         }
         
         /// <summary>

@@ -62,7 +62,7 @@ namespace DorbeRio.Forms.ML2.Setup
             catch (Exception)
             {
                 MemorySize = false;
-                SelectedMemorySize = ((GenericDevice)deviceInfo).MemorySize;
+                SelectedMemorySize = deviceInfo.MemorySize;
             }
 
             TimerRun = OpCodes.Status.TimerRunEnabled;
@@ -83,7 +83,7 @@ namespace DorbeRio.Forms.ML2.Setup
                 TimerRunTime = DateTime.Now;
             }
 
-            BatteryLevel = ((GenericDevice)deviceInfo).BatteryLevelPercentageString;
+            BatteryLevel = deviceInfo.BatteryLevelPercentageString;
 
             FirmwareVersion = OpCodes.Status.FirmwareVersion.ToString();
             DeviceType = deviceInfo.DeviceTypeNameStripped;
