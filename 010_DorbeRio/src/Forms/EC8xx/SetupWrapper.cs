@@ -95,7 +95,7 @@ namespace DorbeRio.Forms.EC8xx
                 OpCodex.Setup.UTC = PropertiesTabPage.UTCByte;
                 // An averaging value that does not fit in a byte is ignored, leaving the previous
                 // AveragePoints unchanged.
-                try { OpCodex.Setup.AveragePoints = Convert.ToByte(PropertiesTabPage.Averaging); }
+                try { OpCodex.Setup.AveragePoints = PropertiesTabPage.Averaging; }
                 catch (Exception) { }
 
                 // automatic timer run bit

@@ -77,7 +77,7 @@ namespace DorbeRio.Forms.ML1
 				// keeps its earlier value and the timer and test-mode fields are still set.
 				try
 				{
-					OpCodex.Setup.AveragePoints			= Convert.ToByte(PropertiesTabPage.Averaging);
+					OpCodex.Setup.AveragePoints			= PropertiesTabPage.Averaging;
 				}
 				catch (Exception){}
 				OpCodex.Setup.TimerRunTime				= new DorbeRio.OpCodes.ML1.Time(PropertiesTabPage.TimerRunTime);

@@ -173,9 +173,7 @@ namespace DorbeRio.Forms.Common.Setup
             {
                 if (this.ShowSensorComboBox)
                 {
-                    SystemSensorInformation SensorInfo = value;
-                    SystemSensorInformation Info;
-                    Info = (SystemSensorInformation)SensorInformation.Find(SensorInfo, this.SensorTypeComboBox.Items.Cast<SystemSensorInformation>().ToArray());
+                    SystemSensorInformation Info = (SystemSensorInformation)SensorInformation.Find(value, this.SensorTypeComboBox.Items.Cast<SystemSensorInformation>().ToArray());
                     if (Info != null)
                     {
                         this.Select(Info);
