@@ -109,7 +109,7 @@ namespace DorbeRio.Forms.ML1
             SensorControl sensorControl3 = null;
             
             //*InternalHumiditySensor
-            if (deviceInfo.SensorInfoList[1].SensorExists)
+            if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.InternalHumiditySensor].SensorExists)
 			{
 				sensorControl2 = SensorsTabPage.GetSensor(SensorIndexEnum.InternalHumiditySensor.ToString());
 				
@@ -124,7 +124,7 @@ namespace DorbeRio.Forms.ML1
 			}
 
             //*InternalTemperatureSensor
-            if (deviceInfo.SensorInfoList[0].SensorExists)
+            if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.InternalTemperatureSensor].SensorExists)
 			{
                 sensorControl = SensorsTabPage.GetSensor(SensorIndexEnum.InternalTemperatureSensor.ToString());
 
@@ -162,7 +162,7 @@ namespace DorbeRio.Forms.ML1
                 OpCodex.Setup.DisplayDewPoint = false;
 			}
 
-			if (deviceInfo.SensorInfoList[2].SensorExists)
+			if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.ExternalSensor].SensorExists)
 			{
                 sensorControl3 = SensorsTabPage.GetSensor(SensorIndexEnum.ExternalSensor.ToString());
 				

@@ -44,7 +44,7 @@ namespace DorbeRio.Forms.PicoLite
 
 				// Only the internal temperature sensor is configured; without it just its alarm is
 				// turned off.
-				if (deviceInfo.SensorInfoList[0].SensorExists)
+				if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.TEMPERATURE].SensorExists)
 				{
 					currSensor = SensorsTabPage.GetSensor(SensorIndexEnum.TEMPERATURE.ToString());
 					OpCodex.Setup.InternalTemperatureSensorActive = currSensor.Checked;

@@ -31,9 +31,9 @@ namespace DorbeRio.Forms.PicoLite2
 	
 		public DorbeRio.OpCodes.PicoLite2.Time RunDelayTime
 		{
-			// optionControls[9] must be the PushToRunDelayOption, or this cast fails.
-			get {return ((PushToRunDelayOption)optionControls[9]).RunDelayTime;}
-			set {((PushToRunDelayOption)optionControls[9]).RunDelayTime = value;}
+			// The PUSH_TO_RUN_DELAY slot must hold the PushToRunDelayOption, or this cast fails.
+			get {return ((PushToRunDelayOption)optionControls[(int)OptionsEnum.PUSH_TO_RUN_DELAY]).RunDelayTime;}
+			set {((PushToRunDelayOption)optionControls[(int)OptionsEnum.PUSH_TO_RUN_DELAY]).RunDelayTime = value;}
 		}
         #region Initialization
         public override void Initialize(MicroXDevice deviceInfo)

@@ -54,7 +54,7 @@ namespace DorbeRio.Forms.PicoLite2
 			SensorControl sensorControl = null;
 
 			//Internal Temperature Sensor
-			if (deviceInfo.SensorInfoList[0].SensorExists)
+			if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.InternalTemperatureSensor].SensorExists)
 			{
                 sensorControl = SensorsTabPage.GetSensor(SensorIndexEnum.InternalTemperatureSensor.ToString());
 

@@ -425,8 +425,8 @@ namespace DorbeRio.Forms.Common.Calibration
             decimal[] newVals;
             if (!ComboSensorInfo.Supports3PointCalibration)
             {
-                newVals = new decimal[2];
-                Array.Copy(vals, newVals, 2);
+                newVals = new decimal[TWO_POINTS];
+                Array.Copy(vals, newVals, TWO_POINTS);
             }
             else newVals = vals;
 

@@ -58,10 +58,10 @@ namespace DorbeRio.Forms.ML1.Setup
             PushToRun = deviceInfo.OpCodes.Status.PushRun;
 			StopOnKeyPress = deviceInfo.OpCodes.Status.StopOnKeyPress;
             TimerRun = deviceInfo.OpCodes.Status.TimerRunEnabled;
-            // optionControls[2] must be the TimerRunOption; a timer that is already set is shown
+            // The TIMER_RUN slot must hold the TimerRunOption; a timer that is already set is shown
             // as indeterminate with MSG1353.
             if (TimerRun)
-                ((TimerRunOption)optionControls[2]).ToggleIndeterminateTimerTime(true, DataNetBase.Settings.SettingsFile.BaseSettings.GetString("MSG1353"));
+                ((TimerRunOption)optionControls[(int)OptionsEnum.TIMER_RUN]).ToggleIndeterminateTimerTime(true, DataNetBase.Settings.SettingsFile.BaseSettings.GetString("MSG1353"));
 			try
 			{
                 // With JalneriaVersion on, the start time suggested is one hour from now instead of
