@@ -104,19 +104,19 @@ namespace DorbeRio.Forms.ML1
             // humidity, 2 is the external sensor.
             OpCodex.Setup.AlarmDelay = SensorsTabPage.AlarmDelay;
 
-            SensorControl sensorControl = null;
-            SensorControl sensorControl2 = null;
-            SensorControl sensorControl3 = null;
+            SensorControl temperatureSensor = null;
+            SensorControl humiditySensor = null;
+            SensorControl externalSensor = null;
             
             //*InternalHumiditySensor
             if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.InternalHumiditySensor].SensorExists)
 			{
-				sensorControl2 = SensorsTabPage.GetSensor(SensorIndexEnum.InternalHumiditySensor.ToString());
+				humiditySensor = SensorsTabPage.GetSensor(SensorIndexEnum.InternalHumiditySensor.ToString());
 				
-				OpCodex.Setup.InternalHumiditySensorActive = sensorControl2.Checked;
-				OpCodex.Setup.InternalHumidityAlarm.Active = sensorControl2.AlarmActivated;
-				OpCodex.Setup.InternalHumidityAlarm.Low    = sensorControl2.LowAlarm;
-				OpCodex.Setup.InternalHumidityAlarm.High   = sensorControl2.HighAlarm;				
+				OpCodex.Setup.InternalHumiditySensorActive = humiditySensor.Checked;
+				OpCodex.Setup.InternalHumidityAlarm.Active = humiditySensor.AlarmActivated;
+				OpCodex.Setup.InternalHumidityAlarm.Low    = humiditySensor.LowAlarm;
+				OpCodex.Setup.InternalHumidityAlarm.High   = humiditySensor.HighAlarm;				
 			}
 			else
 			{
@@ -126,16 +126,16 @@ namespace DorbeRio.Forms.ML1
             //*InternalTemperatureSensor
             if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.InternalTemperatureSensor].SensorExists)
 			{
-                sensorControl = SensorsTabPage.GetSensor(SensorIndexEnum.InternalTemperatureSensor.ToString());
+                temperatureSensor = SensorsTabPage.GetSensor(SensorIndexEnum.InternalTemperatureSensor.ToString());
 
-                OpCodex.Setup.InternalTemperatureSensorActive = sensorControl.Checked;
-                OpCodex.Setup.InternalTemperatureAlarm.Active = sensorControl.AlarmActivated;
+                OpCodex.Setup.InternalTemperatureSensorActive = temperatureSensor.Checked;
+                OpCodex.Setup.InternalTemperatureAlarm.Active = temperatureSensor.AlarmActivated;
                 // The temperature alarm follows the unit chosen on the properties page, so Low and
                 // High are read in that unit.
                 OpCodex.Setup.InternalTemperatureAlarm.TemperatureSensor = true;
                 OpCodex.Setup.InternalTemperatureAlarm.Fahrenheit = isMultiSetup?MultiPropertiesTabPage.Fahrenheit:PropertiesTabPage.Fahrenheit;
-                OpCodex.Setup.InternalTemperatureAlarm.Low = sensorControl.LowAlarm;
-                OpCodex.Setup.InternalTemperatureAlarm.High = sensorControl.HighAlarm;
+                OpCodex.Setup.InternalTemperatureAlarm.Low = temperatureSensor.LowAlarm;
+                OpCodex.Setup.InternalTemperatureAlarm.High = temperatureSensor.HighAlarm;
 			}
 			else
 			{
@@ -143,17 +143,17 @@ namespace DorbeRio.Forms.ML1
 			}
 
             //*DewPoint
-            if (sensorControl != null && sensorControl2 != null && sensorControl.Checked && sensorControl2.Checked)
+            if (temperatureSensor != null && humiditySensor != null && temperatureSensor.Checked && humiditySensor.Checked)
 			{
                 try
                 {
-                    SensorControl sensorControl4 = SensorsTabPage.GetSensor(SensorIndexEnum.DewPoint.ToString());
+                    SensorControl dewpointSensor = SensorsTabPage.GetSensor(SensorIndexEnum.DewPoint.ToString());
 
-                    OpCodex.Setup.DisplayDewPoint = sensorControl4.Checked;
+                    OpCodex.Setup.DisplayDewPoint = dewpointSensor.Checked;
                     OpCodex.Setup.DewPointAlarm.TemperatureSensor = true;
                     OpCodex.Setup.DewPointAlarm.Fahrenheit = isMultiSetup ? MultiPropertiesTabPage.Fahrenheit : PropertiesTabPage.Fahrenheit;
-                    OpCodex.Setup.DewPointAlarm.Low = sensorControl4.LowAlarm;
-                    OpCodex.Setup.DewPointAlarm.High = sensorControl4.HighAlarm;
+                    OpCodex.Setup.DewPointAlarm.Low = dewpointSensor.LowAlarm;
+                    OpCodex.Setup.DewPointAlarm.High = dewpointSensor.HighAlarm;
                 }
                 catch (Exception) { deviceInfo.Log("DewPoint sensor was not found on SensorsTabPage"); }
             }
@@ -164,11 +164,11 @@ namespace DorbeRio.Forms.ML1
 
 			if (deviceInfo.SensorInfoList[(int)SensorIndexEnum.ExternalSensor].SensorExists)
 			{
-                sensorControl3 = SensorsTabPage.GetSensor(SensorIndexEnum.ExternalSensor.ToString());
+                externalSensor = SensorsTabPage.GetSensor(SensorIndexEnum.ExternalSensor.ToString());
 				
 				// This is an assignment, not a comparison: the checkbox state is stored and also
 				// decides whether the type and alarm are copied.
-				if (OpCodex.Setup.ExternalSensorActive = sensorControl3.Checked)
+				if (OpCodex.Setup.ExternalSensorActive = externalSensor.Checked)
 				{
                     OpCodex.Setup.ExternalSensorType = SensorsTabPage.ExternalSensorType;
                     OpCodex.Setup.ExternalSensorAlarm = SensorsTabPage.GetExternalSensorAlarm(OpCodex.Setup.ExternalSensorType);

@@ -106,13 +106,13 @@ namespace DorbeRio.Testers.Generic
         public static Tester Load(String path)
         {
             // Returns null on any load or cast failure, so callers must check for null.
-            Tester rptr = null;
+            Tester tester = null;
             try
             {
                 using (IO ioFile = new IO(path, false))
                 {
                     if (ioFile.Valid)
-                        rptr = ioFile.DecryptAndDeserialize<Tester>();
+                        tester = ioFile.DecryptAndDeserialize<Tester>();
                     else
                         throw new Exception("Encountered an error loading " + ioFile.FileName);
                 }
@@ -125,7 +125,7 @@ namespace DorbeRio.Testers.Generic
             {
                 Console.Write(e.Message);
             }
-            return rptr;
+            return tester;
         }
 
         /// <summary>

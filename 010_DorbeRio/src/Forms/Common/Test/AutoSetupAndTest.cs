@@ -237,17 +237,17 @@ namespace DorbeRio.Forms.Common.Test
 		/// <summary>
 		/// Enabling the button also shows the start instructions.
 		/// </summary>
-		private void Enable(Button startButton, bool p)
+		private void Enable(Button startButton, bool enabled)
 		{
 			if (startButton.InvokeRequired)
 			{
 				CallbackFunction cbk = new CallbackFunction(Enable);
-				startButton.Invoke(cbk, new object[] { startButton, p });
+				startButton.Invoke(cbk, new object[] { startButton, enabled });
 			}
 			else
 			{
-				startButton.Enabled = p;
-				if (p)
+				startButton.Enabled = enabled;
+				if (enabled)
 				{
 					showInstructions(startInstructions);
 				}

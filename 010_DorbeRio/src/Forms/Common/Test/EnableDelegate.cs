@@ -3,5 +3,5 @@ namespace DorbeRio.Forms.Common.Test
     /// <summary>
     /// Enables or disables test controls; true enables.
     /// </summary>
-    public delegate void EnableDelegate(bool p);
+    public delegate void EnableDelegate(bool enable);
 }

@@ -32,12 +32,12 @@ namespace DorbeRio.Forms.Common.Test
 
 		public static void ShowReports(IWin32Window owner, params Tester[] testers)
 		{
-			ReportViewer test = new ReportViewer(testers);
+			ReportViewer viewer = new ReportViewer(testers);
 			foreach (Tester tester in testers)
 			{
-				test.Add(tester);
+				viewer.Add(tester);
 			}
-			test.Show(owner);
+			viewer.Show(owner);
 		}
 
 		/// <summary>

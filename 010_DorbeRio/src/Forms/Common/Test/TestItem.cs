@@ -111,15 +111,15 @@ namespace DorbeRio.Forms.Common.Test
                 this.progressBar.Visible = show;
         }
 
-        void EnableManualOKButton(bool p)
+        void EnableManualOKButton(bool enabled)
         {
             if (this.ManualOKButton.InvokeRequired)
             {
-                this.ManualOKButton.Invoke(new BooleanMethodDelegate(EnableManualOKButton), new object[] { p });
+                this.ManualOKButton.Invoke(new BooleanMethodDelegate(EnableManualOKButton), new object[] { enabled });
                 return;
             }
-            this.ManualOKButton.Enabled = p;
-            this.NOButton.Enabled = p;
+            this.ManualOKButton.Enabled = enabled;
+            this.NOButton.Enabled = enabled;
             if (ManualOKButton.Focus()) Console.Write("*");
         }
 
