@@ -58,16 +58,15 @@ namespace Tests
         readonly ConnectedReceiverFixture Net;
         public SensorDefinitionTests(ConnectedReceiverFixture Net) { this.Net = Net; }
 
-        readonly List<Form> Answered = new List<Form>();
-
-        /// <summary>Clicks a button of the form and gives the question it asks the answer.</summary>
+        /// <summary>Clicks a button of the form, gives the question it asks (not a box open before) the answer and waits for the click to finish.</summary>
         void Answer(Form Form, string Button, DialogResult Reply)
         {
-            Form.BeginInvoke((MethodInvoker)ConnectedReceiverFixture.Find<Button>(Form, Button).PerformClick);
-            Form Box = DorbeRioHost.Until(() => (Form)Form.Invoke((Func<Form>)(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !Answered.Contains(f)))));
+            List<Form> Before = (List<Form>)Form.Invoke((Func<List<Form>>)(() => Application.OpenForms.Cast<Form>().ToList()));
+            IAsyncResult Click = Form.BeginInvoke((MethodInvoker)ConnectedReceiverFixture.Find<Button>(Form, Button).PerformClick);
+            Form Box = DorbeRioHost.Until(() => (Form)Form.Invoke((Func<Form>)(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !Before.Contains(f)))));
             Assert.NotNull(Box);
-            Answered.Add(Box);
             Form.Invoke((MethodInvoker)(() => Box.DialogResult = Reply));
+            Assert.True(Click.AsyncWaitHandle.WaitOne(20000));
         }
 
         string[] Offered(Form Setup, string Combo) { return Net.W.OnUI(() => ConnectedReceiverFixture.Find<ComboBox>(Setup, Combo).Items.Cast<object>().Select(i => ((DataNetBase.Sensors.SensorInformation)i).Name).ToArray()); }
