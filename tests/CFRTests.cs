@@ -107,6 +107,22 @@ namespace Tests
         }
 
         [Fact]
+        public void MovingTheDatabaseOntoAnExistingFileIsReportedAndKeepsItOpen()
+        {
+            string To = Path.Combine(Dir, "to");
+            Directory.CreateDirectory(To);
+            File.WriteAllText(Path.Combine(To, "CFRDataBase.mdb"), "");
+            OnDialog = f => { if (f is CFRDBPathForm) { Find(f, "DBPathTextBox").Text = To + @"\"; Click(f, "FormOKButton"); } };
+            Run(() =>
+            {
+                DB.UserPrivilegesStr = new string('0', (int)DataBasePrivileges.PrivilegeMoveDatabase) + "1";
+                DB.MoveDatabase();
+                Assert.Equal(2, MessageBoxes); // the notice, then the move's error
+                Assert.Equal(System.Data.ConnectionState.Open, DB.DataBaseConnection.State);
+            });
+        }
+
+        [Fact]
         public void UserHasPrivilegeFollowsGroupPrivilegeString()
         {
             Run(() =>

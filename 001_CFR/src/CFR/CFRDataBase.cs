@@ -460,8 +460,10 @@ namespace CFR
 						}
 					}
 				}
-			catch ( Exception )
+			catch ( Exception err )
 				{
+				OpenDBConnection ( ) ;
+				DialogResult res = MessageBox.Show ( err.Message , ProductName ) ;
 				}
 			}
 
