@@ -130,9 +130,6 @@ namespace DorbeRio.OpCodes.EC8xx
         {
             Transformation.ConvertSingleToBytes(ref OutReport, ref Index, ExternalSensorInfo.DisplayedUserDefinedFirstValue);
             Transformation.ConvertSingleToBytes(ref OutReport, ref Index, ExternalSensorInfo.DisplayedUserDefinedSecondValue);
-            // Steps back 4 bytes, so the unit byte is written over the last 4 bytes of the second
-            // displayed value.
-            Index -= 4;
         }
 
         protected override void PopulateUnit(ref int Index)
