@@ -34,7 +34,7 @@ namespace DorbeRio.OpCodes.PicoLite
         /// Empty on purpose: the time stamp info reply carries no start time, so StartTimeDate is
         /// left as it was.
         /// </summary>
-        private void PopulateDownloadTimeDate(ref int Index)
+        protected override void PopulateDownloadTimeDate(ref int Index)
         {
         }
         public override void Anew()
