@@ -73,10 +73,9 @@ namespace DorbeRio.OpCodes.ReturnOpCodeEvent
 
         private void OpCode_OnOpCodeReturnsEvent(object sender, OpCodeReturnEventArgs e)
         {
-            // The event is set before Result is written, so the waiter may read Result before it
-            // is updated.
-            opCodeReturnsMRE.Set();
+            // Result is written before the event is set, so the waiter reads the reported result.
             Result = e.Result;
+            opCodeReturnsMRE.Set();
         }
     }
 }
