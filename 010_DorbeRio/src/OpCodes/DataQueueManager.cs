@@ -34,9 +34,9 @@ namespace DorbeRio.OpCodes
         {
             if (IsPending)
             {
-                PendingData.AddRange(data);
-                // The report is queued once the byte count reaches ReportSize exactly.
-                // Overshooting that size leaves it pending.
+                // Bytes past ReportSize are dropped, so the report is queued once its count
+                // reaches ReportSize.
+                PendingData.AddRange(data.Take(ReportSize - PendingData.Count));
                 if (!IsPending) ShelvePendingCommand();
             }
             else
