@@ -243,6 +243,11 @@ namespace Tests
             Events.Add(new EventInformation(new DateTime(2001, 5, 30), EventTypeEnum.Run, "may"));
             Events.Add(new EventInformation(new DateTime(2001, 6, 2), EventTypeEnum.Stop, "june"));
             SettingsFile.BaseSettings.GeneralEventInformationList = Events;
+            // While another program holds May's file open, the save at exit keeps May's event in June's file;
+            // the next start loads it and the next exit files it in May's.
+            using (new FileStream(EventInformationList.GetFilePath() + EventInformationList.GetFileName(new DateTime(2001, 5, 1)), FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                EventInformationList.SaveGeneralEventList();
+            EventInformationList.LoadGeneralEventList(new DateTime(2001, 6, 1));
             EventInformationList.SaveGeneralEventList();
             EventInformationList.LoadGeneralEventList(new DateTime(2001, 6, 1));
             Assert.Equal(new[] { "june" }, SettingsFile.BaseSettings.GeneralEventInformationList.ConvertAll(e => e.EventDescription));

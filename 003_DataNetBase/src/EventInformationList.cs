@@ -176,8 +176,9 @@ namespace DataNetBase
 
         /// <summary>
         /// When the list spans two months, entries up to the last one of the first month go to that
-        /// month's file and are removed, so each file holds one month. Nothing is written when the
-        /// list is empty.
+        /// month's file and are removed once it is written, so each file holds one month; the rest
+        /// go to the last month's file (all of them when the first month's file cannot be written,
+        /// so the next save files them again). Nothing is written when the list is empty.
         /// </summary>
         public static void SaveGeneralEventList()
         {
@@ -195,10 +196,10 @@ namespace DataNetBase
                             int LastMonth = SettingsFile.BaseSettings.GeneralEventInformationList[0].EventTime.Month; 
                             int i = SettingsFile.BaseSettings.GeneralEventInformationList.FindLastIndex(EventInfo => (EventInfo.EventTime.Month == LastMonth));
                             EventInformationList eList = new EventInformationList(SettingsFile.BaseSettings.GeneralEventInformationList.GetRange(0, i + 1));
-                            SaveEventList(FilePath + GetFileName(eList[0].EventTime), eList);
-                            SettingsFile.BaseSettings.GeneralEventInformationList.RemoveRange(0, i + 1);
+                            if (SaveEventList(FilePath + GetFileName(eList[0].EventTime), eList))
+                                SettingsFile.BaseSettings.GeneralEventInformationList.RemoveRange(0, i + 1);
                         }
-                        SaveEventList(FilePath + GetFileName(SettingsFile.BaseSettings.GeneralEventInformationList[0].EventTime), SettingsFile.BaseSettings.GeneralEventInformationList);
+                        SaveEventList(FilePath + GetFileName(SettingsFile.BaseSettings.GeneralEventInformationList[SettingsFile.BaseSettings.GeneralEventInformationList.Count - 1].EventTime), SettingsFile.BaseSettings.GeneralEventInformationList);
                     }
                 }
             }
@@ -206,16 +207,17 @@ namespace DataNetBase
         }
 
         /// <summary>
-        /// Overwrites the whole monthly file; write errors are swallowed.
+        /// Overwrites the whole monthly file; returns false when the write fails.
         /// </summary>
-        static void SaveEventList(string FileName, EventInformationList SaveEventInformationList)
+        static bool SaveEventList(string FileName, EventInformationList SaveEventInformationList)
         {
             try
             {
                 using (IO IOFile = new IO(FileName, false))
                     IOFile.EncryptAndSerialize(SaveEventInformationList);
+                return true;
             }
-            catch (System.Exception) { }
+            catch (System.Exception) { return false; }
         }
     }
 }
