@@ -140,7 +140,7 @@ namespace DorbeRio.Forms.BT06
 		/// </summary>
 		protected void UpdateSensors()
 		{
-			this.OpCodex.Setup.AlarmDelay = this.SensorsTabPage.AlarmDelay;
+			this.SensorsTabPage.AlarmDelay = this.OpCodex.Status.AlarmDelay;
 			SensorControl internalTemperatureSensorTabPage = null;
 			SensorControl internalHumiditySensorTabPage = null;
 
