@@ -183,6 +183,34 @@ namespace Tests
         }
 
         [Fact]
+        public void Functions_parameters_OK_on_text_that_is_no_number_keeps_the_dialog_open_and_the_setting()
+        {
+            float Before = DataNetR3.SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature;
+            List<Form> Earlier = OpenForms();
+            Click("OnRibbonFunctionParams");
+            Form Dialog = Opened("FunctionsParametersForm", Earlier);
+            Control Box = Find(Dialog, "ReferenceTemperatureTextBox");
+            Button OK = (Button)Find(Dialog, "FormOKButton");
+            // Typed in the box, then OK: the focus leaves the box for the button (as a click or Enter moves it), then the click.
+            Dialog.BeginInvoke((MethodInvoker)(() => { Dialog.ActiveControl = Box; Box.Text = "abc"; Dialog.ActiveControl = OK; OK.PerformClick(); }));
+            // Leaving the box and OK each tell that the text is no number.
+            for (int i = 0; i < 2; i++)
+            {
+                Form Message = Opened("MessageBoxForm", Earlier);
+                OnUI(() => Message.DialogResult = DialogResult.OK);
+                Assert.True(DorbeRioHost.Until(() => !OpenForms().Contains(Message)));
+            }
+            Assert.True(OnUI(() => Dialog.Visible));
+            Assert.Equal("abc", OnUI(() => Box.Text));
+            Assert.Equal(Before, DataNetR3.SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature);
+            // Corrected, OK saves it and closes the dialog.
+            Dialog.Invoke((MethodInvoker)(() => { Box.Text = "72"; OK.PerformClick(); }));
+            Assert.True(DorbeRioHost.Until(() => !OpenForms().Contains(Dialog)));
+            Assert.Equal(72f, DataNetR3.SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature);
+            DataNetR3.SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = Before;
+        }
+
+        [Fact]
         public void Search_box_finds_a_logger_by_its_serial_number_and_selects_it_on_the_map()
         {
             using (PicoLite Pico = new PicoLite("31200003"))

@@ -27,6 +27,11 @@ namespace DataNetR3
         private System.Windows.Forms.Button FormCancelButton;
         private System.Windows.Forms.Button FormOKButton;
 
+        /// <summary>
+        /// Set when a box's text does not parse, so that OK keeps the dialog open and saves nothing
+        /// </summary>
+        private bool ValueRejected;
+
         #endregion ATRIBUTOS
 
         #region MANEJO DE EVENTOS
@@ -93,16 +98,14 @@ namespace DataNetR3
                     // depends on the user's regional settings.
                     myValue = float.Parse(myTextBox.Text);
                 }
+                // The box shows the value used: "37.5" becomes "37.50". Text that does not parse
+                // stays in the box to be corrected.
+                myTextBox.Text = myValue.ToString("f2");
             }
             catch
             {
                 MessageBox.Show(SettingsFile.BaseSettings.GetString("MSG426"), SettingsFile.BaseSettings.ProductName);
-            }
-            finally
-            {
-                // Runs after the catch too, so the box always shows the value actually used:
-                // "37.5" becomes "37.50" and bad text becomes "0.00".
-                myTextBox.Text = myValue.ToString("f2");
+                ValueRejected = true;
             }
 
             return myValue;
@@ -116,12 +119,17 @@ namespace DataNetR3
         private void FormOKButton_Click(object sender, EventArgs e)
         {
             // Pressing Enter triggers the AcceptButton without leaving the box, so both boxes are
-            // parsed again here. The button's DialogResult is OK, so the dialog closes after this
-            // handler whatever was typed.
+            // parsed again here. The OK result is set only when both parse; otherwise the dialog
+            // stays open and nothing is saved.
+            ValueRejected = false;
             // Typed in the shown unit, kept in Celsius as the settings hold them.
             Func<float, float> Celsius = v => SettingsFile.BaseSettings.CelsiusMode ? v : DataNetBase.TemperatureConverter.FahrenheitToCelsius(v);
-            SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = Celsius(UpdateTextBoxValue(ReferenceTemperatureTextBox));
-            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = SettingsFile.BaseSettings.CelsiusMode ? UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox) : (float)DataNetBase.TemperatureConverter.FahrenheitToCelsiusAbs(UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox));
+            float ReferenceTemperature = Celsius(UpdateTextBoxValue(ReferenceTemperatureTextBox));
+            float TemperatureOfBacteriumDeath = SettingsFile.BaseSettings.CelsiusMode ? UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox) : (float)DataNetBase.TemperatureConverter.FahrenheitToCelsiusAbs(UpdateTextBoxValue(TemperatureOfBacteriumDeathTextBox));
+            if (ValueRejected) return;
+            SettingsFile.DataNetSettings.FunctionsParameters.ReferenceTemperature = ReferenceTemperature;
+            SettingsFile.DataNetSettings.FunctionsParameters.TemperatureOfBacteriumDeath = TemperatureOfBacteriumDeath;
+            DialogResult = DialogResult.OK;
         }
 
         #endregion MANEJO DE EVENTOS
@@ -206,7 +214,7 @@ namespace DataNetR3
             this.FormCancelButton.UseVisualStyleBackColor = true;
             // 
             // FormOKButton
-            this.FormOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.FormOKButton.DialogResult = System.Windows.Forms.DialogResult.None;
             resources.ApplyResources(this.FormOKButton, "FormOKButton");
             this.FormOKButton.Name = "FormOKButton";
             this.FormOKButton.UseVisualStyleBackColor = true;
