@@ -358,10 +358,11 @@ namespace DataNetR3
             }
             catch (Exception ex)
             {
-                // Every failure during loading ends here and is only logged with the last step
-                // marker. The form still opens, and whatever came after the failing step is
-                // skipped.
+                // Every failure during loading ends here, is logged with the last step marker and
+                // shown to the user. The form still opens, and whatever came after the failing step
+                // is skipped.
                 Log("ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message + "\n");
+                MessageBox.Show(this, "ERROR DataNetFormParent_Load " + i.ToString() + "\n" + ex.Message, SettingsFile.BaseSettings.ProductName);
             }
         }
         #endregion
